@@ -1,0 +1,14 @@
+namespace JalleRio.Windows.Common.Logging.Models.LogFields
+{
+    /// <summary>
+    /// Direction of a sync job.
+    /// </summary>
+    public enum SyncJobTypeLogFiledValues
+    {
+        [LogFieldValue("download")]
+        Download,
+
+        [LogFieldValue("upload")]
+        Upload
+    }
+}

@@ -1,0 +1,14 @@
+namespace JalleRio.Windows.Common.Logging.Models.LogFields
+{
+    /// <summary>
+    /// Where an upload goes: storage or the coedit server.
+    /// </summary>
+    public enum UploadTypeLogFieldValues
+    {
+        [LogFieldValue("storage")]
+        Storage,
+
+        [LogFieldValue("coedit")]
+        Coedit
+    }
+}

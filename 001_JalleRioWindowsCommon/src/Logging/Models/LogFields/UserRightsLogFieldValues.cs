@@ -1,0 +1,15 @@
+namespace JalleRio.Windows.Common.Logging.Models.LogFields
+{
+    /// <summary>
+    /// Whether the user may edit or only view an item.
+    /// </summary>
+    public enum UserRightsLogFieldValues
+    {
+
+        [LogFieldValue("can_edit")]
+        CanEdit,
+
+        [LogFieldValue("can_view")]
+        CanView
+    }
+}

@@ -1,0 +1,14 @@
+namespace JalleRio.Windows.Common.Models
+{
+    /// <summary>
+    /// None is the default value before any check has been made.
+    /// </summary>
+    public enum MediaState
+    {
+        None,
+
+        NotExisting,
+
+        Existing
+    }
+}

@@ -1,0 +1,13 @@
+namespace JalleRio.Windows.Common.Models
+{
+    /// <summary>
+    /// Media kinds without parser or log labels.
+    /// </summary>
+    public enum MediaType
+    {
+        Image,
+        Video,
+        Audio,
+        Logo
+    }
+}

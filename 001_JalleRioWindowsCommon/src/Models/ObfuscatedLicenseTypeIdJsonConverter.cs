@@ -1,0 +1,10 @@
+namespace JalleRio.Windows.Common.Models
+{
+    public class ObfuscatedLicenseTypeIdJsonConverter : IdBaseJsonConverter<ObfuscatedLicenseTypeId>
+    {
+        protected override ObfuscatedLicenseTypeId CreateId(string value)
+        {
+            return ObfuscatedLicenseTypeId.Create(value);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using JalleRio.Windows.Core.Interfaces.Platform;
+
+namespace NorbeTia.Interfaces
+{
+    public interface ICoreAutoUpdaterManager : IAutoUpdaterManager, IDisposable
+    {
+        void StartDownloadedUpdater();
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Threading.Tasks;
+using NorbeTia.Models.Dialog;
+using JalleRio.Windows.Core.Interfaces.Platform;
+using JalleRio.Windows.Core.Models.Dialog;
+using JalleRio.Windows.Core.Models.Lorvino;
+
+namespace NorbeTia.Interfaces
+{
+    public interface ICoreDialogDisplayer : IDialogDisplayer, IDisposable
+    {
+        Task<CoreConflictResolutionResult> ShowLorvinoSynchronizationConflictAsync(LorvinoDescriptor lorvinoDescriptor,
+            bool showInLorvinoDialog);
+
+        Task<DialogResult> ShowMigrationFailedInsufficientDiskSpaceAsync();
+    }
+}

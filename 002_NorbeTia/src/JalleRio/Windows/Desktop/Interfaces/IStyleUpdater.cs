@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace JalleRio.Windows.Desktop.Interfaces
+{
+    public interface IStyleUpdater
+    {
+        Task DownloadMissingStylesAsync();
+    }
+}

@@ -1,0 +1,10 @@
+namespace NorbeTia.Models
+{
+    public enum CoreCoeditConflictState
+    {
+        NoConflict,
+        DownloadOnlineVersion,
+        UploadOfflineVersion,
+        Conflict,
+    }
+}

@@ -1,0 +1,10 @@
+namespace NorbeTia.Models
+{
+    public enum CoreConflictResolutionStrategy
+    {
+        Cancel,
+        KeepBoth,
+        KeepOnlineVersion,
+        KeepOfflineVersion
+    }
+}

@@ -1,0 +1,9 @@
+namespace NorbeTia.Models
+{
+    public enum JoinPresentationErrorType
+    {
+        None,
+        InvalidRemotePresentationLink,
+        CannotConnect
+    }
+}

@@ -1,0 +1,10 @@
+namespace NorbeTia.Models
+{
+    public enum MigrationResult
+    {
+        NoMigrationNeeded,
+        Finished,
+        Cancelled,
+        NoDiskSpace,
+    }
+}

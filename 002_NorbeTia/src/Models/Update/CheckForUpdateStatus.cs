@@ -1,0 +1,10 @@
+namespace NorbeTia.Models.Update
+{
+    public enum CheckForUpdateStatus
+    {
+        CheckingAppCast,
+        NoUpdateFound,
+        DownloadingUpdate,
+        DownloadFailed
+    }
+}

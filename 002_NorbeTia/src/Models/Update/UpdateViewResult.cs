@@ -1,0 +1,8 @@
+namespace NorbeTia.Models.Update
+{
+    public enum UpdateViewResult
+    {
+        RemindMeLater,
+        Update,
+    }
+}

@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
+using System.Threading.Tasks;
+using NorbeTia.Interfaces;
+using NorbeTia.Models;
+using NorbeTia.ViewModels.Interfaces;
+using JalleRio.Windows.Common.Factory;
+using JalleRio.Windows.Common.Interfaces;
+using JalleRio.Windows.Common.Services.Interfaces;
+using JalleRio.Windows.Common.Services.Models;
+using JalleRio.Windows.Common.Services.Models.ServiceRequestResults;
+using JalleRio.Windows.Common.Services.Utils;
+using JalleRio.Windows.Core.Interfaces;
+using JalleRio.Windows.Core.Interfaces.Logging;
+using JalleRio.Windows.Core.Interfaces.Platform;
+using JalleRio.Windows.Core.Interfaces.Lorvino;
+using JalleRio.Windows.Core.Interfaces.Sync;
+using JalleRio.Windows.Core.Models.Enums;
+using JalleRio.Windows.Core.Models.Lorvino;
+using JalleRio.Windows.Core.Utils.Lorvino;
+using JalleRio.Windows.Core.Utils.Sync.CreationArgs;
+using JalleRio.Windows.Core.ViewModels.Interfaces;
+
+namespace NorbeTia.Utils.Lorvino
+{
+    /// <summary>
+    /// Editor state machine for presentations, adding handling of an already-open editor, offline
+    /// co-editing upload and offline/online conflict resolution to the base mappings.
+    /// </summary>
+    public class CoreEditorStateMachine : EditorStateMachine, ICoreEditorStateMachine
+    {
+        private readonly IInitialEditorStateLookup initialEditorStateLookup;
+        private readonly ICoreConflictResolver conflictResolver;
+        private readonly ISyncManager syncManager;
+        private readonly ILorvinoXmlService lorvinoXmlService;
+        private readonly ILorvinoService lorvinoService;
+        private readonly IRemoteLorvinoProcessor remoteLorvinoProcessor;
+        private readonly IObjectFactory<ISyncCommand, UploadCommandCreationArgs> uploadCommandFactory;
+
+        public CoreEditorStateMachine(IInitialEditorStateLookup initialEditorStateLookup,
+            ICoreConflictResolver conflictResolver, ISyncManager syncManager,
+            IObjectFactory<ISyncCommand, DownloadCommandCreationArgs> downloadCommandFactory,
+            ILorvinoXmlService lorvinoXmlService, IViewManager viewManager,
+            IHomeScreenLoggingHelper homeScreenLoggingHelper, IConnectionHealthChecker connectionHealthChecker,
+            ILorvinoService lorvinoService, IDialogDisplayer dialogDisplayer, IRemoteLorvinoProcessor remoteLorvinoProcessor,
+            IObjectFactory<ISyncCommand, UploadCommandCreationArgs> uploadCommandFactory)
+            : base(syncManager, downloadCommandFactory, viewManager, homeScreenLoggingHelper, connectionHealthChecker,
+                dialogDisplayer)
+        {
+            this.initialEditorStateLookup = initialEditorStateLookup;
+            this.conflictResolver = conflictResolver;
+            this.syncManager = syncManager;
+            this.lorvinoXmlService = lorvinoXmlService;
+            this.lorvinoService = lorvinoService;
+            this.remoteLorvinoProcessor = remoteLorvinoProcessor;
+            this.uploadCommandFactory = uploadCommandFactory;
+        }
+
+        /// <summary>
+        /// Subscribes the view model to download and load status before the transition, so the
+        /// editor reloads once the download it starts here finishes.
+        /// </summary>
+        public async Task StartDownloading(ICoreEditorViewModel editorViewModel)
+        {
+            var args = new OpenLorvinoArgs
+            {
+                EditorViewModel = editorViewModel,
+                LorvinoDescriptor = editorViewModel.LorvinoDescriptor
+            };
+
+            editorViewModel.SubscribeToLorvinoDescriptorForDownloadAndLoadStatus(
+                editorViewModel.ReloadEditor);
+
+            await TransitionState(args, EditorDisplayState.Download);
+        }
+
+        /// <summary>
+        /// Uploads offline co-editing changes; the status subscription precedes the transition so
+        /// other editors are told about the changes once the upload reports.
+        /// </summary>
+        public async Task StartUploadingCoeditOfflineChanges(ICoreEditorViewModel editorViewModel)
+        {
+            var args = new OpenLorvinoArgs
+            {
+                EditorViewModel = editorViewModel,
+                LorvinoDescriptor = editorViewModel.LorvinoDescriptor
+            };
+
+            editorViewModel.SubscribeToLorvinoDescriptorForUploadStatus(
+                editorViewModel.NotifyOtherEditorsAboutChanges);
+
+            await TransitionState(args, EditorDisplayState.CoeditUpload);
+        }
+
+        public override Dictionary<EditorDisplayState, Func<OpenLorvinoArgs, Task<EditorDisplayState>>> CreateMappings()
+        {
+            var dictionary = base.CreateMappings();
+
+            // Opening an existing editor picks its first state from the initial-state lookup, with
+            // one online-version retry.
+            dictionary[EditorDisplayState.OpenExistingEditor] = async args => await HandleExistingEditor(args);
+
+            dictionary[EditorDisplayState.CoeditUpload] = async args =>
+            {
+                var lorvinoDescriptor = args.LorvinoDescriptor;
+                // The upload is queued as a priority command, ahead of other sync commands; the
+                // state machine then waits in CoeditUploading rather than awaiting the upload.
+                var command = uploadCommandFactory.Create(new UploadCommandCreationArgs(lorvinoDescriptor, true));
+
+                syncManager.AddPriorityCommand(command);
+
+                return await Task.FromResult(EditorDisplayState.CoeditUploading);
+            };
+
+            dictionary[EditorDisplayState.FinalizeWaitingCoeditUpload] = async args =>
+            {
+                // The remote copy refreshes the local descriptor before conflict resolution so the
+                // resolver compares against current online data; a null result leaves the
+                // descriptor unchanged and still goes to Conflict.
+                var remoteLorvino = await lorvinoService.GetRemoteLorvinoAsync(args.LorvinoDescriptor.Oid);
+
+                if (remoteLorvino != null)
+                {
+                    remoteLorvinoProcessor.UpdateLorvinoDescriptor(remoteLorvino, args.LorvinoDescriptor);
+                }
+
+                return await Task.FromResult(EditorDisplayState.Conflict);
+            };
+
+            dictionary[EditorDisplayState.Conflict] = async args =>
+            {
+                // Every strategy must have an entry below; a strategy missing from the table
+                // throws KeyNotFoundException from the indexer.
+                var resolution = await conflictResolver.ResolveConflictInEditorAsync(args.EditorViewModel.LorvinoDescriptor);
+                var resolutionMappings = new Dictionary<CoreConflictResolutionStrategy, EditorDisplayState>
+                {
+                    {CoreConflictResolutionStrategy.Cancel, EditorDisplayState.AwaitAction},
+                    {CoreConflictResolutionStrategy.KeepBoth, EditorDisplayState.AwaitAction},
+                    {CoreConflictResolutionStrategy.KeepOfflineVersion, args.EditorViewModel.LorvinoLoadingDisplayState},
+                    {CoreConflictResolutionStrategy.KeepOnlineVersion, EditorDisplayState.UploadResume}
+                };
+
+                return resolutionMappings[resolution];
+            };
+
+            return dictionary;
+        }
+
+        /// <summary>
+        /// Resolves the opening state; Retry is never returned, falling back to the view model's
+        /// loading state instead.
+        /// </summary>
+        private async Task<EditorDisplayState> HandleExistingEditor(OpenLorvinoArgs args)
+        {
+            var intitialState = await initialEditorStateLookup.GetInitialEditorStateAsync(args);
+
+            if (intitialState == EditorDisplayState.Retry)
+            {
+                // The online version is fetched with a two-second cap; a timeout becomes an empty
+                // result, which is treated as invalid, so a slow connection opens from the local
+                // loading state instead of blocking. Other exceptions still propagate.
+                var timeoutResult = await lorvinoXmlService.GetOnlineLorvinoXmlVersionAsync(args.LorvinoDescriptor.Oid)
+                    .ToObservable()
+                    .Timeout(TimeSpan.FromSeconds(2))
+                    .Catch((TimeoutException ex) => Observable.Return(new ServiceRequestResult<OnlineLorvinoXmlVersionResult>()));
+
+                if (!timeoutResult.IsValidResult())
+                {
+                    return args.EditorViewModel.LorvinoLoadingDisplayState;
+                }
+
+                // The descriptor is updated with the fetched version so the second lookup can
+                // decide against it.
+                args.LorvinoDescriptor.OnlineVersion = timeoutResult.Content.Version;
+
+                intitialState = await initialEditorStateLookup.GetInitialEditorStateAsync(args);
+            }
+
+            return intitialState == EditorDisplayState.Retry
+                ? args.EditorViewModel.LorvinoLoadingDisplayState
+                : intitialState;
+        }
+
+        protected override void SetEditorState(OpenLorvinoArgs args, EditorDisplayState nextState)
+        {
+            // Reloads the editor before the base switches to DeleteLorvino, only when the view
+            // model says a reload is needed.
+            if (nextState == EditorDisplayState.DeleteLorvino && args.EditorViewModel.IsReloadNeeded)
+            {
+                (args.EditorViewModel as ICoreEditorViewModel)?.ReloadEditor();
+            }
+
+            base.SetEditorState(args, nextState);
+        }
+
+        /// <summary>
+        /// An already-open editor is reused; in presentation mode it starts the remote
+        /// presentation, otherwise nothing happens.
+        /// </summary>
+        protected override void HandleEditorAlreadyOpenedState(OpenLorvinoArgs args, IEditorViewModel editorViewModel)
+        {
+            if (args.OpeningMode == LorvinoOpeningMode.Presentation)
+            {
+                (editorViewModel as ICoreEditorViewModel)?.StartRemotePresentation();
+            }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+namespace JalleRio.Windows.Desktop.Views
+{
+    using System.Windows.Controls;
+    using System.Windows.Input;
+
+    /// <summary>
+    /// Interaction logic for LoginView.xaml
+    /// </summary>
+    public partial class LoginView : UserControl
+    {
+        public LoginView()
+        {
+            this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// The cast assumes the handler is attached only to a TextBox; any other sender gives null
+        /// here.
+        /// </summary>
+        private void UserName_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            (sender as TextBox).SelectAll();
+        }
+    }
+}

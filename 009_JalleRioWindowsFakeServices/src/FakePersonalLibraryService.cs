@@ -1,0 +1,14 @@
+using System;
+using System.Threading.Tasks;
+using JalleRio.Windows.Common.Services.Interfaces;
+
+namespace JalleRio.Windows.FakeServices
+{
+	public class FakePersonalLibraryService : IPersonalLibraryService
+	{
+		public async Task<string> GetObjectsJson()
+		{
+			return await Task.FromResult(EmbeddedResourceHelper.GetResourceStringOrDummy("JalleRio.Windows.FakeServices.Flash.PersonalLibrary.object_list.json"));
+		}
+	}
+}

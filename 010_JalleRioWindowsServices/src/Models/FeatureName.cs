@@ -1,0 +1,10 @@
+namespace JalleRio.Windows.Services.Models
+{
+    public enum FeatureName
+    {
+        Get,
+        Create,
+        Delete,
+        Rename
+    }
+}

@@ -1,0 +1,13 @@
+namespace JalleRio.Windows.Services.Models
+{
+    public enum FolderFeatureName
+    {
+        DeleteFolder,
+        RenameFolder,
+        CreateFolder,
+        FolderList,
+        PrezisInFolder,
+        AddLorvinoToFolder,
+        RemoveLorvinoFromFolder
+    }
+}

@@ -1,0 +1,7 @@
+namespace JalleRio.Windows.Core.Interfaces
+{
+    public interface IUploadBlocked
+    {
+        bool IsUploadBlocked { get; }
+    }
+}

@@ -1,0 +1,17 @@
+using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Core.Models.Lorvino;
+
+namespace JalleRio.Windows.Core.Interfaces.Logging
+{
+    /// <summary>
+    /// Logging for presenting and joining sessions.
+    /// </summary>
+    public interface IFollowLoggingHelper
+    {
+        void LogPresent(LorvinoDescriptor lorvinoDescriptor, bool isEditor, bool isShare);
+
+        void LogJoin(LorvinoDescriptor lorvinoDescriptor, bool isJoin);
+
+        void LogSimpleJoin(Oid oid);
+    }
+}

@@ -1,0 +1,15 @@
+using JalleRio.Windows.Common.Models;
+
+namespace JalleRio.Windows.Core.Interfaces.Logging
+{
+    /// <summary>
+    /// Logging for frame-rate statistics, with one method per renderer.
+    /// </summary>
+    public interface IPerformanceLoggingHelper
+    {
+        void LogJsFpsPerformance(Oid oid, int frames, double averageFps, double frames95RenderTimeMs, int laggingFrames);
+
+        void LogFlashFpsPerformance(Oid oid, int frames, double averageFps, double frames95RenderTimeMs,
+            int laggingFrames);
+    }
+}

@@ -1,0 +1,11 @@
+namespace JalleRio.Windows.Core.Models.Enums
+{
+    public enum FontType
+    {
+        /// <summary>
+        /// Kind of font to download.
+        /// </summary>
+        NormalFont,
+        FlashUIFont,
+    }
+}

@@ -1,0 +1,14 @@
+namespace JalleRio.Windows.Core.Models.Enums
+{
+    public enum HomePages
+    {
+        /// <summary>
+        /// Pages reachable from the home screen.
+        /// </summary>
+        LorvinoList,
+
+        Settings,
+
+        JoinRemotePresentation
+    }
+}

@@ -1,0 +1,21 @@
+using JalleRio.Windows.Common.Logging;
+using JalleRio.Windows.Common.Logging.Models.LogFields;
+
+namespace JalleRio.Windows.Core.Models.Enums
+{
+    /// <summary>
+    /// Each result maps to a shared status log value through its attribute; Cancelled is logged as
+    /// interrupted by the user.
+    /// </summary>
+    public enum RemoveCollaboratorResult
+    {
+        [LogStatusInformationWithErrorCode(StatusLogFieldValues.FinishedWithSuccess)]
+        Success,
+
+        [LogStatusInformationWithErrorCode(StatusLogFieldValues.FinishedWithFailure)]
+        Failure,
+
+        [LogStatusInformationWithErrorCode(StatusLogFieldValues.FinishedUserInterrupted)]
+        Cancelled
+    }
+}

@@ -1,0 +1,10 @@
+namespace JalleRio.Windows.Core.ViewModels.Interfaces
+{
+    /// <summary>
+    /// Exposes only an id.
+    /// </summary>
+    public interface ILorvinoViewModel
+    {
+        string Id { get; }
+    }
+}
