@@ -3,6 +3,7 @@ using System.ComponentModel.Composition;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Utils.Lorvino;
+using JalleRio.Windows.Core.ViewModels;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 
 namespace JalleRio.Windows.Core.Interfaces

@@ -10,7 +10,7 @@ using JalleRio.Windows.Common.Interfaces.IO;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Common.Services.Models.ServiceRequestResults;
-using JalleRio.Windows.Core.Helpers;
+using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Interfaces;
 
 namespace JalleRio.Windows.Core.Utils

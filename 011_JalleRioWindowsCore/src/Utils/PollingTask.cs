@@ -11,7 +11,7 @@ namespace JalleRio.Windows.Core.Utils
     /// To use, extend this class and add your functionality to the PollingAsync method!
     /// To start/stop the polling, use the Start and Stop methods.
     /// </summary>
-    public abstract class PollingTask : IPollingTask
+    public abstract partial class PollingTask : IPollingTask
     {
         private Task taskPoll;
 

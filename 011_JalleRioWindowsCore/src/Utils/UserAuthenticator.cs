@@ -23,7 +23,7 @@ using JalleRio.Windows.Common.Interfaces.Threading;
 
 namespace JalleRio.Windows.Core.Utils
 {
-    public abstract class UserAuthenticator : IUserAuthenticator, IDisposable
+    public abstract partial class UserAuthenticator : IUserAuthenticator, IDisposable
     {
         private static readonly TimeSpan MinimumAuthTokenRefreshInterval = TimeSpan.FromHours(1);
         private const int WaitingForRefreshingAuth = 1;
@@ -50,8 +50,8 @@ namespace JalleRio.Windows.Core.Utils
         protected virtual TimeSpan NormalRefreshInterval { get; } = new TimeSpan( 0, 30, 0 );
         protected virtual TimeSpan RefreshIntervalWhenLorvinoAuthInvalidOrUserAccountInvalid { get; } = new TimeSpan( 0, 5, 0 );
         protected virtual TimeSpan WaitingForConnectToInternetAfterSleepTimeSpan { get; } = TimeSpan.FromSeconds( 30 );
-        public virtual bool IsUserAllowedToRunDesktop { get; private set; }
-        public bool IsStartupAuthentication { get; private set; }
+        public virtual bool IsUserAllowedToRunDesktop { get; protected set; }
+        public bool IsStartupAuthentication { get; protected set; }
 
         public IObservable<UserAccount> LicenseStateUpdated => licenseStatusUpdatedSubject;
         public IObservable<AuthenticationResult> AuthenticationResultCachedStream => authenticationResultStream;

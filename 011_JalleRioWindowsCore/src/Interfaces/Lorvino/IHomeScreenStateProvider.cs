@@ -1,6 +1,7 @@
 using System.ComponentModel.Composition;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Utils.Lorvino;
+using JalleRio.Windows.Core.ViewModels;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 
 namespace JalleRio.Windows.Core.Interfaces.Lorvino

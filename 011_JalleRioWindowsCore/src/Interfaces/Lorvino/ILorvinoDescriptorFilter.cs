@@ -3,6 +3,7 @@ using System.ComponentModel.Composition;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.Utils.Lorvino;
+using JalleRio.Windows.Core.ViewModels;
 
 namespace JalleRio.Windows.Core.Interfaces.Lorvino
 {

@@ -4,6 +4,7 @@ using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Core.ViewModels;
 using JalleRio.Windows.Core.ViewModels.Filter;
 
 namespace JalleRio.Windows.Core.Utils.Lorvino

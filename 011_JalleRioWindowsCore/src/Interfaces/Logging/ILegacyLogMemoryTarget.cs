@@ -1,0 +1,12 @@
+using System.ComponentModel.Composition;
+
+namespace JalleRio.Windows.Core.Interfaces.Logging
+{
+    /// <summary>
+    /// The shared in-memory queue of the legacy log stream.
+    /// </summary>
+    [InheritedExport]
+    public interface ILegacyLogMemoryTarget : IMemoryTarget
+    {
+    }
+}
