@@ -1,5 +1,5 @@
 using System.Linq;
-using JalleRio.Windows.Common.Pdom;
+using JalleRio.Windows.Common.Models.Pdom;
 
 namespace JalleRio.Windows.Common.Models
 {

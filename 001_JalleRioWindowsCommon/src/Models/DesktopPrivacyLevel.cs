@@ -1,5 +1,4 @@
 using JalleRio.Windows.Common.Logging;
-using JalleRio.Windows.Common.Shared.Attributes;
 
 namespace JalleRio.Windows.Common.Models
 {
@@ -31,6 +30,13 @@ namespace JalleRio.Windows.Common.Models
         [LogFieldValue("reusable")]
         [PezPrivacyLevel("reusable")]
         Reusable,
+
+        /// <summary>
+        /// Public online, with the copyright kept, so it is not reusable.
+        /// </summary>
+        [LogFieldValue("public")]
+        [PezPrivacyLevel("public")]
+        PrivateCopyrighted,
 
         /// <summary>
         /// Default equals Hidden, so it has the same numeric value; parsing that value may return

@@ -1,4 +1,3 @@
-using JalleRio.Windows.Common.Shared.Attributes;
 
 namespace JalleRio.Windows.Common.Models
 {

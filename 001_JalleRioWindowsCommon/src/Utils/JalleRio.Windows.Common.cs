@@ -73,7 +73,6 @@ namespace JalleRio.Windows.Common.Utils {
 namespace JalleRio.Windows.Common.Utils {
     using System;
     using JalleRio.Windows.Common.Models;
-    using JalleRio.Windows.Common.Models.ApiModels;
     public static class LorvinoContactExtensions {
         public static Uri GetNotBlankAvatar(this string avatar) {
             // IsWellFormedUriString returns false for null, so ToLower is never reached with null.

@@ -1,8 +1,8 @@
-using JalleRio.Windows.Common.Core.Interfaces;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Core;
 using JalleRio.Windows.Core.Utils;
+using JalleRio.Windows.Common.Interfaces.IO;
 
 namespace NorbeTia.Utils
 {

@@ -8,6 +8,7 @@ using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Utils;
+using JalleRio.Windows.Common.Interfaces.IO;
 
 namespace NorbeTia.Utils
 {

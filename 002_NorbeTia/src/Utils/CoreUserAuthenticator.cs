@@ -8,6 +8,7 @@ using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Utils;
 using JalleRio.Windows.Services.Fluent;
+using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace NorbeTia.Utils
 {

@@ -4,6 +4,7 @@ using NorbeTia.Interfaces;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Desktop.Utils;
+using JalleRio.Windows.Common.Interfaces.IO;
 
 namespace NorbeTia.Utils
 {

@@ -15,6 +15,7 @@ using JalleRio.Windows.Core.Utils;
 using JalleRio.Windows.Desktop.Interfaces;
 using NorbeTia.Interfaces;
 using JalleRio.Windows.Common.Utils;
+using JalleRio.Windows.Common.Interfaces.IO;
 
 namespace NorbeTia.Utils
 {

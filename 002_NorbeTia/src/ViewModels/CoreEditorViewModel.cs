@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Reactive;
 using System.Threading.Tasks;
 using JalleRio.Windows.Common.Interfaces;
-using JalleRio.Windows.Common.Core.Models;
+using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Utils;
 using NorbeTia.Interfaces;
 using NorbeTia.Models;
@@ -19,6 +19,7 @@ using JalleRio.Windows.Core.Interfaces.Sync;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Logging.Models.LogFields;
+using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace NorbeTia.ViewModels
 {

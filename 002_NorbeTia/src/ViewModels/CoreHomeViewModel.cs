@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Caliburn.Micro;
-using JalleRio.Windows.Common.Core.Interfaces;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Core;
 using JalleRio.Windows.Core.Interfaces;
@@ -15,6 +14,7 @@ using JalleRio.Windows.Core.ViewModels;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 using JalleRio.Windows.Core.Utils;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
+using JalleRio.Windows.Common.Interfaces.Platform;
 using NorbeTia.ViewModels.Interfaces;
 
 namespace NorbeTia.ViewModels

@@ -6,6 +6,7 @@ using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Interfaces.Sync;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.ViewModels;
+using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace NorbeTia.ViewModels
 {

@@ -1,12 +1,12 @@
 using System.Linq;
 using JalleRio.Windows.Common.Interfaces;
-using JalleRio.Windows.Common.Core.Interfaces;
 using JalleRio.Windows.Core;
 using JalleRio.Windows.Core.Interfaces.Logging;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.ViewModels.Filter;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
+using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace NorbeTia.ViewModels
 {

@@ -8,7 +8,6 @@ using NorbeTia.Interfaces.Migration;
 using NorbeTia.Models;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Logging.Interfaces;
-using JalleRio.Windows.Common.Core.Interfaces;
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core;
 using JalleRio.Windows.Core.Interfaces;
@@ -20,6 +19,8 @@ using JalleRio.Windows.Core.Utils;
 using JalleRio.Windows.Core.ViewModels;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 using JalleRio.Windows.Desktop.Interfaces;
+using JalleRio.Windows.Common.Interfaces.IO;
+using JalleRio.Windows.Common.Interfaces.Platform;
 using NorbeTia.Interfaces;
 
 namespace NorbeTia.ViewModels

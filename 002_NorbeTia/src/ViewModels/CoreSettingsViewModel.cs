@@ -2,6 +2,7 @@ using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.ViewModels;
+using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace NorbeTia.ViewModels
 {

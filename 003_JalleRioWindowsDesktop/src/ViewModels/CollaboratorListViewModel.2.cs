@@ -23,6 +23,7 @@ using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 using JalleRio.Windows.Core.ViewModels.Share;
 using JalleRio.Windows.Core.ViewModels;
+using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace JalleRio.Windows.Desktop.ViewModels
 {

@@ -7,6 +7,7 @@ namespace JalleRio.Windows.Services.Services
 {
     using JalleRio.Windows.Common.Interfaces;
     using JalleRio.Windows.Common.Services.Models.Share;
+    using JalleRio.Windows.Common.Interfaces.Platform;
 
     public class CollaborateService : ICollaborateService
     {

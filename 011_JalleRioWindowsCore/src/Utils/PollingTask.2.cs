@@ -1,4 +1,5 @@
 using JalleRio.Windows.Common.Interfaces;
+using JalleRio.Windows.Common.Interfaces.Threading;
 using System.Threading;
 using System.Threading.Tasks;
 

@@ -5,8 +5,6 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Threading;
 using System.Threading.Tasks;
-using JalleRio.Windows.Common.Core.Interfaces;
-using JalleRio.Windows.Common.Core.Models;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Logging.Models.LogFields;
 using JalleRio.Windows.Common.Models;
@@ -20,7 +18,8 @@ using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Services.Fluent;
-using StoredAuthenticationStatus = JalleRio.Windows.Common.Core.Models.StoredAuthenticationStatus;
+using JalleRio.Windows.Common.Interfaces.Platform;
+using StoredAuthenticationStatus = JalleRio.Windows.Common.Models.StoredAuthenticationStatus;
 
 namespace JalleRio.Windows.Core.Utils
 {

@@ -129,12 +129,12 @@ namespace JalleRio.Windows.Common.Logging.Interfaces
         }
 
         /// <summary>
-        /// Adds the code only when the status is Failed and the code is not NoError; in every other
+        /// Adds the code only when the status is Failed and the code is not None; in every other
         /// case the entry is returned unchanged.
         /// </summary>
         public static IStructuredLogEntry WithErrorCodeIfAny(this IStructuredLogEntry logEntry, StatusLogFieldValues status, ErrorLogFieldValues errorCode)
         {
-            return status == StatusLogFieldValues.Failed && errorCode != ErrorLogFieldValues.NoError
+            return status == StatusLogFieldValues.Failed && errorCode != ErrorLogFieldValues.None
                 ? logEntry.WithErrorCode(errorCode)
                 : logEntry;
         }

@@ -52,7 +52,7 @@ namespace JalleRio.Windows.Common.Logging.Utils
 		{
 			// An error code is written only for Failed status with a real error, but a custom
 			// message is written for any status when non-empty.
-			if (statusValue == StatusLogFieldValues.Failed && errorValue != ErrorLogFieldValues.NoError)
+			if (statusValue == StatusLogFieldValues.Failed && errorValue != ErrorLogFieldValues.None)
 			{
 				logEntry.AddField(logObjectFactory.CreateLogField("errorcode", errorValue));
 			}
@@ -182,7 +182,7 @@ namespace JalleRio.Windows.Common.Logging.Utils
 
 			foreach (var key in logFields.Keys)
 			{
-				var value = logFields[key];
+				var value = System.Convert.ToString(logFields[key]);
 				// Key match is exact and case-sensitive.
 				var matches = key == "stacktrace" || key == "errormessage";
 				var allowedLength = matches ? 5096 : 256;

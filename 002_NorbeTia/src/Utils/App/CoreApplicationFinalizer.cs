@@ -1,4 +1,3 @@
-using JalleRio.Windows.Common.Core.Interfaces;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Core.Interfaces;
@@ -8,6 +7,7 @@ using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 using JalleRio.Windows.Desktop.Interfaces;
 using JalleRio.Windows.Desktop.Utils.App;
+using JalleRio.Windows.Common.Interfaces.Platform;
 using NorbeTia.Interfaces;
 
 namespace NorbeTia.Utils.App

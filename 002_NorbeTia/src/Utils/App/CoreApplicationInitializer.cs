@@ -1,4 +1,3 @@
-using JalleRio.Windows.Common.Core.Interfaces;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Core.Interfaces;
@@ -6,6 +5,7 @@ using JalleRio.Windows.Core.Interfaces.Logging;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Utils;
+using JalleRio.Windows.Common.Interfaces.Platform;
 using NorbeTia.Interfaces.Migration;
 using System.Threading.Tasks;
 

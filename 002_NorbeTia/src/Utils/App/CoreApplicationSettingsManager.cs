@@ -1,5 +1,6 @@
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Desktop.Utils;
+using JalleRio.Windows.Common.Interfaces.IO;
 using NorbeTia.Interfaces;
 using NorbeTia.Models;
 

@@ -11,7 +11,6 @@ using NorbeTia.ViewModels;
 using NorbeTia.ViewModels.Dialogs;
 using NorbeTia.ViewModels.Interfaces;
 using Lorvino.Pitch.ViewModels;
-using JalleRio.Windows.Common.Core.Interfaces;
 using JalleRio.Windows.Common.Factory;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.Platform;

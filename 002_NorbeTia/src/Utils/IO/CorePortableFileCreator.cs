@@ -10,6 +10,7 @@ using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Desktop.Utils.IO;
+using JalleRio.Windows.Common.Interfaces.IO;
 
 namespace NorbeTia.Utils.IO
 {

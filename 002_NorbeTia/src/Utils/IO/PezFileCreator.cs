@@ -10,6 +10,7 @@ using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.Utils;
+using JalleRio.Windows.Common.Interfaces.IO;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -16,6 +16,7 @@ using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 using JalleRio.Windows.Core.ViewModels.Interfaces.LorvinoStatus;
+using JalleRio.Windows.Common.Interfaces.IO;
 
 namespace NorbeTia.Utils.IO
 {

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.Platform;
 using JalleRio.Windows.Common.Models;
-using JalleRio.Windows.Common.Pdom;
+using JalleRio.Windows.Common.Models.Pdom;
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces.Font;
 using JalleRio.Windows.Core.Interfaces.IO;
@@ -16,6 +16,7 @@ using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.Utils;
+using JalleRio.Windows.Common.Interfaces.IO;
 namespace NorbeTia.Utils.IO
 {
     /// <summary>

@@ -7,6 +7,7 @@ using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using NorbeTia.Interfaces;
 using JalleRio.Windows.Desktop.Utils.CEF.Models;
+using JalleRio.Windows.Common.Interfaces.Platform;
 using Newtonsoft.Json;
 
 namespace NorbeTia.Utils.Logging

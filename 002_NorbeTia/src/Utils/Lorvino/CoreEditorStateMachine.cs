@@ -22,6 +22,7 @@ using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.Utils.Lorvino;
 using JalleRio.Windows.Core.Utils.Sync.CreationArgs;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
+using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace NorbeTia.Utils.Lorvino
 {

@@ -6,6 +6,7 @@ using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.Models.Sync;
 using JalleRio.Windows.Core.Utils.Lorvino;
+using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace NorbeTia.Utils.Lorvino
 {

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using JalleRio.Windows.Common.Core.Models;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.Platform;
 using JalleRio.Windows.Common.Logging.Interfaces;
@@ -13,6 +12,7 @@ using JalleRio.Windows.Core.Models.Lorvino;
 using NorbeTia.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Utils.Lorvino;
 using JalleRio.Windows.Desktop.Utils;
+using JalleRio.Windows.Common.Interfaces.IO;
 
 namespace NorbeTia.Utils.Lorvino
 {

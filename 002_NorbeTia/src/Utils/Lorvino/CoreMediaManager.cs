@@ -4,6 +4,7 @@ using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Utils.Lorvino;
+using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace NorbeTia.Utils.Lorvino
 {

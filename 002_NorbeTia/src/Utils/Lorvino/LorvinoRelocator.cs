@@ -9,6 +9,7 @@ using JalleRio.Windows.Core.Interfaces.Sync;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 using JalleRio.Windows.Core.ViewModels.Interfaces.LorvinoStatus;
+using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace NorbeTia.Utils.Lorvino
 {

@@ -2,6 +2,7 @@ using Newtonsoft.Json.Linq;
 using NorbeTia.Interfaces.Migration;
 using NorbeTia.Utils.IO;
 using JalleRio.Windows.Common.Interfaces;
+using JalleRio.Windows.Common.Interfaces.IO;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -11,6 +11,7 @@ using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Utils;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
+using JalleRio.Windows.Common.Interfaces.IO;
 using System;
 using System.Collections.Generic;
 using System.IO;

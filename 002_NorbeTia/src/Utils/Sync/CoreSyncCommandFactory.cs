@@ -12,6 +12,8 @@ namespace NorbeTia.Utils.Sync
     using JalleRio.Windows.Core.Interfaces.Lorvino;
     using JalleRio.Windows.Core.Interfaces.Sync;
     using JalleRio.Windows.Core.Utils.Sync.CreationArgs;
+    using JalleRio.Windows.Common.Interfaces.Media;
+    using JalleRio.Windows.Common.Interfaces.IO;
 
     /// <summary>
     /// Builds upload commands. Each command gets the shared services plus the descriptor and the

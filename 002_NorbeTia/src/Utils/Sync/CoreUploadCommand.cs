@@ -14,6 +14,8 @@ using JalleRio.Windows.Core.Models.Sync;
 using JalleRio.Windows.Core.Utils.Lorvino;
 using JalleRio.Windows.Core.Utils.Sync;
 using JalleRio.Windows.Desktop.Base.Platform.ErrorHandling;
+using JalleRio.Windows.Common.Interfaces.Media;
+using JalleRio.Windows.Common.Interfaces.IO;
 using NorbeTia.Interfaces.Lorvino;
 
 namespace NorbeTia.Utils.Sync

@@ -19,6 +19,7 @@ using JalleRio.Windows.Common.Services.Models;
 using JalleRio.Windows.Common.Logging.Utils;
 using JalleRio.Windows.Core.Utils;
 using JalleRio.Windows.Core.Utils.Sync;
+using JalleRio.Windows.Common.Interfaces.IO;
 
 namespace NorbeTia.Utils.Update
 {

@@ -25,6 +25,7 @@ namespace NorbeTia.ViewModels.Dialogs
     using JalleRio.Windows.Common.Interfaces;
     using JalleRio.Windows.Core.ViewModels.Interfaces;
     using JalleRio.Windows.Desktop.ViewModels;
+    using JalleRio.Windows.Common.Interfaces.Platform;
 
     /// <summary>
     /// This abstract class pools together common functionality of collaborator and co-editor list from two angles.

@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using JalleRio.Windows.Common.Core.Models;
+using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;

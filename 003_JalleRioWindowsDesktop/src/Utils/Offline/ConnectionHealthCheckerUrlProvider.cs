@@ -1,4 +1,5 @@
 using JalleRio.Windows.Common.Interfaces;
+using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace JalleRio.Windows.Desktop.Utils.Offline
 {

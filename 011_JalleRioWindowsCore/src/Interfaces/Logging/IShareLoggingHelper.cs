@@ -1,4 +1,3 @@
-using JalleRio.Windows.Common.Core.Models;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Models.Logging;
 using JalleRio.Windows.Core.Models.Lorvino;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Common.Interfaces.Media;
 
 namespace JalleRio.Windows.Core.Models.Factory
 {

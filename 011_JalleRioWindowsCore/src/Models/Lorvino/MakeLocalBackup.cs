@@ -1,4 +1,4 @@
-using JalleRio.Windows.Common.Core.Models;
+using JalleRio.Windows.Common.Models;
 
 namespace JalleRio.Windows.Core.Models.Lorvino
 {

@@ -3,7 +3,6 @@ using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Interfaces.Logging;
 using JalleRio.Windows.Core.Models.Lorvino;
-using JalleRio.Windows.Common.Core.Models;
 using JalleRio.Windows.Common.Interfaces;
 
 namespace JalleRio.Windows.Core.Utils.Logging

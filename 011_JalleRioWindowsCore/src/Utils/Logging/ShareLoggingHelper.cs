@@ -8,7 +8,6 @@ using JalleRio.Windows.Core.Interfaces.Logging;
 using JalleRio.Windows.Core.Models.Logging;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.Utils.Logging;
-using JalleRio.Windows.Common.Core.Models;
 
 namespace JalleRio.Windows.Core.Utils.Logging
 {

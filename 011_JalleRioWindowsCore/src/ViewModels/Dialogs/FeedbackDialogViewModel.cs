@@ -7,6 +7,7 @@ using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
+using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace JalleRio.Windows.Core.ViewModels.Dialogs
 {

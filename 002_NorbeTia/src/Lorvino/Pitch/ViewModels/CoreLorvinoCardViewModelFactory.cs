@@ -7,6 +7,7 @@ using JalleRio.Windows.Core.ViewModels.Factory;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Common.Factory;
 using JalleRio.Windows.Common.Interfaces;
+using JalleRio.Windows.Common.Interfaces.Platform;
 using NorbeTia.ViewModels;
 
 namespace Lorvino.Pitch.ViewModels

@@ -6,6 +6,7 @@ using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Desktop.Utils.CEF.RequestHandling;
+using JalleRio.Windows.Common.Interfaces.IO;
 
 namespace NorbeTia.Utils.Cef.RequestHandling
 {

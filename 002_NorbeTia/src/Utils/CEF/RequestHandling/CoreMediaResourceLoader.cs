@@ -10,6 +10,8 @@ using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
 using JalleRio.Windows.Desktop.Utils.CEF.RequestHandling;
+using JalleRio.Windows.Common.Interfaces.IO;
+using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace NorbeTia.Utils.Cef.RequestHandling
 {

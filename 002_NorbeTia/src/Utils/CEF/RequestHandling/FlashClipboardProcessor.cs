@@ -12,6 +12,7 @@ using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Common.Interfaces.IO;
 using Xilium.CefGlue;
 
 namespace NorbeTia.Utils.Cef.RequestHandling

@@ -13,6 +13,7 @@ using System.Diagnostics;
 using Xilium.CefGlue;
 
 using JalleRio.Windows.Desktop.Utils.CEF;
+using JalleRio.Windows.Common.Interfaces.IO;
 
 namespace NorbeTia.Utils.Cef.RequestHandling
 {

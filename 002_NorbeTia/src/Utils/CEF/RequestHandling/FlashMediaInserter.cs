@@ -32,6 +32,8 @@ using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
 using JalleRio.Windows.Desktop.Utils.CEF.Models;
 using JalleRio.Windows.Desktop.Utils.CEF.RequestHandling;
 using JalleRio.Windows.Desktop.Utils.CEF.RequestHandling.UrlMapping;
+using JalleRio.Windows.Common.Interfaces.Media;
+using JalleRio.Windows.Common.Interfaces.IO;
 using NorbeTia.Utils.Cef.Models;
 using Xilium.CefGlue;
 

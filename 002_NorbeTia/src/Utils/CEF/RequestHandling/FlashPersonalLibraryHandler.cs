@@ -17,6 +17,7 @@ using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
 using JalleRio.Windows.Desktop.Utils.CEF.Models;
 using JalleRio.Windows.Desktop.Utils.CEF.RequestHandling;
 using JalleRio.Windows.Desktop.Utils.CEF.RequestHandling.UrlMapping;
+using JalleRio.Windows.Common.Interfaces.IO;
 using Xilium.CefGlue;
 
 namespace NorbeTia.Utils.Cef.RequestHandling

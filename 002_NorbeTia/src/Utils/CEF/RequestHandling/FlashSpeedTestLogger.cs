@@ -11,6 +11,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
     using JalleRio.Windows.Common.Interfaces;
     using JalleRio.Windows.Common.Models;
     using JalleRio.Windows.Core.Interfaces.Logging;
+    using JalleRio.Windows.Common.Interfaces.IO;
 
     #endregion
 

@@ -4,6 +4,7 @@ using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
 using JalleRio.Windows.Desktop.Utils.CEF.Models;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Common.Interfaces.IO;
 using Xilium.CefGlue;
 
 namespace NorbeTia.Utils.Cef.RequestHandling

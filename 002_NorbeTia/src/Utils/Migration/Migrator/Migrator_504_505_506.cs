@@ -9,6 +9,7 @@ using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Models;
 using JalleRio.Windows.Desktop.Helpers;
 using JalleRio.Windows.Desktop.Utils;
+using JalleRio.Windows.Common.Interfaces.IO;
 using NorbeTia.Utils.IO;
 
 namespace NorbeTia.Utils.Migration.Migrator

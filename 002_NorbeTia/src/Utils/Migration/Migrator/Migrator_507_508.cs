@@ -11,6 +11,7 @@ using System.Linq;
 using JalleRio.Windows.Core.Utils;
 using JalleRio.Windows.Desktop.Utils;
 using JalleRio.Windows.Desktop.Helpers;
+using JalleRio.Windows.Common.Interfaces.IO;
 
 namespace NorbeTia.Utils.Migration.Migrator
 {

@@ -3,6 +3,7 @@ using NorbeTia.Utils.IO;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Models;
+using JalleRio.Windows.Common.Interfaces.IO;
 using System.IO;
 using System.Linq;
 

@@ -20,8 +20,8 @@ using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 using NorbeTia.ViewModels.Interfaces;
-using JalleRio.Windows.Common.Core.Models;
 using JalleRio.Windows.Core.Models.Lorvino;
+using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace JalleRio.Windows.Core.ViewModels.Dialogs
 {
