@@ -19,6 +19,7 @@ using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Utils.Threading;
 using JalleRio.Windows.Services.Fluent;
+using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace JalleRio.Windows.Core.Utils
 {
