@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using JalleRio.Windows.Common.Interfaces;
-using JalleRio.Windows.Common.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;

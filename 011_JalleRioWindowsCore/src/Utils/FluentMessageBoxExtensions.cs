@@ -3,7 +3,6 @@ using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models;
 using System;
 using JalleRio.Windows.Common.Interfaces;
-using JalleRio.Windows.Core.Models.Interactions;
 
 namespace JalleRio.Windows.Core.Utils
 {

@@ -9,13 +9,13 @@ namespace JalleRio.Windows.Core.Models.Enums
     /// </summary>
     public enum RemoveCollaboratorResult
     {
-        [LogStatusInformationWithErrorCode(StatusLogFieldValues.FinishedWithSuccess)]
+        [LogStatusInformationWithErrorCode(StatusLogFieldValues.Successful)]
         Success,
 
-        [LogStatusInformationWithErrorCode(StatusLogFieldValues.FinishedWithFailure)]
+        [LogStatusInformationWithErrorCode(StatusLogFieldValues.Failed)]
         Failure,
 
-        [LogStatusInformationWithErrorCode(StatusLogFieldValues.FinishedUserInterrupted)]
+        [LogStatusInformationWithErrorCode(StatusLogFieldValues.Cancelled)]
         Cancelled
     }
 }

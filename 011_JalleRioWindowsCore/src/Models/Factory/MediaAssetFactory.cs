@@ -7,7 +7,7 @@ namespace JalleRio.Windows.Core.Models.Factory
     /// <summary>
     /// Creates each media asset kind. The id and url are set exactly as given, with no checks.
     /// </summary>
-    public class MediaAssetFactory : IMediaAssetFactory
+    public partial class MediaAssetFactory : IMediaAssetFactory
     {
         private readonly IVideoThumbnailUrlProvider videoThumbnailUrlProvider;
 

@@ -1,6 +1,4 @@
-using JalleRio.Windows.Common.Json;
 using JalleRio.Windows.Common.Models;
-using JalleRio.Windows.Common.Services.Interfaces.RepositoryAgent;
 
 namespace JalleRio.Windows.Core.Models.Lorvino
 {

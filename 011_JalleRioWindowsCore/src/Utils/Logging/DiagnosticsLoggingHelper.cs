@@ -1,5 +1,6 @@
 using System;
 using System.Net.Http;
+using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Logging.Models.LogFields;
 using JalleRio.Windows.Common.Logging.Utils;

@@ -1,9 +1,7 @@
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Logging.Models.LogFields;
-using JalleRio.Windows.Core.Base;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Models.Lorvino;
-using JalleRio.Windows.Core.Services.Models;
 
 namespace JalleRio.Windows.Core.Utils.Lorvino
 {

@@ -10,7 +10,6 @@ using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
-using JalleRio.Windows.Core.Interfaces.Platform.Dispatcher;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Interfaces.Sync;
 using JalleRio.Windows.Core.Models;

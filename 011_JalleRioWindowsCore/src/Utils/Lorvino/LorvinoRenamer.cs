@@ -8,7 +8,6 @@ using JalleRio.Windows.Common.Logging.Models.LogFields;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces;
-using JalleRio.Windows.Core.Interfaces.Platform.Dispatcher;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Interfaces.Sync;
 using JalleRio.Windows.Core.Models;

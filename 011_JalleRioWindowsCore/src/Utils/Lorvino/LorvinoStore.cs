@@ -7,8 +7,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
-using JalleRio.Windows.Core.Utils.Exceptions;
-using JalleRio.Windows.Core.Utils.Extensions;
 using JalleRio.Windows.Common;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.IO;
@@ -16,16 +14,10 @@ using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Logging.Models.LogFields;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Utils;
-using JalleRio.Windows.Common.Utils.Extensions;
 using System.IO;
 using JalleRio.Windows.Core.Models.Lorvino;
-using JalleRio.Windows.Core.Properties;
-using JalleRio.Windows.Core.ServicesImplementation.Lorvino.Messages;
 using JalleRio.Windows.Core.Utils.Sync;
 using JalleRio.Windows.Core.Utils.Logging;
-using JalleRio.Windows.Core.Utils.LorvinoContent.Multiroom;
-using JalleRio.Windows.Core.Utils.LorvinoContent;
-using JalleRio.Windows.Core.Utils.Json;
 
 namespace JalleRio.Windows.Core.Utils.Lorvino
 {

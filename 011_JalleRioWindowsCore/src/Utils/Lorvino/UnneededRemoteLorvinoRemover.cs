@@ -12,7 +12,6 @@ using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
-using JalleRio.Windows.Core.Models.ModelLocator;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 

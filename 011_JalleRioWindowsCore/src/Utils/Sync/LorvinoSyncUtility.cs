@@ -12,6 +12,7 @@ using JalleRio.Windows.Common.Logging.Models.LogFields;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Common.Services.Models;
+using JalleRio.Windows.Common.Services.Models.ServiceRequestResults;
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Font;
@@ -129,7 +130,7 @@ namespace JalleRio.Windows.Core.Utils.Sync
             }
         }
 
-        public virtual async Task<ServiceRequestResults.ServiceRequestResult<ServiceRequestResults.XmlUploadResult>> UploadXmlAsync(string lorvinoXmlContent, Oid remoteOid, string hash, CancellationToken cancellationToken)
+        public virtual async Task<ServiceRequestResult<XmlUploadResult>> UploadXmlAsync(string lorvinoXmlContent, Oid remoteOid, string hash, CancellationToken cancellationToken)
         {
             // The XML is zlib-compressed and Base64-encoded before upload. The hash is passed
             // through unchanged, so it must already match whatever the service expects.

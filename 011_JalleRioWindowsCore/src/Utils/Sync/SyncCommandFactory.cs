@@ -1,11 +1,9 @@
 using JalleRio.Windows.Common.Factory;
-using JalleRio.Windows.Common.Http;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Platform;
-using JalleRio.Windows.Core.Interfaces.Platform.HttpRequest;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Interfaces.Sync;
 using JalleRio.Windows.Core.Utils.Sync.CreationArgs;

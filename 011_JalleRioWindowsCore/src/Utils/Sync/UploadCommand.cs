@@ -5,15 +5,12 @@ using System.Linq;
 using System.Reactive.Subjects;
 using System.Threading.Tasks;
 using JalleRio.Windows.Common;
-using JalleRio.Windows.Common.Diagnostics;
-using JalleRio.Windows.Common.Extensions;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.IO;
 using JalleRio.Windows.Common.Interfaces.Media;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Logging.Models.LogFields;
 using JalleRio.Windows.Common.Models;
-using JalleRio.Windows.Common.Models.Media;
 using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Common.Services.Models.ServiceRequestResults;
 using JalleRio.Windows.Common.Services.Utils;
@@ -23,10 +20,8 @@ using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Interfaces.Sync;
 using JalleRio.Windows.Core.Models;
-using JalleRio.Windows.Core.Models.Media;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.Models.Sync;
-using JalleRio.Windows.Core.Providers;
 using JalleRio.Windows.Core.Utils.Lorvino;
 
 namespace JalleRio.Windows.Core.Utils.Sync
@@ -34,7 +29,6 @@ namespace JalleRio.Windows.Core.Utils.Sync
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
-    using JalleRio.Windows.Common.Models.Media;
     using JalleRio.Windows.Common.Services.Interfaces;
     using JalleRio.Windows.Core.Interfaces.Lorvino;
     using JalleRio.Windows.Core.Models;

@@ -163,5 +163,7 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         Crash,
 
         #endregion
+        [LogFieldValue("unrecognized")]
+        Unrecognized,
     }
 }
