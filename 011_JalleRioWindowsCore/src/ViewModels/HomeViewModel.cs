@@ -420,8 +420,8 @@ namespace JalleRio.Windows.Core.ViewModels
 
             this.structuredLogging.Log(ActionLogFieldValues.ToggleState, ObjectLogFieldValues.Logout);
             this.IsWaitingForLogout = true;
-            // Local presentations are not kept on logout.
-            await this.userAuthenticator.LogoutAsync(keepLocalPrezis: false);
+            // A logout asked for by the user is no session expiry.
+            await this.userAuthenticator.LogoutAsync(isSessionExpired: false);
             this.ActivateDefaultContentViewModel();
             this.IsWaitingForLogout = false;
         }

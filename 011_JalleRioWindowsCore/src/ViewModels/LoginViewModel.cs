@@ -17,7 +17,7 @@ namespace JalleRio.Windows.Core.ViewModels
     /// Base for the sign-in view model. It checks input, fails early when offline, and turns
     /// authentication results into UI state, logs and alert messages.
     /// </summary>
-    public abstract class LoginViewModel : ConductorItemBase, ILoginViewModel
+    public class LoginViewModel : ConductorItemBase, ILoginViewModel
     {
         private readonly ILoginLoggingHelper loginLoggingHelper;
         private readonly IConnectionHealthChecker connectionHealthChecker;
@@ -180,13 +180,13 @@ namespace JalleRio.Windows.Core.ViewModels
             this.loginLoggingHelper.LogLoginButtonPress();
 
             SetUIForLoginStarted();
-            this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.None, StatusLogFieldValues.Start);
+            this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.None, StatusLogFieldValues.Start, false);
 
             // When offline, the attempt is logged as a server error and the authenticator is not
             // called.
             if (!this.connectionHealthChecker.IsOnline)
             {
-                this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.None, StatusLogFieldValues.ServerError);
+                this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.None, StatusLogFieldValues.ServerError, false);
                 SetUIForOfflineLoginFailed();
                 return;
             }
@@ -198,6 +198,11 @@ namespace JalleRio.Windows.Core.ViewModels
         {
             this.loginLoggingHelper.LogForgotYourPasswordPress();
             this.uriNavigator.TryNavigateToForgotYourPasswordPage();
+        }
+
+        public void NavigateToPricingPage()
+        {
+            this.uriNavigator.TryNavigateToPricingPage();
         }
 
         public virtual void HandleLogin(AuthenticationResult result)

@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Common.Utils;
+using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
+using JalleRio.Windows.Core.Models.Platform;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 
 namespace JalleRio.Windows.Core.ViewModels.Dialogs
@@ -21,8 +23,8 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
         private bool isFeedbackSent;
         private bool isOnline;
 
-        public FeedbackDialogViewModel(ILocalizationManager localizationManager, IDesktopFeedbackService desktopFeedbackService, IConnectionHealthChecker connectionHealthChecker)
-            : base(localizationManager)
+        public FeedbackDialogViewModel(ILocalizableViewModelHelper localizableViewModelHelper, IDesktopFeedbackService desktopFeedbackService, IConnectionHealthChecker connectionHealthChecker)
+            : base(localizableViewModelHelper)
         {
             this.desktopFeedbackService = desktopFeedbackService;
             this.connectionHealthChecker = connectionHealthChecker;
@@ -62,11 +64,7 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
             }
         }
 
-        public override Common.Models.Lid ParentEditorWindowLid => null;
-
-        protected override void InitializeUI()
-        {
-        }
+        public override WindowId ParentWindowId => WindowId.MainWindow;
 
         public override void Dispose()
         {

@@ -27,5 +27,7 @@ namespace JalleRio.Windows.Core.ViewModels.Interfaces
         /// Gets or sets the whether the username textbox has focus.
         /// </summary>
         bool IsUserNameFocused { get; set; }
+
+        void NavigateToPricingPage();
     }
 }
