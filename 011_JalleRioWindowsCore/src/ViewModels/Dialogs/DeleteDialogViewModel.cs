@@ -1,8 +1,10 @@
 using System;
 using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
+using JalleRio.Windows.Core.Models.Platform;
 namespace JalleRio.Windows.Core.ViewModels.Dialogs
 {
     /// <summary>
@@ -11,9 +13,12 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
     /// </summary>
     public class DeleteDialogViewModel : CommonDialogViewModel<DeleteConfirmationResult>
     {
-        public DeleteDialogViewModel(ITranslationManager translationManager, ILocalizationManager localizationManager, string lorvinoTitle, Uri thumbnailUri, DeleteDialogType deleteDialogType)
-            : base(translationManager, localizationManager)
+        private readonly I18n i18n;
+
+        public DeleteDialogViewModel(ILocalizableViewModelHelper localizableViewModelHelper, I18n i18n, string lorvinoTitle, Uri thumbnailUri, DeleteDialogType deleteDialogType)
+            : base(localizableViewModelHelper)
         {
+            this.i18n = i18n;
             LorvinoTitle = lorvinoTitle;
             ThumbnailUri = thumbnailUri;
             DeleteDialogType = deleteDialogType;
@@ -28,9 +33,9 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 
         public DeleteDialogType DeleteDialogType { get; private set; }
 
-        public override Lid ParentEditorWindowLid => null;
+        public override WindowId ParentWindowId => WindowId.MainWindow;
 
-        protected override void InitializeUI()
+        private void InitializeUI()
         {
             switch (DeleteDialogType)
             {
@@ -56,24 +61,24 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 
             // The translation must hold a {0} placeholder for the title; a stray extra placeholder
             // makes String.Format throw a FormatException.
-            FirstTextLine = String.Format(translationManager.GetTranslation("DeleteLorvinoOnlineFirstLine"), LorvinoTitle);
-            SecondTextLine = translationManager.GetTranslation("DeleteLorvinoOnlineSecondLine");
+            FirstTextLine = i18n.DeleteLorvinoOnlineFirstLine(LorvinoTitle);
+            SecondTextLine = i18n.DeleteLorvinoOnlineSecondLine;
         }
 
 		private void InitializeOfflineUI()
 		{
 		    InitializeCommonUI();
 
-		    FirstTextLine = String.Format(translationManager.GetTranslation("DeleteLorvinoOfflineFirstLine"), LorvinoTitle);
-		    SecondTextLine = translationManager.GetTranslation("DeleteLorvinoOfflineSecondLine");
+		    FirstTextLine = i18n.DeleteLorvinoOfflineFirstLine(LorvinoTitle);
+		    SecondTextLine = i18n.DeleteLorvinoOfflineSecondLine;
 		}
 
         private void InitializeLocalUI()
         {
             InitializeCommonUI();
 
-            FirstTextLine = String.Format(translationManager.GetTranslation("DeleteLorvinoLocalFirstLine"), LorvinoTitle);
-            SecondTextLine = translationManager.GetTranslation("DeleteLorvinoLocalSecondLine");
+            FirstTextLine = i18n.DeleteLorvinoLocalFirstLine(LorvinoTitle);
+            SecondTextLine = i18n.DeleteLorvinoLocalSecondLine;
         }
 
         /// <summary>
@@ -85,11 +90,11 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
             LargeImage = ThumbnailUri;
             IsLargeImageShaded = false;
 
-            DialogTitle = String.Format(translationManager.GetTranslation("DeleteLorvinoTitle"), LorvinoTitle);
+            DialogTitle = i18n.DeleteLorvinoTitle(LorvinoTitle);
             IsDefaultButtonAvailable = true;
-            DefaultButtonText = translationManager.GetTranslation("DeleteLorvinoButton");
+            DefaultButtonText = i18n.DeleteLorvinoButton;
             IsFallbackButtonAvailable = true;
-            FallbackButtonText = translationManager.GetTranslation("CancelButton");
+            FallbackButtonText = i18n.CancelButton;
         }
 
 		public override DeleteConfirmationResult CreateNewResult(CommonUserAction result)

@@ -1,8 +1,10 @@
 using System;
 using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
+using JalleRio.Windows.Core.Models.Platform;
 
 namespace JalleRio.Windows.Core.ViewModels.Dialogs
 {
@@ -11,11 +13,14 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
     /// </summary>
     public class DeleteFolderDialogViewModel : CommonDialogViewModel<DeleteConfirmationResult>
     {
-        public DeleteFolderDialogViewModel(ITranslationManager translationManager,
-                                                       ILocalizationManager localizationManager,
+        private readonly I18n i18n;
+
+        public DeleteFolderDialogViewModel(ILocalizableViewModelHelper localizableViewModelHelper,
+                                                       I18n i18n,
                                                        string folderName)
-            : base(translationManager, localizationManager)
+            : base(localizableViewModelHelper)
         {
+            this.i18n = i18n;
             FolderName = folderName;
 
             InitializeUI();
@@ -26,9 +31,9 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
         /// <summary>
         /// This dialog is never tied to an editor window.
         /// </summary>
-        public override Lid ParentEditorWindowLid => null;
+        public override WindowId ParentWindowId => WindowId.MainWindow;
 
-        protected override void InitializeUI()
+        private void InitializeUI()
         {
             LargeImage = new Uri("../Assets/Images/Dialog/warningIcon.png", UriKind.Relative);
             IsLargeImageShaded = false;
@@ -36,18 +41,18 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
             // For example, a 130-character name is displayed as 103 characters.
             var maxLength = 100;
             var displayFolderName = FolderName.Length > maxLength ? FolderName.Substring(0, maxLength) + "..." : FolderName;
-            DialogTitle = string.Format(translationManager.GetTranslation(Texts.DeleteFolderTitle), displayFolderName);
+            DialogTitle = i18n.DeleteFolderTitle(displayFolderName);
 
             IsDefaultButtonAvailable = true;
-            DefaultButtonText = translationManager.GetTranslation(Texts.DeleteFolderDeleteButton);
+            DefaultButtonText = i18n.DeleteFolderDeleteButton;
 
             IsFallbackButtonAvailable = true;
-            FallbackButtonText = translationManager.GetTranslation(Texts.CancelButton);
+            FallbackButtonText = i18n.CancelButton;
 
-            FirstTextLine = translationManager.GetTranslation(Texts.DeleteFolderTextLine1);
+            FirstTextLine = i18n.DeleteFolderTextLine1;
             // The second line's translation is a format string that receives the synced-items text
             // as its argument.
-            SecondTextLine = string.Format(translationManager.GetTranslation(Texts.DeleteFolderTextLine2), translationManager.GetSyncedPrezisText());
+            SecondTextLine = i18n.DeleteFolderTextLine2(i18n.SyncedPrezis.Value);
         }
 
         public override DeleteConfirmationResult CreateNewResult(CommonUserAction result)

@@ -1,8 +1,10 @@
 using System;
 using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
+using JalleRio.Windows.Core.Models.Platform;
 using JalleRio.Windows.Core.Models.Lorvino;
 
 namespace JalleRio.Windows.Core.ViewModels.Dialogs
@@ -14,9 +16,13 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
     {
         private readonly LorvinoDescriptor lorvinoDescriptor;
 
-        public LorvinoDownloadFailureViewModel(ITranslationManager translationManager, ILocalizationManager localizationManager, LorvinoDescriptor lorvinoDescriptor, Uri thumbnailUri)
-            : base(translationManager, localizationManager)
+        private readonly I18n i18n;
+
+
+        public LorvinoDownloadFailureViewModel(ILocalizableViewModelHelper localizableViewModelHelper, I18n i18n, LorvinoDescriptor lorvinoDescriptor, Uri thumbnailUri)
+            : base(localizableViewModelHelper)
         {
+            this.i18n = i18n;
             this.lorvinoDescriptor = lorvinoDescriptor;
             ThumbnailUri = thumbnailUri;
 
@@ -25,30 +31,30 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 
         public Uri ThumbnailUri { get; private set; }
 
-        public override Lid ParentEditorWindowLid => lorvinoDescriptor.Lid;
+        public override WindowId ParentWindowId => WindowId.CreateLorvinoWindowId(lorvinoDescriptor.Lid) ?? WindowId.MainWindow;
 
         public LorvinoDescriptor LorvinoDescriptor => lorvinoDescriptor;
 
-        protected override void InitializeUI()
+        private void InitializeUI()
         {
             // The Lorvino's thumbnail is shown shaded, with the warning icon as the small overlay
             // image.
             LargeImage = ThumbnailUri;
             IsLargeImageShaded = true;
             SmallImage = new Uri("../Assets/Images/Dialog/warningIcon.png", UriKind.Relative);
-            DialogTitle = translationManager.GetTranslation(Texts.LorvinoDownloadFailDialogTitle);
-            FirstTextLine = translationManager.GetTranslation(Texts.LorvinoDownloadFailDialogTextLine1);
-            SecondTextLine = translationManager.GetTranslation(Texts.LorvinoDownloadFailDialogTextLine2);
+            DialogTitle = i18n.LorvinoDownloadFailDialogTitle;
+            FirstTextLine = i18n.LorvinoDownloadFailDialogTextLine1;
+            SecondTextLine = i18n.LorvinoDownloadFailDialogTextLine2;
 
             IsDefaultButtonAvailable = true;
-            DefaultButtonText = translationManager.GetTranslation(Texts.TryAgain);
+            DefaultButtonText = i18n.TryAgain;
 
             IsFallbackButtonAvailable = true;
             // "Edit anyway" is offered only for a copy that is already downloaded and has
             // coediting off. Otherwise the button just closes.
             FallbackButtonText = lorvinoDescriptor.IsDownloaded && !lorvinoDescriptor.LorvinoState.IsCoeditEnabled
-                                     ? translationManager.GetTranslation(Texts.EditAnyway)
-                                     : translationManager.GetTranslation(Texts.Close);
+                                     ? i18n.EditAnyway
+                                     : i18n.Close;
         }
 
         public override LorvinoSyncFailureDialogResult CreateNewResult(CommonUserAction result)

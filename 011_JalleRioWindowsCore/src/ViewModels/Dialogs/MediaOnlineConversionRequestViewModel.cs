@@ -1,5 +1,6 @@
 using System;
 using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
@@ -11,32 +12,35 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
     /// </summary>
     public class MediaOnlineConversionRequestViewModel : CommonDialogViewModel<AllowOnlineMediaConversionResult>
     {
-        public MediaOnlineConversionRequestViewModel(ITranslationManager translationManager, ILocalizationManager localizationManager, Lid lid)
-            : base(translationManager, localizationManager)
+        private readonly I18n i18n;
+
+        public MediaOnlineConversionRequestViewModel(ILocalizableViewModelHelper localizableViewModelHelper, I18n i18n, Lid lid)
+            : base(localizableViewModelHelper)
         {
+            this.i18n = i18n;
             // The editor id passed in becomes the parent window of this dialog. Null leaves the
             // dialog unparented.
-            ParentEditorWindowLid = lid;
+            ParentWindowId = WindowId.CreateLorvinoWindowId(lid);
 
             InitializeUI();
         }
 
-        public override Lid ParentEditorWindowLid { get; }
+        public override WindowId ParentWindowId { get; }
 
-        protected override void InitializeUI()
+        private void InitializeUI()
         {
             LargeImage = new Uri("../Assets/Images/Dialog/allowConversion.png", UriKind.Relative);
             IsLargeImageShaded = false;
-            DialogTitle = translationManager.GetTranslation(Texts.AllowInsertMediaWithConversionTitle);
+            DialogTitle = i18n.AllowInsertMediaWithConversionTitle;
 
-            FirstTextLine = translationManager.GetTranslation(Texts.AllowInsertMediaWithConversionTextLine1);
-            SecondTextLine = translationManager.GetTranslation(Texts.AllowInsertMediaWithConversionTextLine2);
+            FirstTextLine = i18n.AllowInsertMediaWithConversionTextLine1;
+            SecondTextLine = i18n.AllowInsertMediaWithConversionTextLine2;
 
             IsDefaultButtonAvailable = true;
-            DefaultButtonText = translationManager.GetTranslation(Texts.AllowButton);
+            DefaultButtonText = i18n.AllowButton;
 
             IsFallbackButtonAvailable = true;
-            FallbackButtonText = translationManager.GetTranslation(Texts.CancelButton);
+            FallbackButtonText = i18n.CancelButton;
         }
 
         public override AllowOnlineMediaConversionResult CreateNewResult(CommonUserAction result)

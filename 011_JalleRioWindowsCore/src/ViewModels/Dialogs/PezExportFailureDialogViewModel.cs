@@ -1,10 +1,12 @@
 using System;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
+using JalleRio.Windows.Core.Models.Platform;
 namespace JalleRio.Windows.Core.ViewModels.Dialogs
 {
     /// <summary>
@@ -12,9 +14,12 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
     /// </summary>
     public class PezExportFailureDialogViewModel : CommonDialogViewModel<PezExportFailureDialogResult>
     {
-        public PezExportFailureDialogViewModel(ITranslationManager translationManager, ILocalizationManager localizationManager, PezFileCreationError pezFileCreationError)
-            : base(translationManager, localizationManager)
+        private readonly I18n i18n;
+
+        public PezExportFailureDialogViewModel(ILocalizableViewModelHelper localizableViewModelHelper, I18n i18n, PezFileCreationError pezFileCreationError)
+            : base(localizableViewModelHelper)
         {
+            this.i18n = i18n;
             PezFileCreationError = pezFileCreationError;
 
             InitializeUI();
@@ -22,9 +27,9 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 
         public PezFileCreationError PezFileCreationError { get; private set; }
 
-        public override Lid ParentEditorWindowLid => null;
+        public override WindowId ParentWindowId => WindowId.MainWindow;
 
-        protected override void InitializeUI()
+        private void InitializeUI()
         {
             LargeImage = new Uri("../Assets/Images/Dialog/exportWarningIcon.png", UriKind.Relative);
             IsLargeImageShaded = false;
@@ -36,37 +41,37 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 
         private void SetErrorTextsForExportingLorvinoFailedDialog()
         {
-            string errorTitleCode;
-            string errorTextCode;
+            I18nString errorTitleCode;
+            I18nString errorTextCode;
 
             // Access denied reuses a title asking to choose another location; its message text is
             // still specific to write permission.
             switch (PezFileCreationError)
             {
                 case PezFileCreationError.AccessDenied:
-                    errorTitleCode = "PezExportChooseAnotherErrorTitle";
-                    errorTextCode = "PezExportNoPermissionToWriteFileErrorMessage";
+                    errorTitleCode = i18n.PezExportChooseAnotherErrorTitle;
+                    errorTextCode = i18n.PezExportNoPermissionToWriteFileErrorMessage;
                     break;
                 case PezFileCreationError.NoAvailableSpace:
-                    errorTitleCode = "PezExportNotEnoughDiskSpaceErrorTitle";
-                    errorTextCode = "PezExportNotEnoughDiskSpaceErrorMessage";
+                    errorTitleCode = i18n.PezExportNotEnoughDiskSpaceErrorTitle;
+                    errorTextCode = i18n.PezExportNotEnoughDiskSpaceErrorMessage;
                     break;
                 case PezFileCreationError.AssetNotFoundInRepo:
-                    errorTitleCode = "PezExportAssetNotFoundInRepoErrorTitle";
-                    errorTextCode = "PezExportAssetNotFoundInRepoErrorMessage";
+                    errorTitleCode = i18n.PezExportAssetNotFoundInRepoErrorTitle;
+                    errorTextCode = i18n.PezExportAssetNotFoundInRepoErrorMessage;
                     break;
                 default:
-                    errorTitleCode = "PezExportUnknownErrorTitle";
+                    errorTitleCode = i18n.PezExportUnknownErrorTitle;
                     // The key really is spelled this way, so the translation lookup has to use
                     // this exact spelling.
-                    errorTextCode = "PezExportUnkownErrorMessage";
+                    errorTextCode = i18n.PezExportUnkownErrorMessage;
                     break;
             }
 
-            DialogTitle = translationManager.GetTranslation(errorTitleCode);
-            FirstTextLine = translationManager.GetTranslation(errorTextCode);
+            DialogTitle = errorTitleCode;
+            FirstTextLine = errorTextCode;
             // Every export error fits in one line, so the second line is always empty.
-            SecondTextLine = string.Empty;
+            SecondTextLine = string.Empty.ToStaticI18nString();
         }
 
         private void SetButtonsForExportingLorvinoFailedDialog()
@@ -77,15 +82,15 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 
             if (PezFileCreationError == PezFileCreationError.AssetNotFoundInRepo)
             {
-                DefaultButtonText = translationManager.GetTranslation("ExportingLorvinoFailedDialogExportAnywayButton");
+                DefaultButtonText = i18n.ExportingLorvinoFailedDialogExportAnywayButton;
                 // Fallback opens the presentation so the user can fix the missing asset before
                 // exporting.
-                FallbackButtonText = translationManager.GetTranslation("ExportingLorvinoFailedDialogEditButton");
+                FallbackButtonText = i18n.ExportingLorvinoFailedDialogEditButton;
                 IsFallbackButtonAvailable = true;
             }
             else
             {
-                DefaultButtonText = translationManager.GetTranslation("ExportingLorvinoFailedDialogDefaultButton");
+                DefaultButtonText = i18n.ExportingLorvinoFailedDialogDefaultButton;
                 IsFallbackButtonAvailable = false;
             }
         }

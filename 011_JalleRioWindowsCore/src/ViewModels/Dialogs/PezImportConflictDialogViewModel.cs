@@ -1,8 +1,10 @@
 using System;
 using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
+using JalleRio.Windows.Core.Models.Platform;
 namespace JalleRio.Windows.Core.ViewModels.Dialogs
 {
     /// <summary>
@@ -11,9 +13,12 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
     /// </summary>
     public class PezImportConflictDialogViewModel : CommonDialogViewModel<PezImportConflictDialogResult>
     {
-        public PezImportConflictDialogViewModel(ITranslationManager translationManager, ILocalizationManager localizationManager, Uri thumbnailUri)
-            : base(translationManager, localizationManager)
+        private readonly I18n i18n;
+
+        public PezImportConflictDialogViewModel(ILocalizableViewModelHelper localizableViewModelHelper, I18n i18n, Uri thumbnailUri)
+            : base(localizableViewModelHelper)
         {
+            this.i18n = i18n;
             ThumbnailUri = thumbnailUri;
 
             InitializeUI();
@@ -21,20 +26,20 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 
         public Uri ThumbnailUri { get; private set; }
 
-        public override Lid ParentEditorWindowLid => null;
+        public override WindowId ParentWindowId => WindowId.MainWindow;
 
-        protected override void InitializeUI()
+        private void InitializeUI()
         {
             LargeImage = ThumbnailUri;
             IsLargeImageShaded = false;
-            DialogTitle = translationManager.GetTranslation("ImportConflictDialogTitle");
-            FirstTextLine = translationManager.GetTranslation("ImportConflictDialogTextFirstLine");
-            SecondTextLine = translationManager.GetTranslation("ImportConflictDialogTextSecondLine");
+            DialogTitle = i18n.ImportConflictDialogTitle;
+            FirstTextLine = i18n.ImportConflictDialogTextFirstLine;
+            SecondTextLine = i18n.ImportConflictDialogTextSecondLine;
 
             IsDefaultButtonAvailable = true;
-            DefaultButtonText = translationManager.GetTranslation("ImportConflictDialogOpenButton");
+            DefaultButtonText = i18n.ImportConflictDialogOpenButton;
             IsFallbackButtonAvailable = true;
-            FallbackButtonText = translationManager.GetTranslation("ImportConflictDialogImportButton");
+            FallbackButtonText = i18n.ImportConflictDialogImportButton;
         }
 
         /// <summary>

@@ -1,10 +1,12 @@
 using System;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
+using JalleRio.Windows.Core.Models.Platform;
 namespace JalleRio.Windows.Core.ViewModels.Dialogs
 {
     /// <summary>
@@ -12,9 +14,12 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
     /// </summary>
     public class PezImportFailureDialogViewModel : CommonDialogViewModel<PezImportFailureDialogResult>
     {
-        public PezImportFailureDialogViewModel(ITranslationManager translationManager, ILocalizationManager localizationManager, PezFileImportError pezFileImportError)
-            : base(translationManager, localizationManager)
+        private readonly I18n i18n;
+
+        public PezImportFailureDialogViewModel(ILocalizableViewModelHelper localizableViewModelHelper, I18n i18n, PezFileImportError pezFileImportError)
+            : base(localizableViewModelHelper)
         {
+            this.i18n = i18n;
             PezFileImportError = pezFileImportError;
 
             InitializeUI();
@@ -22,9 +27,9 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 
         public PezFileImportError PezFileImportError { get; private set; }
 
-        public override Lid ParentEditorWindowLid => null;
+        public override WindowId ParentWindowId => WindowId.MainWindow;
 
-        protected override void InitializeUI()
+        private void InitializeUI()
         {
             LargeImage = new Uri("../Assets/Images/Dialog/importWarningIcon.png", UriKind.Relative);
             IsLargeImageShaded = false;
@@ -41,16 +46,16 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
             switch (PezFileImportError)
             {
                 case PezFileImportError.AssetNotFoundInRepo:
-                    DialogTitle = translationManager.GetTranslation("PezImportAssetNotFoundInRepoErrorTitle");
-                    FirstTextLine = translationManager.GetTranslation("PezImportAssetNotFoundInRepoErrorMessage");
+                    DialogTitle = i18n.PezImportAssetNotFoundInRepoErrorTitle;
+                    FirstTextLine = i18n.PezImportAssetNotFoundInRepoErrorMessage;
                     // Cleared explicitly so no second line from a generic message is left in
                     // place.
-                    SecondTextLine = string.Empty;
+                    SecondTextLine = string.Empty.ToStaticI18nString();
                     break;
                 default:
-                    DialogTitle = translationManager.GetTranslation("ImportFailureTitle");
-                    FirstTextLine = translationManager.GetTranslation("ImportFailureDescriptionLine1");
-                    SecondTextLine = translationManager.GetTranslation("ImportFailureDescriptionLine2");
+                    DialogTitle = i18n.ImportFailureTitle;
+                    FirstTextLine = i18n.ImportFailureDescriptionLine1;
+                    SecondTextLine = i18n.ImportFailureDescriptionLine2;
                     break;
             }
         }
@@ -61,14 +66,14 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
             {
                 case PezFileImportError.AssetNotFoundInRepo:
                     IsFallbackButtonAvailable = true;
-                    DefaultButtonText = translationManager.GetTranslation("ImportLorvinoFailedDialogImportAnywayButton");
-                    FallbackButtonText = translationManager.GetTranslation("CancelButton");
+                    DefaultButtonText = i18n.ImportLorvinoFailedDialogImportAnywayButton;
+                    FallbackButtonText = i18n.CancelButton;
                     break;
                 default:
                     // For any other error there is nothing to choose, so only an OK button is
                     // shown, with no cancel.
                     IsFallbackButtonAvailable = false;
-                    DefaultButtonText = translationManager.GetTranslation("OK");
+                    DefaultButtonText = i18n.OK;
                     break;
             }
         }

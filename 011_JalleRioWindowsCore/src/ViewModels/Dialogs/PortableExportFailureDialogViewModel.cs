@@ -1,8 +1,10 @@
 using System;
 using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
+using JalleRio.Windows.Core.Models.Platform;
 
 namespace JalleRio.Windows.Core.ViewModels.Dialogs
 {
@@ -14,23 +16,27 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
     {
         private readonly PortableCreationResultKind kind;
 
-        public PortableExportFailureDialogViewModel(ITranslationManager translationManager, ILocalizationManager localizationManager, PortableCreationResultKind kind)
-            : base(translationManager, localizationManager)
+        private readonly I18n i18n;
+
+
+        public PortableExportFailureDialogViewModel(ILocalizableViewModelHelper localizableViewModelHelper, I18n i18n, PortableCreationResultKind kind)
+            : base(localizableViewModelHelper)
         {
+            this.i18n = i18n;
             this.kind = kind;
 
             InitializeUI();
         }
 
-        public override Lid ParentEditorWindowLid => null;
+        public override WindowId ParentWindowId => WindowId.MainWindow;
 
-        protected override void InitializeUI()
+        private void InitializeUI()
         {
             LargeImage = new Uri("../Assets/Images/Dialog/exportWarningIcon.png", UriKind.Relative);
             IsLargeImageShaded = false;
 
             IsDefaultButtonAvailable = true;
-            DefaultButtonText = translationManager.GetTranslation(Texts.OK);
+            DefaultButtonText = i18n.OK;
 
             SetErrorTextsForExportingLorvinoFailedDialog();
             SetButtonsForExportingLorvinoFailedDialog();
@@ -38,34 +44,34 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 
         private void SetErrorTextsForExportingLorvinoFailedDialog()
         {
-            string dialogTitle, firstTextLine;
+            I18nString dialogTitle, firstTextLine;
             // Each known failure kind picks its own title and message keys. Any other kind falls
             // back to the generic unknown-error texts.
             switch (kind)
             {
                 case PortableCreationResultKind.AccessDenied:
-                    dialogTitle = Texts.PezExportChooseAnotherErrorTitle;
-                    firstTextLine = Texts.PezExportNoPermissionToWriteFileErrorMessage;
+                    dialogTitle = i18n.PezExportChooseAnotherErrorTitle;
+                    firstTextLine = i18n.PezExportNoPermissionToWriteFileErrorMessage;
                     break;
                 case PortableCreationResultKind.NoAvailableSpace:
-                    dialogTitle = Texts.PezExportNotEnoughDiskSpaceErrorTitle;
-                    firstTextLine = Texts.PezExportNotEnoughDiskSpaceErrorMessage;
+                    dialogTitle = i18n.PezExportNotEnoughDiskSpaceErrorTitle;
+                    firstTextLine = i18n.PezExportNotEnoughDiskSpaceErrorMessage;
                     break;
                 case PortableCreationResultKind.AssetNotFoundInRepo:
-                    dialogTitle = Texts.PezExportAssetNotFoundInRepoErrorTitle;
-                    firstTextLine = Texts.PezExportAssetNotFoundInRepoErrorMessage;
+                    dialogTitle = i18n.PezExportAssetNotFoundInRepoErrorTitle;
+                    firstTextLine = i18n.PezExportAssetNotFoundInRepoErrorMessage;
                     break;
                 default:
-                    dialogTitle = Texts.PezExportUnknownErrorTitle;
-                    firstTextLine = Texts.PezExportUnkownErrorMessage;
+                    dialogTitle = i18n.PezExportUnknownErrorTitle;
+                    firstTextLine = i18n.PezExportUnkownErrorMessage;
                     break;
             }
 
             // The selected keys are translated only once, after the switch. The second line is
             // always empty.
-            DialogTitle = translationManager.GetTranslation(dialogTitle);
-            FirstTextLine = translationManager.GetTranslation(firstTextLine);
-            SecondTextLine = string.Empty;
+            DialogTitle = dialogTitle;
+            FirstTextLine = firstTextLine;
+            SecondTextLine = string.Empty.ToStaticI18nString();
         }
 
         private void SetButtonsForExportingLorvinoFailedDialog()
@@ -76,13 +82,13 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
             // kind shows a single acknowledge button.
             if (kind == PortableCreationResultKind.AssetNotFoundInRepo)
             {
-                DefaultButtonText = translationManager.GetTranslation(Texts.ExportingLorvinoFailedDialogExportAnywayButton);
-                FallbackButtonText = translationManager.GetTranslation(Texts.ExportingLorvinoFailedDialogEditButton);
+                DefaultButtonText = i18n.ExportingLorvinoFailedDialogExportAnywayButton;
+                FallbackButtonText = i18n.ExportingLorvinoFailedDialogEditButton;
                 IsFallbackButtonAvailable = true;
             }
             else
             {
-                DefaultButtonText = translationManager.GetTranslation(Texts.ExportingLorvinoFailedDialogDefaultButton);
+                DefaultButtonText = i18n.ExportingLorvinoFailedDialogDefaultButton;
                 IsFallbackButtonAvailable = false;
             }
         }

@@ -8,11 +8,13 @@ using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces;
+using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Logging;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Lorvino;
+using JalleRio.Windows.Core.Models.Platform;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 
 namespace JalleRio.Windows.Core.ViewModels.Dialogs
@@ -37,14 +39,14 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
         private Uri followLink;
         private bool isAnyErrorVisible;
 
-        public PresentDialogViewModel(ILocalizationManager localizationManager,
+        public PresentDialogViewModel(ILocalizableViewModelHelper localizableViewModelHelper,
                                       IClipboard clipboard,
                                       IShareService shareService,
                                       ILorvinoOpener lorvinoOpener,
                                       IConnectionHealthChecker connectionHealthChecker,
                                       IUriNavigator uriNavigator,
                                       IFollowLoggingHelper followLoggingHelper)
-            : base(localizationManager)
+            : base(localizableViewModelHelper)
         {
             this.clipboard = clipboard;
             this.shareService = shareService;
@@ -110,7 +112,7 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
         /// <summary>
         /// The dialog is parented to the editor window only when it was opened from that editor.
         /// </summary>
-        public override Lid ParentEditorWindowLid => showInEditorWindow ? LorvinoDescriptor.Lid : null;
+        public override WindowId ParentWindowId => showInEditorWindow ? WindowId.CreateLorvinoWindowId(LorvinoDescriptor.Lid) : WindowId.MainWindow;
 
         public void CloseAndRequestPresentRemotely()
         {
@@ -177,10 +179,6 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
             {
                 uriNavigator.TryNavigateToRemotePresentHelpArticle();
             }
-        }
-
-        protected override void InitializeUI()
-        {
         }
 
         public override PresentDialogResult CreateNewResult(PresentDialogUserAction userAction)

@@ -1,8 +1,10 @@
 using System;
 using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
+using JalleRio.Windows.Core.Models.Platform;
 
 namespace JalleRio.Windows.Core.ViewModels.Dialogs
 {
@@ -13,12 +15,16 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
     {
         private readonly Lid editorId;
 
-        public RemoveCurrentUserDialogViewModel(ITranslationManager translationManager,
-                                                     ILocalizationManager localizationManager,
+        private readonly I18n i18n;
+
+
+        public RemoveCurrentUserDialogViewModel(ILocalizableViewModelHelper localizableViewModelHelper,
+                                                     I18n i18n,
                                                      string lorvinoTitle,
                                                      Lid editorId)
-            : base(translationManager, localizationManager)
+            : base(localizableViewModelHelper)
         {
+            this.i18n = i18n;
             LorvinoTitle = lorvinoTitle;
             this.editorId = editorId;
 
@@ -32,31 +38,31 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
         /// <summary>
         /// A null editor id means the dialog has no parent editor window.
         /// </summary>
-        public override Lid ParentEditorWindowLid => editorId;
+        public override WindowId ParentWindowId => WindowId.CreateLorvinoWindowId(editorId) ?? WindowId.MainWindow;
 
-        protected override void InitializeUI()
+        private void InitializeUI()
         {
-            DialogTitle = translationManager.GetTranslation(Texts.ShareDialogRemoveFromLorvino);
+            DialogTitle = i18n.ShareDialogRemoveFromLorvino;
 
             LargeImage = new Uri("../Assets/Images/Dialog/warningIcon.png", UriKind.Relative);
 
             IsDefaultButtonAvailable = true;
-            DefaultButtonText = translationManager.GetTranslation(Texts.RemoveButton);
+            DefaultButtonText = i18n.RemoveButton;
 
             IsFallbackButtonAvailable = true;
-            FallbackButtonText = translationManager.GetTranslation(Texts.CancelButton);
+            FallbackButtonText = i18n.CancelButton;
 
             // Without an editor id, one general message is shown and the second line stays blank.
             // When opened from an editor, a two-line message is used instead.
             if (editorId == null)
             {
-                FirstTextLine = translationManager.GetTranslation(Texts.RemoveCurrentUserCollaboratorsMessage);
-                SecondTextLine = "";
+                FirstTextLine = i18n.RemoveCurrentUserCollaboratorsMessage;
+                SecondTextLine = string.Empty.ToStaticI18nString();
             }
             else
             {
-                FirstTextLine = translationManager.GetTranslation(Texts.RemoveCurrentUserCollaboratorsInEditorFirstLine);
-                SecondTextLine = translationManager.GetTranslation(Texts.RemoveCurrentUserCollaboratorsInEditorSecondLine);
+                FirstTextLine = i18n.RemoveCurrentUserCollaboratorsInEditorFirstLine;
+                SecondTextLine = i18n.RemoveCurrentUserCollaboratorsInEditorSecondLine;
             }
         }
 

@@ -1,8 +1,10 @@
 using System;
 using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
+using JalleRio.Windows.Core.Models.Platform;
 
 namespace JalleRio.Windows.Core.ViewModels.Dialogs
 {
@@ -12,24 +14,27 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
     /// </summary>
     public class TryingToOpenOrImportPezFileWithoutHavingLoggedInViewModel : CommonDialogViewModel<DialogResult>
     {
-        public TryingToOpenOrImportPezFileWithoutHavingLoggedInViewModel(ITranslationManager translationManager, ILocalizationManager localizationManager)
-            : base(translationManager, localizationManager)
+        private readonly I18n i18n;
+
+        public TryingToOpenOrImportPezFileWithoutHavingLoggedInViewModel(ILocalizableViewModelHelper localizableViewModelHelper, I18n i18n)
+            : base(localizableViewModelHelper)
         {
+            this.i18n = i18n;
             InitializeUI();
         }
 
-        public override Lid ParentEditorWindowLid => null;
+        public override WindowId ParentWindowId => WindowId.MainWindow;
 
-        protected override void InitializeUI()
+        private void InitializeUI()
         {
             LargeImage = new Uri("../Assets/Images/Dialog/warningIcon.png", UriKind.Relative);
             IsLargeImageShaded = false;
-            DialogTitle = translationManager.GetTranslation(Texts.TryingToOpenOrImportPezFileWithoutHavingLoggedInViewModelTitle);
-            FirstTextLine = translationManager.GetTranslation(Texts.TryingToOpenOrImportPezFileWithoutHavingLoggedInViewModelDescriptionLine1);
-            SecondTextLine = string.Empty;
+            DialogTitle = i18n.TryingToOpenOrImportPezFileWithoutHavingLoggedInViewModelTitle;
+            FirstTextLine = i18n.TryingToOpenOrImportPezFileWithoutHavingLoggedInViewModelDescriptionLine1;
+            SecondTextLine = string.Empty.ToStaticI18nString();
 
             IsDefaultButtonAvailable = true;
-            DefaultButtonText = translationManager.GetTranslation(Texts.OK);
+            DefaultButtonText = i18n.OK;
 
             IsFallbackButtonAvailable = false;
         }
