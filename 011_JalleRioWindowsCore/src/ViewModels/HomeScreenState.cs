@@ -51,7 +51,7 @@ namespace JalleRio.Windows.Core.ViewModels
 				switch (LorvinoFilterType)
 				{
 					case LorvinoFilterType.All:
-						return LorvinoListView == LorvinoListView.Synced
+						return LorvinoListView == LorvinoListView.SyncedPrezis
 							? LorvinoCreationPlacement.Synced
 							: LorvinoCreationPlacement.Local;
 					case LorvinoFilterType.Folder:

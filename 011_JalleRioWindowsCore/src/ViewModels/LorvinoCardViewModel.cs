@@ -1352,8 +1352,8 @@ namespace JalleRio.Windows.Core.ViewModels
                 NotifyOfPropertyChange(nameof(AutomationStatus));
             }));
             subscriptions.Add(
-                lorvinoDescriptor.OnPropertyChanges(x => x.ThumbnailUrl)
-                    .MergeToUnitObservable(
+                ReactiveExtensions.MergeToUnitObservable(
+                        lorvinoDescriptor.OnPropertyChanges(x => x.ThumbnailUrl),
                         lorvinoDescriptor.LorvinoState.SaveStateStream.Skip(1)
                             .Where(
                                 saveState => saveState == LorvinoSaveState.Saved))

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Caliburn.Micro;
 using JetBrains.Annotations;
 using JalleRio.Windows.Core.Interfaces.Sync;
 using JalleRio.Windows.Core.Interfaces;

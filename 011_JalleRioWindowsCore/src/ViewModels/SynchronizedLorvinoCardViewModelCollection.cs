@@ -13,7 +13,6 @@ using Caliburn.Micro;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.Threading;
 using JalleRio.Windows.Common.Models;
-using JalleRio.Windows.Common.Platform;
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Lorvino;

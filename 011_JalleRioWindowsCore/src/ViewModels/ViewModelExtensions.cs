@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Linq;
 using System.Linq.Expressions;
 using System.Reactive;
 using System.Reactive.Linq;
@@ -74,6 +76,30 @@ namespace JalleRio.Windows.Core.ViewModels
                 h => source.PropertyChanged -= h)
                 .Where(x => propertyNames.Contains(x.EventArgs.PropertyName))
                 .Select(a => Unit.Default);
+        }
+
+        /// <summary>
+        /// Sorts the collection in place with a stable sort, moving items so that bindings see each move.
+        /// </summary>
+        public static void Sort<T>(this ObservableCollection<T> collection, Comparison<T> comparison)
+        {
+            var sorted = collection.OrderBy(x => x, Comparer<T>.Create(comparison)).ToList();
+            for (var i = 0; i < sorted.Count; i++)
+            {
+                var oldIndex = collection.IndexOf(sorted[i]);
+                if (oldIndex != i)
+                {
+                    collection.Move(oldIndex, i);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Upper-cases the first letter, e.g. "français" becomes "Français".
+        /// </summary>
+        public static string Capitalize(this string value)
+        {
+            return string.IsNullOrEmpty(value) ? value : char.ToUpper(value[0]) + value.Substring(1);
         }
     }
 }

@@ -121,8 +121,8 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
                 return new AddLorvinoToFolderDialogResult();
 
             return new AddLorvinoToFolderDialogResult(
-                foldersToAddTo: foldersToChange.Where(p => p.IsSelected).Select(p => p.Fid),
-                foldersToRemoveFrom: foldersToChange.Where(p => !p.IsSelected).Select(p => p.Fid)
+                folderIdsToAdd: foldersToChange.Where(p => p.IsSelected).Select(p => p.Fid),
+                folderIdsToRemove: foldersToChange.Where(p => !p.IsSelected).Select(p => p.Fid)
             );
         }
 

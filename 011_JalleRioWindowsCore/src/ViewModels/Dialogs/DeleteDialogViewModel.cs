@@ -69,7 +69,7 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 		{
 		    InitializeCommonUI();
 
-		    FirstTextLine = i18n.DeleteLorvinoOfflineFirstLine(LorvinoTitle);
+		    FirstTextLine = i18n.DeleteLorvinoOfflineFirstLine;
 		    SecondTextLine = i18n.DeleteLorvinoOfflineSecondLine;
 		}
 
@@ -77,7 +77,7 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
         {
             InitializeCommonUI();
 
-            FirstTextLine = i18n.DeleteLorvinoLocalFirstLine(LorvinoTitle);
+            FirstTextLine = i18n.DeleteLorvinoLocalFirstLine;
             SecondTextLine = i18n.DeleteLorvinoLocalSecondLine;
         }
 

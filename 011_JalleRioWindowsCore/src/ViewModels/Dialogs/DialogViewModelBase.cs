@@ -7,7 +7,6 @@ using System.Reactive.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using Caliburn.Micro;
-using JalleRio.Windows.Core.Helpers;
 using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models.Dialog;

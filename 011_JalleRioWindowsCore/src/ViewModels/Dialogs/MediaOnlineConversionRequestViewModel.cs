@@ -4,6 +4,7 @@ using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
+using JalleRio.Windows.Core.Models.Platform;
 
 namespace JalleRio.Windows.Core.ViewModels.Dialogs
 {

@@ -134,7 +134,7 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
             var canceledButtons = buttons.Where(x => x.IsCancel).ToArray();
             selectedButton = canceledButtons.SingleOrDefault();
             IsDialogClosedUsingTheKeyboard = true;
-            DialogResult = selectedButton != null ? MessageBoxUserAction.Button : MessageBoxUserAction.Close;                       
+            DialogResult = selectedButton != null ? MessageBoxUserAction.Button : MessageBoxUserAction.Inconclusive;                       
         }
 
         /// <summary>
@@ -146,7 +146,7 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
             // plain close. The selected button is not set here.
             var canceledButtons = buttons.Count(x => x.IsCancel);
 
-            DialogResult = canceledButtons == 1 ? MessageBoxUserAction.Button : MessageBoxUserAction.Close;
+            DialogResult = canceledButtons == 1 ? MessageBoxUserAction.Button : MessageBoxUserAction.Inconclusive;
         }
 
         public override WindowId ParentWindowId => parentWindowId;

@@ -16,6 +16,7 @@ using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
+using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.Utils;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
@@ -83,9 +84,9 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
             get { return this.selectedFilter; }
             set
             {
-                // A filter whose FilterType is Predefined can never become the selection; null is
-                // still accepted so logout can clear it.
-                if (this.selectedFilter != value && (value == null || value.FilterType != FilterType.Predefined))
+                // A filter whose FilterType is None (a separator or the new-folder entry) can never
+                // become the selection; null is still accepted so logout can clear it.
+                if (this.selectedFilter != value && (value == null || value.FilterType != LorvinoFilterType.None))
                 {
                     this.selectedFilter = value;
                     this.NotifyOfPropertyChange("SelectedFilter");

@@ -9,7 +9,7 @@ namespace JalleRio.Windows.Core.ViewModels.Interfaces
     /// contract, so implementers need no Export attribute of their own.
     /// </summary>
     [InheritedExport]
-    public interface ILorvinoFilterListViewModel : IObservableCollection<ILorvinoFilterViewModel>
+    public interface ILorvinoFilterListViewModel : IObservableCollection<ILorvinoFilterViewModel>, System.IDisposable
     {
         ILorvinoFilterViewModel SelectedFilter { get; set; }
         bool IsCreatingFolder { get; set; }

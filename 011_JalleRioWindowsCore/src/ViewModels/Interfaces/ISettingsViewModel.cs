@@ -9,7 +9,7 @@ namespace JalleRio.Windows.Core.ViewModels.Interfaces
     /// checks.
     /// </summary>
     [InheritedExport]
-    public interface ISettingsViewModel : IConductorItemViewModel, IApplicationUpdateStatus
+    public interface ISettingsViewModel : IConductorItemViewModel, IApplicationUpdateStatus, System.IDisposable
     {
         /// <summary>
         /// Licence and account values are exposed as display strings, so formatting happens before
