@@ -22,7 +22,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
         }
 
         /// <summary>
-        /// Loading reports only a status; the error value stays None.
+        /// Loading reports only a status; the error value stays Nothing.
         /// </summary>
         public void LogLoadLorvinoFontList(StatusLogFieldValues statusValue)
         {
@@ -34,7 +34,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
         public void LogDownloadLorvinoFontList(StatusLogFieldValues statusValue)
         {
             // A plain status call records no error value, even when the status is Fail.
-            LogDownloadLorvinoFontList(statusValue, ErrorLogFieldValues.None);
+            LogDownloadLorvinoFontList(statusValue, ErrorLogFieldValues.Nothing);
 		}
 
 		/// <summary>
@@ -82,7 +82,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
         /// Null additional fields means the entry gets no count fields at all.
         /// </summary>
         private void LogCheckFontList(StatusLogFieldValues statusValue, ILogField[] additionalLogFields = null, 
-                                      ErrorLogFieldValues errorValue = ErrorLogFieldValues.None, string customErrorMessage = null)
+                                      ErrorLogFieldValues errorValue = ErrorLogFieldValues.Nothing, string customErrorMessage = null)
         {
 			var logEntry = logObjectFactory.CreateLogEntry(ActionLogFieldValues.Check, ObjectLogFieldValues.LorvinoFontList,
                                                            TriggerLogFieldValues.Load);
@@ -101,7 +101,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
         /// log level.
         /// </summary>
         private void LogWithStatusValue(ILogEntry logEntry, StatusLogFieldValues statusValue, 
-                                        ErrorLogFieldValues errorValue = ErrorLogFieldValues.None, string customErrorMessage = null)
+                                        ErrorLogFieldValues errorValue = ErrorLogFieldValues.Nothing, string customErrorMessage = null)
         {
             logEntry.AddStatus(statusValue, logObjectFactory);
             logEntry.AddErrorInfoBasedOnStatus(statusValue, errorValue, customErrorMessage, logObjectFactory);
