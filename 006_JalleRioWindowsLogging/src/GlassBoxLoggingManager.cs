@@ -52,7 +52,7 @@ namespace JalleRio.Windows.Logging
                 PlatformEventSource = new GlassBoxPlatformEventSource(),
                 UserAttribues = new GlassBoxLogUserData
                 {
-                    SessionId = this.PlatformInformation.SessionId
+                    SessionId = this.glassBoxSessionIdProvider.SessionId
                 },
                 CoreAttributes = new GlassBoxLogCore
                 {
@@ -77,16 +77,16 @@ namespace JalleRio.Windows.Logging
             return glassBoxLogLine;
         }
 
-        internal void Log(object payload, CoreType coreType, CoreEventType eventType, CoreEventSource eventSource, int lineId, LogLevel logLevel)
+        internal void Log(object payload, CoreType type, CoreEventType event_type, CoreEventSource event_source, int schema_id, LogLevel level)
         {
             // Milliseconds since 1970 in UTC, truncated to a whole number by the cast.
             long utcMilliseconds = (long)this.UtcNow.ToMillisecondsFrom1970();
 
             // Activity is reported before the line is built, using the same timestamp the line
             // will carry as ClientTime.
-            this.glassBoxSessionIdProvider.ProcessActivity(coreType, utcMilliseconds);
+            this.glassBoxSessionIdProvider.ProcessActivity(type, utcMilliseconds);
 
-            GlassBoxLogLine logLineObject = this.CreateLogLine(payload, coreType, eventType, eventSource, lineId, utcMilliseconds);
+            GlassBoxLogLine logLineObject = this.CreateLogLine(payload, type, event_type, event_source, schema_id, utcMilliseconds);
             var jsonString = this.SerializationHelper.Serialize(logLineObject);
             // A failed serialization comes back as null; the line is dropped quietly instead of
             // writing an empty entry.
@@ -95,7 +95,7 @@ namespace JalleRio.Windows.Logging
             }
 
             // A log level with no matching case writes nothing.
-            switch (logLevel)
+            switch (level)
             {
                 case LogLevel.Debug:
                     this.logger.Debug(LogType.GlassBox, jsonString);

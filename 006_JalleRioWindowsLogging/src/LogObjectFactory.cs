@@ -1,5 +1,6 @@
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Logging.Models;
+using LogFields = JalleRio.Windows.Common.Logging.Models.LogFields;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Logging.Models;
 

@@ -1,6 +1,7 @@
 using System;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Logging.Models;
+using LogFields = JalleRio.Windows.Common.Logging.Models.LogFields;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Logging.Models;
 
@@ -75,7 +76,7 @@ namespace JalleRio.Windows.Logging
                 {
                     // Compares the current user's id with the given owner id; equal means Owned,
                     // otherwise Foreign.
-                    var isCreatedByUser = userId == ownerId ? LogFields.LorvinoOwnerShipLogFieldValues.Owned : LogFields.LorvinoOwnerShipLogFieldValues.Foreign;
+                    var isCreatedByUser = userId == ownerId ? LogFields.LorvinoOwnerShipLogFieldValues.Owned : LogFields.LorvinoOwnerShipLogFieldValues.Shared;
                     AddField("lorvino_ownership", isCreatedByUser);
                 }
                 
