@@ -43,31 +43,31 @@ namespace JalleRio.Windows.Logging
             string logString = CreateLogString(logEntry, additionalLogFields);
             // The null-conditional means calls before Initialize build the string but write
             // nothing.
-            this.logger?.Info(LogType.Debug, logString);
+            this.logger?.Info(LogType.Structured, logString);
         }
 
         public void Warn(ILogEntry logEntry, params ILogField[] additionalLogFields)
         {
             string logString = CreateLogString(logEntry, additionalLogFields);
-            this.logger?.Warn(LogType.Debug, logString);
+            this.logger?.Warn(LogType.Structured, logString);
         }
 
         public void Debug(ILogEntry logEntry, params ILogField[] additionalLogFields)
         {
             string logString = CreateLogString(logEntry, additionalLogFields);
-            this.logger?.Debug(LogType.Debug, logString);
+            this.logger?.Debug(LogType.Structured, logString);
         }
 
         public void Error(ILogEntry logEntry, params ILogField[] additionalLogFields)
         {
             string logString = CreateLogString(logEntry, additionalLogFields);
-            this.logger?.Error(LogType.Debug, logString);
+            this.logger?.Error(LogType.Structured, logString);
         }
 
         public void Fatal(ILogEntry logEntry, params ILogField[] additionalLogFields)
         {
             string logString = CreateLogString(logEntry, additionalLogFields);
-            this.logger?.Fatal(LogType.Debug, logString);
+            this.logger?.Fatal(LogType.Structured, logString);
         }
 
         /// <summary>

@@ -75,7 +75,7 @@ namespace JalleRio.Windows.Logging
                 {
                     // Compares the current user's id with the given owner id; equal means Owned,
                     // otherwise Foreign.
-                    var isCreatedByUser = userId == ownerId ? LogFields.LorvinoOwnerShipLogFieldValues.Owned : LogFields.LorvinoOwnerShipLogFieldValues.Foreign;
+                    var isCreatedByUser = userId == ownerId ? LogFields.LorvinoOwnerShipLogFieldValues.Owned : LogFields.LorvinoOwnerShipLogFieldValues.Shared;
                     AddField("lorvino_ownership", isCreatedByUser);
                 }
                 

@@ -86,7 +86,7 @@ namespace JalleRio.Windows.FakeServices
 				// given number of times, so the retry path gets exercised.
 				if (TestUsers.I.CurrentUser == "pitch-template-with-org-templates-retry" && FakeTemplateService.GettingTemplatesJsonCounter == 2)
 				{
-					return await Task.FromResult(MediaDownloadResult.RequestError);
+					return await Task.FromResult(MediaDownloadResult.Failed);
 				}
 				await FakeTemplateAssetDownload(url, filePath, token);
 			}
@@ -103,7 +103,7 @@ namespace JalleRio.Windows.FakeServices
 			}
 
 			// This reports success even when nothing was written for an unmapped URL.
-			return await Task.FromResult(MediaDownloadResult.Ok);
+			return await Task.FromResult(MediaDownloadResult.Success);
 		}
 
 		/// <summary>

@@ -12,7 +12,7 @@ namespace JalleRio.Windows.FakeServices
 	{
 		public async Task<MediaDownloadResult> DownloadAndSaveFontAsync(string fontsFolderPath, string fontName, CancellationToken cancellationToken)
 		{
-			return await Task.FromResult(MediaDownloadResult.Ok);
+			return await Task.FromResult(MediaDownloadResult.Success);
 		}
 	}
 }

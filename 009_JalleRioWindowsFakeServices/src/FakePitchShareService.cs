@@ -86,7 +86,7 @@ namespace JalleRio.Windows.FakeServices
 		{
 			if (email == "malacath@ashpit.com")
 			{
-				return Task.FromResult(new AddPitchLorvinoCollaboratorResult { Result = AddPitchLorvinoCollaboratorResultType.NoPermission});
+				return Task.FromResult(new AddPitchLorvinoCollaboratorResult { Result = AddPitchLorvinoCollaboratorResultType.Failed});
 			}
 			return Task.FromResult(new AddPitchLorvinoCollaboratorResult
 			{
@@ -96,7 +96,7 @@ namespace JalleRio.Windows.FakeServices
 					FirstName = "Thadon,",
 					LastName = "duke of Mania"
 				},
-				Result = AddPitchLorvinoCollaboratorResultType.Ok
+				Result = AddPitchLorvinoCollaboratorResultType.Success
 			});
 		}
 
@@ -111,7 +111,7 @@ namespace JalleRio.Windows.FakeServices
 			// This address is refused as a commenter, although it is already listed as a viewer.
 			if (email == "relmyna@shiveringisles.com")
 			{
-				return Task.FromResult(new AddPitchLorvinoCollaboratorResult { Result = AddPitchLorvinoCollaboratorResultType.NoPermission });
+				return Task.FromResult(new AddPitchLorvinoCollaboratorResult { Result = AddPitchLorvinoCollaboratorResultType.Failed });
 			}
 			// Commenters and viewers otherwise reuse the collaborator result, including its
 			// NoPermission case.
@@ -134,8 +134,8 @@ namespace JalleRio.Windows.FakeServices
 			{
 				return Task.FromResult(new PitchOrganizationInformation
 				{
-					CanComment = permission == ContributionType.EditOrganization || permission == ContributionType.CommentOrganization,
-					CanEdit = permission == ContributionType.EditOrganization,
+					CanComment = permission == ContributionType.Editor || permission == ContributionType.Commenter,
+					CanEdit = permission == ContributionType.Editor,
 					CanView = true,
 					OrganizationId = 42,
 					OrganizationMemberCount = 100,

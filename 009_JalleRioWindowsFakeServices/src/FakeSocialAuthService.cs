@@ -43,7 +43,7 @@ namespace JalleRio.Windows.FakeServices
                 return Task.FromResult(new GoogleAuthResponse
                 {
                     IsSucceeded = false,
-                    ErrorReason = GoogleAuthErrorReasons.GoogleAccountNotRegisteredAtLorvino
+                    ErrorReason = GoogleAuthErrorReasons.AssociationInitiated
                 });
             }
 
@@ -52,7 +52,7 @@ namespace JalleRio.Windows.FakeServices
                 return Task.FromResult(new GoogleAuthResponse
                 {
                     IsSucceeded = false,
-                    ErrorReason = GoogleAuthErrorReasons.UserNotRegisteredAssociatedGoogleAccount
+                    ErrorReason = GoogleAuthErrorReasons.UserDoesNotExist
                 });
             }
 
@@ -60,7 +60,7 @@ namespace JalleRio.Windows.FakeServices
             return Task.FromResult(new GoogleAuthResponse
             {
                 IsSucceeded = false,
-                ErrorReason = GoogleAuthErrorReasons.Unknown
+                ErrorReason = GoogleAuthErrorReasons.Other
             });
         }
 

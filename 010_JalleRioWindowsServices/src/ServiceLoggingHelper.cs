@@ -46,7 +46,7 @@ namespace JalleRio.Windows.Services
         /// </summary>
         public void LogDeployFontsFailed(ErrorLogFieldValues errorValue, string fontName, string customErrorMessage = null)
         {
-            LogDeployFonts(StatusLogFieldValues.Error, fontName, errorValue, customErrorMessage);
+            LogDeployFonts(StatusLogFieldValues.Failed, fontName, errorValue, customErrorMessage);
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace JalleRio.Windows.Services
         {
             // Authentication entries are built like font entries, with the auth_phase field and
             // the HTTP status code added before logging.
-            var logEntry = logObjectFactory.CreateLogEntry(ActionLogFieldValues.Authenticate, ObjectLogFieldValues.User, TriggerLogFieldValues.Ui);
+            var logEntry = logObjectFactory.CreateLogEntry(ActionLogFieldValues.Authentication, ObjectLogFieldValues.User, TriggerLogFieldValues.User);
             logEntry.AddField(logObjectFactory, "auth_phase", authenticationPhaseValue);
 
             logEntry.AddStatus(statusValue, logObjectFactory);
@@ -81,7 +81,7 @@ namespace JalleRio.Windows.Services
         /// </summary>
         public void LogLoginWithUserNameAndPasswordAsync(bool isSuccess, ErrorLogFieldValues possibleError, HttpStatusCode? httpStatusCode)
         {
-            var status = isSuccess ? StatusLogFieldValues.Success : StatusLogFieldValues.Error;
+            var status = isSuccess ? StatusLogFieldValues.Successful : StatusLogFieldValues.Failed;
             var error = isSuccess ? ErrorLogFieldValues.None : possibleError;
 
             // Login phase only; no custom message is recorded, and the HTTP status code is passed
@@ -91,7 +91,7 @@ namespace JalleRio.Windows.Services
 
         private void LogDeployFonts(StatusLogFieldValues statusValue, string fontName, ErrorLogFieldValues errorValue, string customErrorMessage = null)
         {
-            var logEntry = logObjectFactory.CreateLogEntry(ActionLogFieldValues.Deploy, ObjectLogFieldValues.Font, TriggerLogFieldValues.Ui);
+            var logEntry = logObjectFactory.CreateLogEntry(ActionLogFieldValues.Deploy, ObjectLogFieldValues.Font, TriggerLogFieldValues.User);
             // A null font name is written as an empty string, so the fontname field is always
             // present on the entry.
             logEntry.AddField(logObjectFactory.CreateLogField("fontname", fontName ?? string.Empty));

@@ -173,14 +173,14 @@ namespace NorbeTia.ViewModels
                 // The online side has changes and the local side does not, so the online version
                 // is downloaded and replaces what is open.
                 case CoreCoeditConflictState.DownloadOnlineVersion:
-                    structuredLogging.Create(ActionLogFieldValues.CoeditOnlineChanges, ObjectLogFieldValues.Presentation, TriggerLogFieldValues.System).WithLorvinoIds(LorvinoDescriptor).Log();
+                    structuredLogging.Create(ActionLogFieldValues.CoeditOnlineChanges, ObjectLogFieldValues.Presentation, TriggerLogFieldValues.Machine).WithLorvinoIds(LorvinoDescriptor).Log();
                     HideCoeditNotificationSidebar();
                     await editorStateMachine.StartDownloading(this);
                     break;
 
                 // The reverse case: only local edits exist, so they are uploaded.
                 case CoreCoeditConflictState.UploadOfflineVersion:
-                    structuredLogging.Create(ActionLogFieldValues.Upload, ObjectLogFieldValues.Presentation, TriggerLogFieldValues.System).WithLorvinoIds(LorvinoDescriptor).Log();
+                    structuredLogging.Create(ActionLogFieldValues.Upload, ObjectLogFieldValues.Presentation, TriggerLogFieldValues.Machine).WithLorvinoIds(LorvinoDescriptor).Log();
                     HideCoeditNotificationSidebar();
                     await editorStateMachine.StartUploadingCoeditOfflineChanges(this);
                     break;
@@ -203,7 +203,7 @@ namespace NorbeTia.ViewModels
         /// </summary>
         public async Task DiscardLocalChangesOfCoeditLorvinoAsync()
         {
-            structuredLogging.Create(ActionLogFieldValues.CoeditApplyOnlineChangesOnly, ObjectLogFieldValues.Presentation, TriggerLogFieldValues.System).WithLorvinoIds(LorvinoDescriptor).Log();
+            structuredLogging.Create(ActionLogFieldValues.CoeditApplyOnlineChangesOnly, ObjectLogFieldValues.Presentation, TriggerLogFieldValues.Machine).WithLorvinoIds(LorvinoDescriptor).Log();
             await editorStateMachine.StartDownloading(this);
         }
 

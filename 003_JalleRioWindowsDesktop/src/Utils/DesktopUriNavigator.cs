@@ -133,11 +133,11 @@ namespace JalleRio.Windows.Desktop.Utils
                 // Process.Start on a url hands it to the default browser through the shell.
                 StartProcess(uri);
 
-                LogTryNavigate(uri, StatusLogFieldValues.Success);
+                LogTryNavigate(uri, StatusLogFieldValues.Successful);
             }
             catch (Exception ex)
             {
-                LogTryNavigate(uri, StatusLogFieldValues.Failure, ex);
+                LogTryNavigate(uri, StatusLogFieldValues.Failed, ex);
             }
         }
 

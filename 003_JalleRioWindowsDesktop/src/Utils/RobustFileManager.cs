@@ -245,7 +245,7 @@ namespace JalleRio.Windows.Desktop.Utils
             }
             catch
             {
-                structuredLogging.Create(ActionLogFieldValues.WriteTextFile, ObjectLogFieldValues.File, TriggerLogFieldValues.System)
+                structuredLogging.Create(ActionLogFieldValues.WriteTextFile, ObjectLogFieldValues.File, TriggerLogFieldValues.Machine)
                     .WithField("write_text_file_step", currentStep)
                     .LogError();
                 throw;
@@ -343,7 +343,7 @@ namespace JalleRio.Windows.Desktop.Utils
             }
             catch
             {
-                structuredLogging.Create(ActionLogFieldValues.RecoverFromWriteFaliure, ObjectLogFieldValues.File, TriggerLogFieldValues.System)
+                structuredLogging.Create(ActionLogFieldValues.RecoverFromWriteFaliure, ObjectLogFieldValues.File, TriggerLogFieldValues.Machine)
                     .WithField("recover_from_write_faliure_step", currentStep)
                     .LogError();
                 throw;

@@ -101,7 +101,7 @@ namespace JalleRio.Windows.Desktop.Utils
         {
             try
             {
-                CreateDownloadLorvinoPreviewsLogEntry().LogWithStatus(StatusLogFieldValues.Start);
+                CreateDownloadLorvinoPreviewsLogEntry().LogWithStatus(StatusLogFieldValues.Started);
 
                 // Each download goes to a new GUID-named file, so an older cached thumbnail stays
                 // readable until a later lookup removes it.
@@ -111,7 +111,7 @@ namespace JalleRio.Windows.Desktop.Utils
 
                 if (downloadResult.Succeeded())
                 {
-                    CreateDownloadLorvinoPreviewsLogEntry().LogWithStatus(StatusLogFieldValues.Succeed);
+                    CreateDownloadLorvinoPreviewsLogEntry().LogWithStatus(StatusLogFieldValues.Successful);
                     return CreateUri(filePath);
                 }
 

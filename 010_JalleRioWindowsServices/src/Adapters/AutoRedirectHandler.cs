@@ -181,7 +181,7 @@ namespace JalleRio.Windows.Services.Adapters
 			var newSessionData = response.GetSessionData();
 			switch (newSessionData.IsLoggedIn())
 			{
-				case SessionLoggedInStatus.LoggedInWithNewSessionId:
+				case SessionLoggedInStatus.LoggedIn:
 					RefreshAuthCookieAndReplaceForRedirectedRequest(request, newSessionData);
 					break;
 				case SessionLoggedInStatus.LoggedOut:
@@ -216,7 +216,7 @@ namespace JalleRio.Windows.Services.Adapters
 
 			var augmentedCookies = cookieContainer.GetCookies(RemoteUrls.BaseUri)
 												  .Cast<Cookie>()
-												  .Where(p => p.Name != ((PreferencesStorageKeys)PreferencesStorageKeys.AuthToken).Description() && p.Name != ((PreferencesStorageKeys)PreferencesStorageKeys.AuthSession).Description())
+												  .Where(p => p.Name != ((PreferencesStorageKeys)PreferencesStorageKeys.LorvinoAuth).Description() && p.Name != ((PreferencesStorageKeys)PreferencesStorageKeys.AuthSessionId).Description())
 												  .Union(new[] { lorvino_auth, lorvino_session });
 
 			var newCookieContainer = new CookieContainer();

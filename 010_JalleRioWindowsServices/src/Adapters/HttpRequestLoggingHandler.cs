@@ -39,7 +39,7 @@ namespace JalleRio.Windows.Services.Adapters
 
 			try
 			{
-				LogIfNotIgnoredUrl(url, StatusLogFieldValues.Start);
+				LogIfNotIgnoredUrl(url, StatusLogFieldValues.Started);
 				// A token already cancelled is logged as a cancel without sending anything.
 				cancellationToken.ThrowIfCancellationRequested();
 
@@ -51,12 +51,12 @@ namespace JalleRio.Windows.Services.Adapters
 					throw new HttpResponseMessageNullException();
 				}
 
-				LogIfNotIgnoredUrl(url, StatusLogFieldValues.Success, (int) result.StatusCode);
+				LogIfNotIgnoredUrl(url, StatusLogFieldValues.Successful, (int) result.StatusCode);
 				return result;
 			}
 			catch (OperationCanceledException)
 			{
-				LogIfNotIgnoredUrl(url, StatusLogFieldValues.Cancel);
+				LogIfNotIgnoredUrl(url, StatusLogFieldValues.Cancelled);
 				throw;
 			}
 			catch (Exception exception)
@@ -69,7 +69,7 @@ namespace JalleRio.Windows.Services.Adapters
 				CreateHttpRequestLogEntry(url)
 					.WithExceptionInformationIfNotNull(exception)
 					.WithConditionalField("web_exception_status", webException?.Status)
-					.LogWithStatus(StatusLogFieldValues.Failure);
+					.LogWithStatus(StatusLogFieldValues.Failed);
 
 				throw;
 			}
@@ -94,7 +94,7 @@ namespace JalleRio.Windows.Services.Adapters
 		private IStructuredLogEntry CreateHttpRequestLogEntry(string url)
 		{
 			return this.structuredLogging
-				.CreateLogEntry(ActionLogFieldValues.SendHttpRequest, ObjectLogFieldValues.HttpRequest, TriggerLogFieldValues.Ui)
+				.CreateLogEntry(ActionLogFieldValues.Send, ObjectLogFieldValues.HttpRequest, TriggerLogFieldValues.User)
 				.AddField("url", url);
 		}
 	}

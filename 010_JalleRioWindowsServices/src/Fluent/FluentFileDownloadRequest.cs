@@ -143,7 +143,7 @@ namespace JalleRio.Windows.Services.Fluent
                 {
                     throw;
                 }
-                return MediaDownloadResult.Error;
+                return MediaDownloadResult.Failed;
             }
         }
 

@@ -429,7 +429,7 @@ namespace JalleRio.Windows.Services.Fluent {
 		}
 
 		public void LogCannotParseResponse(HttpRequestMessage requestMessage, string responseString) {
-			this.structuredLogging.Create(ActionLogFieldValues.Api, ObjectLogFieldValues.RestClientResponse, TriggerLogFieldValues.ResponseParsing)
+			this.structuredLogging.Create(ActionLogFieldValues.Parse, ObjectLogFieldValues.Response, TriggerLogFieldValues.Machine)
 				.AddField("url", requestMessage.RequestUri.ToString())
 				.AddField("response_string", responseString)
 				.Log();
@@ -461,7 +461,7 @@ namespace JalleRio.Windows.Services.Fluent {
 		}
 
 		private void LogResponseStringIsNullOrWhiteSpace(HttpRequestMessage requestMessage) {
-			this.structuredLogging.Create(ActionLogFieldValues.ApiResponseExpected, ObjectLogFieldValues.RestClient, TriggerLogFieldValues.ResponseReading)
+			this.structuredLogging.Create(ActionLogFieldValues.Receive, ObjectLogFieldValues.NullOrWhiteSpaceResponseString, TriggerLogFieldValues.Machine)
 				.AddField("url", requestMessage.RequestUri.ToString())
 				.Log();
 		}

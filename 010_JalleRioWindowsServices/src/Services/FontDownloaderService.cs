@@ -24,7 +24,7 @@ namespace JalleRio.Windows.Services.Services
         {
             // Starts as Error so an empty argument, an empty mirror list or a swallowed exception
             // all return Error.
-            var downloadResult = MediaDownloadResult.Error;
+            var downloadResult = MediaDownloadResult.Failed;
             if (string.IsNullOrEmpty(fontName) || string.IsNullOrEmpty(fontsFolderPath))
             {
                 return downloadResult;

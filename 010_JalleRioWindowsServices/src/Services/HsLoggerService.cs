@@ -35,14 +35,14 @@ namespace JalleRio.Windows.Services.Services
 
             switch (logType)
             {
-                case LogType.HumanInteractions:
+                case LogType.Structured:
                     // Succeeds only when the response JSON reports success; any request or parse
                     // error gives false.
                     return await httpClient.SendTokenRequestAsync<string>(new HsLoggerTokenRequest())
                         .WithGZippedContent(logData)
                         .WithConverter(ValidateReturnValueIsSuccess)
                         .InCaseOfErrorReturn(false);
-                case LogType.Performance:
+                case LogType.GlassBox:
                     // No converter here, so any request that completes without error counts as
                     // delivered.
                     return await httpClient.PostAsync("https://metrics-logger.example/log/json/")

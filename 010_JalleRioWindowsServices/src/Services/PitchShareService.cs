@@ -71,8 +71,8 @@ namespace JalleRio.Windows.Services.Services
             {
                 Result =
                     addedCollaborator == null
-                        ? AddPitchLorvinoCollaboratorResultType.CollaboratorNotFoundInfo
-                        : AddPitchLorvinoCollaboratorResultType.CollaboratorAdded,
+                        ? AddPitchLorvinoCollaboratorResultType.Failed
+                        : AddPitchLorvinoCollaboratorResultType.Success,
                 AddedCollaborator = addedCollaborator
             };
         }
@@ -88,7 +88,7 @@ namespace JalleRio.Windows.Services.Services
                 {
                     return new AddPitchLorvinoCollaboratorResult
                     {
-                        Result = AddPitchLorvinoCollaboratorResultType.UserNotFound
+                        Result = AddPitchLorvinoCollaboratorResultType.NotLorvinoUser
                     };
                 }
                 // Matched case-insensitively, so any casing the server sends for this code maps to
@@ -98,7 +98,7 @@ namespace JalleRio.Windows.Services.Services
                 {
                     return new AddPitchLorvinoCollaboratorResult
                     {
-                        Result = AddPitchLorvinoCollaboratorResultType.InsufficentPlan
+                        Result = AddPitchLorvinoCollaboratorResultType.RoleNotSupportedByLicense
                     };
                 }
             }
@@ -107,7 +107,7 @@ namespace JalleRio.Windows.Services.Services
             // these cases apart.
             return new AddPitchLorvinoCollaboratorResult
             {
-                Result = AddPitchLorvinoCollaboratorResultType.CollaboratorNotFoundInfo
+                Result = AddPitchLorvinoCollaboratorResultType.Failed
             };
         }
 

@@ -141,7 +141,7 @@ namespace JalleRio.Windows.Services.Services
         {
             // The "sent" phase is logged before the request; the outcome is logged again from the
             // result validator with the HTTP status.
-            LogUserAuthentication(StatusLogFieldValues.None, AuthenticationPhaseLogFieldValues.SessionSent);
+            LogUserAuthentication(StatusLogFieldValues.Started, AuthenticationPhaseLogFieldValues.Login);
 
             var session = await httpClient
                 .PostAsync<HttpResponseMessage>("https://app.example/api/v2/auth/login/")
@@ -170,7 +170,7 @@ namespace JalleRio.Windows.Services.Services
             var isSuccess = this.IsAuthResponseOK(content);
             // Any non-OK body is logged as a client API error together with the HTTP status,
             // whatever that status was.
-            this.LogLoginWithUserNameAndPasswordAsync(isSuccess, ErrorLogFieldValues.ClientApiError, response.StatusCode);
+            this.LogLoginWithUserNameAndPasswordAsync(isSuccess, ErrorLogFieldValues.UserNamePasswordAuthenticationFailed, response.StatusCode);
 
             if (!isSuccess)
             {
@@ -241,13 +241,13 @@ namespace JalleRio.Windows.Services.Services
 
         public async Task<SessionData> RefreshAuthTokenAsync(SessionData session)
         {
-            LogUserAuthentication(StatusLogFieldValues.None, AuthenticationPhaseLogFieldValues.RefreshingAuthToken);
+            LogUserAuthentication(StatusLogFieldValues.Started, AuthenticationPhaseLogFieldValues.AuthTokenRefresh);
             // Refresh needs the auth value and a real expiry; a missing or minimum expiry is
             // logged as a failed refresh and no request is sent.
             if (session == null || String.IsNullOrWhiteSpace(session.LorvinoAuth) ||
               session.LorvinoAuthExpirationUtcDate == null || session.LorvinoAuthExpirationUtcDate == DateTime.MinValue)
             {
-                this.LogUserAuthentication(StatusLogFieldValues.Failed, AuthenticationPhaseLogFieldValues.RefreshingAuthToken, ErrorLogFieldValues.ErrorResponse);
+                this.LogUserAuthentication(StatusLogFieldValues.Failed, AuthenticationPhaseLogFieldValues.AuthTokenRefresh, ErrorLogFieldValues.AuthenticationTokenRefreshFailed);
                 return null;
             }
 
@@ -304,20 +304,20 @@ namespace JalleRio.Windows.Services.Services
 
         private void LogLoginWithUserNameAndPasswordAsync(bool isSuccess, ErrorLogFieldValues possibleError, HttpStatusCode httpStatusCode)
         {
-            var status = isSuccess ? StatusLogFieldValues.Success : StatusLogFieldValues.Failed;
+            var status = isSuccess ? StatusLogFieldValues.Successful ?: StatusLogFieldValues.Failed;
             var error = isSuccess ? ErrorLogFieldValues.None : possibleError;
 
-            this.LogUserAuthentication(status, AuthenticationPhaseLogFieldValues.SessionSent, error, (int)httpStatusCode);
+            this.LogUserAuthentication(status, AuthenticationPhaseLogFieldValues.Login, error, (int)httpStatusCode);
         }
 
         private void LogUserRefreshAuthTokenSucceedeed(HttpStatusCode statusCode)
         {
-            this.LogUserAuthentication(StatusLogFieldValues.Success, AuthenticationPhaseLogFieldValues.RefreshingAuthToken, ErrorLogFieldValues.None, (int)statusCode);
+            this.LogUserAuthentication(StatusLogFieldValues.Successful ?, AuthenticationPhaseLogFieldValues.AuthTokenRefresh, ErrorLogFieldValues.None, (int)statusCode);
         }
 
         private void LogRefreshAuthTokenFailed(HttpStatusCode statusCode)
         {
-            this.LogUserAuthentication(StatusLogFieldValues.Failed, AuthenticationPhaseLogFieldValues.RefreshingAuthToken, ErrorLogFieldValues.ErrorResponse, (int)statusCode);
+            this.LogUserAuthentication(StatusLogFieldValues.Failed, AuthenticationPhaseLogFieldValues.AuthTokenRefresh, ErrorLogFieldValues.AuthenticationTokenRefreshFailed, (int)statusCode);
         }
 
         /// <summary>
@@ -332,8 +332,8 @@ namespace JalleRio.Windows.Services.Services
         {
             this.structuredLogging.Create(
                     ActionLogFieldValues.Login,
-                    ObjectLogFieldValues.WindowsClient,
-                    TriggerLogFieldValues.System)
+                    ObjectLogFieldValues.Application,
+                    TriggerLogFieldValues.Machine)
                 .WithField("auth_phase", authenticationPhaseValue)
                 .WithErrorCodeIfAny(statusValue, errorValue)
                 .WithConditionalIntField("httpstatuscode", httpStatusCode)

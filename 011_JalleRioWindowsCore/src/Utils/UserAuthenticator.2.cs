@@ -502,7 +502,7 @@ namespace JalleRio.Windows.Core.Utils
                 {
                     this.loginLoggingHelper.LogLoginProcess(
                         AuthTypeLogFieldValues.Internal,
-                        StatusLogFieldValues.Succeeded,
+                        StatusLogFieldValues.Successful,
                         isSilent: true);
                 }
 

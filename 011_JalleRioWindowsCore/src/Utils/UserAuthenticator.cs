@@ -395,7 +395,7 @@ namespace JalleRio.Windows.Core.Utils
                 return SessionLoggedInStatus.NotLoggedIn;
 
             if ( isLoggingEnabled )
-                loginLoggingHelper.LogLoginProcess( AuthTypeLogFieldValues.Default, StatusLogFieldValues.Start, isLoggingEnabled );
+                loginLoggingHelper.LogLoginProcess( AuthTypeLogFieldValues.Default, StatusLogFieldValues.Started, isLoggingEnabled );
             SessionData newSessionData = await userService.RefreshAuthTokenAsync( preferencesDataStorage.SessionData );
 
             // The stored session is replaced only by a valid session, so an invalid response keeps
@@ -403,7 +403,7 @@ namespace JalleRio.Windows.Core.Utils
             if ( newSessionData.IsValidLoggedInSession() )
             {
                 if ( isLoggingEnabled )
-                    loginLoggingHelper.LogLoginProcess( AuthTypeLogFieldValues.Default, StatusLogFieldValues.Success, isLoggingEnabled );
+                    loginLoggingHelper.LogLoginProcess( AuthTypeLogFieldValues.Default, StatusLogFieldValues.Successful, isLoggingEnabled );
                 preferencesDataStorage.SessionData = newSessionData;
             }
             else

@@ -180,7 +180,7 @@ namespace JalleRio.Windows.Core.ViewModels
             this.loginLoggingHelper.LogLoginButtonPress();
 
             SetUIForLoginStarted();
-            this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.None, StatusLogFieldValues.Start);
+            this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.None, StatusLogFieldValues.Started);
 
             // When offline, the attempt is logged as a server error and the authenticator is not
             // called.

@@ -88,7 +88,7 @@ namespace NorbeTia.Utils.IO
             var selectedFilePath = viewManager.PromptUserFileSaveSelection(null, filter, lorvinoDescriptor.Title.ToValidFileName(20));
             if (string.IsNullOrWhiteSpace(selectedFilePath))
             {
-                exportLoggingHelper.LogExportProcess(ExportType.ExportToPez, StatusLogFieldValues.Canceled, lorvinoDescriptor);
+                exportLoggingHelper.LogExportProcess(ExportType.ExportToPez, StatusLogFieldValues.Cancelled, lorvinoDescriptor);
                 return;
             }
 
@@ -133,7 +133,7 @@ namespace NorbeTia.Utils.IO
         {
             var statusVM = GetStatusViewModel(lorvinoDescriptor);
 
-            this.exportLoggingHelper.LogExportProcess(ExportType.ExportToPez, StatusLogFieldValues.Success, lorvinoDescriptor);
+            this.exportLoggingHelper.LogExportProcess(ExportType.ExportToPez, StatusLogFieldValues.Successful, lorvinoDescriptor);
 
             // Completed at 100% comes one animation interval after logging, and the idle success
             // animation one interval after that.

@@ -178,7 +178,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
             {
                 case PortableCreationResultKind.Success:
                 {
-                    exportLoggingHelper.LogExportProcess(ExportType.Portable, StatusLogFieldValues.Succeeded, lorvinoDescriptor);
+                    exportLoggingHelper.LogExportProcess(ExportType.Portable, StatusLogFieldValues.Successful, lorvinoDescriptor);
 
                     // We make sure we navigate to the exported folder after the
                     // progress-animation has ended.

@@ -149,7 +149,7 @@ namespace JalleRio.Windows.Desktop.Utils.Update
             // update, success is logged only after download and install.
             if (!updateInfo.IsUpdateAvailable)
             {
-                this.LogUpdateStatus(StatusLogFieldValues.Success, state);
+                this.LogUpdateStatus(StatusLogFieldValues.Successful, state);
             }
 
             return new ApplicationUpdateDownloader(this, state, updateInfo);
@@ -208,12 +208,12 @@ namespace JalleRio.Windows.Desktop.Utils.Update
                         .WithProcessId(state.SessionId)
                         .LogWithStatus(StatusLogFieldValues.Started);
                     break;
-                case StatusLogFieldValues.Success:
+                case StatusLogFieldValues.Successful:
                     this.structuredLogging
                         .Create(ActionLogFieldValues.Functionality, ObjectLogFieldValues.Update, trigger)
                         .WithProcessId(state.SessionId)
                         .WithNextVersion(state.UpdateVersion)
-                        .LogWithStatus(StatusLogFieldValues.Success);
+                        .LogWithStatus(StatusLogFieldValues.Successful);
                     break;
                 case StatusLogFieldValues.Failed:
                     this.structuredLogging
@@ -223,12 +223,12 @@ namespace JalleRio.Windows.Desktop.Utils.Update
                         .WithNextVersion(state.UpdateVersion)
                         .LogWithStatus(StatusLogFieldValues.Failed);
                     break;
-                case StatusLogFieldValues.Canceled:
+                case StatusLogFieldValues.Cancelled:
                     this.structuredLogging
                         .Create(ActionLogFieldValues.Functionality, ObjectLogFieldValues.Update, trigger)
                         .WithProcessId(state.SessionId)
                         .WithNextVersion(state.UpdateVersion)
-                        .LogWithStatus(StatusLogFieldValues.Canceled);
+                        .LogWithStatus(StatusLogFieldValues.Cancelled);
                     break;
             }
         }
@@ -300,7 +300,7 @@ namespace JalleRio.Windows.Desktop.Utils.Update
                 // was already logged as a success.
                 if (this.CheckForUpdateResult.IsUpdateAvailable)
                 {
-                    this.updater.LogUpdateStatus(StatusLogFieldValues.Canceled, this.state);
+                    this.updater.LogUpdateStatus(StatusLogFieldValues.Cancelled, this.state);
                 }
             }
 
@@ -335,12 +335,12 @@ namespace JalleRio.Windows.Desktop.Utils.Update
                     // Completion is signalled before the success entry is logged, so observers see
                     // the end of the session first.
                     observer.OnCompleted();
-                    this.updater.LogUpdateStatus(StatusLogFieldValues.Success, this.state);
+                    this.updater.LogUpdateStatus(StatusLogFieldValues.Successful, this.state);
                 }
                 catch (Exception ex) when (ex.IsCanceledException())
                 {
                     observer.OnError(ex);
-                    this.updater.LogUpdateStatus(StatusLogFieldValues.Canceled, this.state);
+                    this.updater.LogUpdateStatus(StatusLogFieldValues.Cancelled, this.state);
                 }
                 catch (Exception ex)
                 {

@@ -89,7 +89,7 @@ namespace JalleRio.Windows.Services.Services.Pitch
         {
             if(errorCode == null)
             {
-                return GoogleAuthErrorReasons.Unknown;
+                return GoogleAuthErrorReasons.Other;
             }
             
             switch (errorCode.Value)
@@ -98,10 +98,10 @@ namespace JalleRio.Windows.Services.Services.Pitch
                     return GoogleAuthErrorReasons.UserDoesNotExist;
                     
                 case AssociationInitializedErrorCode:
-                    return GoogleAuthErrorReasons.EmailAlreadyRegistered;
+                    return GoogleAuthErrorReasons.AssociationInitiated;
                     
                 default:
-                    return GoogleAuthErrorReasons.Unknown;
+                    return GoogleAuthErrorReasons.Other;
             }
         }
 

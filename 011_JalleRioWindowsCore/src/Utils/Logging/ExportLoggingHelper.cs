@@ -32,7 +32,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
             string errorMessage,
             Exception ex = null)
         {
-            this.LogExportProcessBase(type, StatusLogFieldValues.Failure, lorvinoDescriptor, errorMessage, ex);
+            this.LogExportProcessBase(type, StatusLogFieldValues.Failed, lorvinoDescriptor, errorMessage, ex);
         }
 
         /// <summary>

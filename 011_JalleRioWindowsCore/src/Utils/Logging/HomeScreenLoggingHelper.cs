@@ -119,7 +119,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
             var errorValue = ErrorLogFieldValues.Nothing;
             // The error value stays Nothing unless the status is Fail; a fail then means either a
             // missing card view model or an expired auth that was retried.
-            if (statusValue == StatusLogFieldValues.Fail)
+            if (statusValue == StatusLogFieldValues.Failed)
             {
                 errorValue = isLorvinoCardViewModelNull ? ErrorLogFieldValues.NoLorvinoCardViewModel : ErrorLogFieldValues.AuthExpiredAndRetried;
             }
@@ -137,7 +137,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
         {
             var logEntry = logObjectFactory.CreateLogEntry(ActionLogFieldValues.Download, ObjectLogFieldValues.LorvinoPreview,
                                                            TriggerLogFieldValues.Load);
-			var errorValue = (statusValue == StatusLogFieldValues.Fail) ? ErrorLogFieldValues.Unknown : ErrorLogFieldValues.Nothing;
+			var errorValue = (statusValue == StatusLogFieldValues.Failed) ? ErrorLogFieldValues.Unknown : ErrorLogFieldValues.Nothing;
 
             logEntry.AddStatus(statusValue, logObjectFactory);
             logEntry.AddErrorInfoBasedOnStatus(statusValue, errorValue, customErrorMessage, logObjectFactory);

@@ -108,8 +108,8 @@ namespace JalleRio.Windows.Core.Utils.Logging
 
         private async Task SendLogBatchesFromMemory()
         {
-            await SendLogJsonBatchesFromMemory(structuredMemoryLogManager, LogType.HiperSadac);
-            await SendLogJsonBatchesFromMemory(glassBoxMemoryLogManager, LogType.GB);
+            await SendLogJsonBatchesFromMemory(structuredMemoryLogManager, LogType.Structured);
+            await SendLogJsonBatchesFromMemory(glassBoxMemoryLogManager, LogType.GlassBox);
 
             var logEntries = legacyMemoryLogManager.GetLogEntries();
             foreach (var logEntry in logEntries)
@@ -135,8 +135,8 @@ namespace JalleRio.Windows.Core.Utils.Logging
 
         private async Task SendArchivedLogBatchesFromFile()
         {
-            await SendArchivedJsonLogBatchesFromFile(LogType.HiperSadac);
-            await SendArchivedJsonLogBatchesFromFile(LogType.GB);
+            await SendArchivedJsonLogBatchesFromFile(LogType.Structured);
+            await SendArchivedJsonLogBatchesFromFile(LogType.GlassBox);
 
             var logEntries = logFileManager.GetArchivedLegacyLogEntries();
             await SendLegacyLogEntries(logEntries);
@@ -150,8 +150,8 @@ namespace JalleRio.Windows.Core.Utils.Logging
 
         private async Task SendLogBatchesFromFile()
         {
-            await SendJsonLogBatchesFromFile(LogType.HiperSadac);
-            await SendJsonLogBatchesFromFile(LogType.GB);
+            await SendJsonLogBatchesFromFile(LogType.Structured);
+            await SendJsonLogBatchesFromFile(LogType.GlassBox);
 
             var logEntries = logFileManager.GetLegacyLogEntries();
             await SendLegacyLogEntries(logEntries);

@@ -40,7 +40,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
 
         public void LogPezImportCancelled(string processId, bool isDragAndDrop, LorvinoDescriptor lorvinoDescriptor)
         {
-            var logEntry = this.CreateLogEntry(processId, StatusLogFieldValues.Cancel, isDragAndDrop, lorvinoDescriptor);
+            var logEntry = this.CreateLogEntry(processId, StatusLogFieldValues.Cancelled, isDragAndDrop, lorvinoDescriptor);
             loggingManager.Info(logEntry);
         }
 
@@ -67,13 +67,13 @@ namespace JalleRio.Windows.Core.Utils.Logging
 
         public void LogPezImportSucceeded(string processId, bool isDragAndDrop, LorvinoDescriptor lorvinoDescriptor)
         {
-            var logEntry = this.CreateLogEntry(processId, StatusLogFieldValues.Success, isDragAndDrop, lorvinoDescriptor);
+            var logEntry = this.CreateLogEntry(processId, StatusLogFieldValues.Successful, isDragAndDrop, lorvinoDescriptor);
             loggingManager.Info(logEntry);
         }
 
         public void LogPezImportFailed(string processId, bool isDragAndDrop, LorvinoDescriptor lorvinoDescriptor, string errorMessage)
         {
-            var logEntry = this.CreateLogEntry(processId, StatusLogFieldValues.Error, isDragAndDrop, lorvinoDescriptor);
+            var logEntry = this.CreateLogEntry(processId, StatusLogFieldValues.Failed, isDragAndDrop, lorvinoDescriptor);
             logEntry.AddField(this.logObjectFactory.CreateLogField("errormessage", errorMessage));
             // A failure is logged at Error level. All other import outcomes are logged at Info.
             loggingManager.Error(logEntry);
@@ -123,7 +123,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
                 null,
                 null);
             logEntry.AddProcessId(processId, this.logObjectFactory);
-            logEntry.AddStatus(StatusLogFieldValues.Starting, this.logObjectFactory);
+            logEntry.AddStatus(StatusLogFieldValues.Started, this.logObjectFactory);
             if (filePath != null)
             {
                 logEntry.AddField(this.logObjectFactory.CreateLogField("filename", filePath));

@@ -42,7 +42,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
 		/// </summary>
 		public void LogDownloadLorvinoFontListFailed(ErrorLogFieldValues errorValue,string customErrorMessage = null)
 		{
-			LogDownloadLorvinoFontList(StatusLogFieldValues.Fail, errorValue, customErrorMessage);
+			LogDownloadLorvinoFontList(StatusLogFieldValues.Failed, errorValue, customErrorMessage);
         }
 
         private void LogDownloadLorvinoFontList(StatusLogFieldValues statusValue, ErrorLogFieldValues errorValue, string customErrorMessage = null)
@@ -70,12 +70,12 @@ namespace JalleRio.Windows.Core.Utils.Logging
         public void LogCheckFontListFailed(ErrorLogFieldValues errorValue, int numberOfMissingFonts, int numberOfExsitingFonts, int numberOfSuccessfullyDownloadedFonts)
         {
             var fields = CreateAdditionalFieldsForCheckFontList(numberOfMissingFonts, numberOfExsitingFonts, numberOfSuccessfullyDownloadedFonts);
-            LogCheckFontList(StatusLogFieldValues.Fail, fields, errorValue);
+            LogCheckFontList(StatusLogFieldValues.Failed, fields, errorValue);
         }
 
         public void LogCheckFontListFailed(ErrorLogFieldValues errorValue, string customErrorMessage = null)
         {
-            LogCheckFontList(StatusLogFieldValues.Fail, null, errorValue, customErrorMessage);
+            LogCheckFontList(StatusLogFieldValues.Failed, null, errorValue, customErrorMessage);
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
                     TriggerLogFieldValues.Event)
                 .WithField("auth_type", result.AuthType)
                 .WithConditionalIntField("httpstatuscode", httpStatusCode)
-                .LogWithStatus(isCancel ? StatusLogFieldValues.Successful : StatusLogFieldValues.Failure);
+                .LogWithStatus(isCancel ? StatusLogFieldValues.Successful : StatusLogFieldValues.Failed);
         }
 
         public void LogLoginButtonPress()

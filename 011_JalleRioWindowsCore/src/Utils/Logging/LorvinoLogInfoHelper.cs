@@ -36,7 +36,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
         {
             // Ownership compares the signed-in user's id with the owner id; any mismatch counts as
             // foreign.
-            var lorvino_ownership = preferencesDataStorage.UserAccount.UserId == lorvinoDescriptor.OwnerId ? LorvinoOwnerShipLogFieldValues.Own : LorvinoOwnerShipLogFieldValues.Foreign;
+            var lorvino_ownership = preferencesDataStorage.UserAccount.UserId == lorvinoDescriptor.OwnerId ? LorvinoOwnerShipLogFieldValues.Owned : LorvinoOwnerShipLogFieldValues.Shared;
             return logObjectFactory.CreateLogField("lorvino_ownership", lorvino_ownership);
         }
 

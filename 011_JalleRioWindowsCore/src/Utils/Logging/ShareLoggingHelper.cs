@@ -178,7 +178,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
             ObjectLogFieldValues objectValue, TriggerLogFieldValues trigger, bool isSucceeded,
             params ILogField[] additionalFields)
         {
-            var status = isSucceeded ? StatusLogFieldValues.Success : StatusLogFieldValues.Failure;
+            var status = isSucceeded ? StatusLogFieldValues.Successful : StatusLogFieldValues.Failed;
 
             var statusLog = logObjectFactory.CreateLogField("status", status);
             // Copies the params array into a list so the status field can be appended without

@@ -68,7 +68,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
 
 				cancellationToken.ThrowIfCancellationRequested();
 
-				RefreshLorvinoListLogEntry.LogWithStatus(LogFields.StatusLogFieldValues.Succeeded);
+				RefreshLorvinoListLogEntry.LogWithStatus(LogFields.StatusLogFieldValues.Successful);
 				return lorvinoDescriptorList.ToArray();
 
 			} catch (Exception e) when (LogStatusWithoutCatching(e))

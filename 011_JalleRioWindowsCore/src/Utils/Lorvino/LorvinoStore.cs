@@ -256,17 +256,17 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
 			// The random key ties the start, step and end log entries of one copy together.
 			var processId = this.keyGenerator.GenerateRandomKey(8);
 
-			this.LogMakeACopy(StatusLogFieldValues.Start, lorvinoDescriptor, processId);
+			this.LogMakeACopy(StatusLogFieldValues.Started, lorvinoDescriptor, processId);
 			if (lorvinoDescriptor == null)
 			{
-				this.LogMakeACopy(StatusLogFieldValues.Fail, lorvinoDescriptor, processId);
+				this.LogMakeACopy(StatusLogFieldValues.Failed, lorvinoDescriptor, processId);
 				return null;
 			}
 
 			var newLorvinoDescriptor = await this.TryMakeACopy(lorvinoDescriptor, lorvinoTitle, lorvinoXml, processId);
 
 			// The end entry is logged against the source descriptor, since the copy may not exist.
-			this.LogMakeACopy(newLorvinoDescriptor != null ? StatusLogFieldValues.Success : StatusLogFieldValues.Fail, lorvinoDescriptor, processId);
+			this.LogMakeACopy(newLorvinoDescriptor != null ? StatusLogFieldValues.Successful : StatusLogFieldValues.Failed, lorvinoDescriptor, processId);
 
 			return newLorvinoDescriptor;
 		}

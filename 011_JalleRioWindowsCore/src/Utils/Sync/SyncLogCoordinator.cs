@@ -79,7 +79,7 @@ namespace JalleRio.Windows.Core.Utils.Sync
 
             if (!isRetryingStep)
             {
-                LogCurrentStepFinished(StatusLogFieldValues.Succeeded);
+                LogCurrentStepFinished(StatusLogFieldValues.Successful);
             }
 
             structuredLogging
@@ -121,11 +121,11 @@ namespace JalleRio.Windows.Core.Utils.Sync
         public void LogSynchronizationSucceeded()
         {
             // Closes whichever step is still open. Nothing is logged if no step was ever set.
-            LogCurrentStepFinished(StatusLogFieldValues.Succeeded);
+            LogCurrentStepFinished(StatusLogFieldValues.Successful);
 
             structuredLogging
                 .CreateLogEntryForSyncAction(Action, triggerFieldValue)
-                .LogWithSyncFunnelInfo(lorvinoDescriptor, StatusLogFieldValues.Succeeded, ProcessId, logUploadType, isSyncedLorvino);
+                .LogWithSyncFunnelInfo(lorvinoDescriptor, StatusLogFieldValues.Successful, ProcessId, logUploadType, isSyncedLorvino);
         }
 
         public virtual void LogMediaFileFailed()
@@ -256,7 +256,7 @@ namespace JalleRio.Windows.Core.Utils.Sync
             structuredLogging
                 .CreateLogEntryForSyncStep(mediaSyncStep, triggerFieldValue)
                 .WithMediaSyncInfo(fileName, fileSize)
-                .LogWithSyncFunnelInfo(lorvinoDescriptor, StatusLogFieldValues.Succeeded, ProcessId, logUploadType, isSyncedLorvino);
+                .LogWithSyncFunnelInfo(lorvinoDescriptor, StatusLogFieldValues.Successful, ProcessId, logUploadType, isSyncedLorvino);
         }
 
         public void LogUploadNonExistingFileSkipped(string filePath)

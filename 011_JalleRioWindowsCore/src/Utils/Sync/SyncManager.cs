@@ -316,7 +316,7 @@ namespace JalleRio.Windows.Core.Utils.Sync
 
             localCancellationCoordinator.ExecuteUntilCompletionOrCancellationAsync(syncCommand.ExecuteAsync);
 
-            structuredLogging.Create(ActionLogFieldValues.StartPrioritySync, ObjectLogFieldValues.LorvinoDescriptor, TriggerLogFieldValues.System)
+            structuredLogging.Create(ActionLogFieldValues.StartPrioritySync, ObjectLogFieldValues.LorvinoDescriptor, TriggerLogFieldValues.Machine)
                 .WithLorvinoIds(syncCommand.LorvinoDescriptor)
                 .WithProcessId(syncCommand.ProcessId)
                 .Log();
@@ -358,7 +358,7 @@ namespace JalleRio.Windows.Core.Utils.Sync
                     // again later; only a completed run removes it and logs the finish.
                     if (syncEvent.Result != SyncResult.Cancelled && syncCommandList.TryRemove(syncCommand.LorvinoDescriptor.Lid))
                     {
-                        structuredLogging.Create(ActionLogFieldValues.FinishPrioritySync, ObjectLogFieldValues.LorvinoDescriptor, TriggerLogFieldValues.System)
+                        structuredLogging.Create(ActionLogFieldValues.FinishPrioritySync, ObjectLogFieldValues.LorvinoDescriptor, TriggerLogFieldValues.Machine)
                             .WithLorvinoIds(syncCommand.LorvinoDescriptor)
                             .WithProcessId(syncCommand.ProcessId)
                             .Log();
