@@ -9,6 +9,11 @@ namespace JalleRio.Windows.Common.Models
 
         NotExisting,
 
-        Existing
+        Existing,
+
+        /// <summary>
+        /// Stored with the presentation but no longer referenced by it.
+        /// </summary>
+        Unused
     }
 }

@@ -16,12 +16,12 @@ namespace JalleRio.Windows.Core.Models
         /// <summary>
         /// Text may be null. ToString then prints it as an empty string, so hashing still works.
         /// </summary>
-        public MessageBoxButton(I18nString text, bool isDefault, bool isCancel, bool isUacRequred = false)
+        public MessageBoxButton(I18nString text, bool isDefault = false, bool isCancel = false, bool isUac = false)
         {
             Text = text;
             IsDefault = isDefault;
             IsCancel = isCancel;
-            IsUacRequired = isUacRequred;
+            IsUacRequired = isUac;
         }
 
         /// <summary>

@@ -137,7 +137,7 @@ namespace JalleRio.Windows.Core.Utils
                 logger: logger,
                 platformInformation: platformInformation,
                 connectionHealthChecker: connectionHealthChecker,
-                userSettings: preferencesDataStorage);
+                preferencesDataStorage: preferencesDataStorage);
 
             // The cast throws InvalidCastException unless the logging manager also implements
             // IObserver<CultureInfo>. With it, later culture changes reach the logger.
@@ -176,7 +176,7 @@ namespace JalleRio.Windows.Core.Utils
             // The stream is cached, so a login that happened earlier is also seen. Distinct on
             // UserId means the work after first login runs once for each distinct user ID in the
             // life of this subscription, not on every login.
-            userAuthenticator.AuthenticationResultCachedStream.Where(x => x.AuthenticationEvent == AuthenticationEvent.Login)
+            userAuthenticator.AuthenticationResultCachedStream.Where(x => x.AuthenticationEvent == AuthenticationEvent.UserLoggedIn)
                 .Select(_ => preferencesDataStorage.UserAccount.UserId)
                 .Distinct()
                 .Subscribe(_ =>

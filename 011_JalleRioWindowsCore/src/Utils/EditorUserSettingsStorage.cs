@@ -42,14 +42,14 @@ namespace JalleRio.Windows.Core.Utils
 			// construction still sets UserFolder.
 			userAuthenticator.AuthenticationResultCachedStream.Subscribe(authenticationResult =>
 			{
-				if (authenticationResult.AuthenticationEvent == AuthenticationEvent.Logout)
+				if (authenticationResult.AuthenticationEvent == AuthenticationEvent.UserLoggedOut)
 				{
 					// Dropping the cache forces the next read to go back to the file or the
 					// server.
 					userSettings = null;
 				}
 
-				if (authenticationResult.AuthenticationEvent == AuthenticationEvent.SuccessfulLogin)
+				if (authenticationResult.AuthenticationEvent == AuthenticationEvent.UserLoggedIn)
 				{
 					UserFolder = userStoragePathProvider.GetPrezisContentPath();
 				}

@@ -66,8 +66,8 @@ namespace JalleRio.Windows.Core.Utils
 
     public static IFluentMessageBox WithCloseButton(this IFluentMessageBox fluentMessageBox, I18n i18n)
     {
-      // The button is flagged as the close button, under its own automation id.
-      return fluentMessageBox.WithButton(new MessageBoxButton(i18n.Close, isClose: true) { CustomAutomationId = CloseButtonAutomationId });
+      // The close button is the dialog's cancel button, under its own automation id.
+      return fluentMessageBox.WithButton(new MessageBoxButton(i18n.Close, isCancel: true) { CustomAutomationId = CloseButtonAutomationId });
     }
 
     /// <summary>

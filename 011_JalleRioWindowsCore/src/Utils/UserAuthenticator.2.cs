@@ -58,13 +58,13 @@ namespace JalleRio.Windows.Core.Utils
             var result = await this.userService.LoginWithFacebookAsync(facebookAccessToken, version);
             if (result == null)
             {
-                this.authenticationResultStream.OnNext(new AuthenticationResult(AuthenticationEvent.LoggedOutWithError, AuthTypeLogFieldValues.Facebook));
+                this.authenticationResultStream.OnNext(new AuthenticationResult(AuthenticationEvent.AuthenticationFailed, AuthTypeLogFieldValues.FacebookAuthentication));
                 return;
             }
 
             if (!result.Success)
             {
-                var errorResult = new AuthenticationResult(AuthenticationEvent.LoggedOutWithError, AuthTypeLogFieldValues.Facebook);
+                var errorResult = new AuthenticationResult(AuthenticationEvent.AuthenticationFailed, AuthTypeLogFieldValues.FacebookAuthentication);
                 // Only this server error code gets a translated, user-readable message; every
                 // other failure is published as a plain error.
                 if (result.ErrorCode == "1001")
@@ -76,7 +76,7 @@ namespace JalleRio.Windows.Core.Utils
                 return;
             }
 
-            await AfterLoginWithCredentials(result.ValidLoggedInSessionData, AuthTypeLogFieldValues.Facebook);
+            await AfterLoginWithCredentials(result.ValidLoggedInSessionData, AuthTypeLogFieldValues.FacebookAuthentication);
         }
     }
 }

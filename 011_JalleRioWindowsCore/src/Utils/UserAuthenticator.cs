@@ -82,7 +82,7 @@ namespace JalleRio.Windows.Core.Utils
 
             licenseStatusUpdatedSubject = new BehaviorSubject<UserAccount>( null );
             // The stream starts as LoggedOut, so new subscribers always receive a status.
-            authenticationResultStream = new BehaviorSubject<AuthenticationResult>( new AuthenticationResult( AuthenticationEvent.LoggedOut ) );
+            authenticationResultStream = new BehaviorSubject<AuthenticationResult>( new AuthenticationResult( AuthenticationEvent.UserLoggedOut, AuthTypeLogFieldValues.None ) );
 
             subscriptions = new List<IDisposable>
             {
@@ -108,7 +108,7 @@ namespace JalleRio.Windows.Core.Utils
         {
             try
             {
-                AuthTypeLogFieldValues authType = AuthTypeLogFieldValues.Default;
+                AuthTypeLogFieldValues authType = AuthTypeLogFieldValues.LorvinoAuthentication;
                 SessionData newSession = await userService.LoginWithUserNameAndPasswordAsync( username, password );
                 await AfterLoginWithCredentials( newSession, authType );
             }
@@ -116,7 +116,7 @@ namespace JalleRio.Windows.Core.Utils
             {
                 // When login fails we can't logout, since that might revoke the stored token and expire the session in DB.
                 // At the time of login failure the stored token should contain the last known valid unexpired token.
-                authenticationResultStream.OnNext( new AuthenticationResult( AuthenticationEvent.LoggedOutWithError )
+                authenticationResultStream.OnNext( new AuthenticationResult( AuthenticationEvent.AuthenticationFailed, AuthTypeLogFieldValues.LorvinoAuthentication )
                 {
                     Exception = exception
                 } );
@@ -135,7 +135,7 @@ namespace JalleRio.Windows.Core.Utils
                 {
                     if ( !newSession.IsValidLoggedInSession() )
                     {
-                        authenticationResultStream.OnNext( new AuthenticationResult( AuthenticationEvent.LoggedOutWithError, authType ) );
+                        authenticationResultStream.OnNext( new AuthenticationResult( AuthenticationEvent.AuthenticationFailed, authType ) );
                     }
                     else
                     {
@@ -148,17 +148,17 @@ namespace JalleRio.Windows.Core.Utils
 
                         if ( !refreshUserAccountResult )
                         {
-                            authenticationResultStream.OnNext( new AuthenticationResult( AuthenticationEvent.LoggedOutWithErrorFromServer, authType ) );
+                            authenticationResultStream.OnNext( new AuthenticationResult( AuthenticationEvent.UserAccountRefreshFailed, authType ) );
                         }
                         else
                         {
                             AuthenticationResult authResult;
                             if ( !IsUserAllowedToRunDesktop )
                             {
-                                authResult = new AuthenticationResult( AuthenticationEvent.NoValidProductKey, authType );
+                                authResult = new AuthenticationResult( AuthenticationEvent.UserLoggedInWithInvalidLicense, authType );
                                 // The user has no right to run the desktop, so stored session and
                                 // account data are cleared. The next start-up therefore finds no
-                                // stored token and reports Incomplete.
+                                // stored token and reports NotFound.
                                 preferencesDataStorage.Clear();
                                 authenticationResultStream.OnNext( authResult );
                             }
@@ -166,7 +166,7 @@ namespace JalleRio.Windows.Core.Utils
                             {
                                 preferencesDataStorage.SaveUserPreferences();
                                 await InitializeAfterLogin();
-                                authResult = new AuthenticationResult( AuthenticationEvent.LoggedIn, authType );
+                                authResult = new AuthenticationResult( AuthenticationEvent.UserLoggedIn, authType );
                                 authenticationResultStream.OnNext( authResult );
                                 // Passing true stamps the refresh time and sets the next refresh
                                 // at the normal interval.
@@ -191,10 +191,10 @@ namespace JalleRio.Windows.Core.Utils
             {
                 // This sets IsUserAllowedToRunDesktop from the stored account before any network
                 // call. A stored account whose licence does not allow the desktop ends as
-                // Incomplete without contacting the server.
+                // NotFound without contacting the server.
                 UpdateUserAccountLicenseState( true );
                 if ( !IsUserAllowedToRunDesktop )
-                    return StoredAuthenticationStatus.Incomplete;
+                    return StoredAuthenticationStatus.NotFound;
 
                 // The status is read before the refresh, so a failed token or account refresh
                 // still returns the status of the stored session. Only a logout or an expired
@@ -208,12 +208,12 @@ namespace JalleRio.Windows.Core.Utils
 
                 if ( refreshTokenResult == RefreshStoredAuthAndAccountResult.UserLoggedOut
                      || refreshTokenResult == RefreshStoredAuthAndAccountResult.UserAccountExpired )
-                    return StoredAuthenticationStatus.UnrecoverableExpired;
+                    return StoredAuthenticationStatus.Expired;
 
                 return sessionStatus;
             }
 
-            return StoredAuthenticationStatus.Incomplete;
+            return StoredAuthenticationStatus.NotFound;
         }
 
         /// <summary>
@@ -224,24 +224,24 @@ namespace JalleRio.Windows.Core.Utils
         public async Task<bool> CheckStoredAuthenticationDetailsAndInitializeUserStores()
         {
             StoredAuthenticationStatus status = await GetStoredAuthenticationStatus();
-            AuthenticationEvent authEvent = AuthenticationEvent.LoggedOut;
+            AuthenticationEvent authEvent = AuthenticationEvent.UserLoggedOut;
             bool isLoggedInUsingStoredSessionData = false;
             bool isSessionExpired = false;
-            // Any status other than LoggedInNow or UnrecoverableExpired, such as Incomplete, falls
+            // Any status other than LoggedIn or Expired, such as NotFound, falls
             // through as a plain LoggedOut with both flags false.
             switch ( status )
             {
-                case StoredAuthenticationStatus.LoggedInNow:
-                    authEvent = AuthenticationEvent.LoggedIn;
+                case StoredAuthenticationStatus.LoggedIn:
+                    authEvent = AuthenticationEvent.UserLoggedIn;
                     isLoggedInUsingStoredSessionData = true;
                     break;
-                case StoredAuthenticationStatus.UnrecoverableExpired:
-                    authEvent = AuthenticationEvent.LoggedOut;
+                case StoredAuthenticationStatus.Expired:
+                    authEvent = AuthenticationEvent.UserLoggedOut;
                     isSessionExpired = true;
                     break;
             }
 
-            var isLoggedIn = authEvent == AuthenticationEvent.LoggedIn;
+            var isLoggedIn = authEvent == AuthenticationEvent.UserLoggedIn;
             if ( isLoggedIn )
             {
                 await lorvinoStore.Initialize();
@@ -253,7 +253,7 @@ namespace JalleRio.Windows.Core.Utils
                 preferencesDataStorage.Clear();
             }
 
-            authenticationResultStream.OnNext( new AuthenticationResult( authEvent, AuthTypeLogFieldValues.Default )
+            authenticationResultStream.OnNext( new AuthenticationResult( authEvent, AuthTypeLogFieldValues.LorvinoAuthentication )
             {
                 IsLoggedInUsingStoredSessionData = isLoggedInUsingStoredSessionData,
                 IsSessionExpired = isSessionExpired
@@ -323,7 +323,7 @@ namespace JalleRio.Windows.Core.Utils
             environmentInfoProvider.GenerateNewSessionId();
             serviceTokenStore.Clear();
 
-            var authenticationResult = new AuthenticationResult( AuthenticationEvent.LoggedOut )
+            var authenticationResult = new AuthenticationResult( AuthenticationEvent.UserLoggedOut, AuthTypeLogFieldValues.None )
             {
                 IsSessionExpired = isSessionExpired
             };
@@ -339,13 +339,13 @@ namespace JalleRio.Windows.Core.Utils
 
         public virtual async Task<RefreshStoredAuthAndAccountResult> RefreshStoredAuthTokenAndUserAccountAsync( CancellationToken cancellationToken )
         {
-            // NotLoggedIn is returned without a network call when no token or account is stored.
+            // LoggedOut is returned without a network call when no token or account is stored.
             SessionLoggedInStatus status = await RefreshAuthTokenAsync( true );
 
-            if ( status == SessionLoggedInStatus.RefreshTokenFailed )
+            if ( status == SessionLoggedInStatus.Unknown )
                 return RefreshStoredAuthAndAccountResult.RefreshAuthTokenFailed;
 
-            if ( status == SessionLoggedInStatus.NotLoggedIn )
+            if ( status == SessionLoggedInStatus.LoggedOut )
                 return RefreshStoredAuthAndAccountResult.UserLoggedOut;
 
             // The refreshed session is saved before the account request, so a later account
@@ -392,10 +392,10 @@ namespace JalleRio.Windows.Core.Utils
         public virtual async Task<SessionLoggedInStatus> RefreshAuthTokenAsync( bool isLoggingEnabled = false )
         {
             if ( !IsExistingToken() || !IsExistingUserAccount() )
-                return SessionLoggedInStatus.NotLoggedIn;
+                return SessionLoggedInStatus.LoggedOut;
 
             if ( isLoggingEnabled )
-                loginLoggingHelper.LogLoginProcess( AuthTypeLogFieldValues.Default, StatusLogFieldValues.Started, isLoggingEnabled );
+                loginLoggingHelper.LogLoginProcess( AuthTypeLogFieldValues.LorvinoAuthentication, StatusLogFieldValues.Started, isLoggingEnabled );
             SessionData newSessionData = await userService.RefreshAuthTokenAsync( preferencesDataStorage.SessionData );
 
             // The stored session is replaced only by a valid session, so an invalid response keeps
@@ -403,13 +403,13 @@ namespace JalleRio.Windows.Core.Utils
             if ( newSessionData.IsValidLoggedInSession() )
             {
                 if ( isLoggingEnabled )
-                    loginLoggingHelper.LogLoginProcess( AuthTypeLogFieldValues.Default, StatusLogFieldValues.Successful, isLoggingEnabled );
+                    loginLoggingHelper.LogLoginProcess( AuthTypeLogFieldValues.LorvinoAuthentication, StatusLogFieldValues.Successful, isLoggingEnabled );
                 preferencesDataStorage.SessionData = newSessionData;
             }
             else
             {
                 if ( isLoggingEnabled )
-                    loginLoggingHelper.LogLoginProcess( AuthTypeLogFieldValues.Default, StatusLogFieldValues.Error_Remote, isLoggingEnabled, ErrorLogFieldValues.RefreshSessionDataFailed );
+                    loginLoggingHelper.LogLoginProcess( AuthTypeLogFieldValues.LorvinoAuthentication, StatusLogFieldValues.Error_Remote, isLoggingEnabled, ErrorLogFieldValues.RefreshSessionDataFailed );
             }
 
             // The result comes from the server response, not from whatever is stored.

@@ -3,6 +3,7 @@ namespace JalleRio.Windows.Core.Models.Lorvino
     using System;
     using System.Collections.Generic;
     using System.Reactive;
+    using System.Reactive.Linq;
     using System.Reactive.Subjects;
     using Common.Models;
     using Platform;
@@ -83,6 +84,11 @@ namespace JalleRio.Windows.Core.Models.Lorvino
         }
 
         public IObservable<LorvinoSaveState> SaveStateStream => this.saveStreamSubject;
+
+        /// <summary>
+        /// Whether a save is needed, as IsSaveNeeded reads it, on every save state change.
+        /// </summary>
+        public IObservable<bool> SaveNeededStream => this.saveStreamSubject.Select(state => state != LorvinoSaveState.Saved && state != LorvinoSaveState.None);
 
         public void SignalSaveStateChange(LorvinoSaveState saveState)
         {

@@ -18,14 +18,14 @@ namespace JalleRio.Windows.Core.Utils.Logging
         }
 
         /// <summary>
-        /// Logs only when the user re-selects the LastOpenedPrezis view that is already active; all
+        /// Logs only when the user re-selects the LocalPrezis view that is already active; all
         /// other navigation is ignored.
         /// </summary>
         public void LogNavigationActivity(bool isInitiatedByUser, LorvinoListView currentLorvinoListViews,
             LorvinoListView newLorvinoListViews)
         {
             if (isInitiatedByUser && newLorvinoListViews == currentLorvinoListViews &&
-                newLorvinoListViews == LorvinoListView.LastOpenedPrezis)
+                newLorvinoListViews == LorvinoListView.LocalPrezis)
             {
                 var logEntry = logObjectFactory.CreateLogEntry(ActionLogFieldValues.None, ObjectLogFieldValues.None,
                     TriggerLogFieldValues.None);
@@ -74,7 +74,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
 
             loggingManager.Info(logEntry,
                 logObjectFactory.CreateLogField("view", viewLogFieldValue),
-                logObjectFactory.CreateLogField("selectedfilter", lorvinoFilter?.FilterType ?? LorvinoFilterType.Date),
+                logObjectFactory.CreateLogField("selectedfilter", lorvinoFilter?.FilterType ?? LorvinoFilterType.None),
                 logObjectFactory.CreateLogField("numberofprezis", numberOfPrezis.ToString())
             );
         }

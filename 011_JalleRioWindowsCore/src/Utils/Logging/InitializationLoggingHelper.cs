@@ -38,7 +38,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
 		}
 
 		/// <summary>
-		/// Failures always log status Fail together with the given error value.
+		/// Failures always log status Failed together with the given error value.
 		/// </summary>
 		public void LogDownloadLorvinoFontListFailed(ErrorLogFieldValues errorValue,string customErrorMessage = null)
 		{

@@ -66,7 +66,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
         private void LogFolderAction(ActionLogFieldValues actionLogField, LorvinoDescriptor lorvinoDescriptor, Fid fid)
         {
             structuredLogging
-                .Create(actionLogField, ObjectLogFieldValues.Folder)
+                .Create(actionLogField, ObjectLogFieldValues.Folder, TriggerLogFieldValues.UIClick)
                 .WithLorvinoIds(lorvinoDescriptor)
                 .WithField("folder_uuid", fid?.RemoteId ?? "none")
                 .Log();

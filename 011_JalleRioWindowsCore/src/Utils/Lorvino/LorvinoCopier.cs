@@ -37,7 +37,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
 
         public void LogSelectedFromContextMenu(LorvinoDescriptor lorvinoDescriptor)
         {
-            structuredLogging.LogUserClicksOnContextMenu(Common.Logging.Models.Enums.LorvinoFeatureName.LocalLorvino, lorvinoDescriptor);
+            structuredLogging.LogUserClicksOnContextMenu(Common.Logging.Models.Enums.LorvinoFeatureName.MakeACopy, lorvinoDescriptor);
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
         /// </summary>
         public virtual async Task<LorvinoDescriptor> MakeACopyAsync(LorvinoDescriptor lorvinoDescriptor, string lorvinoTitle)
         {
-            LorvinoDescriptor copyLorvino = await lorvinoStore.MakeACopyAsync(lorvinoDescriptor, title: lorvinoTitle);
+            LorvinoDescriptor copyLorvino = await lorvinoStore.MakeACopyAsync(lorvinoDescriptor, lorvinoTitle: lorvinoTitle, lorvinoXml: null);
             // A null result from the store skips every UI step, and null is handed back to the
             // caller, so callers must check for it.
             if (copyLorvino != null)
@@ -85,7 +85,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
         /// </summary>
         public virtual async Task<LorvinoDescriptor> MakeASyncedCopyAsync(LorvinoDescriptor lorvinoDescriptor, string lorvinoTitle, string lorvinoXml)
         {
-            LorvinoDescriptor copyLorvino = await lorvinoStore.MakeACopyAsync(lorvinoDescriptor, title: lorvinoTitle, lorvinoXml: lorvinoXml);
+            LorvinoDescriptor copyLorvino = await lorvinoStore.MakeACopyAsync(lorvinoDescriptor, lorvinoTitle: lorvinoTitle, lorvinoXml: lorvinoXml);
             if (copyLorvino != null)
             {
                 // Set before the copy is inserted or queued, so every later step sees a descriptor

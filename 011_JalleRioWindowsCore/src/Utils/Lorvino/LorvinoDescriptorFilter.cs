@@ -112,7 +112,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
 
             // Outside the local and online views, only descriptors with a valid Lid that appear in
             // CurrentlyVisibleLorvinoLids are shown; an invalid Lid always hides the item.
-            return homeScreenState.LorvinoListView == LorvinoListView.OnlinePrezis ? GetSyncedLorvinoVisibility(lorvinoDescriptor, homeScreenState) : lorvinoDescriptor.Lid.IsValid() && homeScreenState.CurrentlyVisibleLorvinoLids.Contains(lorvinoDescriptor.Lid);
+            return homeScreenState.LorvinoListView == LorvinoListView.SyncedPrezis ? GetSyncedLorvinoVisibility(lorvinoDescriptor, homeScreenState) : lorvinoDescriptor.Lid.IsValid() && homeScreenState.CurrentlyVisibleLorvinoLids.Contains(lorvinoDescriptor.Lid);
         }
 
         private bool GetSyncedLorvinoVisibility(LorvinoDescriptor lorvinoDescriptor, HomeScreenState homeScreenState)

@@ -9,6 +9,7 @@ using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Models.Lorvino;
+using LogFields = JalleRio.Windows.Common.Logging.Models.LogFields;
 
 namespace JalleRio.Windows.Core.Utils.Lorvino
 {
@@ -36,7 +37,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
 		{
 			try
 			{
-				RefreshLorvinoListLogEntry.LogWithStatus(LogFields.StatusLogFieldValues.Initiated);
+				RefreshLorvinoListLogEntry.LogWithStatus(LogFields.StatusLogFieldValues.Started);
 				// Requests from index 0 to uint.MaxValue, i.e. the whole list in one call.
 				var remotePrezis = await listService.GetLorvinoListForRangeAsync(cancellationToken, 0u, uint.MaxValue);
 

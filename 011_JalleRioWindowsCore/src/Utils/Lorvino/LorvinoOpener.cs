@@ -87,7 +87,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
 
         public virtual void LogPresentSelectedFromContextMenu(LorvinoDescriptor lorvinoDescriptor)
         {
-            structuredLogging.LogUserClicksOnContextMenu(LorvinoFeatureName.lorvino_studio, lorvinoDescriptor);
+            structuredLogging.LogUserClicksOnContextMenu(LorvinoFeatureName.Present, lorvinoDescriptor);
         }
 
         public virtual void OpenLorvino(LorvinoDescriptor lorvinoDescriptor, LorvinoOpeningMode openingMode)

@@ -26,12 +26,12 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
 
 
         /// <summary>
-        /// This always logs the GetLink feature name, whatever the subclass shares, so every
+        /// This always logs the Share feature name, whatever the subclass shares, so every
         /// subclass reports context-menu use the same way.
         /// </summary>
         public void LogSelectedFromContextMenu(LorvinoDescriptor lorvinoDescriptor)
         {
-            homeScreenLoggingHelper.LogUserClicksOnContextMenu(LorvinoFeatureName.GetLink, lorvinoDescriptor);
+            homeScreenLoggingHelper.LogUserClicksOnContextMenu(LorvinoFeatureName.Share, lorvinoDescriptor);
         }
     }
 }

@@ -442,7 +442,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
 				{
 					this.fileManager.DeleteFolder(lorvinoFolder, true);
 					this.structuredLogging.CreateLogEntry(ActionLogFieldValues.DeleteFolderFromContentFolder, ObjectLogFieldValues.Folder, TriggerLogFieldValues.Task)
-						.AddField("folder", lorvinoFolder, isEvaluating: false)
+						.AddField("folder", lorvinoFolder, allowsOverriding: false)
 						.WithDebugField()
 						.Log();
 					
@@ -497,7 +497,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
 			if (string.IsNullOrWhiteSpace(descriptorContent))
 			{
 				this.structuredLogging.Create(ActionLogFieldValues.LorvinoDescriptorIsEmpty, ObjectLogFieldValues.InvalidLorvino, TriggerLogFieldValues.Task)
-					.WithLorvinoIds(lid: lid)
+					.WithLorvinoIds(oid: null, lid: lid)
 					.Log();
 				return null;
 			}
@@ -508,7 +508,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
 			if (lorvinoDescriptor == null)
 			{
 				this.structuredLogging.Create(ActionLogFieldValues.LorvinoIsDeserialisedToNull, ObjectLogFieldValues.InvalidLorvino, TriggerLogFieldValues.Task)
-					.WithLorvinoIds(lid: lid)
+					.WithLorvinoIds(oid: null, lid: lid)
 					.Log();
 			}
 
@@ -587,7 +587,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
 		{
 			var logEntry = this.structuredLogging.Create(ActionLogFieldValues.MakeACopyStep, ObjectLogFieldValues.Lorvino, TriggerLogFieldValues.User)
 				.WithProcessId(processId)
-				.AddField("make_a_copy_step", step, isEvaluating: false);
+				.AddField("make_a_copy_step", step, allowsOverriding: false);
 
 			if (lorvinoDescriptor != null)
 			{

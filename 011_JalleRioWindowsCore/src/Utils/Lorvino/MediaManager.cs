@@ -87,15 +87,15 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
                     if (mediaEntities.TryGetValue(mediaEntity.FileName, out existingMediaEntity))
                     {
                         // The stored entity is updated in place rather than replaced, so its state
-                        // changes from Unused to Cached.
-                        existingMediaEntity.MediaState = MediaState.Cached;
+                        // changes from Unused to Existing.
+                        existingMediaEntity.MediaState = MediaState.Existing;
                         existingMediaEntity.Url = mediaUrl;
                         existingMediaEntity.UnifiedUrl = mediaEntity.UnifiedUrl;
                         existingMediaEntity.Required = mediaEntity.Required;
                     }
                     else
                     {
-                        mediaEntity.MediaState = MediaState.New;
+                        mediaEntity.MediaState = MediaState.NotExisting;
                         mediaEntities[mediaEntity.FileName] = mediaEntity;
                     }
                 }
@@ -114,11 +114,11 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
                 throw new ArgumentException("MediaEntity cannot be null!");
             }
 
-            // Local addresses are never fetched; the caller sees Interrupted rather than a
+            // Local addresses are never fetched; the caller sees NotAccessibleInServer rather than a
             // failure.
             if (this.IsLocalUrl(mediaEntity.Url))
             {
-                return MediaDownloadResult.Interrupted;
+                return MediaDownloadResult.NotAccessibleInServer;
             }
 
             var filePath = this.mediaStore.GetMediaEntityFilePath(lid, mediaEntity, tempFolderName);
@@ -128,7 +128,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
             // as it was.
             if (result.Succeeded())
             {
-                mediaEntity.MediaState = MediaState.Cached;
+                mediaEntity.MediaState = MediaState.Existing;
             }
 
             return result;
@@ -144,7 +144,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
             // An existing file counts as success without any network access.
             if (this.mediaStore.IsMediaExists(lid, mediaEntity))
             {
-                mediaEntity.MediaState = MediaState.Cached;
+                mediaEntity.MediaState = MediaState.Existing;
                 return true;
             }
             else

@@ -30,10 +30,10 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
 		{
 			return new Dictionary<LorvinoFeatureName, Func<LorvinoDescriptor, bool>>
 			{
-				{LorvinoFeatureName.DeleteLorvino, deletePermissionChecker},
-				{LorvinoFeatureName.RenameLorvino, renamePermissionChecker},
-				{LorvinoFeatureName.MakeACopyLorvino, makeACopyPermissionChecker},
-				{LorvinoFeatureName.ExportPezLorvino, exportPezPermissionChecker},
+				{LorvinoFeatureName.Delete, deletePermissionChecker},
+				{LorvinoFeatureName.Rename, renamePermissionChecker},
+				{LorvinoFeatureName.MakeACopy, makeACopyPermissionChecker},
+				{LorvinoFeatureName.PezExport, exportPezPermissionChecker},
 			};
 		}
 

@@ -11,7 +11,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
                 (remoteLorvino.ShowcaseProhibited ?
                     DesktopPrivacyLevel.Private :
                     (remoteLorvino.Copyright ?
-                    DesktopPrivacyLevel.Copyright :
+                    DesktopPrivacyLevel.PrivateCopyrighted :
                     DesktopPrivacyLevel.Public)) :
                 DesktopPrivacyLevel.Hidden;
         }

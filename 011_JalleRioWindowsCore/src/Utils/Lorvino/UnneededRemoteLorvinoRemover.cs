@@ -141,11 +141,11 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
             switch (authenticationResult.AuthenticationEvent)
             {
                 // Reloads the logged-in user's saved list from their storage path.
-                case AuthenticationEvent.Login:
+                case AuthenticationEvent.UserLoggedIn:
                     Initialize();
                     return;
                 // Drops the previous user's list without touching its saved file.
-                case AuthenticationEvent.CheckFailed:
+                case AuthenticationEvent.UserLoggedOut:
                     CreateNewEmptyList();
                     return;
             }

@@ -54,7 +54,7 @@ namespace JalleRio.Windows.Core.Utils.Preferences
                     // The terms-of-use flag is read per user from the registry, and only when an
                     // account is set; setting null keeps the previous user's flag.
                     termsOfUseAccepted =
-                        registryStorage.TryReadPerUserBoolValue(RegistryBoolStorageKeys.TermsOfUseAccepted, value.UserId?.Value);
+                        registryStorage.TryReadPerUserBoolValue(RegistryBoolStorageKeys.IsTermsOfUseAccepted, value.UserId?.Value);
                 }
                 
                 // Observers are notified on every assignment, including null and an unchanged
@@ -126,10 +126,10 @@ namespace JalleRio.Windows.Core.Utils.Preferences
                 {
                     UserId = UserId.Create(userId),
                     UserName = preferencesStorage.GetSecureValue(PreferencesStorageKeys.UserName),
-                    Email = preferencesStorage.GetSecureValue(PreferencesStorageKeys.UserEmail),
-                    FirstName = preferencesStorage.GetSecureValue(PreferencesStorageKeys.UserFirstName),
-                    LastName = preferencesStorage.GetSecureValue(PreferencesStorageKeys.UserLastName),
-                    IsAutoRenewal = preferencesStorage.GetSecureValue(PreferencesStorageKeys.UserIsAutoRenewal, false)
+                    Email = preferencesStorage.GetSecureValue(PreferencesStorageKeys.Email),
+                    FirstName = preferencesStorage.GetSecureValue(PreferencesStorageKeys.FirstName),
+                    LastName = preferencesStorage.GetSecureValue(PreferencesStorageKeys.LastName),
+                    IsAutoRenewal = preferencesStorage.GetSecureValue(PreferencesStorageKeys.IsAutoRenewal, false)
                 };
             }
 
@@ -144,7 +144,7 @@ namespace JalleRio.Windows.Core.Utils.Preferences
         {
             if (IsUserAccountValid())
             {
-                registryStorage.TryWriteUserBoolValue(RegistryBoolStorageKeys.TermsOfUseAccepted, true, UserAccount.UserId.Value);
+                registryStorage.TryWriteUserBoolValue(RegistryBoolStorageKeys.IsTermsOfUseAccepted, true, UserAccount.UserId.Value);
             }
         }
 
@@ -198,46 +198,46 @@ namespace JalleRio.Windows.Core.Utils.Preferences
             {
                 preferencesStorage.StoreSecure(PreferencesStorageKeys.UserId, UserAccount.UserId.Value, false);
                 preferencesStorage.StoreSecure(PreferencesStorageKeys.UserName, UserAccount.UserName, false);
-                preferencesStorage.StoreSecure(PreferencesStorageKeys.UserFirstName, UserAccount.FirstName, false);
-                preferencesStorage.StoreSecure(PreferencesStorageKeys.UserLastName, UserAccount.LastName, false);
-                preferencesStorage.StoreSecure(PreferencesStorageKeys.UserEmail, UserAccount.Email, false);
-                preferencesStorage.StoreSecure(PreferencesStorageKeys.UserIsAutoRenewal, UserAccount.IsAutoRenewal, false);
-                preferencesStorage.StoreSecure(PreferencesStorageKeys.LicenseIsEnabled, UserAccount.EffectiveLicenseInformation.IsEnabled, false);
-                preferencesStorage.StoreSecure(PreferencesStorageKeys.LicenseIsExpired, UserAccount.EffectiveLicenseInformation.IsExpired, false);
-                preferencesStorage.StoreSecure(PreferencesStorageKeys.LicenseIsInTrial, UserAccount.EffectiveLicenseInformation.IsInTrial, false);
-                preferencesStorage.StoreSecure(PreferencesStorageKeys.LicenseValidUntil, UserAccount.EffectiveLicenseInformation.ValidUntil, false);
+                preferencesStorage.StoreSecure(PreferencesStorageKeys.FirstName, UserAccount.FirstName, false);
+                preferencesStorage.StoreSecure(PreferencesStorageKeys.LastName, UserAccount.LastName, false);
+                preferencesStorage.StoreSecure(PreferencesStorageKeys.Email, UserAccount.Email, false);
+                preferencesStorage.StoreSecure(PreferencesStorageKeys.IsAutoRenewal, UserAccount.IsAutoRenewal, false);
+                preferencesStorage.StoreSecure(PreferencesStorageKeys.IsEnabled, UserAccount.EffectiveLicenseInformation.IsEnabled, false);
+                preferencesStorage.StoreSecure(PreferencesStorageKeys.IsExpired, UserAccount.EffectiveLicenseInformation.IsExpired, false);
+                preferencesStorage.StoreSecure(PreferencesStorageKeys.IsTrial, UserAccount.EffectiveLicenseInformation.IsInTrial, false);
+                preferencesStorage.StoreSecure(PreferencesStorageKeys.ValidUntil, UserAccount.EffectiveLicenseInformation.ValidUntil, false);
 
                 // With no organisation id, the key is removed rather than left holding an earlier
                 // user's organisation.
                 if (UserAccount.EffectiveLicenseInformation.Organization?.Id != null)
                 {
-                    preferencesStorage.StoreSecure(PreferencesStorageKeys.LicenseOrganizationId,
+                    preferencesStorage.StoreSecure(PreferencesStorageKeys.OrganizationId,
                         UserAccount.EffectiveLicenseInformation.Organization.Id.Value,
                         false);
                 }
                 else
                 {
-                    preferencesStorage.Remove(PreferencesStorageKeys.LicenseOrganizationId, false);
+                    preferencesStorage.Remove(PreferencesStorageKeys.OrganizationId, false);
                 }
             }
             else
             {
                 preferencesStorage.Remove(PreferencesStorageKeys.UserId, false);
                 preferencesStorage.Remove(PreferencesStorageKeys.UserName, false);
-                preferencesStorage.Remove(PreferencesStorageKeys.UserFirstName, false);
-                preferencesStorage.Remove(PreferencesStorageKeys.UserLastName, false);
-                preferencesStorage.Remove(PreferencesStorageKeys.UserEmail, false);
-                preferencesStorage.Remove(PreferencesStorageKeys.UserIsAutoRenewal, false);
-                preferencesStorage.Remove(PreferencesStorageKeys.LicenseIsEnabled, false);
-                preferencesStorage.Remove(PreferencesStorageKeys.LicenseIsExpired, false);
-                preferencesStorage.Remove(PreferencesStorageKeys.LicenseIsInTrial, false);
-                preferencesStorage.Remove(PreferencesStorageKeys.LicenseValidUntil, false);
-                preferencesStorage.Remove(PreferencesStorageKeys.LicenseOrganizationId, false);
+                preferencesStorage.Remove(PreferencesStorageKeys.FirstName, false);
+                preferencesStorage.Remove(PreferencesStorageKeys.LastName, false);
+                preferencesStorage.Remove(PreferencesStorageKeys.Email, false);
+                preferencesStorage.Remove(PreferencesStorageKeys.IsAutoRenewal, false);
+                preferencesStorage.Remove(PreferencesStorageKeys.IsEnabled, false);
+                preferencesStorage.Remove(PreferencesStorageKeys.IsExpired, false);
+                preferencesStorage.Remove(PreferencesStorageKeys.IsTrial, false);
+                preferencesStorage.Remove(PreferencesStorageKeys.ValidUntil, false);
+                preferencesStorage.Remove(PreferencesStorageKeys.OrganizationId, false);
             }
 
             // The list key is always removed, so after a save SetOrganizationId can only find the
             // single id.
-            preferencesStorage.Remove(PreferencesStorageKeys.LicenseOrganizationIdList, false);
+            preferencesStorage.Remove(PreferencesStorageKeys.MemberOfOrganizations, false);
         }
 
         public virtual bool IsUserAccountValid()
@@ -266,7 +266,7 @@ namespace JalleRio.Windows.Core.Utils.Preferences
         /// </summary>
         public virtual LicenseInformation ReadLicenseInformation()
         {
-            var shouldLicenseBeAvailableString = preferencesStorage.GetSecureValue(PreferencesStorageKeys.LicenseIsEnabled);
+            var shouldLicenseBeAvailableString = preferencesStorage.GetSecureValue(PreferencesStorageKeys.IsEnabled);
             if (shouldLicenseBeAvailableString == null)
             {
                 return null;
@@ -278,9 +278,9 @@ namespace JalleRio.Windows.Core.Utils.Preferences
                 return new LicenseInformation
                 {
                     IsEnabled = shouldLicenseBeAvailable,
-                    ValidUntil = preferencesStorage.GetSecureValue(PreferencesStorageKeys.LicenseValidUntil),
-                    IsInTrial = preferencesStorage.GetSecureValue(PreferencesStorageKeys.LicenseIsInTrial, false),
-                    IsExpired = preferencesStorage.GetSecureValue(PreferencesStorageKeys.LicenseIsExpired, false),
+                    ValidUntil = preferencesStorage.GetSecureValue(PreferencesStorageKeys.ValidUntil),
+                    IsInTrial = preferencesStorage.GetSecureValue(PreferencesStorageKeys.IsTrial, false),
+                    IsExpired = preferencesStorage.GetSecureValue(PreferencesStorageKeys.IsExpired, false),
                     Features = new Features()
                 };
             }
@@ -302,14 +302,14 @@ namespace JalleRio.Windows.Core.Utils.Preferences
 
             OrganizationId organizationId;
             int organizationIdInt;
-            if (int.TryParse(preferencesStorage.GetSecureValue(PreferencesStorageKeys.LicenseOrganizationId), out organizationIdInt))
+            if (int.TryParse(preferencesStorage.GetSecureValue(PreferencesStorageKeys.OrganizationId), out organizationIdInt))
             {
                 organizationId = OrganizationId.Create(organizationIdInt);
             }
             else
             {
                 organizationId =
-                    preferencesStorage.GetSecureValue(PreferencesStorageKeys.LicenseOrganizationIdList)
+                    preferencesStorage.GetSecureValue(PreferencesStorageKeys.MemberOfOrganizations)
                         .IntArrayFromString()
                         .Select(x => new OrganizationId(x))
                         .FirstOrDefault();
@@ -328,7 +328,7 @@ namespace JalleRio.Windows.Core.Utils.Preferences
         /// </summary>
         public virtual void ReadLastSuccessfulSyncTime()
         {
-            var lastSuccessfulSyncTimeString = preferencesStorage.GetSecureValue(PreferencesStorageKeys.LastSuccessfulSyncTime);
+            var lastSuccessfulSyncTimeString = preferencesStorage.GetSecureValue(PreferencesStorageKeys.LastSuccessfulSyncUtcTime);
             if (string.IsNullOrEmpty(lastSuccessfulSyncTimeString))
             {
                 return;
@@ -340,7 +340,7 @@ namespace JalleRio.Windows.Core.Utils.Preferences
         public virtual void ReadLastSuccessfulAuthTokenRefreshTime()
         {
             var lastSuccessfulAuthTokenRefreshTimeString =
-                preferencesStorage.GetSecureValue(PreferencesStorageKeys.LastSuccessfulAuthTokenRefreshTime);
+                preferencesStorage.GetSecureValue(PreferencesStorageKeys.LastSuccessfulAuthTokenRefresh);
 
             LastSuccessfulAuthTokenRefreshUtcTime = string.IsNullOrEmpty(lastSuccessfulAuthTokenRefreshTimeString)
                 ? DateTime.MinValue
@@ -369,8 +369,8 @@ namespace JalleRio.Windows.Core.Utils.Preferences
         /// </summary>
         public virtual SessionData ReadSessionData()
         {
-            var sessionDataFromDisk = new SessionData(preferencesStorage.GetSecureValue(PreferencesStorageKeys.AuthSessionIdValue),
-                preferencesStorage.GetSecureValue(PreferencesStorageKeys.LorvinoAuthValue));
+            var sessionDataFromDisk = new SessionData(preferencesStorage.GetSecureValue(PreferencesStorageKeys.AuthSessionId),
+                preferencesStorage.GetSecureValue(PreferencesStorageKeys.LorvinoAuth));
 
             ReadAuthSessionIdCookieValues(sessionDataFromDisk);
             ReadLorvinoAuthCookieValues(sessionDataFromDisk);
@@ -380,7 +380,7 @@ namespace JalleRio.Windows.Core.Utils.Preferences
 
         public virtual void ReadLorvinoAuthCookieValues(SessionData sessionDataFromDisk)
         {
-            var expirationDateString = preferencesStorage.GetSecureValue(PreferencesStorageKeys.LorvinoAuthExpirationDate);
+            var expirationDateString = preferencesStorage.GetSecureValue(PreferencesStorageKeys.LorvinoAuthExpirationUtcDate);
             if (!string.IsNullOrEmpty(expirationDateString))
             {
                 sessionDataFromDisk.LorvinoAuthExpirationUtcDate = expirationDateString.ToRoundTripCultureInvariantDateTime();
@@ -406,7 +406,7 @@ namespace JalleRio.Windows.Core.Utils.Preferences
 
         public virtual void ReadAuthSessionIdCookieValues(SessionData sessionDataFromDisk)
         {
-            var expirationDateString = preferencesStorage.GetSecureValue(PreferencesStorageKeys.AuthSessionIdExpirationDate);
+            var expirationDateString = preferencesStorage.GetSecureValue(PreferencesStorageKeys.AuthSessionIdExpirationUtcDate);
             if (!string.IsNullOrEmpty(expirationDateString))
             {
                 sessionDataFromDisk.AuthSessionIdExpirationUtcDate = expirationDateString.ToRoundTripCultureInvariantDateTime();
@@ -435,14 +435,14 @@ namespace JalleRio.Windows.Core.Utils.Preferences
         /// </summary>
         public virtual void SaveAuthSessionIdCookieValues()
         {
-            preferencesStorage.StoreSecure(PreferencesStorageKeys.AuthSessionIdValue, SessionData.AuthSessionId, false);
+            preferencesStorage.StoreSecure(PreferencesStorageKeys.AuthSessionId, SessionData.AuthSessionId, false);
             preferencesStorage.StoreSecure(PreferencesStorageKeys.AuthSessionIdDomain, SessionData.AuthSessionIdDomain, false);
 
             // Round-trip format so ReadAuthSessionIdCookieValues parses back the same instant.
             var expirationString = GetNullableDateTimeString(SessionData.AuthSessionIdExpirationUtcDate);
             if (!string.IsNullOrEmpty(expirationString))
             {
-                preferencesStorage.StoreSecure(PreferencesStorageKeys.AuthSessionIdExpirationDate, expirationString, false);
+                preferencesStorage.StoreSecure(PreferencesStorageKeys.AuthSessionIdExpirationUtcDate, expirationString, false);
             }
 
             var httpOnlyString = GetNullableBooleanString(SessionData.AuthSessionIdHttpOnly);
@@ -460,13 +460,13 @@ namespace JalleRio.Windows.Core.Utils.Preferences
 
         public virtual void SaveLorvinoAuthCookieValues()
         {
-            preferencesStorage.StoreSecure(PreferencesStorageKeys.LorvinoAuthValue, SessionData.LorvinoAuth, false);
+            preferencesStorage.StoreSecure(PreferencesStorageKeys.LorvinoAuth, SessionData.LorvinoAuth, false);
             preferencesStorage.StoreSecure(PreferencesStorageKeys.LorvinoAuthDomain, SessionData.LorvinoAuthDomain, false);
 
             var expirationString = GetNullableDateTimeString(SessionData.LorvinoAuthExpirationUtcDate);
             if (!string.IsNullOrEmpty(expirationString))
             {
-                preferencesStorage.StoreSecure(PreferencesStorageKeys.LorvinoAuthExpirationDate, expirationString, false);
+                preferencesStorage.StoreSecure(PreferencesStorageKeys.LorvinoAuthExpirationUtcDate, expirationString, false);
             }
 
             var httpOnlyString = GetNullableBooleanString(SessionData.LorvinoAuthHttpOnly);
@@ -490,7 +490,7 @@ namespace JalleRio.Windows.Core.Utils.Preferences
             var lastSuccessfulSyncTimeString = GetNullableDateTimeString(LastSuccessfulSyncUtcTime);
             if (!string.IsNullOrEmpty(lastSuccessfulSyncTimeString))
             {
-                preferencesStorage.StoreSecure(PreferencesStorageKeys.LastSuccessfulSyncTime, lastSuccessfulSyncTimeString, false);
+                preferencesStorage.StoreSecure(PreferencesStorageKeys.LastSuccessfulSyncUtcTime, lastSuccessfulSyncTimeString, false);
             }
         }
 
@@ -501,7 +501,7 @@ namespace JalleRio.Windows.Core.Utils.Preferences
             var lastSuccessfulAuthTokenRefreshTimeString = LastSuccessfulAuthTokenRefreshUtcTime.ToCultureInvariantRoundTripFormattedString();
             if (!string.IsNullOrEmpty(lastSuccessfulAuthTokenRefreshTimeString))
             {
-                preferencesStorage.StoreSecure(PreferencesStorageKeys.LastSuccessfulAuthTokenRefreshTime,
+                preferencesStorage.StoreSecure(PreferencesStorageKeys.LastSuccessfulAuthTokenRefresh,
                     lastSuccessfulAuthTokenRefreshTimeString,
                     false);
             }

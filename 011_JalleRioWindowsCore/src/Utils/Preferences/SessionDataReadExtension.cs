@@ -29,7 +29,7 @@ namespace JalleRio.Windows.Core.Utils.Preferences
 
         public static void ReadLorvinoAuthCookieValues(this IPreferencesStorage preferencesStorage, SessionData sessionDataFromDisk, string preferencesDateTimeFormat)
         {
-            var exp = preferencesStorage.GetSecureValue(PreferencesStorageKeys.LorvinoAuthExpiration.Description());
+            var exp = preferencesStorage.GetSecureValue(PreferencesStorageKeys.LorvinoAuthExpirationUtcDate.Description());
             if (!string.IsNullOrEmpty(exp))
             {
                 // The stored string has to match preferencesDateTimeFormat exactly, or ParseExact
@@ -39,7 +39,7 @@ namespace JalleRio.Windows.Core.Utils.Preferences
             }
             // The domain is copied without a check, so an absent key is passed through as whatever
             // GetSecureValue returns for it.
-            sessionDataFromDisk.LorvinoAuthDomain = preferencesStorage.GetSecureValue(PreferencesStorageKeys.LorvinoAuthdomain.Description());
+            sessionDataFromDisk.LorvinoAuthDomain = preferencesStorage.GetSecureValue(PreferencesStorageKeys.LorvinoAuthDomain.Description());
 
             var httpOnly = preferencesStorage.GetSecureValue(PreferencesStorageKeys.LorvinoAuthHttpOnly.Description());
             bool boolValue;
@@ -64,23 +64,23 @@ namespace JalleRio.Windows.Core.Utils.Preferences
         /// </summary>
         public static void ReadAuthSessionIdCookieValues(this IPreferencesStorage preferencesStorage, SessionData sessionDataFromDisk, string preferencesDateTimeFormat)
         {
-            var exp = preferencesStorage.GetSecureValue(PreferencesStorageKeys.SessionIdExpiration.Description());
+            var exp = preferencesStorage.GetSecureValue(PreferencesStorageKeys.AuthSessionIdExpirationUtcDate.Description());
             if (!string.IsNullOrEmpty(exp))
             {
                 // As with the other cookie, a stored value that does not match the format throws
                 // here and does not fall back.
                 sessionDataFromDisk.AuthSessionIdExpirationUtcDate = DateTime.ParseExact(exp, preferencesDateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
             }
-            sessionDataFromDisk.AuthSessionIdDomain = preferencesStorage.GetSecureValue(PreferencesStorageKeys.SessionIdDomain.Description());
+            sessionDataFromDisk.AuthSessionIdDomain = preferencesStorage.GetSecureValue(PreferencesStorageKeys.AuthSessionIdDomain.Description());
 
-            var httpOnly = preferencesStorage.GetSecureValue(PreferencesStorageKeys.SessionIdHttpOnly.Description());
+            var httpOnly = preferencesStorage.GetSecureValue(PreferencesStorageKeys.AuthSessionIdHttpOnly.Description());
             bool boolValue;
             if (!string.IsNullOrEmpty(httpOnly) && Boolean.TryParse(httpOnly, out boolValue))
             {
                 sessionDataFromDisk.AuthSessionIdHttpOnly = boolValue;
             }
 
-            var secure = preferencesStorage.GetSecureValue(PreferencesStorageKeys.SessionIdSecure.Description());
+            var secure = preferencesStorage.GetSecureValue(PreferencesStorageKeys.AuthSessionIdSecure.Description());
             if (!string.IsNullOrEmpty(secure) && Boolean.TryParse(secure, out boolValue))
             {
                 sessionDataFromDisk.AuthSessionIdSecure = boolValue;

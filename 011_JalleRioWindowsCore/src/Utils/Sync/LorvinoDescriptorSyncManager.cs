@@ -18,6 +18,7 @@ using JalleRio.Windows.Core.Interfaces.Sync;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.Utils.Logging;
+using LogFields = JalleRio.Windows.Common.Logging.Models.LogFields;
 
 namespace JalleRio.Windows.Core.Utils.Sync
 {
@@ -74,12 +75,12 @@ namespace JalleRio.Windows.Core.Utils.Sync
                 // The local entry is removed only after the server confirms the deletion. On
                 // failure it stays flagged for retry.
                 this.lorvinoStore.DeleteLorvino(lorvinoDescriptor);
-                this.structuredLogging.LogLorvinoDeleteBackgroundProcess(LogFields.StatusLogFieldValues.COMPLETED, false);
+                this.structuredLogging.LogLorvinoDeleteBackgroundProcess(LogFields.StatusLogFieldValues.Successful, false);
             }
             else
             {
                 lorvinoDescriptor.IsDeleted = true;
-                this.structuredLogging.LogLorvinoDeleteBackgroundProcess(LogFields.StatusLogFieldValues.TASK_FAILED, false);
+                this.structuredLogging.LogLorvinoDeleteBackgroundProcess(LogFields.StatusLogFieldValues.Failed, false);
             }
         }
 
@@ -91,7 +92,7 @@ namespace JalleRio.Windows.Core.Utils.Sync
             var isSuccesfull = await this.lorvinoService.RenameRemoteLorvinoAsync(lorvinoDescriptor.Oid, lorvinoDescriptor.Title);
             // A failed rename leaves IsRenamed set, so the next UploadAsync retries it.
             lorvinoDescriptor.IsRenamed = !isSuccesfull;
-            this.structuredLogging.LogLorvinoRenameBackgroundProcess(lorvinoDescriptor, isSuccesfull ? LogFields.StatusLogFieldValues.COMPLETED : LogFields.StatusLogFieldValues.TASK_FAILED);
+            this.structuredLogging.LogLorvinoRenameBackgroundProcess(lorvinoDescriptor, isSuccesfull ? LogFields.StatusLogFieldValues.Successful : LogFields.StatusLogFieldValues.Failed);
         }
 
         public IObservable<LorvinoDescriptor[]> Synchronize(CancellationToken cancellationToken, LorvinoDescriptorSyncMode syncMode)

@@ -109,7 +109,7 @@ namespace JalleRio.Windows.Core.Utils.Sync
         {
             // Only entities not yet stored are downloaded. The count logged here is the number of
             // files actually fetched, not the total number of entities.
-            var mediaEntitiesToDownload = mediaEntities.Where(x => x.MediaState == MediaState.NotStored).ToList();
+            var mediaEntitiesToDownload = mediaEntities.Where(x => x.MediaState == MediaState.NotExisting).ToList();
             syncCommand.LogCoordinator.MediaFilesCount = mediaEntitiesToDownload.Count;
             syncCommand.LogCoordinator.SetCurrentStep(SyncStep.DownloadMediaFiles);
 
@@ -151,14 +151,14 @@ namespace JalleRio.Windows.Core.Utils.Sync
 
             switch (downloadMediaResult)
             {
-                case MediaDownloadResult.Cancelled:
+                case MediaDownloadResult.Failed:
                     {
                         throw args.SyncCommand.ThrowsCancelledOrCreateSyncFailedException();
                     }
-                // Files the server reports as gone (404/410) are skipped with a log entry instead
+                // Files the server reports as missing or forbidden (404/403) are skipped with a log entry instead
                 // of throwing. Because the step then returns normally, it is not retried.
-                case MediaDownloadResult.Failed404:
-                case MediaDownloadResult.Failed410:
+                case MediaDownloadResult.NotFoundInServer:
+                case MediaDownloadResult.NotAccessibleInServer:
                     {
                         args.SyncCommand.LogCoordinator.LogDownloadNonAccessibleFileSkipped(args.MediaEntity.Url, downloadMediaResult);
                         return;

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.Threading;
 using JalleRio.Windows.Common.Logging.Interfaces;
+using JalleRio.Windows.Common.Logging.Models.LogFields;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Sync;
 using JalleRio.Windows.Core.Models.Lorvino;
@@ -136,7 +137,7 @@ namespace JalleRio.Windows.Core.Utils.Sync {
                         break;
                     }
 
-                    structuredLogging.Create()
+                    structuredLogging.Create(ActionLogFieldValues.Execute, ObjectLogFieldValues.Syncjob, TriggerLogFieldValues.Sync)
                         .WithLorvinoIds(CommandInExecution.LorvinoDescriptor)
                         .WithDetailedLorvinoInfo(CommandInExecution.LorvinoDescriptor)
                         .WithProcessId(CommandInExecution.ProcessId)

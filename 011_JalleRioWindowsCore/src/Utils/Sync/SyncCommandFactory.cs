@@ -1,5 +1,6 @@
 using JalleRio.Windows.Common.Factory;
 using JalleRio.Windows.Common.Interfaces;
+using JalleRio.Windows.Common.Interfaces.IO;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Core.Interfaces;
@@ -7,6 +8,7 @@ using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Interfaces.Sync;
 using JalleRio.Windows.Core.Utils.Sync.CreationArgs;
+using JalleRio.Windows.Core.Utils.Threading;
 
 namespace JalleRio.Windows.Core.Utils.Sync
 {
@@ -31,6 +33,7 @@ namespace JalleRio.Windows.Core.Utils.Sync
         private readonly ILorvinoSyncUtility syncUtility;
         private readonly ISchedulerHelper schedulerHelper;
         private readonly ILocalCancellationCoordinatorFactory localCancellationCoordinatorFactory;
+        private readonly IFileManager fileManager;
 
         /// <summary>
         /// Every dependency a DownloadCommand or SyncCommandExecutor needs is taken here once and
@@ -48,7 +51,8 @@ namespace JalleRio.Windows.Core.Utils.Sync
             IKeyGenerator keyGenerator,
             ILorvinoSyncUtility syncUtility,
             ISchedulerHelper schedulerHelper,
-            ILocalCancellationCoordinatorFactory localCancellationCoordinatorFactory)
+            ILocalCancellationCoordinatorFactory localCancellationCoordinatorFactory,
+            IFileManager fileManager)
         {
             this.lorvinoXmlService = lorvinoXmlService;
             this.lorvinoStore = lorvinoStore;
@@ -61,6 +65,7 @@ namespace JalleRio.Windows.Core.Utils.Sync
             this.syncUtility = syncUtility;
             this.schedulerHelper = schedulerHelper;
             this.localCancellationCoordinatorFactory = localCancellationCoordinatorFactory;
+            this.fileManager = fileManager;
         }
 
 
@@ -75,19 +80,19 @@ namespace JalleRio.Windows.Core.Utils.Sync
             return new DownloadCommand(
                 lorvinoXmlService,
                 lorvinoStore,
-                diagnosticsLoggingHelper,
                 pdomServiceProvider,
                 mediaManager,
                 structuredLogging,
                 keyGenerator,
                 syncUtility,
+                fileManager,
                 args.LorvinoDescriptor);
         }
 
 
         /// <summary>
         /// The args carry nothing the executor uses. Each call builds a new executor over the
-        /// shared command list, scheduler helper and cancellation coordinator factory.
+        /// shared command list, scheduler helper and cancellation coordinator factory, and its own single executor.
         /// </summary>
         ISyncCommandExecutor IObjectFactory<ISyncCommandExecutor, ObjectCreationArgs>.Create(
             ObjectCreationArgs args)
@@ -96,7 +101,8 @@ namespace JalleRio.Windows.Core.Utils.Sync
                 syncCommandList,
                 structuredLogging,
                 schedulerHelper,
-                localCancellationCoordinatorFactory);
+                localCancellationCoordinatorFactory,
+                new SingleExecutor());
         }
     }
 }

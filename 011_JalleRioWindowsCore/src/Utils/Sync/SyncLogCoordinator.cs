@@ -271,7 +271,7 @@ namespace JalleRio.Windows.Core.Utils.Sync
         public void LogDownloadNonAccessibleFileSkipped(string url, MediaDownloadResult mediaResult)
         {
             // Every result other than CannotFindOrAccessFile is reported as a read failure.
-            var errorCode = mediaResult == MediaDownloadResult.CannotFindOrAccessFile
+            var errorCode = mediaResult == MediaDownloadResult.NotAccessibleInServer
                 ? ErrorLogFieldValues.DownloadOrAccessFail
                 : ErrorLogFieldValues.DownloadReadFail;
 

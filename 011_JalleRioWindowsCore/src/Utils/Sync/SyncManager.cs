@@ -233,7 +233,7 @@ namespace JalleRio.Windows.Core.Utils.Sync
 
         public virtual void StartLorvinoListSynchronization(bool downloadLorvinoList)
         {
-            var syncMode = downloadLorvinoList ? LorvinoDescriptorSyncMode.Full : LorvinoDescriptorSyncMode.Local;
+            var syncMode = downloadLorvinoList ? LorvinoDescriptorSyncMode.Upload | LorvinoDescriptorSyncMode.Download : LorvinoDescriptorSyncMode.Upload;
 
             localCancellationCoordinator.ExecuteUntilCompletionOrCancellationAsync((cancellationToken) =>
             {
@@ -277,7 +277,7 @@ namespace JalleRio.Windows.Core.Utils.Sync
 
             if (lorvinoDescriptor is object)
             {
-                var command = await syncCommandManager.CreateCommandAsync(lorvinoDescriptor, enforceDownload: true);
+                var command = await syncCommandManager.CreateCommandAsync(lorvinoDescriptor, isPriority: true);
                 AddPriorityCommand(command);
             }
         }

@@ -12,5 +12,7 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         FacebookAuthentication,
         [LogFieldValue("GoogleAuth")]
         GoogleAuthentication,
+        [LogFieldValue("none")]
+        None,
     }
 }

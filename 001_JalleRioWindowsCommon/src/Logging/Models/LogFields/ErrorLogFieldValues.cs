@@ -107,5 +107,22 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         ConnectToMeetingServiceFailed,
 
         ConvertMediaFailed,
+        EmptyResult,
+        DownloadFailed,
+        ListIsNull,
+        ItemsIsNull,
+        HardError,
+        SoftError,
+        Nothing,
+        AuthExpiredAndRetried,
+        NoLorvinoCardViewModel,
+        Unknown,
+        ServerChanges,
+        UploadNotFound,
+        DownloadOrAccessFail,
+        DownloadReadFail,
+        RefreshSessionDataFailed,
+        RefreshUserAccountRequestFailed,
+        WrongUserOrPassword,
     }
 }

@@ -10,5 +10,11 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
 
         [LogFieldValue("synced")]
         Synced,
+        [LogFieldValue("online")]
+        Online,
+        [LogFieldValue("private")]
+        Private,
+        [LogFieldValue("public")]
+        Public,
     }
 }

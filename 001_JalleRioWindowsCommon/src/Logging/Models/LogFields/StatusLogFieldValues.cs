@@ -18,6 +18,28 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         Retry,
 
         [LogFieldValue("cancelled")]
-        Cancelled
+        Cancelled,
+        [LogFieldValue("call")]
+        Call,
+        [LogFieldValue("y")]
+        Y,
+        [LogFieldValue("n")]
+        N,
+        [LogFieldValue("try_done")]
+        TryDone,
+        [LogFieldValue("all_ok")]
+        AllOk,
+        [LogFieldValue("ended")]
+        Ended,
+        [LogFieldValue("finished")]
+        Finished,
+        [LogFieldValue("before_retry")]
+        BeforeRetry,
+        [LogFieldValue("error_remote")]
+        Error_Remote,
+        [LogFieldValue("server_error")]
+        ServerError,
+        [LogFieldValue("no_action_taken")]
+        NoActionTaken,
     }
 }

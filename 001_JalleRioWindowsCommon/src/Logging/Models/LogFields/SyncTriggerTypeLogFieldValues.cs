@@ -9,6 +9,10 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         Manual,
 
         [LogFieldValue("autosync")]
-        AutoSync
+        AutoSync,
+        [LogFieldValue("timer_sync")]
+        TimerSync,
+        [LogFieldValue("wanted")]
+        Wanted,
     }
 }

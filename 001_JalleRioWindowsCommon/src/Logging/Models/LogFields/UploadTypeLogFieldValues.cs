@@ -9,6 +9,10 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         Storage,
 
         [LogFieldValue("coedit")]
-        Coedit
+        Coedit,
+        [LogFieldValue("new")]
+        New,
+        [LogFieldValue("sync")]
+        Sync,
     }
 }

@@ -10,6 +10,14 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         CanEdit,
 
         [LogFieldValue("can_view")]
-        CanView
+        CanView,
+        [LogFieldValue("owner")]
+        Owner,
+        [LogFieldValue("viewer")]
+        Viewer,
+        [LogFieldValue("consumer")]
+        Consumer,
+        [LogFieldValue("creator")]
+        Creator,
     }
 }

@@ -12,6 +12,12 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         Local,
 
         [LogFieldValue("synced")]
-        Synced
+        Synced,
+        [LogFieldValue("drive")]
+        Drive,
+        [LogFieldValue("online")]
+        Online,
+        [LogFieldValue("none")]
+        None,
     }
 }
