@@ -17,10 +17,10 @@ namespace JalleRio.Windows.Core.Utils.Preferences
 {
     /// <summary>
     /// Base store for user preferences, loaded by Initialize and written back by
-    /// SaveUserPreferences; subclasses supply the effective licence through
-    /// GetEffectiveLicenseInformation.
+    /// SaveUserPreferences; the effective licence is the one of this product (Core), which
+    /// subclasses may choose otherwise through GetEffectiveLicenseInformation.
     /// </summary>
-    public abstract class PreferencesDataStorage : IPreferencesDataStorage, IObservable<SessionData>, IObservable<UserAccount>
+    public class PreferencesDataStorage : IPreferencesDataStorage, IObservable<SessionData>, IObservable<UserAccount>
     {
         private readonly IPreferencesStorage preferencesStorage;
         private readonly IRegistryStorage registryStorage;
@@ -258,7 +258,10 @@ namespace JalleRio.Windows.Core.Utils.Preferences
                    && !string.IsNullOrEmpty(SessionData.LorvinoAuth) && SessionData.LorvinoAuthExpirationUtcDate != null;
         }
 
-        public abstract LicenseInformation GetEffectiveLicenseInformation(UserAccount userAccount);
+        public virtual LicenseInformation GetEffectiveLicenseInformation(UserAccount userAccount)
+        {
+            return userAccount?.Core;
+        }
 
         /// <summary>
         /// Returns null when the enabled flag is missing or is not "True"/"False" in any casing;
