@@ -125,19 +125,19 @@ namespace JalleRio.Windows.PdomIntegration
 
             var mediaAssetFactories = new Dictionary<string, Func<dynamic, MediaAsset>>
             {
-                { mediaAssetKind(MediaAssetKind.Picture), 
+                { mediaAssetKind(MediaAssetKind.Image), 
                     assetInfo => mediaAssetFactory.CreateImageMediaAsset(assetInfo.onlineAssetId, assetInfo.onlineAssetUrl) },
-                { mediaAssetKind(MediaAssetKind.PDF), 
+                { mediaAssetKind(MediaAssetKind.Pdf), 
                     assetInfo => mediaAssetFactory.CreatePdfMediaAsset(assetInfo.onlineAssetId, 
                                 assetInfo.onlineAssetUrl, 
                                 GetList<int>(assetInfo.pageNumbers)) },
-                { mediaAssetKind(MediaAssetKind.SWF),
+                { mediaAssetKind(MediaAssetKind.Swf),
                     assetInfo => mediaAssetFactory.CreateSwfMediaAsset(assetInfo.onlineAssetId, assetInfo.onlineAssetUrl) },
-                { mediaAssetKind(MediaAssetKind.Music),
+                { mediaAssetKind(MediaAssetKind.Sound),
                     assetInfo => mediaAssetFactory.CreateSoundMediaAsset(assetInfo.onlineAssetId, assetInfo.onlineAssetUrl) },
                 { mediaAssetKind(MediaAssetKind.EmbeddedVideo), 
                     assetInfo => mediaAssetFactory.CreateEmbeddedVideoMediaAsset(assetInfo.onlineAssetId, assetInfo.onlineAssetUrl) },
-                { mediaAssetKind(MediaAssetKind.YouTubeVideo), 
+                { mediaAssetKind(MediaAssetKind.YoutubeVideo), 
                     assetInfo => mediaAssetFactory.CreateYoutubeVideoMediaAsset(assetInfo.onlineAssetId) },
                 { mediaAssetKind(MediaAssetKind.Logo),
                     assetInfo => mediaAssetFactory.CreateLogoMediaAsset(assetInfo.onlineAssetUrl) }

@@ -58,7 +58,7 @@ namespace JalleRio.Windows.PdomIntegration
                 // Throws before Xml is assigned, so a result flagged as a compatibility failure
                 // never carries converted XML.
                 PdomErrorHandler.ThrowPdomConversionExceptionOnCompatibilityIssues(convertResult);
-                result.Xml = PdomErrorHandler.IsUndefined(convertResult.lorvino)
+                result.Xml = !PdomErrorHandler.IsUndefined(convertResult.lorvino)
                                  ? convertResult.lorvino
                                  : null;
             }

@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
+using System.Xml;
+using JalleRio.Windows.Common.Interfaces.Media;
+using JalleRio.Windows.Common.Logging.Interfaces;
+using JalleRio.Windows.Common.Logging.Models.LogFields;
+using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Common.Utils;
+using JalleRio.Windows.PdomIntegration;
+using Xunit;
+
+namespace JalleRio.Windows.Tests.PdomIntegration
+{
+    /// <summary>
+    /// ClearScript's V8 native library is served for linux-x64 only: elsewhere these tests are skipped.
+    /// </summary>
+    public sealed class V8FactAttribute : FactAttribute
+    {
+        public V8FactAttribute()
+        {
+            if (RuntimeInformation.ProcessArchitecture != Architecture.X64)
+                Skip = "ClearScript V8 has no native library for " + RuntimeInformation.ProcessArchitecture + " (only linux-x64 is served)";
+        }
+    }
+
+    public class PdomServiceProviderTests : IDisposable
+    {
+        private const string Presentation = @"<?xml version=""1.0"" encoding=""utf-8""?>
+<zuiprezi>
+  <zui-table>
+    <object id=""o1"" type=""image""><source>r1<url>http://media.example/a.jpg</url></source><resource><id>r1</id><url>http://media.example/a.jpg</url></resource></object>
+    <object id=""o2"" type=""video""><source><url>https://www.youtube.com/watch?v=abc</url></source><resource><id>abc</id></resource></object>
+    <object id=""o3"" type=""video""><source>v3<url>http://local.media.example/v.mp4</url></source></object>
+    <object id=""o4"" type=""pdf"" page=""2""><resource><id>p1</id><url>http://media.example/d.pdf</url></resource></object>
+    <object id=""o5"" type=""pdf"" page=""5""><resource><id>p1</id><url>http://media.example/d.pdf</url></resource></object>
+    <object id=""o6"" type=""swf""><resource><id>s1</id><url>http://media.example/s.swf</url></resource></object>
+    <object id=""o7"" type=""image""><source>r7</source></object>
+  </zui-table>
+  <style type=""text/css""><![CDATA[Logo { src: url('http://local.media.example/logo.png'); }
+@font-face { font-family: A; src: url(""Arial.swf""); } @font-face { src: url(ARIAL.swf) } @font-face { src: url(Times.swf) }]]></style>
+  <sound bgTrackId=""t1""><t id=""t1"" url=""http://local.media.example/bg.mp3"" resource=""null""/></sound>
+  <path><s><playTrack id=""t1""/></s></path>
+  <hash>3k4ytbfdsi</hash>
+</zuiprezi>";
+
+        private readonly RecordingLog log = new RecordingLog();
+        private readonly PdomServiceProvider provider;
+
+        public PdomServiceProviderTests()
+        {
+            provider = new PdomServiceProvider(log, new AssetFactory(), new SerializationHelper());
+        }
+
+        public void Dispose() => provider.Dispose();
+
+        [V8Fact]
+        public async Task ConvertedPresentationParsesToItsMediaFontsSoundsAndHash()
+        {
+            // As DownloadCommand: convert, then parse the converted XML.
+            var converted = await provider.ConvertXmlAsync(Presentation);
+            var pdom = await provider.ParseXmlAsync(converted.Xml);
+
+            // The image without a url (o7) is dropped; the two pdf pages are one asset.
+            Assert.Equal(new[]
+            {
+                "Image r1 http://media.example/a.jpg", "YoutubeVideo abc ", "EmbeddedVideo v3 http://local.media.example/v.mp4",
+                "Pdf p1 http://media.example/d.pdf", "Swf s1 http://media.example/s.swf",
+                "Sound t1 http://local.media.example/bg.mp3", "Logo  http://local.media.example/logo.png"
+            }, pdom.MediaAssets.Select(a => $"{a.Kind} {a.OnlineAssetId} {a.OnlineAssetUrl}"));
+            Assert.Equal(new[] { 2, 5 }, pdom.MediaAssets.OfType<PdfMediaAsset>().Single().PageNumbers);
+            Assert.Equal(new[] { "Arial.swf", "Times.swf" }, pdom.FontFileNames);
+            Assert.True(pdom.HasVoiceOver);
+            Assert.True(pdom.HasBackgroundSound);
+            Assert.Equal(Sha1(converted.Xml), pdom.PitchContentHash);
+            Assert.Empty(log.Errors);
+        }
+
+        [V8Fact]
+        public async Task UploadedMediaReferencesAreRewrittenWithTheNewHash()
+        {
+            var uploaded = new Dictionary<string, UploadMediaEntity>
+            {
+                ["http://local.media.example/v.mp4"] = new UploadMediaEntity { ObjectId = "o3", ResourceId = "R3", MediaType = MediaType.Video, Url = "http://cdn.example/R3.mp4" },
+                ["http://local.media.example/bg.mp3"] = new UploadMediaEntity { ObjectId = "t1", ResourceId = "T9", MediaType = MediaType.Audio, Url = "http://cdn.example/T9.mp3" },
+                ["http://local.media.example/logo.png"] = new UploadMediaEntity { MediaType = MediaType.Logo, Url = "http://cdn.example/logo.png" },
+            };
+
+            var result = await provider.UpdateUploadedMediaEntitiesAsync(Presentation, uploaded);
+
+            var xml = new XmlDocument();
+            xml.LoadXml(result.Xml);
+            Func<string, string> at = path => xml.SelectSingleNode(path).InnerText;
+            Assert.Equal("R3", at("//object[@id='o3']/resource/id"));
+            Assert.Equal("http://cdn.example/R3.mp4", at("//object[@id='o3']/resource/url"));
+            Assert.Equal("R3http://cdn.example/R3.mp4", at("//object[@id='o3']/source"));
+            Assert.Equal("http://media.example/a.jpg", at("//object[@id='o1']/source/url"));
+            Assert.Equal("T9 http://cdn.example/T9.mp3 T9 T9",
+                $"{at("/zuiprezi/sound/t/@id")} {at("/zuiprezi/sound/t/@url")} {at("/zuiprezi/sound/@bgTrackId")} {at("/zuiprezi/path/s/playTrack/@id")}");
+            Assert.StartsWith("Logo { src: url('http://cdn.example/logo.png'); }", at("/zuiprezi/style"));
+            Assert.Equal(Sha1(result.Xml), result.Hash);
+        }
+
+        [V8Fact]
+        public async Task PitchDocumentsConvertUpToTheirSupportedVersion()
+        {
+            const string pitch = @"<lorvino version=""2"" xmlns=""http://lorvino.com/schema/lorvino/2""><path><array><flyToOverview/></array></path></lorvino>";
+
+            var current = await provider.ConvertXmlAsync(pitch);
+            var native = await provider.ConvertPitchXmlToNativeEngineCompatibleVersionAsync(pitch);
+            var newer = await provider.ConvertXmlAsync(@"<lorvino version=""3""/>");
+
+            Assert.Equal(pitch, current.Xml);
+            Assert.Equal(pitch.Replace(@"version=""2""", @"version=""2.1"""), native.Xml);
+            Assert.False(current.IsPdomConversionError || native.IsPdomConversionError);
+            Assert.True(newer.IsPdomConversionError);
+            Assert.Null(newer.Xml);
+            Assert.Equal(typeof(PdomConversionException).FullName, log.Errors.Single()[LogFieldKeys.ExceptionType]);
+        }
+
+        [V8Fact]
+        public async Task MalformedXmlIsLoggedAndYieldsNoResult()
+        {
+            const string malformed = "<zuiprezi><hash>x</zuiprezi>";
+
+            var pdom = await provider.ParseXmlAsync(malformed);
+            var updated = await provider.UpdateUploadedMediaEntitiesAsync(malformed, new Dictionary<string, UploadMediaEntity>());
+
+            Assert.Null(pdom);
+            Assert.Equal(malformed, updated.Xml);
+            Assert.Null(updated.Hash);
+            Assert.Equal(2, log.Errors.Count);
+            Assert.All(log.Errors, e => Assert.StartsWith(typeof(AggregateException).FullName, e[LogFieldKeys.ExceptionType]));
+            Assert.Contains("Unexpected end tag </zuiprezi>", log.Errors[0][LogFieldKeys.ExceptionMessage]);
+        }
+
+        private static string Sha1(string text)
+        {
+            using (var sha1 = SHA1.Create())
+                return string.Concat(sha1.ComputeHash(Encoding.UTF8.GetBytes(text)).Select(b => b.ToString("x2")));
+        }
+
+        /// <summary>
+        /// Keeps the string fields of each entry logged as an error.
+        /// </summary>
+        private class RecordingLog : IStructuredLogging
+        {
+            public readonly List<Dictionary<string, string>> Errors = new List<Dictionary<string, string>>();
+
+            public IStructuredLogEntry CreateLogEntry(ActionLogFieldValues action, ObjectLogFieldValues @object, TriggerLogFieldValues trigger) => new Entry(this);
+
+            private class Entry : IStructuredLogEntry
+            {
+                private readonly RecordingLog log;
+                private readonly Dictionary<string, string> fields = new Dictionary<string, string>();
+                public Entry(RecordingLog log) { this.log = log; }
+                public IStructuredLogEntry AddField(string key, string value, bool allowsOverriding = false) { fields[key] = value; return this; }
+                public IStructuredLogEntry AddField(string key, Enum value, bool allowsOverriding = false) => this;
+                public IStructuredLogEntry AddField(string key, bool value, bool allowsOverriding = false) => this;
+                public IStructuredLogEntry AddField(string key, int value, bool allowsOverriding = false) => this;
+                public IStructuredLogEntry AddField(string key, double value, bool allowsOverriding = false) => this;
+                public IStructuredLogEntry AddOwnershipInfo(UserId ownerId) => this;
+                public IStructuredLogEntry AddLorvinoCreationRightsInfo() => this;
+                public void Log() { }
+                public void LogError() => log.Errors.Add(fields);
+                public bool HasField(string fieldKey) => fields.ContainsKey(fieldKey);
+            }
+        }
+
+        /// <summary>
+        /// The container's media asset factory lives in 011 Core, not yet in the build.
+        /// </summary>
+        private class AssetFactory : IMediaAssetFactory
+        {
+            private static T With<T>(T asset, string id, string url) where T : MediaAsset
+            {
+                asset.OnlineAssetId = id;
+                asset.OnlineAssetUrl = url;
+                return asset;
+            }
+
+            public MediaAsset CreateUnkownMediaAsset(string id, string url) => With(new UnknownMediaAsset(), id, url);
+            public MediaAsset CreateImageMediaAsset(string id, string url) => With(new ImageMediaAsset(), id, url);
+            public MediaAsset CreateSwfMediaAsset(string id, string url) => With(new SwfMediaAsset(), id, url);
+            public PdfMediaAsset CreatePdfMediaAsset(string id, string url, List<int> pageNumbers) => With(new PdfMediaAsset(pageNumbers), id, url);
+            public MediaAsset CreateYoutubeVideoMediaAsset(string id) => With(new YouTubeVideoMediaAsset(id + ".jpg"), id, null);
+            public MediaAsset CreateEmbeddedVideoMediaAsset(string id, string url) => With(new EmbeddedVideoMediaAsset(url + ".jpg"), id, url);
+            public MediaAsset CreateLogoMediaAsset(string url) => With(new LogoMediaAsset(), null, url);
+            public MediaAsset CreateSoundMediaAsset(string id, string url) => With(new SoundMediaAsset(), id, url);
+        }
+    }
+}
