@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Reactive;
 using System.Threading.Tasks;
 using JalleRio.Windows.Common.Interfaces;
-using JalleRio.Windows.Common.Core.Models;
+using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Utils;
 using NorbeTia.Interfaces;
 using NorbeTia.Models;
@@ -19,6 +19,7 @@ using JalleRio.Windows.Core.Interfaces.Sync;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Logging.Models.LogFields;
+using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace NorbeTia.ViewModels
 {
@@ -172,14 +173,14 @@ namespace NorbeTia.ViewModels
                 // The online side has changes and the local side does not, so the online version
                 // is downloaded and replaces what is open.
                 case CoreCoeditConflictState.DownloadOnlineVersion:
-                    structuredLogging.Create(ActionLogFieldValues.CoeditOnlineChanges, ObjectLogFieldValues.Presentation, TriggerLogFieldValues.System).WithLorvinoIds(LorvinoDescriptor).Log();
+                    structuredLogging.Create(ActionLogFieldValues.CoeditOnlineChanges, ObjectLogFieldValues.Presentation, TriggerLogFieldValues.Machine).WithLorvinoIds(LorvinoDescriptor).Log();
                     HideCoeditNotificationSidebar();
                     await editorStateMachine.StartDownloading(this);
                     break;
 
                 // The reverse case: only local edits exist, so they are uploaded.
                 case CoreCoeditConflictState.UploadOfflineVersion:
-                    structuredLogging.Create(ActionLogFieldValues.Upload, ObjectLogFieldValues.Presentation, TriggerLogFieldValues.System).WithLorvinoIds(LorvinoDescriptor).Log();
+                    structuredLogging.Create(ActionLogFieldValues.Upload, ObjectLogFieldValues.Presentation, TriggerLogFieldValues.Machine).WithLorvinoIds(LorvinoDescriptor).Log();
                     HideCoeditNotificationSidebar();
                     await editorStateMachine.StartUploadingCoeditOfflineChanges(this);
                     break;
@@ -202,7 +203,7 @@ namespace NorbeTia.ViewModels
         /// </summary>
         public async Task DiscardLocalChangesOfCoeditLorvinoAsync()
         {
-            structuredLogging.Create(ActionLogFieldValues.CoeditApplyOnlineChangesOnly, ObjectLogFieldValues.Presentation, TriggerLogFieldValues.System).WithLorvinoIds(LorvinoDescriptor).Log();
+            structuredLogging.Create(ActionLogFieldValues.CoeditApplyOnlineChangesOnly, ObjectLogFieldValues.Presentation, TriggerLogFieldValues.Machine).WithLorvinoIds(LorvinoDescriptor).Log();
             await editorStateMachine.StartDownloading(this);
         }
 

@@ -3,7 +3,6 @@ using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Interfaces.Logging;
 using JalleRio.Windows.Core.Models.Lorvino;
-using JalleRio.Windows.Common.Core.Models;
 using JalleRio.Windows.Common.Interfaces;
 
 namespace JalleRio.Windows.Core.Utils.Logging
@@ -37,7 +36,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
         {
             // Ownership compares the signed-in user's id with the owner id; any mismatch counts as
             // foreign.
-            var lorvino_ownership = preferencesDataStorage.UserAccount.UserId == lorvinoDescriptor.OwnerId ? LorvinoOwnerShipLogFieldValues.Own : LorvinoOwnerShipLogFieldValues.Foreign;
+            var lorvino_ownership = preferencesDataStorage.UserAccount.UserId == lorvinoDescriptor.OwnerId ? LorvinoOwnerShipLogFieldValues.Owned : LorvinoOwnerShipLogFieldValues.Shared;
             return logObjectFactory.CreateLogField("lorvino_ownership", lorvino_ownership);
         }
 

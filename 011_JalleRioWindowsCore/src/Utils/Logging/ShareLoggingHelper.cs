@@ -8,7 +8,6 @@ using JalleRio.Windows.Core.Interfaces.Logging;
 using JalleRio.Windows.Core.Models.Logging;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.Utils.Logging;
-using JalleRio.Windows.Common.Core.Models;
 
 namespace JalleRio.Windows.Core.Utils.Logging
 {
@@ -179,7 +178,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
             ObjectLogFieldValues objectValue, TriggerLogFieldValues trigger, bool isSucceeded,
             params ILogField[] additionalFields)
         {
-            var status = isSucceeded ? StatusLogFieldValues.Success : StatusLogFieldValues.Failure;
+            var status = isSucceeded ? StatusLogFieldValues.Successful : StatusLogFieldValues.Failed;
 
             var statusLog = logObjectFactory.CreateLogField("status", status);
             // Copies the params array into a list so the status field can be appended without
