@@ -107,7 +107,7 @@ namespace JalleRio.Windows.Core.ViewModels
 
         public virtual void UserAuthenticationStatusChanged(AuthenticationResult value)
         {
-            if (value.AuthenticationEvent == AuthenticationEvent.LoggedOut)
+            if (value.AuthenticationEvent == AuthenticationEvent.UserLoggedOut)
                 lorvinoListViewModel.ClearLorvinoList();
         }
 

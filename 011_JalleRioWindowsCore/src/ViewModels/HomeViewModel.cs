@@ -100,7 +100,7 @@ namespace JalleRio.Windows.Core.ViewModels
             this.subscriptions = new List<IDisposable>
             {
                 lorvinoDescriptorSyncManager.LorvinoListDownloaded.Subscribe(_ => this.UpdateLorvinoCount()),
-                userAuthenticator.AuthenticationResultCachedStream.PerformActionWhen(user => user.AuthenticationEvent == AuthenticationEvent.AuthenticationSuccess, UpdateLorvinoCount),
+                userAuthenticator.AuthenticationResultCachedStream.PerformActionWhen(user => user.AuthenticationEvent == AuthenticationEvent.UserLoggedIn, UpdateLorvinoCount),
                 productCapabilities.IsUploadBlockedChanged.Subscribe(isUploadBlocked => IsUploadBlocked = isUploadBlocked),
                 productCapabilities.IsLorvinoCreationEnabledChanged.Subscribe(lorvinoCreationEnabled => this.IsCreatingLorvinoAvailable = lorvinoCreationEnabled),
                 lorvinoFilterProvider.Subscribe(filter => this.LorvinoCreationPlacement = filter.LorvinoCreationPlacement),
@@ -418,7 +418,7 @@ namespace JalleRio.Windows.Core.ViewModels
                 return;
             }
 
-            this.structuredLogging.Log(ActionLogFieldValues.ToggleState, ObjectLogFieldValues.Logout);
+            this.structuredLogging.Log(ActionLogFieldValues.Logout, ObjectLogFieldValues.LogoutButton, TriggerLogFieldValues.Click);
             this.IsWaitingForLogout = true;
             // A logout asked for by the user is no session expiry.
             await this.userAuthenticator.LogoutAsync(isSessionExpired: false);

@@ -25,7 +25,7 @@ namespace JalleRio.Windows.Core.ViewModels
             this.lorvinoDescriptor = new LorvinoDescriptor()
             {
                 Lid = Lid.Create(Guid.NewGuid().ToString("N")),
-                PrivacyLevel = DesktopPrivacyLevel.PublicInsideCompany,
+                PrivacyLevel = DesktopPrivacyLevel.Public,
             };
         }
 

@@ -180,13 +180,13 @@ namespace JalleRio.Windows.Core.ViewModels
             this.loginLoggingHelper.LogLoginButtonPress();
 
             SetUIForLoginStarted();
-            this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.None, StatusLogFieldValues.Started, false);
+            this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.LorvinoAuthentication, StatusLogFieldValues.Started, false);
 
             // When offline, the attempt is logged as a server error and the authenticator is not
             // called.
             if (!this.connectionHealthChecker.IsOnline)
             {
-                this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.None, StatusLogFieldValues.ServerError, false);
+                this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.LorvinoAuthentication, StatusLogFieldValues.Failed, false);
                 SetUIForOfflineLoginFailed();
                 return;
             }
@@ -209,21 +209,21 @@ namespace JalleRio.Windows.Core.ViewModels
         {
             switch (result.AuthenticationEvent)
             {
-                case AuthenticationEvent.LoginFailure:
+                case AuthenticationEvent.AuthenticationFailed:
                     HandleAuthenticationFailed(result.AuthType, result.UserFriendlyErrorMessage);
 
                     this.loginLoggingHelper.ReportLogLoginProcessFailureForMonitoring(result);
 
                     break;
 
-                case AuthenticationEvent.UserAccountRefreshFailure:
+                case AuthenticationEvent.UserAccountRefreshFailed:
                     HandleUserAccountRefreshFailed(result.AuthType);
 
                     this.loginLoggingHelper.ReportLogLoginProcessFailureForMonitoring(result);
 
                     break;
 
-                case AuthenticationEvent.LoginSuccess:
+                case AuthenticationEvent.UserLoggedIn:
 
                     // Sign-ins restored from stored session data leave the fields and focus alone
                     // and are not logged as new logins.
@@ -235,13 +235,7 @@ namespace JalleRio.Windows.Core.ViewModels
 
                     break;
 
-                case AuthenticationEvent.UserAccountRefreshSuccess:
-
-                    HandleSuccessfulLogin(result.AuthType);
-
-                    break;
-
-                case AuthenticationEvent.LogoutSuccess:
+                case AuthenticationEvent.UserLoggedOut:
 
                     if (result.IsSessionExpired)
                     {
@@ -271,9 +265,9 @@ namespace JalleRio.Windows.Core.ViewModels
         private void HandleUserAccountRefreshFailed(AuthTypeLogFieldValues authType)
         {
             this.loginLoggingHelper.LogLoginProcess(authType,
-                                                    StatusLogFieldValues.ServerError,
+                                                    StatusLogFieldValues.Failed,
                                                     false,
-                                                    ErrorLogFieldValues.RefreshUserAccountRequestFailed);
+                                                    ErrorLogFieldValues.UserAccountRefreshFailed);
             IsPasswordFocused = true;
             AlertMessage = i18n.LoginFailedMessage;
         }
@@ -281,9 +275,9 @@ namespace JalleRio.Windows.Core.ViewModels
         private void HandleAuthenticationFailed(AuthTypeLogFieldValues authType, I18nString userFriendlyErrorMessage = null)
         {
             this.loginLoggingHelper.LogLoginProcess(authType,
-                                                    StatusLogFieldValues.ServerError,
+                                                    StatusLogFieldValues.Failed,
                                                     false,
-                                                    ErrorLogFieldValues.WrongUserOrPassword);
+                                                    ErrorLogFieldValues.UserNamePasswordAuthenticationFailed);
 
             SetUIForLoginFailed(userFriendlyErrorMessage);
         }

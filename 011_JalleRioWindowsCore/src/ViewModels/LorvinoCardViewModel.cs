@@ -380,16 +380,16 @@ namespace JalleRio.Windows.Core.ViewModels
         public virtual bool IsExportableToPez
             =>
                 CanExport
-                && permissionHandler.HasPermission(LorvinoFeatureName.ExportToPez, lorvinoDescriptor);
+                && permissionHandler.HasPermission(LorvinoFeatureName.PezExport, lorvinoDescriptor);
 
         public virtual bool IsExportableToPortable
         {
             get
             {
-                // A LinkOnly presentation can be exported only by a user who can edit it. Every
+                // A Hidden (link-only) presentation can be exported only by a user who can edit it. Every
                 // other privacy level needs just CanExport.
                 return CanExport
-                    && (lorvinoDescriptor.PrivacyLevel != DesktopPrivacyLevel.LinkOnly
+                    && (lorvinoDescriptor.PrivacyLevel != DesktopPrivacyLevel.Hidden
                         || lorvinoDescriptor.CanEdit);
             }
         }
@@ -1227,9 +1227,9 @@ namespace JalleRio.Windows.Core.ViewModels
         {
             structuredLogging
                 .Create(
-                    ActionLogFieldValues.Preview,
+                    ActionLogFieldValues.Show,
                     ObjectLogFieldValues.Lorvino,
-                    asContextMenu ? TriggerLogFieldValues.BackgroundRightClickMenu : TriggerLogFieldValues.None)
+                    asContextMenu ? TriggerLogFieldValues.RightClickMenu : TriggerLogFieldValues.Click)
                 .WithLorvinoIds(lorvinoDescriptor)
                 .WithDetailedLorvinoInfo(lorvinoDescriptor)
                 .Log();

@@ -220,19 +220,19 @@ namespace JalleRio.Windows.Core.ViewModels
         }
 
         /// <summary>
-        /// Only LoginCompleted and LogoutCompleted are handled, and any other event is ignored. The
+        /// Only UserLoggedIn and UserLoggedOut are handled, and any other event is ignored. The
         /// ActivateScreen task is not awaited, so exceptions from it are not seen here.
         /// </summary>
         public virtual void AuthenticationStatusChanged(AuthenticationResult value)
         {
             switch (value.AuthenticationEvent)
             {
-                case AuthenticationEvent.LoginCompleted:
+                case AuthenticationEvent.UserLoggedIn:
                     // Signing in from a stored session maps to ActivateLorvinoList, and a fresh
                     // sign-in maps to ActivateLorvinoListAfterLogin.
                     ActivateScreen(value.IsLoggedInUsingStoredSessionData ? ScreenActivationType.ActivateLorvinoList : ScreenActivationType.ActivateLorvinoListAfterLogin).Forget();
                     break;
-                case AuthenticationEvent.LogoutCompleted:
+                case AuthenticationEvent.UserLoggedOut:
                     // Other windows are closed before the login screen is activated, so no window
                     // stays open after sign-out.
                     viewManager.CloseAllNonMainWindows();

@@ -80,12 +80,12 @@ namespace JalleRio.Windows.Core.ViewModels
         }
 
         /// <summary>
-        /// Only a Reauthenticate event touches the flag here, resetting it to false. Every other
+        /// Only a UserLoggedOut event touches the flag here, resetting it to false. Every other
         /// event leaves it unchanged.
         /// </summary>
         private void UserAuthenticationStatusChanged(AuthenticationResult value)
         {
-            if (value.AuthenticationEvent == AuthenticationEvent.Reauthenticate)
+            if (value.AuthenticationEvent == AuthenticationEvent.UserLoggedOut)
             {
                 IsAnyLorvinoDescriptorLoaded = false;
             }

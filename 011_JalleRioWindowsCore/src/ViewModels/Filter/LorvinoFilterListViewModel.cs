@@ -71,7 +71,7 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
 
                 this.connectionHealthChecker.StatusChanged.StartWith(this.connectionHealthChecker.IsOnline).Subscribe(status => this.IsOnline = status),
 
-                userAuthenticator.AuthenticationResultCachedStream.Where(x => x.AuthenticationEvent == AuthenticationEvent.Logout)
+                userAuthenticator.AuthenticationResultCachedStream.Where(x => x.AuthenticationEvent == AuthenticationEvent.UserLoggedOut)
                     .Subscribe(_ => this.SelectedFilter = null)
             };
         }
@@ -146,9 +146,9 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
             if (filterViewModelFolder != null)
             {
                 this.structuredLogging.Log(
-                    action: ActionLogFieldValues.ChangeFolderTitle,
-                    obj: ObjectLogFieldValues.Folder,
-                    trigger: TriggerLogFieldValues.Init);
+                    action: ActionLogFieldValues.Rename,
+                    @object: ObjectLogFieldValues.Folder,
+                    trigger: TriggerLogFieldValues.Click);
                 filterViewModelFolder.IsRenaming = true;
             }
         }
@@ -174,8 +174,8 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
                 return;
             }
             this.structuredLogging.Create(
-                    action: ActionLogFieldValues.ChangeFolderTitleModified,
-                    obj: ObjectLogFieldValues.FolderTitle,
+                    action: ActionLogFieldValues.Rename,
+                    @object: ObjectLogFieldValues.FolderTitleChange,
                     trigger: folderFilter.IsRenamedCloseByPressingEnter ? TriggerLogFieldValues.Keyboard : TriggerLogFieldValues.Button)
                 .WithField("new_name", testedName)
                 .Log();
@@ -212,8 +212,8 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
 
             this.structuredLogging
                 .Create(
-                    action: ActionLogFieldValues.ChangeFolderTitleCanceled,
-                    obj: ObjectLogFieldValues.FolderTitle,
+                    action: ActionLogFieldValues.Cancel,
+                    @object: ObjectLogFieldValues.FolderTitleChange,
                     trigger: TriggerLogFieldValues.Keyboard)
                 .WithField("folder_uuid", folderFilter.Fid.RemoteId)
                 .WithField("name", folderFilter.Name)
@@ -236,8 +236,8 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
             this.structuredLogging
                 .Create(
                     action: ActionLogFieldValues.Delete,
-                    obj: ObjectLogFieldValues.Folder,
-                    trigger: TriggerLogFieldValues.Init)
+                    @object: ObjectLogFieldValues.Folder,
+                    trigger: TriggerLogFieldValues.Click)
                 .WithField("folder_uuid", folderFilter.Fid.RemoteId)
                 .WithField("name", folderFilter.Name)
                 .Log();
@@ -276,7 +276,7 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
             // This flag disables creation while the request runs, keeping a second click from
             // starting another folder.
             this.IsCreatingFolder = true;
-            this.structuredLogging.Log(ActionLogFieldValues.CreateFolder, ObjectLogFieldValues.Folder, TriggerLogFieldValues.Init);
+            this.structuredLogging.Log(ActionLogFieldValues.Create, ObjectLogFieldValues.Folder, TriggerLogFieldValues.Click);
 
             using (var timeMeasure = this.schedulerHelper.StartTimeMeasure())
             {
