@@ -52,7 +52,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
             var lorvinoDescriptor = CreateEmpty(lid);
 
             lorvinoDescriptor.Title = defaultLorvinoTitleProvider.Title;
-            lorvinoDescriptor.PrivacyLevel = DesktopPrivacyLevel.Local;
+            lorvinoDescriptor.PrivacyLevel = DesktopPrivacyLevel.Private;
             lorvinoDescriptor.LorvinoState = new LorvinoState();
             lorvinoDescriptor.IsDownloaded = true;
             lorvinoDescriptor.IsDownloadable = true;
@@ -69,7 +69,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
             var lorvinoDescriptorCopy = CreateEmpty(newLid);
 
             lorvinoDescriptorCopy.Description = lorvinoDescriptor.Description;
-            lorvinoDescriptorCopy.PrivacyLevel = DesktopPrivacyLevel.Local;
+            lorvinoDescriptorCopy.PrivacyLevel = DesktopPrivacyLevel.Private;
             lorvinoDescriptorCopy.Title = newTitle;
 
             lorvinoDescriptorCopy.LorvinoState = new LorvinoState();
@@ -128,7 +128,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
                 IsDownloadable = false,
                 LorvinoState = new LorvinoState(),
                 IsDownloaded = true,
-                PrivacyLevel = DesktopPrivacyLevel.Local
+                PrivacyLevel = DesktopPrivacyLevel.Private
             };
         }
     }
