@@ -17,7 +17,7 @@ namespace JalleRio.Windows.Services.Fluent {
 	using Common.Services.Models.ServiceRequestResults;
 	using Common.Utils;
 	using Newtonsoft.Json;
-	using Services.Adapters;
+	using JalleRio.Windows.Services.Adapters;
 
 	public abstract class FluentRequestBase<T> : IFluentRequest<T> {
 

@@ -2,11 +2,14 @@ namespace JalleRio.Windows.Services.Fluent
 {
     using System;
     using System.Collections.Generic;
+    using System.IO;
+    using System.IO.Compression;
     using System.Net.Http;
     using System.Net.Http.Headers;
     using JalleRio.Windows.Common.Services.Models;
     using JalleRio.Windows.Common.Services.Models.ServiceRequestResults;
     using JalleRio.Windows.Common.Utils;
+    using System.Threading.Tasks;
 
     public static class FluentRequestExtensions
     {
@@ -121,6 +124,34 @@ namespace JalleRio.Windows.Services.Fluent
             }
 
             return request;
+        }
+    
+        /// <summary>
+        /// The caller owns the stream; disposing it releases the response it was read from.
+        /// </summary>
+        public static async Task<Stream> AsStreamAsync(this IFluentRequest<HttpResponseMessage> request)
+        {
+            var response = await request;
+            return await response.Content.ReadAsStreamAsync().ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// Inflates zlib data ("zipped", as in b64_zipped_xml_content) and reads it as UTF-8 text;
+        /// the two-byte zlib header is skipped, the checksum at the end is not checked.
+        /// </summary>
+        public static async Task<string> GetStringFromZippedStreamAsync(this Stream zippedStream)
+        {
+            var compressionMethod = zippedStream.ReadByte();
+            if ((compressionMethod & 0x0F) != 8 || zippedStream.ReadByte() < 0)
+            {
+                throw new InvalidDataException("The stream is not zlib data");
+            }
+
+            using (var inflated = new DeflateStream(zippedStream, CompressionMode.Decompress, leaveOpen: true))
+            using (var reader = new StreamReader(inflated))
+            {
+                return await reader.ReadToEndAsync().ConfigureAwait(false);
+            }
         }
     }
 }

@@ -72,7 +72,7 @@ namespace JalleRio.Windows.Services.Fluent
 
 			// Any request error becomes null, which then fails validation and returns null to the
 			// caller.
-			var serviceTokenFromServer = await httpClient.PostAsync<ServiceToken>(tokenRequest.Url).InCaseOfErrorReturn(defaultValueInCaseOfError: null);
+			var serviceTokenFromServer = await httpClient.PostAsync<ServiceToken>(tokenRequest.Url).InCaseOfErrorReturn(value: null);
 			if (IsServiceTokenValid(serviceTokenFromServer))
 			{
 				CacheServiceTokenIfEnabled(tokenRequest, serviceTokenFromServer);

@@ -2,7 +2,6 @@ using System;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
-using JalleRio.Windows.Common.Extensions;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Interfaces;

@@ -4,11 +4,9 @@ namespace JalleRio.Windows.Services.Services
     using System.Threading;
     using System.Threading.Tasks;
 
-    using JalleRio.Windows.Common.Exceptions;
     using JalleRio.Windows.Common.Models;
     using JalleRio.Windows.Common.Services.Models;
     using JalleRio.Windows.Services.Fluent;
-    using JalleRio.Windows.Common.Utility;
     using JalleRio.Windows.Common.Services.Interfaces;
 
     /// <summary>

@@ -34,7 +34,7 @@ namespace JalleRio.Windows.Services.Services
             // The status code is not checked, so an error response body is still read as a zipped
             // stream and fails while unpacking or parsing instead.
             using (var stream = await this.httpClient
-                .SendTokenRequestAsync(new LorvinoXmlDownloadTokenRequest(oid))
+                .SendTokenRequestAsync<HttpResponseMessage>(new LorvinoXmlDownloadTokenRequest(oid))
                 .WithoutEnsuringSuccessStatusCode()
                 .WithCancellationToken(cancellationToken)
                 .AsStreamAsync())

@@ -304,7 +304,7 @@ namespace JalleRio.Windows.Services.Services
 
         private void LogLoginWithUserNameAndPasswordAsync(bool isSuccess, ErrorLogFieldValues possibleError, HttpStatusCode httpStatusCode)
         {
-            var status = isSuccess ? StatusLogFieldValues.Successful ?: StatusLogFieldValues.Failed;
+            var status = isSuccess ? StatusLogFieldValues.Successful : StatusLogFieldValues.Failed;
             var error = isSuccess ? ErrorLogFieldValues.None : possibleError;
 
             this.LogUserAuthentication(status, AuthenticationPhaseLogFieldValues.Login, error, (int)httpStatusCode);
@@ -312,7 +312,7 @@ namespace JalleRio.Windows.Services.Services
 
         private void LogUserRefreshAuthTokenSucceedeed(HttpStatusCode statusCode)
         {
-            this.LogUserAuthentication(StatusLogFieldValues.Successful ?, AuthenticationPhaseLogFieldValues.AuthTokenRefresh, ErrorLogFieldValues.None, (int)statusCode);
+            this.LogUserAuthentication(StatusLogFieldValues.Successful, AuthenticationPhaseLogFieldValues.AuthTokenRefresh, ErrorLogFieldValues.None, (int)statusCode);
         }
 
         private void LogRefreshAuthTokenFailed(HttpStatusCode statusCode)

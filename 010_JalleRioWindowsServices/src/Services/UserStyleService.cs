@@ -25,7 +25,7 @@ namespace JalleRio.Windows.Services.Services
         {
             return
                 await
-                    httpClient.SendTokenRequestAsync(new ListUserStylesTokenRequest())
+                    httpClient.SendTokenRequestAsync<UserStyleServiceResult>(new ListUserStylesTokenRequest())
                         .WithXLorvinoHeader()
                         .WithConverter(ValidateUserStyleServiceListResult)
                         .InCaseOfErrorReturn(GetEmptyUserStylesList());
@@ -38,7 +38,7 @@ namespace JalleRio.Windows.Services.Services
         {
             return
                 await
-                    httpClient.SendTokenRequestAsync(new CreateUserStyleTokenRequest())
+                    httpClient.SendTokenRequestAsync<UserStyleServiceResult>(new CreateUserStyleTokenRequest())
                         .WithFormData(stylesData)
                         .WithXLorvinoHeader()
                         .WithConverter(ValidateUserStyleServiceResult)
@@ -49,7 +49,7 @@ namespace JalleRio.Windows.Services.Services
         {
             return
                 await
-                    httpClient.SendTokenRequestAsync(new DeleteUserStyleTokenRequest(styleId))
+                    httpClient.SendTokenRequestAsync<UserStyleServiceResult>(new DeleteUserStyleTokenRequest(styleId))
                         .WithXLorvinoHeader()
                         .WithConverter(ValidateUserStyleServiceResult)
                         .InCaseOfErrorReturn(null);

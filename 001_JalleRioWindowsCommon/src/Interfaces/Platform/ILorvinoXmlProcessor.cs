@@ -1,4 +1,5 @@
 using System.ComponentModel.Composition;
+using System.Threading.Tasks;
 using JalleRio.Windows.Common.Services.Models;
 
 namespace JalleRio.Windows.Common.Interfaces.Platform
@@ -14,5 +15,11 @@ namespace JalleRio.Windows.Common.Interfaces.Platform
 		/// With exceptions only
 		/// </summary>
 		LorvinoXml ExtractCompressedLorvinoXmlWithExceptions(byte[] byteArrayContent);
+
+		/// <summary>
+		/// Builds the lorvino.xml from the text unpacked from a storage download
+		/// With exceptions only
+		/// </summary>
+		Task<LorvinoXml> CreateFromRtfWithExceptionsAsync(string rtf);
 	}
 }

@@ -9,7 +9,6 @@ using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Services;
 using JalleRio.Windows.Common.Services.Interfaces.Pitch;
 using JalleRio.Windows.Common.Services.Models;
-using JalleRio.Windows.Common.Services.Models.DataContracts;
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Services.Fluent;
 using JalleRio.Windows.Services.Utils;

@@ -2,13 +2,10 @@ using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 using JalleRio.Windows.Common.Services.Interfaces.Pitch;
-using JalleRio.Windows.Common.Services.Interfaces.Session;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Models.Coedit;
-using JalleRio.Windows.Common.Services.Models.Coedit.Profile;
 using JalleRio.Windows.Common.Services.Models.Tokens;
 using JalleRio.Windows.Services.Fluent;
-using JalleRio.Windows.Common.Services.Models.Coedit.Permission;
 
 namespace JalleRio.Windows.Services.Services.Pitch
 {
