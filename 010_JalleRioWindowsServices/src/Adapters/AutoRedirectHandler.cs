@@ -223,7 +223,7 @@ namespace JalleRio.Windows.Services.Adapters
 
 			foreach (Cookie newCookie in augmentedCookies)
 			{
-				newCookieContainer.Add(RemoteUrls.BaseUri, newCookie);
+				newCookieContainer.Add(RemoteUrls.BaseUri, newCookie.WithoutDomain());
 			}
 
 			//Remove cookie header from the request

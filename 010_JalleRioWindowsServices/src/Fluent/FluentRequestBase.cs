@@ -351,11 +351,11 @@ namespace JalleRio.Windows.Services.Fluent {
 
 			var cookieContainer = new CookieContainer();
 			if (this.authSessionIdCookie != null) {
-				cookieContainer.Add(RemoteUrls.BaseUri, this.authSessionIdCookie);
+				cookieContainer.Add(RemoteUrls.BaseUri, this.authSessionIdCookie.WithoutDomain());
 			}
 
 			if (this.lorvinoAuthCookie != null) {
-				cookieContainer.Add(RemoteUrls.BaseUri, this.lorvinoAuthCookie);
+				cookieContainer.Add(RemoteUrls.BaseUri, this.lorvinoAuthCookie.WithoutDomain());
 			}
 
 			// The CSRF token is sent both as a header and as the csrftoken cookie, which must

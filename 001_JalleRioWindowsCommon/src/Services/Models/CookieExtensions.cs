@@ -41,5 +41,15 @@ namespace JalleRio.Windows.Common.Services.Models
 
             return cookie;
         }
+
+        /// <summary>
+        /// The same name, value and expiry without the domain, so that a container can hold it
+        /// under another host (a Cookie header is made of names and values only).
+        /// </summary>
+        [DebuggerStepThrough]
+        public static Cookie WithoutDomain(this Cookie cookie)
+        {
+            return new Cookie(cookie.Name, cookie.Value) { Expires = cookie.Expires };
+        }
     }
 }

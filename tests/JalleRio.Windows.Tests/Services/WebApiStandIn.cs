@@ -1,0 +1,297 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Formatting;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using JalleRio.Windows.Common.Interfaces;
+using JalleRio.Windows.Common.Interfaces.IO;
+using JalleRio.Windows.Common.Interfaces.Media;
+using JalleRio.Windows.Common.Interfaces.Platform;
+using JalleRio.Windows.Common.Logging.Interfaces;
+using JalleRio.Windows.Services.Adapters;
+using JalleRio.Windows.Services.Fluent;
+using Newtonsoft.Json.Linq;
+
+namespace JalleRio.Windows.Tests.Services
+{
+    /// <summary>
+    /// Test stand-in for the product's web API (which cannot be had here), answering in this process
+    /// as the innermost handler of the factory's chain, in place of the platform HttpClientHandler.
+    /// Every answer is computed from the request (method, URL, cookies, headers, body) and the
+    /// accounts, sessions, tokens and stored documents it holds.
+    /// </summary>
+    public class WebApiStandIn : HttpMessageHandler
+    {
+        public class Account
+        {
+            public int Id;
+            public string UserName, Password, Email, FirstName, LastName, ValidUntil;
+            public bool CanComment;
+        }
+
+        private class Grant
+        {
+            public HttpMethod Method;
+            public string Url;
+            public Account Account;
+        }
+
+        public readonly List<Account> Accounts = new List<Account>();
+        public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
+        /// <summary>Token requests received, by token URL.</summary>
+        public readonly Dictionary<string, int> TokenRequests = new Dictionary<string, int>();
+        private readonly Dictionary<string, Account> sessions = new Dictionary<string, Account>();
+        private readonly Dictionary<string, string> authBySession = new Dictionary<string, string>();
+        private readonly HashSet<string> staleAuths = new HashSet<string>();
+        private readonly Dictionary<string, Grant> grants = new Dictionary<string, Grant>();
+        private readonly Dictionary<string, (byte[] Zipped, uint Version)> storage = new Dictionary<string, (byte[], uint)>();
+        private readonly Dictionary<int, List<JObject>> styles = new Dictionary<int, List<JObject>>();
+
+        /// <summary>The auth cookie is due for renewal; a revoked session is renewed as logged out.</summary>
+        public void MakeStale(string lorvinoAuth, bool revoke = false)
+        {
+            staleAuths.Add(lorvinoAuth);
+            if (revoke)
+            {
+                authBySession.Remove(authBySession.Single(p => p.Value == lorvinoAuth).Key);
+            }
+        }
+
+        public string CurrentAuthOf(string authSessionId) => authBySession[authSessionId];
+
+        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            var response = await AnswerAsync(request);
+            response.RequestMessage = request;
+            // Like the platform handler, every response has a body, if an empty one.
+            response.Content = response.Content ?? new ByteArrayContent(new byte[0]);
+            return response;
+        }
+
+        private async Task<HttpResponseMessage> AnswerAsync(HttpRequestMessage request)
+        {
+            var uri = request.RequestUri;
+            var path = uri.AbsolutePath;
+            var cookies = request.Headers.GetCookies().SelectMany(c => c.Cookies).GroupBy(c => c.Name).ToDictionary(g => g.Key, g => g.First().Value);
+            var user = cookies.TryGetValue("lorvino-auth", out var auth) && sessions.TryGetValue(auth, out var a) ? a : null;
+            // Double-submit CSRF check on every unsafe method, as a Django service does.
+            if (request.Method != HttpMethod.Get && request.Method != HttpMethod.Head
+                && (!request.Headers.TryGetValues("X-CSRFToken", out var csrf) || !cookies.TryGetValue("csrftoken", out var csrfCookie) || csrf.Single() != csrfCookie))
+            {
+                return Json(HttpStatusCode.Forbidden, new JObject { ["code"] = "CSRF_FAILED" });
+            }
+
+            if (uri.Host == "lorvino.com")
+            {
+                return AnswerLorvinoCom(uri, cookies, user, auth);
+            }
+
+            if (Files.TryGetValue(uri.GetLeftPart(UriPartial.Path), out var file))
+            {
+                return new HttpResponseMessage(HttpStatusCode.OK) { Content = new ByteArrayContent(file) };
+            }
+
+            if (path == "/api/v2/auth/login/" && request.Method == HttpMethod.Post)
+            {
+                var form = await request.Content.ReadAsFormDataAsync();
+                var account = Accounts.SingleOrDefault(u => u.UserName == form["username"] && u.Password == form["password"]);
+                if (account == null)
+                {
+                    return Json(HttpStatusCode.Unauthorized, new JObject { ["status"] = "ERROR" });
+                }
+
+                var sessionId = Guid.NewGuid().ToString("N");
+                var response = Json(HttpStatusCode.OK, new JObject { ["status"] = "OK" });
+                SetSessionCookies(response, sessionId, NewAuth(sessionId, account));
+                return response;
+            }
+
+            if (user == null)
+            {
+                return Json(HttpStatusCode.Unauthorized, new JObject { ["code"] = "NOT_AUTHENTICATED" });
+            }
+
+            if (path == "/api/desktop/license/json/")
+            {
+                return Json(HttpStatusCode.OK, AccountJson(user));
+            }
+
+            if (uri.Host == "service.example" && path.Contains("/token/"))
+            {
+                return IssueToken(uri, user);
+            }
+
+            if (uri.Host == "storage.service.example")
+            {
+                return await AnswerWithTokenAsync(request, path);
+            }
+
+            var share = System.Text.RegularExpressions.Regex.Match(path, "^/api/v1/share/([^/]+)/permissions/$");
+            if (share.Success && request.Method == HttpMethod.Put)
+            {
+                var body = JObject.Parse(await request.Content.ReadAsStringAsync());
+                var invited = Accounts.SingleOrDefault(u => u.Email == (string)body["email"]);
+                if (invited == null)
+                {
+                    return Json(HttpStatusCode.NotFound, new JObject { ["code"] = "USER_NOT_FOUND" });
+                }
+
+                if ((string)body["permission"] != "editor" && !user.CanComment)
+                {
+                    return Json(HttpStatusCode.BadRequest, new JObject { ["code"] = "REQUESTED_ROLE_NOT_SUPPORTED_BY_LICENSE" });
+                }
+
+                return Json(HttpStatusCode.OK, new JArray(new JObject { ["email"] = invited.Email, ["first_name"] = invited.FirstName, ["last_name"] = invited.LastName }));
+            }
+
+            return new HttpResponseMessage(HttpStatusCode.NotFound);
+        }
+
+        private HttpResponseMessage AnswerLorvinoCom(Uri uri, Dictionary<string, string> cookies, Account user, string auth)
+        {
+            var authOptional = "https://lorvino.com/api/v2/auth/optional/";
+            if (uri.GetLeftPart(UriPartial.Path) == authOptional)
+            {
+                // Renews a stale auth cookie of a live session, or logs a dead one out, then goes back.
+                var response = new HttpResponseMessage(HttpStatusCode.Redirect);
+                response.Headers.Location = new Uri(Uri.UnescapeDataString(uri.Query.Substring("?next=".Length)));
+                cookies.TryGetValue("auth-sessionid", out var sessionId);
+                var renewed = user != null && sessionId != null && authBySession.TryGetValue(sessionId, out var current) && current == auth
+                    ? NewAuth(sessionId, user)
+                    : "-";
+                SetSessionCookies(response, sessionId, renewed);
+                return response;
+            }
+
+            if (user == null || staleAuths.Contains(auth))
+            {
+                var response = new HttpResponseMessage(HttpStatusCode.Redirect);
+                response.Headers.Location = new Uri(authOptional + "?next=" + Uri.EscapeDataString(uri.ToString()));
+                return response;
+            }
+
+            return Json(HttpStatusCode.OK, new JObject { ["path"] = uri.PathAndQuery, ["owner"] = user.UserName });
+        }
+
+        private HttpResponseMessage IssueToken(Uri tokenUri, Account user)
+        {
+            var tokenUrl = tokenUri.ToString();
+            TokenRequests[tokenUrl] = TokenRequests.TryGetValue(tokenUrl, out var count) ? count + 1 : 1;
+            var action = tokenUri.Segments.Last().TrimEnd('/');
+            var method = action == "read" || action == "list" ? HttpMethod.Get : action == "delete" ? HttpMethod.Delete : HttpMethod.Post;
+            var grant = new Grant { Method = method, Url = "https://storage.service.example" + tokenUri.AbsolutePath.Replace("/token/", "/"), Account = user };
+            var header = "Token " + Guid.NewGuid().ToString("N");
+            grants[header] = grant;
+            return Json(HttpStatusCode.OK, new JObject { ["method"] = method.Method, ["url"] = grant.Url, ["header"] = header });
+        }
+
+        private async Task<HttpResponseMessage> AnswerWithTokenAsync(HttpRequestMessage request, string path)
+        {
+            var header = request.Headers.TryGetValues("authorization", out var values) ? values.Single() : null;
+            if (header == null || !grants.TryGetValue(header, out var grant) || grant.Method != request.Method || grant.Url != request.RequestUri.GetLeftPart(UriPartial.Path))
+            {
+                return Json(HttpStatusCode.Unauthorized, new JObject { ["code"] = "INVALID_TOKEN" });
+            }
+
+            var segments = path.Trim('/').Split('/');
+            var action = segments.Last();
+            if (segments.Contains("storage"))
+            {
+                var oid = segments[segments.Length - 2];
+                if (action == "read")
+                {
+                    return storage.TryGetValue(oid, out var stored)
+                        ? new HttpResponseMessage(HttpStatusCode.OK) { Content = new ByteArrayContent(stored.Zipped) }
+                        : new HttpResponseMessage(HttpStatusCode.NotFound);
+                }
+
+                var form = await request.Content.ReadAsFormDataAsync();
+                var version = storage.TryGetValue(oid, out var old) ? old.Version + 1 : 1;
+                storage[oid] = (Convert.FromBase64String(form["b64_zipped_xml_content"]), version);
+                return Json(HttpStatusCode.OK, new JObject { ["success"] = true, ["version"] = version });
+            }
+
+            var themes = styles.TryGetValue(grant.Account.Id, out var list) ? list : styles[grant.Account.Id] = new List<JObject>();
+            if (action == "create")
+            {
+                var form = await request.Content.ReadAsFormDataAsync();
+                var theme = new JObject { ["user_id"] = grant.Account.Id.ToString(), ["name"] = form["name"], ["theme_id"] = "theme-" + (themes.Count + 1) };
+                themes.Add(theme);
+                return Json(HttpStatusCode.OK, new JObject { ["status_code"] = 201, ["themes"] = new JArray(theme) });
+            }
+
+            return Json(HttpStatusCode.OK, new JObject { ["status_code"] = 200, ["not_found"] = false, ["themes"] = new JArray(themes) });
+        }
+
+        private string NewAuth(string sessionId, Account account)
+        {
+            var lorvinoAuth = Guid.NewGuid().ToString("N");
+            sessions[lorvinoAuth] = account;
+            authBySession[sessionId] = lorvinoAuth;
+            return lorvinoAuth;
+        }
+
+        private static void SetSessionCookies(HttpResponseMessage response, string sessionId, string lorvinoAuth)
+        {
+            var expires = DateTime.UtcNow.AddDays(14).ToString("R");
+            response.Headers.Add("Set-Cookie", $"auth-sessionid={sessionId}; expires={expires}; Path=/; HttpOnly; Secure");
+            response.Headers.Add("Set-Cookie", $"lorvino-auth={lorvinoAuth}; expires={expires}; Path=/; Secure");
+        }
+
+        private static JObject AccountJson(Account user) => new JObject
+        {
+            ["user_id"] = user.Id.ToString(),
+            ["email"] = user.Email,
+            ["username"] = user.UserName,
+            ["first_name"] = user.FirstName,
+            ["last_name"] = user.LastName,
+            ["pitch"] = new JObject
+            {
+                ["enabled"] = true,
+                ["license_name"] = user.CanComment ? "Business" : "Standard",
+                ["desktop_valid_until"] = user.ValidUntil,
+                ["feature_set"] = new JObject { ["pitch_create"] = true, ["commenting"] = user.CanComment }
+            }
+        };
+
+        private static HttpResponseMessage Json(HttpStatusCode status, JToken body) =>
+            new HttpResponseMessage(status) { Content = new StringContent(body.ToString(), Encoding.UTF8, "application/json") };
+    }
+
+    /// <summary>
+    /// The program's factory with the stand-in spliced in through its own adapter seam: the progress,
+    /// logging and redirect handlers stay, only the platform handler at the end is replaced.
+    /// </summary>
+    public class StandInRequestFactory : FluentRequestFactory
+    {
+        public WebApiStandIn Server { get; private set; }
+
+        public StandInRequestFactory(IStructuredLogging structuredLogging, ISerializationHelper serializationHelper, ICsrfTokenProvider csrfTokenProvider,
+            IServiceTokenStore serviceTokenStore, IPreferencesDataStorage preferencesDataStorage, IConnectionHealthChecker connectionHealthChecker,
+            IFileManager fileManager, IUserStoragePathProvider userStoragePathProvider, IMediaUploadUtility mediaUploadUtility, IUrlRewriter urlRewriter,
+            IRequestHeaderCookieParser requestHeaderCookieParser)
+            : base(structuredLogging, serializationHelper, csrfTokenProvider, serviceTokenStore, preferencesDataStorage, connectionHealthChecker,
+                fileManager, userStoragePathProvider, mediaUploadUtility, urlRewriter, requestHeaderCookieParser)
+        {
+        }
+
+        protected override IHttpClientAdapter CreateNewHttpClientAdapter(HttpClient httpClient, IConnectionHealthChecker connectionHealthChecker)
+        {
+            Server = new WebApiStandIn();
+            var handler = (DelegatingHandler)typeof(HttpMessageInvoker).GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+                .First(f => f.FieldType == typeof(HttpMessageHandler)).GetValue(httpClient);
+            while (handler.InnerHandler is DelegatingHandler inner)
+            {
+                handler = inner;
+            }
+
+            handler.InnerHandler = Server;
+            return base.CreateNewHttpClientAdapter(httpClient, connectionHealthChecker);
+        }
+    }
+}
