@@ -1,0 +1,318 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reactive;
+using System.Reactive.Concurrency;
+using System.Reactive.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using JalleRio.Windows.Common.Factory;
+using JalleRio.Windows.Common.Interfaces;
+using JalleRio.Windows.Common.Interfaces.IO;
+using JalleRio.Windows.Common.Interfaces.Media;
+using JalleRio.Windows.Common.Interfaces.Platform;
+using JalleRio.Windows.Common.Logging.Interfaces;
+using JalleRio.Windows.Common.Logging.Models.LogFields;
+using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Common.Models.Pdom;
+using JalleRio.Windows.Common.Services.Interfaces;
+using JalleRio.Windows.Common.Services.Models;
+using JalleRio.Windows.Common.Services.Models.ServiceRequestResults;
+using JalleRio.Windows.Core.Interfaces;
+using JalleRio.Windows.Core.Interfaces.Font;
+using JalleRio.Windows.Core.Interfaces.Localization;
+using JalleRio.Windows.Core.Interfaces.Logging;
+using JalleRio.Windows.Core.Interfaces.Lorvino;
+using JalleRio.Windows.Core.Interfaces.Platform;
+using JalleRio.Windows.Core.Interfaces.Sync;
+using JalleRio.Windows.Core.Models.Font;
+using JalleRio.Windows.Core.Models.Lorvino;
+using JalleRio.Windows.Core.Models.Sync;
+using JalleRio.Windows.Core.Utils;
+using JalleRio.Windows.Core.Utils.Lorvino;
+using JalleRio.Windows.Core.Utils.Sync;
+using JalleRio.Windows.Core.Utils.Sync.CreationArgs;
+using JalleRio.Windows.Core.ViewModels.Interfaces;
+using JalleRio.Windows.Core.ViewModels.Interfaces.LorvinoStatus;
+using JalleRio.Windows.Services.Fluent;
+using Moq;
+using Xunit;
+
+namespace JalleRio.Windows.Tests.Core
+{
+    public class CoreJobTests
+    {
+        [Fact]
+        public async Task StoreLoadsDescriptorsFromItsFolderAndDeletesACorruptOne()
+        {
+            using (var env = new CoreEnvironment())
+            {
+                env.WritePresentation(env.SyncedDescriptor("good", "o1", "Deck"), "<lorvino/>");
+                env.WritePresentation(new LorvinoDescriptor { Lid = Lid.Create("broken") }, null);
+
+                await env.Store.Initialize();
+
+                var loaded = Assert.Single(env.Store.LorvinoDescriptorsClone);
+                Assert.Equal("Deck", loaded.Title);
+                Assert.True(loaded.IsDownloaded);
+                Assert.False(Directory.Exists(env.FolderOf(Lid.Create("broken"))));
+            }
+        }
+
+        [Fact]
+        public async Task RemoteListDownloadAddsNewAndUpdatesExistingDescriptors()
+        {
+            using (var env = new CoreEnvironment())
+            {
+                env.WritePresentation(env.SyncedDescriptor("known", "o1", "Old title"), "<lorvino/>");
+                await env.Store.Initialize();
+                var listService = new Mock<IListService>();
+                listService.Setup(s => s.GetLorvinoListForRangeAsync(It.IsAny<CancellationToken>(), 0u, uint.MaxValue))
+                    .ReturnsAsync(new[] { Remote("o1", "New title", 3), Remote("o2", "Shared deck", 1) });
+                var processor = new RemoteLorvinoProcessor(env.Store, new LorvinoDescriptorFilter(env.Store),
+                    Mock.Of<IChildWindowStatusMonitor>(), new SyncCommandList(), env.DescriptorFactory);
+                var downloader = new LorvinoListDownloader(listService.Object, processor, env.Logging, Mock.Of<IUnneededRemoteLorvinoRemover>());
+
+                var listed = await downloader.DownloadRemoteLorvinoList(CancellationToken.None);
+
+                Assert.Equal(new[] { "New title", "Shared deck" }, listed.Select(d => d.Title));
+                Assert.Equal(3u, env.Store.LorvinoDescriptorsClone.Single(d => d.Oid == new Oid("o1")).OnlineVersion);
+                var added = env.Store.LorvinoDescriptorsClone.Single(d => d.Oid == new Oid("o2"));
+                Assert.True(File.Exists(Path.Combine(env.FolderOf(added.Lid), "prezidescriptor")));
+            }
+        }
+
+        [Fact]
+        public async Task DownloadCommandFromTheFactoryStoresThePresentation()
+        {
+            using (var env = new CoreEnvironment())
+            {
+                var descriptor = await AddSyncedAsync(env);
+                var command = CreateDownloadCommand(env, descriptor);
+
+                var result = await command.ExecuteAsync(CancellationToken.None);
+
+                Assert.Equal(SyncResult.Succeeded, result);
+                Assert.Equal("<online/>", File.ReadAllText(Path.Combine(env.FolderOf(descriptor.Lid), "deck.xml")));
+                Assert.Equal(5u, descriptor.SyncedVersion);
+                Assert.Equal("hash", descriptor.UploadedHash);
+                Assert.Contains("\"hash\"", File.ReadAllText(Path.Combine(env.FolderOf(descriptor.Lid), "prezidescriptor")));
+            }
+        }
+
+        [Fact]
+        public async Task UploadRetriesTheXmlUploadAfterARetryableFailure()
+        {
+            using (var env = new CoreEnvironment())
+            {
+                var descriptor = await AddSyncedAsync(env);
+                var xmlService = new Mock<ILorvinoXmlService>();
+                xmlService.SetupSequence(s => s.UploadLorvinoXmlWithHashAsync(descriptor.Oid, It.IsAny<string>(), It.IsAny<string>(), It.IsAny<CancellationToken>()))
+                    .ReturnsAsync(new ServiceRequestResult<XmlUploadResult>())
+                    .ReturnsAsync(new ServiceRequestResult<XmlUploadResult> { Content = new XmlUploadResult { IsSucceeded = true, Version = 7 } });
+                var command = new XmlUploadCommand(env, SyncUtility(env, xmlService.Object), xmlService.Object, descriptor);
+                command.State.LorvinoXml = "<local/>";
+
+                var result = await command.ExecuteAsync(CancellationToken.None);
+
+                Assert.Equal(SyncResult.Succeeded, result);
+                Assert.Equal(7u, command.State.UploadedLorvinoVersion);
+                xmlService.Verify(s => s.UploadLorvinoXmlWithHashAsync(descriptor.Oid, It.IsAny<string>(), It.IsAny<string>(), It.IsAny<CancellationToken>()), Times.Exactly(2));
+            }
+        }
+
+        [Fact]
+        public async Task ConflictIsSignalledAndTheOnlineVersionRunsAsPrioritySync()
+        {
+            using (var env = new CoreEnvironment())
+            {
+                var descriptor = await AddSyncedAsync(env);
+                var commands = new SyncCommandList();
+                var executor = new Mock<ISyncCommandExecutor>();
+                executor.Setup(e => e.ActivityChanged).Returns(Observable.Never<bool>());
+                var syncManager = new SyncManager(commands, env.Logging,
+                    new ConflictingCommandManager(commands, new LorvinoDescriptorFilter(env.Store), env.Logging, env.Store),
+                    Mock.Of<ILorvinoDescriptorSyncManager>(), env.Preferences, env.Connection.Object, new LorvinoDescriptorFilter(env.Store),
+                    Mock.Of<IApplicationSettingsManager>(), Mock.Of<IDependencyContainer>(c => c.Get<ISyncCommandExecutor>() == executor.Object),
+                    Mock.Of<IFolderStore>(), Mock.Of<IUnneededRemoteLorvinoRemover>(), Scheduler(), new GlobalCancellationCoordinator(),
+                    env.Capabilities.Object);
+                var events = new System.Collections.Concurrent.ConcurrentQueue<SyncEvent>();
+                descriptor.LorvinoState.SyncEventChanged.Subscribe(events.Enqueue);
+
+                await syncManager.AddPrioritySynchronizationAsync(descriptor);
+                Assert.Contains(events, e => e.Action == SyncAction.Conflict && e.Result == SyncResult.UploadFailedBecauseOfConflict);
+                Assert.False(commands.IsAnyCommandQueued || commands.IsAnyPriorityCommandQueued);
+
+                // Keeping the online version queues its download as a priority command.
+                syncManager.AddPriorityCommand(CreateDownloadCommand(env, descriptor));
+
+                executor.Verify(e => e.PauseIfNotPriority(), Times.Exactly(3));
+                // Once the priority command has finished, the paused executors are resumed.
+                Assert.True(SpinWait.SpinUntil(() => executor.Invocations.Count(i => i.Method.Name == "Resume") == 3, 20000));
+                Assert.False(commands.IsAnyPriorityCommandQueued);
+                Assert.Equal(SyncResult.Succeeded, events.Last(e => e.Status == SyncStatus.Finished).Result);
+                Assert.True(File.Exists(Path.Combine(env.FolderOf(descriptor.Lid), "deck.xml")));
+            }
+        }
+
+        [Theory]
+        [InlineData(false, true)]
+        [InlineData(true, false)]
+        public async Task LoginIsRefusedWhenTheLicenceHasExpired(bool isExpired, bool isAllowed)
+        {
+            using (var env = new CoreEnvironment())
+            {
+                var session = new SessionData("session", "auth")
+                {
+                    AuthSessionIdExpirationUtcDate = DateTime.UtcNow.AddDays(1),
+                    LorvinoAuthExpirationUtcDate = DateTime.UtcNow.AddDays(1)
+                };
+                var userService = new Mock<IUserService>();
+                userService.Setup(s => s.LoginWithUserNameAndPasswordAsync("user", "secret")).ReturnsAsync(session);
+                userService.Setup(s => s.GetAccountForCurrentUserAsync(It.IsAny<SessionData>(), It.IsAny<Func<UserAccount, LicenseInformation>>()))
+                    .Returns<SessionData, Func<UserAccount, LicenseInformation>>((s, effectiveLicence) =>
+                    {
+                        var account = new UserAccountWithJson { UserId = new UserId("user"), Core = new LicenseInformation { IsEnabled = true, IsExpired = isExpired } };
+                        account.EffectiveLicenseInformation = effectiveLicence(account);
+                        return Task.FromResult(account);
+                    });
+                var store = new Mock<ILorvinoStore>();
+                var authenticator = new Authenticator(userService.Object, env.Preferences, Mock.Of<ILoginLoggingHelper>(), Mock.Of<ICsrfTokenProvider>(),
+                    store.Object, Mock.Of<IEnvironmentInfoProvider>(), new GlobalCancellationCoordinator(), Mock.Of<ITranslationManager>(),
+                    Mock.Of<IFolderStore>(), Mock.Of<IServiceTokenStore>(), env.Connection.Object, Scheduler());
+
+                await authenticator.LoginWithLorvinoCredentialsAsync("user", "secret");
+
+                var result = await authenticator.AuthenticationResultCachedStream.FirstAsync();
+                Assert.Equal(isAllowed ? AuthenticationEvent.UserLoggedIn : AuthenticationEvent.UserLoggedInWithInvalidLicense, result.AuthenticationEvent);
+                Assert.Equal(isAllowed, authenticator.IsUserAllowedToRunDesktop);
+                Assert.Equal(isAllowed, env.Preferences.UserAccount != null);
+                store.Verify(s => s.Initialize(), isAllowed ? Times.Once() : Times.Never());
+            }
+        }
+
+        [Fact]
+        public async Task CopyAndRenameOfAPresentation()
+        {
+            using (var env = new CoreEnvironment())
+            {
+                var original = await AddSyncedAsync(env);
+                var list = new Mock<ILorvinoListViewModel> { DefaultValue = DefaultValue.Mock };
+                var copier = new LorvinoCopier(env.Store, Mock.Of<ILorvinoFilterProvider>(), list.Object, Mock.Of<ISyncManager>(), Mock.Of<I18n>(), env.Logging);
+
+                var copy = await copier.MakeACopyAsync(original, "Deck copy");
+
+                Assert.NotEqual(original.Lid, copy.Lid);
+                Assert.True(copy.IsCurrentlyLocal());
+                Assert.Equal("<lorvino/>", File.ReadAllText(Path.Combine(env.FolderOf(copy.Lid), copy.Lid.Value + ".xml")));
+                Assert.Equal(2, env.Store.LorvinoDescriptorsClone.Count);
+
+                var lorvinoService = new Mock<ILorvinoService>();
+                lorvinoService.Setup(s => s.RenameRemoteLorvinoAsync(original.Oid, "Renamed")).ReturnsAsync(true);
+                var renamer = new LorvinoRenamer(
+                    new LorvinoDescriptorSyncManager(env.Store, lorvinoService.Object, env.Logging, Mock.Of<ILorvinoListDownloader>(), env.Connection.Object, env.Capabilities.Object),
+                    new PermissionHandler(), env.Connection.Object, list.Object,
+                    new Mock<ILorvinoStatusViewModelGetter<ILorvinoCardViewModel, Lid>> { DefaultValue = DefaultValue.Mock }.Object, env.Store, env.Logging);
+                original.Title = "Renamed";
+
+                await renamer.RenameLorvinoAsync(original);
+
+                lorvinoService.Verify(s => s.RenameRemoteLorvinoAsync(original.Oid, "Renamed"), Times.Once);
+                Assert.False(original.IsRenamed);
+                Assert.Contains("Renamed", File.ReadAllText(Path.Combine(env.FolderOf(original.Lid), "prezidescriptor")));
+            }
+        }
+
+        private static RemoteLorvino Remote(string oid, string title, uint version) =>
+            new RemoteLorvino { Id = new Oid(oid), Title = title, CurrentVersion = version, Schema = "1" };
+
+        private static async Task<LorvinoDescriptor> AddSyncedAsync(CoreEnvironment env)
+        {
+            env.WritePresentation(env.SyncedDescriptor("deck", "o1", "Deck"), "<lorvino/>");
+            await env.Store.Initialize();
+            return env.Store.LorvinoDescriptorsClone.Single();
+        }
+
+        private static ISchedulerHelper Scheduler() =>
+            Mock.Of<ISchedulerHelper>(s => s.TimerScheduler == System.Reactive.Concurrency.Scheduler.Default && s.UIScheduler == ImmediateScheduler.Instance);
+
+        private static LorvinoSyncUtility SyncUtility(CoreEnvironment env, ILorvinoXmlService xmlService)
+        {
+            var fonts = Mock.Of<IFontUpdater>(f => f.DownloadMissingFontsAsync(It.IsAny<IEnumerable<string>>(), It.IsAny<CancellationToken>())
+                                                   == Task.FromResult(new DownloadMissingFontsResult { IsSucceeded = true }));
+            var thumbnails = Mock.Of<IThumbnailImageCache>(t => t.RefreshPreviewThumbnailWithoutThrottlingAsync(It.IsAny<Lid>(), It.IsAny<string>(), It.IsAny<CancellationToken>())
+                                                                == Task.FromResult(new Uri("file:///thumbnail.png")));
+            return new LorvinoSyncUtility(MediaManager(), fonts, Mock.Of<IMediaStore>(), env.Files.Object, thumbnails,
+                Mock.Of<ICompressionLibrary>(), xmlService, env.Logging);
+        }
+
+        private static IMediaManager MediaManager() =>
+            Mock.Of<IMediaManager>(m => m.CheckMediaAvailability(It.IsAny<Lid>(), It.IsAny<IEnumerable<string>>(), It.IsAny<IEnumerable<string>>()) == new List<MediaEntity>());
+
+        /// <summary>The download command as the program creates it, through the sync command factory.</summary>
+        private static ISyncCommand CreateDownloadCommand(CoreEnvironment env, LorvinoDescriptor descriptor)
+        {
+            var xmlService = Mock.Of<ILorvinoXmlService>(s => s.DownloadLorvinoXmlWithExceptionsAsync(descriptor.Oid, It.IsAny<CancellationToken>())
+                                                              == Task.FromResult(new LorvinoXml("<online/>", 5, "hash")));
+            var pdom = Mock.Of<IPdomServiceProvider>(p =>
+                p.ConvertXmlAsync("<online/>") == Task.FromResult(new ConvertedXmlResult { Xml = "<converted/>" }) &&
+                p.ParseXmlAsync("<converted/>") == Task.FromResult(new PdomObject { FontFileNames = new string[0], MediaAssets = new MediaAsset[0] }));
+            IObjectFactory<ISyncCommand, DownloadCommandCreationArgs> factory = new SyncCommandFactory(xmlService, env.Store, Mock.Of<IDiagnosticsLoggingHelper>(),
+                pdom, MediaManager(), Mock.Of<IThumbnailImageCache>(), env.Logging, new SyncCommandList(), env.Keys, SyncUtility(env, xmlService),
+                Scheduler(), new GlobalCancellationCoordinator(), env.Files.Object);
+            return factory.Create(new DownloadCommandCreationArgs(descriptor));
+        }
+
+        /// <summary>The decision of the product's command manager (002) for a presentation changed on both sides.</summary>
+        private sealed class ConflictingCommandManager : SyncCommandManager
+        {
+            public ConflictingCommandManager(ISyncCommandList list, ILorvinoDescriptorFilter filter, IStructuredLogging logging, ILorvinoStore store)
+                : base(list, filter, logging, Mock.Of<IChildWindowStatusMonitor>(), store, Mock.Of<IObjectFactory>())
+            {
+            }
+
+            public override Task<SyncAction> DetermineSyncActionAsync(LorvinoDescriptor lorvinoDescriptor) => Task.FromResult(SyncAction.Conflict);
+        }
+
+        /// <summary>An upload whose process is the XML upload step, as the product's upload command (002) runs it.</summary>
+        private sealed class XmlUploadCommand : UploadCommand<UploadCommandState>
+        {
+            private readonly ILorvinoSyncUtility syncUtility;
+
+            public XmlUploadCommand(CoreEnvironment env, ILorvinoSyncUtility syncUtility, ILorvinoXmlService xmlService, LorvinoDescriptor descriptor)
+                : base(Mock.Of<ILorvinoService>(), env.Store, xmlService, Mock.Of<IPreviewUploaderService>(), Mock.Of<IMediaUploaderService>(),
+                    MediaManager(), Mock.Of<IMediaStore>(), Mock.Of<ICompressionLibrary>(), env.Files.Object, Mock.Of<IThumbnailImageCache>(),
+                    env.Logging, Mock.Of<IFolderStore>(), env.Keys, syncUtility, Mock.Of<IUnneededRemoteLorvinoRemover>(), Mock.Of<IMediaUploader>(),
+                    descriptor, TriggerLogFieldValues.Sync, false)
+            {
+                this.syncUtility = syncUtility;
+            }
+
+            public override double OnlineMediaAvailabilityProgressPercentage => 20;
+
+            public override double LocalMediaUploadProgressPercentage => 60;
+
+            public override Task RunSyncProcessAsync() => syncUtility.RunStepAsync(this, UploadXmlAsync);
+
+            protected override Task ReadLorvinoXml() => Task.CompletedTask;
+
+            public override Task UpdateMediaPropertiesInLorvinoXmlAfterMediaUpload() => Task.CompletedTask;
+
+            public override UploadCommandRemoteLorvinoCreationArgs GetRemoteLorvinoCreationArgs() => null;
+        }
+
+        /// <summary>The authenticator with the constructor its product subclass (002) calls.</summary>
+        private sealed class Authenticator : UserAuthenticator
+        {
+            public Authenticator(IUserService userService, IPreferencesDataStorage preferencesDataStorage, ILoginLoggingHelper loginLoggingHelper,
+                ICsrfTokenProvider csrfTokenProvider, ILorvinoStore lorvinoStore, IEnvironmentInfoProvider environmentInfoProvider,
+                IGlobalCancellationCoordinator globalCancellationCoordinator, ITranslationManager translationManager, IFolderStore folderStore,
+                IServiceTokenStore serviceTokenStore, IConnectionHealthChecker connectionHealthChecker, ISchedulerHelper schedulerHelper)
+                : base(userService, preferencesDataStorage, loginLoggingHelper, csrfTokenProvider, lorvinoStore, environmentInfoProvider,
+                    globalCancellationCoordinator, translationManager, folderStore, serviceTokenStore, connectionHealthChecker, schedulerHelper)
+            {
+            }
+        }
+    }
+}
