@@ -61,6 +61,25 @@ namespace JalleRio.Windows.Tests.Core
         }
 
         [Fact]
+        public async Task StoreLoadsOnlyPublicDescriptorsWhileTheAccountsUploadsAreBlocked()
+        {
+            using (var env = new CoreEnvironment())
+            {
+                var store = new CoreEnvironment.StoreOnDisk(new ProductCapabilities(env.Preferences), env.Files.Object, env.Serialization,
+                    Mock.Of<IMediaManager>(), env.Paths.Object, Mock.Of<IThumbnailImageCache>(), env.Logging, env.Keys, env.RobustFiles.Object, env.DescriptorFactory);
+                var shown = env.SyncedDescriptor("shown", "o1", "Public deck");
+                shown.PrivacyLevel = DesktopPrivacyLevel.Public;
+                env.WritePresentation(shown, "<lorvino/>");
+                env.WritePresentation(env.SyncedDescriptor("hidden", "o2", "Hidden deck"), "<lorvino/>");
+                env.Preferences.UserAccount = new UserAccount { UserId = new UserId("user"), Core = new LicenseInformation { IsUploadBlocked = true } };
+
+                await store.Initialize();
+
+                Assert.Equal("Public deck", Assert.Single(store.LorvinoDescriptorsClone).Title);
+            }
+        }
+
+        [Fact]
         public async Task RemoteListDownloadAddsNewAndUpdatesExistingDescriptors()
         {
             using (var env = new CoreEnvironment())
