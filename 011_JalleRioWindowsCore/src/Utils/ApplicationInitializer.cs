@@ -47,6 +47,12 @@ namespace JalleRio.Windows.Core.Utils
 
         public abstract string LogCategory { get; }
 
+        /// <summary>
+        /// Set by InitializeUser: whether the stored session let the user in, which decides the
+        /// first screen.
+        /// </summary>
+        public bool IsValidUser { get; private set; }
+
         public ApplicationInitializer(IConnectionHealthChecker connectionHealthChecker, IPreferencesDataStorage preferencesDataStorage, IHsLoggerHandler hsLoggerHandler, IEnvironmentInfoProvider environmentInfoProvider, ICefRuntime cefRuntime, IEmbeddedResourceManager embeddedResourceManager, ILoggingManager loggingManager, ILogger logger, IDeviceIdProvider deviceIdProvider, IUserAuthenticator userAuthenticator, IUserStoragePathProvider userStoragePathProvider, ILocalizationManager localizationManager, IApplicationDataUpdater applicationDataUpdater, IConnectionHealthCheckerManager connectionHealthCheckerManager, ISchedulerHelper schedulerHelper, IStructuredLogging structuredLogging)
         {
             this.connectionHealthChecker = connectionHealthChecker;
@@ -165,8 +171,8 @@ namespace JalleRio.Windows.Core.Utils
 
         public virtual async Task<bool> InitializeUser()
         {
-            var isValidUser = await userAuthenticator.CheckStoredAuthenticationDetailsAndInitializeUserStores();
-            return isValidUser;
+            IsValidUser = await userAuthenticator.CheckStoredAuthenticationDetailsAndInitializeUserStores();
+            return IsValidUser;
         }
 
         public virtual async Task UpdateData()

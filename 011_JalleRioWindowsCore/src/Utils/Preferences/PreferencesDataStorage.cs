@@ -114,16 +114,19 @@ namespace JalleRio.Windows.Core.Utils.Preferences
         }
 
         /// <summary>
-        /// Returns null when no user id is stored or it is only whitespace; licence information is
-        /// not read here and stays unset.
+        /// Returns null when no user id is stored or it is only whitespace; the licence that
+        /// SaveUserAccount stored comes back as the effective one, with its organisation.
         /// </summary>
         public virtual UserAccount InitializeUserAccount()
         {
             var userId = preferencesStorage.GetSecureValue(PreferencesStorageKeys.UserId);
             if (!string.IsNullOrWhiteSpace(userId))
             {
+                var licenseInformation = ReadLicenseInformation();
+                SetOrganizationId(licenseInformation);
                 return new UserAccount
                 {
+                    EffectiveLicenseInformation = licenseInformation,
                     UserId = UserId.Create(userId),
                     UserName = preferencesStorage.GetSecureValue(PreferencesStorageKeys.UserName),
                     Email = preferencesStorage.GetSecureValue(PreferencesStorageKeys.Email),
