@@ -183,7 +183,7 @@ namespace JalleRio.Windows.Desktop.Utils
         public virtual async Task<bool> WriteTextFileWithExceptions(string path, string newContent)
         {
             // Tracks the last step reached, so the error log shows which step of the swap failed.
-            var currentStep = WriteTextFileSteps.NoWriteTextFileStep;
+            var currentStep = WriteTextFileSteps.CheckingFileExistance;
             try
             {
                 var originalExists = await FileExists(path);
@@ -192,7 +192,7 @@ namespace JalleRio.Windows.Desktop.Utils
                 {
                     // With no original file there is nothing to protect, so it is written directly
                     // without the backup sequence.
-                    currentStep = WriteTextFileSteps.CreateOriginalFileOnWrite;
+                    currentStep = WriteTextFileSteps.WritingContentToNewFile;
                     await WriteAllTextWithExceptions(path, newContent);
                     return true;
                 }
@@ -223,15 +223,15 @@ namespace JalleRio.Windows.Desktop.Utils
                 var backupPath = GetBackupPath(path);
 
                 // This could throw an exception
-                currentStep = WriteTextFileSteps.WriteNewContentFile;
+                currentStep = WriteTextFileSteps.WritingContentToTempFile;
                 await WriteAllTextWithExceptions(newContentPath, newContent);
 
-                currentStep = WriteTextFileSteps.MoveFileToBackup;
+                currentStep = WriteTextFileSteps.MoveOriginalFileToBackupFile;
                 // After this move only backup and newcontent exist; recovery finishes the move
                 // when it sees that state.
                 await MoveWithExceptions(path, backupPath);
 
-                currentStep = WriteTextFileSteps.MoveNewContentFileToFinal;
+                currentStep = WriteTextFileSteps.MoveTempFileToOriginalFile;
                 // This is the magical step because this is a quick move of a file to change the content of another file.
                 await MoveWithExceptions(newContentPath, path);
 
@@ -245,7 +245,7 @@ namespace JalleRio.Windows.Desktop.Utils
             }
             catch
             {
-                structuredLogging.Create(ActionLogFieldValues.WriteTextFile, ObjectLogFieldValues.File, TriggerLogFieldValues.System)
+                structuredLogging.Create(ActionLogFieldValues.RobustWrite, ObjectLogFieldValues.File, TriggerLogFieldValues.Machine)
                     .WithField("write_text_file_step", currentStep)
                     .LogError();
                 throw;
@@ -305,7 +305,7 @@ namespace JalleRio.Windows.Desktop.Utils
         /// </summary>
         public virtual async Task RecoverFromPreviousWriteFaliures(string path)
         {
-            var currentStep = RecoverFromPreviousWriteFaliuresSteps.NoRecoverFromPreviousWriteFaliuresStep;
+            var currentStep = RecoverFromPreviousWriteFaliuresSteps.CheckingFileExistance;
             try
             {
                 var backupContentPath = GetBackupPath(path);
@@ -319,7 +319,7 @@ namespace JalleRio.Windows.Desktop.Utils
                 // in favour of the existing content.
                 if (originalExists && newContenExists)
                 {
-                    currentStep = RecoverFromPreviousWriteFaliuresSteps.DeleteNewContentFileOnFail;
+                    currentStep = RecoverFromPreviousWriteFaliuresSteps.DeletingNewContent;
                     await Delete(newContentPath);
                     return;
                 }
@@ -328,7 +328,7 @@ namespace JalleRio.Windows.Desktop.Utils
                 // kept rather than rolled back.
                 if (!originalExists && backupExists && newContenExists)
                 {
-                    currentStep = RecoverFromPreviousWriteFaliuresSteps.ContinueWriteProcessOnFail;
+                    currentStep = RecoverFromPreviousWriteFaliuresSteps.RecoveringOriginalContent;
                     await MoveWithExceptions(newContentPath, path);
                     await Delete(backupContentPath);
                     return;
@@ -337,13 +337,13 @@ namespace JalleRio.Windows.Desktop.Utils
                 // The swap finished and only removing the backup was left.
                 if (originalExists && backupExists)
                 {
-                    currentStep = RecoverFromPreviousWriteFaliuresSteps.DeleteBackupFileOnFail;
+                    currentStep = RecoverFromPreviousWriteFaliuresSteps.DeletingBackupContent;
                     await Delete(backupContentPath);
                 }
             }
             catch
             {
-                structuredLogging.Create(ActionLogFieldValues.RecoverFromWriteFaliure, ObjectLogFieldValues.File, TriggerLogFieldValues.System)
+                structuredLogging.Create(ActionLogFieldValues.RobustRecover, ObjectLogFieldValues.File, TriggerLogFieldValues.Machine)
                     .WithField("recover_from_write_faliure_step", currentStep)
                     .LogError();
                 throw;
@@ -452,7 +452,7 @@ namespace JalleRio.Windows.Desktop.Utils
             await GetRetryPolicy().ExecuteAsync(() => Task.Run(action));
         }
 
-        private static Policy GetRetryPolicy()
+        private static AsyncPolicy GetRetryPolicy()
         {
             // Waits grow as 100·2^n ms: 200, 400, 800 ms, about 1.4 s before the fourth and last
             // failure is thrown.

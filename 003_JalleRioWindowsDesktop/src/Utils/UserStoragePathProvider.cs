@@ -171,12 +171,12 @@ namespace JalleRio.Windows.Desktop.Utils
             // We don't log it during the InitializeRootFolderPath() due to the circular reference during DI
             if (userStorageRootFolderRegistryReadFailed)
             {
-                structuredLogging.Log(ActionLogFieldValues.ReadICPathFromRegistry, ObjectLogFieldValues.RegistryAccess, TriggerLogFieldValues.Technical);
+                structuredLogging.Log(ActionLogFieldValues.ReadFromRegistryFailed, ObjectLogFieldValues.RegistryAccess, TriggerLogFieldValues.Machine);
             }
 
             if (userStorageRootFoolderSavedToRegistryFailed)
             {
-                structuredLogging.Log(ActionLogFieldValues.CopyICPathToRegistry, ObjectLogFieldValues.RegistryAccess, TriggerLogFieldValues.Technical);
+                structuredLogging.Log(ActionLogFieldValues.SaveToRegistryFailed, ObjectLogFieldValues.RegistryAccess, TriggerLogFieldValues.Machine);
             }
         }
 
@@ -225,7 +225,7 @@ namespace JalleRio.Windows.Desktop.Utils
         /// </summary>
         public virtual string InitializeRootFolderPath()
         {
-            if (registryStorage.TryReadPerGlobalStringValue(RegistryStringStorageKeys.RootFolderPath) is string existingFolderPath && !string.IsNullOrWhiteSpace(existingFolderPath))
+            if (registryStorage.TryReadPerGlobalStringValue(RegistryStringStorageKeys.UserStorageRootFolder) is string existingFolderPath && !string.IsNullOrWhiteSpace(existingFolderPath))
             {
                 return existingFolderPath;
             }
@@ -237,7 +237,7 @@ namespace JalleRio.Windows.Desktop.Utils
 
             // Backup the IC data folder to the registry - we use this when searching for the root folder next time
             // It's possible, that you don't have access for HKEY_CURRENT_USER, in this case we just don't store the value of the folder
-            if (!registryStorage.TryWriteGlobalStringValue(RegistryStringStorageKeys.RootFolderPath, existingFolderPath))
+            if (!registryStorage.TryWriteGlobalStringValue(RegistryStringStorageKeys.UserStorageRootFolder, existingFolderPath))
             {
                 userStorageRootFoolderSavedToRegistryFailed = true;
             }

@@ -31,9 +31,9 @@ namespace JalleRio.Windows.Desktop.Utils.CEF
             
             this.modifierMapping = new Dictionary<CefEventFlags, ModifierKeys>
             {
-                {CefEventFlags.ShiftDown, ModifierKeys.Shift},
-                {CefEventFlags.ControlDown, ModifierKeys.Control},
-                {CefEventFlags.AltDown, ModifierKeys.Alt}
+                {CefEventFlags.ShiftDown, System.Windows.Input.ModifierKeys.Shift},
+                {CefEventFlags.ControlDown, System.Windows.Input.ModifierKeys.Control},
+                {CefEventFlags.AltDown, System.Windows.Input.ModifierKeys.Alt}
             };
 
             // Built in the constructor so CreateWebClient, called by the base control, returns

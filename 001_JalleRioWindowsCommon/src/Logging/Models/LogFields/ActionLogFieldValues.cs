@@ -315,6 +315,8 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         /// Logged as "unchanged" although the member is spelled UnChanged.
         /// </summary>
         [LogFieldValue("unchanged")]
-        UnChanged
+        UnChanged,
+        [LogFieldValue("crashed")]
+        Crashed
     }
 }

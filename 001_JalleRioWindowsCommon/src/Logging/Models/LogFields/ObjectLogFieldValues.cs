@@ -662,6 +662,12 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         AccessLevel,
 
         [LogFieldValue("collaborator")]
-        Collaborator
+        Collaborator,
+
+        [LogFieldValue("file")]
+        File,
+
+        [LogFieldValue("registry_access")]
+        RegistryAccess
     }
 }

@@ -163,5 +163,8 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         Crash,
 
         #endregion
+
+        [LogFieldValue("unknown")]
+        Unknown,
     }
 }

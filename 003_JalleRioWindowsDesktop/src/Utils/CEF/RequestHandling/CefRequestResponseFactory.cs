@@ -33,9 +33,9 @@ namespace JalleRio.Windows.Desktop.Utils.CEF.RequestHandling
 
         public CefRequestResponse CreateResponseFromResource(CefRequestResponseDetails responseDetails, ResourceType resourceType, string resourcePath)
         {
-            // Zip resources are files under the executable directory, with url slashes turned into
+            // Relative file paths are files under the executable directory, with url slashes turned into
             // Windows separators; anything else is an embedded resource.
-            byte[] data = resourceType == ResourceType.ZipResource ?
+            byte[] data = resourceType == ResourceType.RelativeFilePath ?
                 this.cachingFileManager.ReadAllBytes(Path.Combine(this.baseLocation, resourcePath.Replace('/', '\\'))) :
                 this.GetResponseDataFromEmbeddedResource(resourcePath);
 
