@@ -1,7 +1,5 @@
 using System;
 using JalleRio.Windows.Desktop.Utils.CEF;
-using JalleRio.Windows.Desktop.Utils.Extensions;
-using JalleRio.Windows.Desktop.Utils.Logger;
 using Xilium.CefGlue;
 
 namespace JalleRio.Windows.Desktop.Cef.Render
