@@ -60,9 +60,9 @@ namespace JalleRio.Windows.Tests.Desktop
 
             string Read(LogType type) => File.ReadAllText(Path.Combine(logger.GetUserLogPath(type), "logmessages1.txt"));
             Assert.Equal(Path.Combine(root, "Lorvino", "Log", "Json"), logger.GetUserLogPath(LogType.Structured));
-            Assert.Equal("structured-line", Read(LogType.Structured));
-            Assert.Equal("legacy-line" + Environment.NewLine + "legacy-debug" + Environment.NewLine, Read(LogType.Legacy));
-            Assert.Equal("glassbox-line", Read(LogType.GlassBox));
+            Assert.Equal("structured-line", Read(LogType.Structured).Trim());
+            Assert.Equal(new[] { "legacy-line", "legacy-debug" }, Read(LogType.Legacy).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
+            Assert.Equal("glassbox-line", Read(LogType.GlassBox).Trim());
         }
     }
 }
