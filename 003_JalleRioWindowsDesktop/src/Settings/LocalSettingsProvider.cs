@@ -1,4 +1,3 @@
-using JalleRio.Windows.Common.Settings;
 using System.Collections.Specialized;
 using System.Configuration;
 using System.IO;

@@ -373,7 +373,7 @@ namespace JalleRio.Windows.Desktop.UserControls
             if (uri == null)
             {
                 // A null URI leaves the current thumbnail as it is.
-                return TaskExtensions.CompletedTask;
+                return JalleRio.Windows.Common.Utils.TaskExtensions.CompletedTask;
             }
 
             // Runs only if image creation completed without fault or cancellation; a null image is

@@ -1,13 +1,9 @@
 using Caliburn.Micro;
-using JalleRio.Windows.Common.Extensions;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Utils;
-using JalleRio.Windows.Core.Events;
-using JalleRio.Windows.Core.Extensions;
 using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Models.Enums;
-using JalleRio.Windows.Core.Services.PdomIntegration.Interfaces;
 using JalleRio.Windows.Core.ViewModels;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 using JalleRio.Windows.Desktop.Utils.CEF;

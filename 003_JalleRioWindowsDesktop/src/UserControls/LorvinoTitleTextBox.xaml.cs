@@ -42,7 +42,7 @@ namespace JalleRio.Windows.Desktop.UserControls
 			ILorvinoDescriptorContainer lorvinoDescriptorContainer = DataContext as ILorvinoDescriptorContainer;
 			var lorvinoRenamer = IoC.Get<ILorvinoRenamer>();
 			lorvinoRenamer.Log(
-						ActionLogFieldValues.RenameStart,
+						ActionLogFieldValues.Rename,
 						ObjectLogFieldValues.Lorvino,
 						TriggerValue,
 						lorvinoDescriptorContainer?.LorvinoDescriptor

@@ -128,7 +128,7 @@ namespace JalleRio.Windows.Desktop.Utils
 
             try
             {
-                LogTryNavigate(uri, StatusLogFieldValues.Pending);
+                LogTryNavigate(uri, StatusLogFieldValues.Started);
 
                 // Process.Start on a url hands it to the default browser through the shell.
                 StartProcess(uri);
@@ -225,10 +225,9 @@ namespace JalleRio.Windows.Desktop.Utils
         }
 
         /// <summary>
-        /// The medium comes from the enum's Description text, so an Unset value still yields
-        /// whatever that description is.
+        /// The medium comes from the enum's Description text.
         /// </summary>
-        public void TryNavigateToPitchLearnCenter(UriMediumEnum medium = UriMediumEnum.Unset)
+        public void TryNavigateToPitchLearnCenter(UriMediumEnum medium = UriMediumEnum.SettingDialogMedium)
         {
             TryNavigate(
                 url: "https://www.slides.example/business/workshop/",
@@ -501,8 +500,8 @@ namespace JalleRio.Windows.Desktop.Utils
         public virtual void LogTryNavigate(string url, StatusLogFieldValues status, Exception exception = null)
         {
             structuredLogging.Create(
-                ActionLogFieldValues.Navigate,
-                ObjectLogFieldValues.Uri,
+                ActionLogFieldValues.Navigation,
+                ObjectLogFieldValues.Url,
                 TriggerLogFieldValues.User
             ).WithField(
                 "url", url)

@@ -70,7 +70,7 @@ namespace JalleRio.Windows.Desktop.Utils
 
 		public virtual void LogEditorLoadingTookTooLong()
 		{
-			structuredLogging.Log(ActionLogFieldValues.EditorLoadingTooLong, ObjectLogFieldValues.Editor, TriggerLogFieldValues.Automated);
+			structuredLogging.Log(ActionLogFieldValues.Load, ObjectLogFieldValues.EditorLoadingIsTooLong, TriggerLogFieldValues.Machine);
 		}
 
 		/// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using JalleRio.Windows.Common.Interfaces.IO;
-using JalleRio.Windows.Common.Json;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using Polly;
 using System.Threading;

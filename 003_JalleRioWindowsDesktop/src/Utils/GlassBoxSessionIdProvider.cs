@@ -45,8 +45,8 @@ namespace JalleRio.Windows.Desktop.Utils
 			// Logout or loss of authentication clears the id; the next activity then starts a
 			// fresh session.
 			userAuthenticator.AuthenticationResultCachedStream
-				.Where(x => x.AuthenticationEvent == AuthenticationEvent.LogoutRequested ||
-				            x.AuthenticationEvent == AuthenticationEvent.LostAuthenticationRequested)
+				.Where(x => x.AuthenticationEvent == AuthenticationEvent.UserLoggedOut ||
+				            x.AuthenticationEvent == AuthenticationEvent.AuthenticationFailed)
 				.Subscribe(_ => { SetSessionId(unsetSessionId); });
 		}
 

@@ -3,6 +3,7 @@ using System.IO;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces.Platform;
+using JalleRio.Windows.Desktop.Utils.Resources;
 
 namespace JalleRio.Windows.Desktop.Utils
 {
@@ -11,7 +12,7 @@ namespace JalleRio.Windows.Desktop.Utils
 	/// Files include:
 	/// Fonts, FontInformation, Style informations.
 	/// </summary>
-	public class InstalledResourceLocator : IResourceLocator
+	public class InstalledResourceLocator : IInstalledResourceLocator
 	{
 		protected const string ResourcesBaseFolderName = "Resources";
 		protected const string EditorBaseFolderName = "editor";

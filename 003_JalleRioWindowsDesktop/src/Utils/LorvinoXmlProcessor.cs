@@ -1,5 +1,5 @@
 using System;
-using JalleRio.Windows.Common.Exceptions;
+using System.Threading.Tasks;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.Platform;
 using JalleRio.Windows.Common.Services.Models;
@@ -49,6 +49,19 @@ namespace JalleRio.Windows.Desktop.Utils
 			}
 
 			return new LorvinoXml(xmlContentAsString, revision, null);
+		}
+
+		/// <summary>
+		/// The text is the unpacked xml itself; it carries no revision.
+		/// </summary>
+		public virtual Task<LorvinoXml> CreateFromRtfWithExceptionsAsync(string rtf)
+		{
+			if (string.IsNullOrEmpty(rtf))
+			{
+				throw new ArgumentException("Xml is null or empty");
+			}
+
+			return Task.FromResult(new LorvinoXml(rtf, 0, null));
 		}
 
 		private byte[] GetRevisionBytes(byte[] byteArrayContent)

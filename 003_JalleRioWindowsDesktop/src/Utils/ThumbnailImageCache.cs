@@ -115,19 +115,19 @@ namespace JalleRio.Windows.Desktop.Utils
                     return CreateUri(filePath);
                 }
 
-                CreateDownloadLorvinoPreviewsLogEntry().WithErrorCode(ErrorLogFieldValues.TechnicalError).LogWithStatus(StatusLogFieldValues.Failed);
+                CreateDownloadLorvinoPreviewsLogEntry().WithErrorCode(ErrorLogFieldValues.DownloadThumbnailFailed).LogWithStatus(StatusLogFieldValues.Failed);
                 return null;
             }
             catch (Exception ex)
             {
-                CreateDownloadLorvinoPreviewsLogEntry().WithErrorCode(ErrorLogFieldValues.TechnicalError).WithErrorMessage(ex.Message).LogWithStatus(StatusLogFieldValues.Failed);
+                CreateDownloadLorvinoPreviewsLogEntry().WithErrorCode(ErrorLogFieldValues.DownloadThumbnailFailed).WithErrorMessage(ex.Message).LogWithStatus(StatusLogFieldValues.Failed);
                 return null;
             }
         }
 
         private IStructuredLogEntry CreateDownloadLorvinoPreviewsLogEntry()
         {
-            return structuredLogging.Create(ActionLogFieldValues.RefreshThumbnail, ObjectLogFieldValues.RefreshLibrary, TriggerLogFieldValues.Technical);
+            return structuredLogging.Create(ActionLogFieldValues.Download, ObjectLogFieldValues.LorvinoPreviews, TriggerLogFieldValues.Machine);
         }
 
         public async Task<bool> SaveThumbnailsPostDataAsync(Lid lid, byte[] thumbnail)

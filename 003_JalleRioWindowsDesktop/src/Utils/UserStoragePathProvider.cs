@@ -171,12 +171,12 @@ namespace JalleRio.Windows.Desktop.Utils
             // We don't log it during the InitializeRootFolderPath() due to the circular reference during DI
             if (userStorageRootFolderRegistryReadFailed)
             {
-                structuredLogging.Log(ActionLogFieldValues.ReadFromRegistryFailed, ObjectLogFieldValues.RegistryAccess, TriggerLogFieldValues.Machine);
+                structuredLogging.Log(ActionLogFieldValues.ReadFromRegistryFailed, ObjectLogFieldValues.RootFolder, TriggerLogFieldValues.Machine);
             }
 
             if (userStorageRootFoolderSavedToRegistryFailed)
             {
-                structuredLogging.Log(ActionLogFieldValues.SaveToRegistryFailed, ObjectLogFieldValues.RegistryAccess, TriggerLogFieldValues.Machine);
+                structuredLogging.Log(ActionLogFieldValues.SaveToRegistryFailed, ObjectLogFieldValues.RootFolder, TriggerLogFieldValues.Machine);
             }
         }
 

@@ -21,7 +21,6 @@ using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
-using JalleRio.Windows.Core.ViewModels.Share;
 using JalleRio.Windows.Core.ViewModels;
 using JalleRio.Windows.Common.Interfaces.Platform;
 
@@ -416,6 +415,8 @@ namespace JalleRio.Windows.Desktop.ViewModels
         public abstract bool CanModifyOwnUser { get; }
         public abstract bool CanRemoveOwnUserWhileEditorIsOpen { get; }
         public abstract string CollaboratorHasNoPermissionMessage { get; }
+        I18nString ICollaboratorListViewModel.CollaboratorHasNoPermissionMessage => CollaboratorHasNoPermissionMessage.ToStaticI18nString();
+        I18nString ICollaboratorListViewModel.InvitationFailedErrorMessage => InvitationFailedErrorMessage.ToStaticI18nString();
         public abstract Task InviteCollaborator();
         public abstract Task ChangeCollaboratorPermissions(LorvinoCollaboratorItem collaborator, ContributionType contributionType);
         public abstract Task<bool> InitializeCollaboratorListFromServerAsync();
@@ -547,7 +548,7 @@ namespace JalleRio.Windows.Desktop.ViewModels
             }
 
             collaborator.IsInProgress = false;
-            return serviceCallResult ? RemoveCollaboratorResult.Success : RemoveCollaboratorResult.Error;
+            return serviceCallResult ? RemoveCollaboratorResult.Success : RemoveCollaboratorResult.Failure;
         }
 
         public virtual async Task<bool> InitializeCollaboratorList(LorvinoDescriptor lorvinoDescriptor, bool showInEditor)
@@ -667,10 +668,10 @@ namespace JalleRio.Windows.Desktop.ViewModels
         {
             if (!canEdit)
             {
-                return LorvinoSharePermissions.canView;
+                return LorvinoSharePermissions.View;
             }
 
-            return LorvinoSharePermissions.canEdit;
+            return LorvinoSharePermissions.Edit;
         }
 
         /// <summary>

@@ -633,7 +633,7 @@ namespace JalleRio.Windows.Desktop.ViewModels
             // This is reached on both the success and failure paths. An exception from the service
             // call bypasses it and leaves the item marked in progress.
             collaborator.IsInProgress = false;
-            return isSucceeded ? RemoveCollaboratorResult.Succeded : RemoveCollaboratorResult.Failed;
+            return isSucceeded ? RemoveCollaboratorResult.Success : RemoveCollaboratorResult.Failure;
         }
 
         public virtual async Task<bool> InitializeCollaboratorList(LorvinoDescriptor lorvinoDescriptor, bool showInEditor, TShareInformation shareInformation)
@@ -764,7 +764,7 @@ namespace JalleRio.Windows.Desktop.ViewModels
         /// </summary>
         protected LorvinoSharePermissions GetLorvinoSharePermissions(bool canEdit)
         {
-            return canEdit ? LorvinoSharePermissions.Editable : LorvinoSharePermissions.Viewable;
+            return canEdit ? LorvinoSharePermissions.Edit : LorvinoSharePermissions.View;
         }
 
         private void HandleEditorOpenStateChange(WindowId windowId)

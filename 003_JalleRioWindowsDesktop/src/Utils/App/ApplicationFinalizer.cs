@@ -106,7 +106,7 @@ namespace JalleRio.Windows.Desktop.Utils.App
             {
                 await SaveUserData();
                 autoUpdaterManager.Dispose();
-                await globalCancellationCoordinator.CancelAsync(CancellationReason.QuitApp);
+                await globalCancellationCoordinator.CancelAsync(CancellationReason.Exit);
                 mainShellViewModel.Dispose();
                 userLorvinoFirstLoadingStatus.Dispose();
                 loggingManager.Dispose();
@@ -137,7 +137,7 @@ namespace JalleRio.Windows.Desktop.Utils.App
         {
             if (!(asyncTasks.Wait(ApplicationExitTimeout)))
             {
-                structuredLogging.Log(ActionLogFieldValues.Dispose, ObjectLogFieldValues.App, TriggerLogFieldValues.AppDispose);
+                structuredLogging.Log(ActionLogFieldValues.Exit, ObjectLogFieldValues.Application, TriggerLogFieldValues.ApplicationExitTimeout);
             }
         }
 

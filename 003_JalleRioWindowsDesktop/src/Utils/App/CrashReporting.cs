@@ -47,7 +47,7 @@ namespace JalleRio.Windows.Desktop.Utils.App
             // The crash is sent before it is logged, so a failing logger cannot stop the report.
             ReportWithClient(exception, CrashClient, customData, false);
 
-            structuredLogging.Log(ActionLogFieldValues.Crashed, ObjectLogFieldValues.Application, TriggerLogFieldValues.Unknown);
+            structuredLogging.Log(ActionLogFieldValues.Report, ObjectLogFieldValues.Application, TriggerLogFieldValues.Crash);
         }
 
         public void ReportException(Exception exception, params string[] tags)

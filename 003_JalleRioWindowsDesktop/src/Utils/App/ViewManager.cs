@@ -5,7 +5,6 @@ using System.Windows;
 using Caliburn.Micro;
 using Microsoft.Win32;
 using JalleRio.Windows.Common.Interfaces;
-using JalleRio.Windows.Core.Extensions;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models;

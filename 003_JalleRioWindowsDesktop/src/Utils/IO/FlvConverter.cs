@@ -85,7 +85,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
             // The action is logged only when a media entry was actually obtained.
             if (uploadResult != null)
             {
-                structuredLogging.Log(ActionLogFieldValues.ConvertFlvToMp4, ObjectLogFieldValues.VideoEditPage, TriggerLogFieldValues.UserAction);
+                structuredLogging.Log(ActionLogFieldValues.ConvertFlvMedia, ObjectLogFieldValues.FlvMedia, TriggerLogFieldValues.User);
             }
 
             return uploadResult;
@@ -108,7 +108,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
             }
             catch (MediaUploadException)
             {
-                structuredLogging.CreateLogEntry(ActionLogFieldValues.ConvertFlvToMp4, ObjectLogFieldValues.VideoEditPage, TriggerLogFieldValues.UserAction)
+                structuredLogging.CreateLogEntry(ActionLogFieldValues.ConvertFlvMedia, ObjectLogFieldValues.FlvMedia, TriggerLogFieldValues.User)
                     .LogError("Upload failed.");
             }
 
@@ -128,7 +128,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
             var conversionStatusToken = conversionInitResult.Content?.ConversionStatusToken;
             if (conversionInitResult.IsValidResult() == false)
             {
-                structuredLogging.CreateLogEntry(ActionLogFieldValues.ConvertFlvToMp4, ObjectLogFieldValues.VideoEditPage, TriggerLogFieldValues.UserAction)
+                structuredLogging.CreateLogEntry(ActionLogFieldValues.ConvertFlvMedia, ObjectLogFieldValues.FlvMedia, TriggerLogFieldValues.User)
                     .LogError("Start conversion failed.");
             }
 
@@ -162,7 +162,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
 
             if (conversionProgressResult == null)
             {
-                structuredLogging.CreateLogEntry(ActionLogFieldValues.ConvertFlvToMp4, ObjectLogFieldValues.VideoEditPage, TriggerLogFieldValues.UserAction)
+                structuredLogging.CreateLogEntry(ActionLogFieldValues.ConvertFlvMedia, ObjectLogFieldValues.FlvMedia, TriggerLogFieldValues.User)
                     .LogError("Conversion is aborted due to timeout.");
             }
 
@@ -184,7 +184,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
             var conversionResult = await conversionService.FinishConversionAsync(conversionProgressResult.ConversionFinishedToken, conversionFinishParams);
             if (conversionResult.IsValidResult() == false)
             {
-                structuredLogging.CreateLogEntry(ActionLogFieldValues.ConvertFlvToMp4, ObjectLogFieldValues.VideoEditPage, TriggerLogFieldValues.UserAction)
+                structuredLogging.CreateLogEntry(ActionLogFieldValues.ConvertFlvMedia, ObjectLogFieldValues.FlvMedia, TriggerLogFieldValues.User)
                     .LogError("Finish conversion failed.");
                 return null;
             }
@@ -238,7 +238,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
             // Only the first media entry is returned; any further entries are ignored.
             if (conversionResult.MediaEntries.Length < 1)
             {
-                structuredLogging.CreateLogEntry(ActionLogFieldValues.ConvertFlvToMp4, ObjectLogFieldValues.VideoEditPage, TriggerLogFieldValues.UserAction)
+                structuredLogging.CreateLogEntry(ActionLogFieldValues.ConvertFlvMedia, ObjectLogFieldValues.FlvMedia, TriggerLogFieldValues.User)
                     .LogError("Unable to fetch media urls from conversion result");
                 return null;
             }

@@ -57,7 +57,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
             // Windows uses one folder. Any other target type throws during construction.
             switch (this.CreationArgs.CurrentPortableTargetType)
             {
-                case PortableTargetType.Windows:
+                case PortableTargetType.Win:
                     contentsFolderName = "contents.portable";
                     break;
                 case PortableTargetType.Mac:

@@ -112,7 +112,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
             // LorvinoInfo, so the export stops here.
             if (lorvinoInfo == null)
             {
-                throw new PortableFileCreationException(PortableCreationResultKind.NativeFormatError,
+                throw new PortableFileCreationException(PortableCreationResultKind.ConvertXmlFailed,
                     "Native engine could not process converted lorvino xml.");
             }
 
@@ -232,7 +232,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
                     {
                         return;
                     }
-                    throw new PortableFileCreationException(PortableCreationResultKind.MissingContentError, sourceFilePath);
+                    throw new PortableFileCreationException(PortableCreationResultKind.AssetNotFoundInRepo, sourceFilePath);
                 }
 
                 sourceFilePath = fallbackFilePath;
@@ -251,7 +251,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
                 {
                     return;
                 }
-                throw new PortableFileCreationException(PortableCreationResultKind.MissingContentError, sourceFilePath);
+                throw new PortableFileCreationException(PortableCreationResultKind.AssetNotFoundInRepo, sourceFilePath);
             }
         }
 
@@ -267,7 +267,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
             await fileManager.CopyFileWithExceptionsAsync(archivePaths, tempArchivePath, State.CreationArgs.CancellationToken);
 
             // Archive type from current target type
-            var archiveType = State.CreationArgs.CurrentPortableTargetType == PortableTargetType.Windows ? ArchiveType.SevenZip : ArchiveType.Zip;
+            var archiveType = State.CreationArgs.CurrentPortableTargetType == PortableTargetType.Win ? ArchiveType.SevenZip : ArchiveType.Zip;
 
             // Add Lorvino Content folder to temp archive (This is mandatory for later steps)
             var sevenZipAddResult = await sevenZipManager.AddFilesToArchiveAsync(State.ContentFolder, tempArchivePath, archiveType);
@@ -281,7 +281,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
 
             progress.OnNext(50);
 
-            if (State.CreationArgs.CurrentPortableTargetType == PortableTargetType.Windows)
+            if (State.CreationArgs.CurrentPortableTargetType == PortableTargetType.Win)
             {
                 // Convert to SfX in case of Windows
                 var sfxResult = await sevenZipManager.CreateSfxFromSevenZipAsync(tempArchivePath, State.CreationArgs.DestionationFilePath);
@@ -307,7 +307,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
         {
             switch (State.CreationArgs.CurrentPortableTargetType)
             {
-                case PortableTargetType.Windows:
+                case PortableTargetType.Win:
                     // Only content with sound or video needs the larger package. Everything else
                     // uses the smaller "without-cef" template.
                     if (State.LorvinoInfo.HasBackgroundSound || State.LorvinoInfo.HasVoiceOver || State.LorvinoInfo.HasVideos)

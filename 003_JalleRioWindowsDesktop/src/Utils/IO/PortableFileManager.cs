@@ -45,7 +45,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
         {
             return await localCancellationCoordinator.ExecuteUntilCompletionOrCancellationAsync(
                 async cancellationToken => await CreatePortableFileAsync(args, cancellationToken),
-                () => new PortableCreationResult(null, PortableCreationResultKind.Cancelled, null));
+                () => new PortableCreationResult(null, PortableCreationResultKind.Canceled, null));
         }
 
         public virtual async Task<PortableCreationResult> CreatePortableFileAsync(PortablesCreationArgs args, CancellationToken cancellationToken)
@@ -65,7 +65,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
 
                 // The fixed array sets the order: Windows first, then Mac. ProgressMin and
                 // ProgressMax rely on that order.
-                var targets = new[] { PortableTargetType.Windows, PortableTargetType.Mac };
+                var targets = new[] { PortableTargetType.Win, PortableTargetType.Mac };
                 foreach (var target in targets)
                 {
                     if (!args.Targets.HasFlag(target))
@@ -94,11 +94,11 @@ namespace JalleRio.Windows.Desktop.Utils.IO
             {
                 // Exception is left null for cancellation and for the cases below that are not
                 // errors, so callers see only the result kind.
-                resultKind = PortableCreationResultKind.Cancelled;
+                resultKind = PortableCreationResultKind.Canceled;
             }
             catch (PortableFileCreationException ex)
             {
-                structuredLogging.Create(ActionLogFieldValues.CreatePortablePlayer, ObjectLogFieldValues.Team, TriggerLogFieldValues.Export)
+                structuredLogging.Create(ActionLogFieldValues.Export, ObjectLogFieldValues.PortableFileCreationException, TriggerLogFieldValues.Exception)
                     .WithErrorMessage(ex.Info)
                     .LogError();
 
@@ -107,7 +107,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
             }
             catch (UnauthorizedAccessException)
             {
-                resultKind = PortableCreationResultKind.Unauthorized;
+                resultKind = PortableCreationResultKind.AccessDenied;
             }
             catch (IOException ex)
             {
@@ -118,13 +118,13 @@ namespace JalleRio.Windows.Desktop.Utils.IO
                 }
                 else
                 {
-                    resultKind = PortableCreationResultKind.OtherError;
+                    resultKind = PortableCreationResultKind.Error;
                     exception = ex;
                 }
             }
             catch (Exception ex)
             {
-                resultKind = PortableCreationResultKind.UnknownError;
+                resultKind = PortableCreationResultKind.Error;
                 exception = ex;
             }
 
@@ -137,7 +137,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
         /// </summary>
         private double ProgressMin(PortableTargetType target, PortableTargetType allTargets)
         {
-            if (target == PortableTargetType.Mac && allTargets.HasFlag(PortableTargetType.Windows))
+            if (target == PortableTargetType.Mac && allTargets.HasFlag(PortableTargetType.Win))
             {
                 return 0.5;
             }
@@ -147,7 +147,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
 
         private double ProgressMax(PortableTargetType target, PortableTargetType allTargets)
         {
-            if (target == PortableTargetType.Windows && allTargets.HasFlag(PortableTargetType.Mac))
+            if (target == PortableTargetType.Win && allTargets.HasFlag(PortableTargetType.Mac))
             {
                 return 0.5;
             }
@@ -159,7 +159,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
         {
             switch (target)
             {
-                case PortableTargetType.Windows:
+                case PortableTargetType.Win:
                     // The title is passed through ToValidFileName(20) to make it usable as a file
                     // name. Every target except Windows gets the Mac name with a .zip extension.
                     return $"Lorvino WIN {title.ToValidFileName(20)}.exe";

@@ -75,7 +75,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
         public bool IsAvailable => true;
         public void LogSelectedFromContextMenu(LorvinoDescriptor lorvinoDescriptor)
         {
-            structuredLogging.LogUserClicksOnContextMenu(LorvinoFeatureName.Portable, lorvinoDescriptor);
+            structuredLogging.LogUserClicksOnContextMenu(LorvinoFeatureName.PortableExport, lorvinoDescriptor);
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
 
             if (exportPresentationDialogResult.IsWindowsSelected)
             {
-                targetTypes |= PortableTargetType.Windows;
+                targetTypes |= PortableTargetType.Win;
             }
 
             exportLoggingHelper.LogExportPortablePlatformChoosen(targetTypes, lorvinoDescriptor);
@@ -188,7 +188,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
                         {
                             // Completed and 100 are set only after the progress animation, so the
                             // bar is not visibly cut short.
-                            statusVM.ExportState = FunctionalityProgressState.Completed;
+                            statusVM.ExportState = FunctionalityProgressState.Succeeded;
                             statusVM.ProgressPercentage = 100;
                             TrySelectExportedFileInExplorer(result.FilePaths);
                         });
@@ -205,24 +205,24 @@ namespace JalleRio.Windows.Desktop.Utils.IO
                         {
                             // Fires one animation length after the completion step, e.g. a 500 ms
                             // duration gives 500 ms then 1000 ms.
-                            statusVM.ExportState = FunctionalityProgressState.Idle;
+                            statusVM.ExportState = FunctionalityProgressState.None;
                             statusVM.IsDisplayingSuccessAnimation = true;
                         });
                 }
                     break;
-                case PortableCreationResultKind.Cancelled:
+                case PortableCreationResultKind.Canceled:
                     exportLoggingHelper.LogExportProcess(ExportType.Portable, StatusLogFieldValues.Cancelled, lorvinoDescriptor);
-                    statusVM.ExportState = FunctionalityProgressState.Idle;
+                    statusVM.ExportState = FunctionalityProgressState.None;
                     break;
                 default:
                     {
                         exportLoggingHelper.LogExportProcessFailed(ExportType.Portable, lorvinoDescriptor, result.Kind.ToString(), result.Exception);
-                        statusVM.ExportState = FunctionalityProgressState.Idle;
+                        statusVM.ExportState = FunctionalityProgressState.None;
 
                         // We handle asset-not-found errors in a special way, since it
                         // potentially needs special user-interaction that must be handled
                         // in other code-paths.
-                        if (result.Kind == PortableCreationResultKind.AssetNotFound)
+                        if (result.Kind == PortableCreationResultKind.AssetNotFoundInRepo)
                         {
                             await HandleAssetNotFoundError(lorvinoDescriptor, targetTypes, selectedFolder);
                             return;
@@ -232,8 +232,8 @@ namespace JalleRio.Windows.Desktop.Utils.IO
                         // unknown-error texts.
                         var (errorMessage, errorTitle) = result.Kind switch
                         {
-                            PortableCreationResultKind.NoPermissionToWriteFile => (i18n.PezExportNoPermissionToWriteFileErrorMessage, i18n.PezExportChooseAnotherErrorTitle),
-                            PortableCreationResultKind.NotEnoughDiskSpace => (i18n.PezExportNotEnoughDiskSpaceErrorMessage, i18n.PezExportNotEnoughDiskSpaceErrorTitle),
+                            PortableCreationResultKind.AccessDenied => (i18n.PezExportNoPermissionToWriteFileErrorMessage, i18n.PezExportChooseAnotherErrorTitle),
+                            PortableCreationResultKind.NoAvailableSpace => (i18n.PezExportNotEnoughDiskSpaceErrorMessage, i18n.PezExportNotEnoughDiskSpaceErrorTitle),
                             _ => (i18n.PezExportUnkownErrorMessage, i18n.PezExportUnknownErrorTitle)
                         };
 

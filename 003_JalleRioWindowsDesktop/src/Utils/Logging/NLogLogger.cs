@@ -10,8 +10,6 @@ using NLog.Targets;
 using NLog.Targets.Wrappers;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.IO;
-using JalleRio.Windows.Common.IO;
-using JalleRio.Windows.Common.Localization;
 using JalleRio.Windows.Common.Logging;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Core;

@@ -72,7 +72,7 @@ namespace JalleRio.Windows.Desktop.Utils.Resources
 			{
 				case FontType.NormalFont:
 					return LoadNormalFont(fontFileName);
-				case FontType.FlashUiFont:
+				case FontType.FlashUIFont:
 					return LoadFlashUiFont(fontFileName);
 				default:
 					throw new NotImplementedException("Font type not handled: " + fontType);
@@ -88,7 +88,7 @@ namespace JalleRio.Windows.Desktop.Utils.Resources
 			{
 				case FontType.NormalFont:
 					return await DownloadAndSaveNormalFontAsync(fontFileName, cancellationToken);
-				case FontType.FlashUiFont:
+				case FontType.FlashUIFont:
 					return await DownloadAndSaveFlashUiFontAsync(fontFileName, cancellationToken);
 				default:
 					throw new NotImplementedException("Font type not handled: " + fontType);

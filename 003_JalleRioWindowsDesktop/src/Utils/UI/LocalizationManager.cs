@@ -92,7 +92,7 @@ namespace JalleRio.Windows.Desktop.Utils.UI
 				preferencesDataStorage.SelectedCulture = cultureSelectedFromSettingsDialog ? null : uiCulture;
 
 				structuredLogging
-					.Create(ActionLogFieldValues.SelectedFromTemplatesList, ObjectLogFieldValues.CultureSelection, TriggerLogFieldValues.UserActionInDialog)
+					.Create(ActionLogFieldValues.Select, ObjectLogFieldValues.Language, TriggerLogFieldValues.Dropdown)
 					.WithField("selectedlanguage", cultureInfo?.Name)
 					.Log();
 

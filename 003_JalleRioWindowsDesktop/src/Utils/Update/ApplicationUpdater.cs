@@ -173,19 +173,19 @@ namespace JalleRio.Windows.Desktop.Utils.Update
         {
             if (startedFrom == null)
             {
-                return TriggerLogFieldValues.Other;
+                return TriggerLogFieldValues.Unknown;
             }
 
             switch (startedFrom)
             {
-                case UpdateStartedFrom.Client:
-                    return TriggerLogFieldValues.SelectedMenuOption;
-                case UpdateStartedFrom.QuitWindow:
-                    return TriggerLogFieldValues.QuitAppClientWindow;
-                case UpdateStartedFrom.FileMenu:
-                    return TriggerLogFieldValues.FileMenu;
+                case UpdateStartedFrom.SettingsPage:
+                    return TriggerLogFieldValues.SettingsMenu;
+                case UpdateStartedFrom.RetryInstallFromDialog:
+                    return TriggerLogFieldValues.RetryFromDialog;
+                case UpdateStartedFrom.MainMenu:
+                    return TriggerLogFieldValues.MainMenu;
                 default:
-                    return TriggerLogFieldValues.Other;
+                    return TriggerLogFieldValues.Unknown;
             }
         }
 
@@ -204,20 +204,20 @@ namespace JalleRio.Windows.Desktop.Utils.Update
             {
                 case StatusLogFieldValues.Started:
                     this.structuredLogging
-                        .Create(ActionLogFieldValues.Functionality, ObjectLogFieldValues.Update, trigger)
+                        .Create(ActionLogFieldValues.Update, ObjectLogFieldValues.Update, trigger)
                         .WithProcessId(state.SessionId)
                         .LogWithStatus(StatusLogFieldValues.Started);
                     break;
                 case StatusLogFieldValues.Successful:
                     this.structuredLogging
-                        .Create(ActionLogFieldValues.Functionality, ObjectLogFieldValues.Update, trigger)
+                        .Create(ActionLogFieldValues.Update, ObjectLogFieldValues.Update, trigger)
                         .WithProcessId(state.SessionId)
                         .WithNextVersion(state.UpdateVersion)
                         .LogWithStatus(StatusLogFieldValues.Successful);
                     break;
                 case StatusLogFieldValues.Failed:
                     this.structuredLogging
-                        .Create(ActionLogFieldValues.Functionality, ObjectLogFieldValues.Update, trigger)
+                        .Create(ActionLogFieldValues.Update, ObjectLogFieldValues.Update, trigger)
                         .WithProcessId(state.SessionId)
                         .WithExceptionInformationIfNotNull(ex)
                         .WithNextVersion(state.UpdateVersion)
@@ -225,7 +225,7 @@ namespace JalleRio.Windows.Desktop.Utils.Update
                     break;
                 case StatusLogFieldValues.Cancelled:
                     this.structuredLogging
-                        .Create(ActionLogFieldValues.Functionality, ObjectLogFieldValues.Update, trigger)
+                        .Create(ActionLogFieldValues.Update, ObjectLogFieldValues.Update, trigger)
                         .WithProcessId(state.SessionId)
                         .WithNextVersion(state.UpdateVersion)
                         .LogWithStatus(StatusLogFieldValues.Cancelled);

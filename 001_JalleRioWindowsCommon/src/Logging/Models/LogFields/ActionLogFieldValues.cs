@@ -315,8 +315,6 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         /// Logged as "unchanged" although the member is spelled UnChanged.
         /// </summary>
         [LogFieldValue("unchanged")]
-        UnChanged,
-        [LogFieldValue("crashed")]
-        Crashed
+        UnChanged
     }
 }

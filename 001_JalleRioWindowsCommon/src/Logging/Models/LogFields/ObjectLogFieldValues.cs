@@ -665,9 +665,6 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         Collaborator,
 
         [LogFieldValue("file")]
-        File,
-
-        [LogFieldValue("registry_access")]
-        RegistryAccess
+        File
     }
 }

@@ -5,7 +5,6 @@ using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Models;
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces;
-using JalleRio.Windows.Core.Interfaces.Auth;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
