@@ -17,7 +17,7 @@ namespace JalleRio.Windows.Core.ViewModels
     /// Base for the sign-in view model. It checks input, fails early when offline, and turns
     /// authentication results into UI state, logs and alert messages.
     /// </summary>
-    public abstract class LoginViewModel : ConductorItemBase, ILoginViewModel
+    public class LoginViewModel : ConductorItemBase, ILoginViewModel
     {
         private readonly ILoginLoggingHelper loginLoggingHelper;
         private readonly IConnectionHealthChecker connectionHealthChecker;
@@ -180,13 +180,13 @@ namespace JalleRio.Windows.Core.ViewModels
             this.loginLoggingHelper.LogLoginButtonPress();
 
             SetUIForLoginStarted();
-            this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.None, StatusLogFieldValues.Started);
+            this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.LorvinoAuthentication, StatusLogFieldValues.Started, false);
 
             // When offline, the attempt is logged as a server error and the authenticator is not
             // called.
             if (!this.connectionHealthChecker.IsOnline)
             {
-                this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.None, StatusLogFieldValues.ServerError);
+                this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.LorvinoAuthentication, StatusLogFieldValues.Failed, false);
                 SetUIForOfflineLoginFailed();
                 return;
             }
@@ -200,25 +200,30 @@ namespace JalleRio.Windows.Core.ViewModels
             this.uriNavigator.TryNavigateToForgotYourPasswordPage();
         }
 
+        public void NavigateToPricingPage()
+        {
+            this.uriNavigator.TryNavigateToPricingPage();
+        }
+
         public virtual void HandleLogin(AuthenticationResult result)
         {
             switch (result.AuthenticationEvent)
             {
-                case AuthenticationEvent.LoginFailure:
+                case AuthenticationEvent.AuthenticationFailed:
                     HandleAuthenticationFailed(result.AuthType, result.UserFriendlyErrorMessage);
 
                     this.loginLoggingHelper.ReportLogLoginProcessFailureForMonitoring(result);
 
                     break;
 
-                case AuthenticationEvent.UserAccountRefreshFailure:
+                case AuthenticationEvent.UserAccountRefreshFailed:
                     HandleUserAccountRefreshFailed(result.AuthType);
 
                     this.loginLoggingHelper.ReportLogLoginProcessFailureForMonitoring(result);
 
                     break;
 
-                case AuthenticationEvent.LoginSuccess:
+                case AuthenticationEvent.UserLoggedIn:
 
                     // Sign-ins restored from stored session data leave the fields and focus alone
                     // and are not logged as new logins.
@@ -230,13 +235,7 @@ namespace JalleRio.Windows.Core.ViewModels
 
                     break;
 
-                case AuthenticationEvent.UserAccountRefreshSuccess:
-
-                    HandleSuccessfulLogin(result.AuthType);
-
-                    break;
-
-                case AuthenticationEvent.LogoutSuccess:
+                case AuthenticationEvent.UserLoggedOut:
 
                     if (result.IsSessionExpired)
                     {
@@ -266,9 +265,9 @@ namespace JalleRio.Windows.Core.ViewModels
         private void HandleUserAccountRefreshFailed(AuthTypeLogFieldValues authType)
         {
             this.loginLoggingHelper.LogLoginProcess(authType,
-                                                    StatusLogFieldValues.ServerError,
+                                                    StatusLogFieldValues.Failed,
                                                     false,
-                                                    ErrorLogFieldValues.RefreshUserAccountRequestFailed);
+                                                    ErrorLogFieldValues.UserAccountRefreshFailed);
             IsPasswordFocused = true;
             AlertMessage = i18n.LoginFailedMessage;
         }
@@ -276,9 +275,9 @@ namespace JalleRio.Windows.Core.ViewModels
         private void HandleAuthenticationFailed(AuthTypeLogFieldValues authType, I18nString userFriendlyErrorMessage = null)
         {
             this.loginLoggingHelper.LogLoginProcess(authType,
-                                                    StatusLogFieldValues.ServerError,
+                                                    StatusLogFieldValues.Failed,
                                                     false,
-                                                    ErrorLogFieldValues.WrongUserOrPassword);
+                                                    ErrorLogFieldValues.UserNamePasswordAuthenticationFailed);
 
             SetUIForLoginFailed(userFriendlyErrorMessage);
         }

@@ -7,8 +7,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
-using JalleRio.Windows.Core.Utils.Exceptions;
-using JalleRio.Windows.Core.Utils.Extensions;
 using JalleRio.Windows.Common;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.IO;
@@ -16,16 +14,10 @@ using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Logging.Models.LogFields;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Utils;
-using JalleRio.Windows.Common.Utils.Extensions;
 using System.IO;
 using JalleRio.Windows.Core.Models.Lorvino;
-using JalleRio.Windows.Core.Properties;
-using JalleRio.Windows.Core.ServicesImplementation.Lorvino.Messages;
 using JalleRio.Windows.Core.Utils.Sync;
 using JalleRio.Windows.Core.Utils.Logging;
-using JalleRio.Windows.Core.Utils.LorvinoContent.Multiroom;
-using JalleRio.Windows.Core.Utils.LorvinoContent;
-using JalleRio.Windows.Core.Utils.Json;
 
 namespace JalleRio.Windows.Core.Utils.Lorvino
 {
@@ -450,7 +442,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
 				{
 					this.fileManager.DeleteFolder(lorvinoFolder, true);
 					this.structuredLogging.CreateLogEntry(ActionLogFieldValues.DeleteFolderFromContentFolder, ObjectLogFieldValues.Folder, TriggerLogFieldValues.Task)
-						.AddField("folder", lorvinoFolder, isEvaluating: false)
+						.AddField("folder", lorvinoFolder, allowsOverriding: false)
 						.WithDebugField()
 						.Log();
 					
@@ -505,7 +497,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
 			if (string.IsNullOrWhiteSpace(descriptorContent))
 			{
 				this.structuredLogging.Create(ActionLogFieldValues.LorvinoDescriptorIsEmpty, ObjectLogFieldValues.InvalidLorvino, TriggerLogFieldValues.Task)
-					.WithLorvinoIds(lid: lid)
+					.WithLorvinoIds(oid: null, lid: lid)
 					.Log();
 				return null;
 			}
@@ -516,7 +508,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
 			if (lorvinoDescriptor == null)
 			{
 				this.structuredLogging.Create(ActionLogFieldValues.LorvinoIsDeserialisedToNull, ObjectLogFieldValues.InvalidLorvino, TriggerLogFieldValues.Task)
-					.WithLorvinoIds(lid: lid)
+					.WithLorvinoIds(oid: null, lid: lid)
 					.Log();
 			}
 
@@ -595,7 +587,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
 		{
 			var logEntry = this.structuredLogging.Create(ActionLogFieldValues.MakeACopyStep, ObjectLogFieldValues.Lorvino, TriggerLogFieldValues.User)
 				.WithProcessId(processId)
-				.AddField("make_a_copy_step", step, isEvaluating: false);
+				.AddField("make_a_copy_step", step, allowsOverriding: false);
 
 			if (lorvinoDescriptor != null)
 			{

@@ -16,6 +16,7 @@ using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
+using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.Utils;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
@@ -70,7 +71,7 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
 
                 this.connectionHealthChecker.StatusChanged.StartWith(this.connectionHealthChecker.IsOnline).Subscribe(status => this.IsOnline = status),
 
-                userAuthenticator.AuthenticationResultCachedStream.Where(x => x.AuthenticationEvent == AuthenticationEvent.Logout)
+                userAuthenticator.AuthenticationResultCachedStream.Where(x => x.AuthenticationEvent == AuthenticationEvent.UserLoggedOut)
                     .Subscribe(_ => this.SelectedFilter = null)
             };
         }
@@ -83,9 +84,9 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
             get { return this.selectedFilter; }
             set
             {
-                // A filter whose FilterType is Predefined can never become the selection; null is
-                // still accepted so logout can clear it.
-                if (this.selectedFilter != value && (value == null || value.FilterType != FilterType.Predefined))
+                // A filter whose FilterType is None (a separator or the new-folder entry) can never
+                // become the selection; null is still accepted so logout can clear it.
+                if (this.selectedFilter != value && (value == null || value.FilterType != LorvinoFilterType.None))
                 {
                     this.selectedFilter = value;
                     this.NotifyOfPropertyChange("SelectedFilter");
@@ -145,9 +146,9 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
             if (filterViewModelFolder != null)
             {
                 this.structuredLogging.Log(
-                    action: ActionLogFieldValues.ChangeFolderTitle,
-                    obj: ObjectLogFieldValues.Folder,
-                    trigger: TriggerLogFieldValues.Init);
+                    action: ActionLogFieldValues.Rename,
+                    @object: ObjectLogFieldValues.Folder,
+                    trigger: TriggerLogFieldValues.Click);
                 filterViewModelFolder.IsRenaming = true;
             }
         }
@@ -173,8 +174,8 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
                 return;
             }
             this.structuredLogging.Create(
-                    action: ActionLogFieldValues.ChangeFolderTitleModified,
-                    obj: ObjectLogFieldValues.FolderTitle,
+                    action: ActionLogFieldValues.Rename,
+                    @object: ObjectLogFieldValues.FolderTitleChange,
                     trigger: folderFilter.IsRenamedCloseByPressingEnter ? TriggerLogFieldValues.Keyboard : TriggerLogFieldValues.Button)
                 .WithField("new_name", testedName)
                 .Log();
@@ -211,8 +212,8 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
 
             this.structuredLogging
                 .Create(
-                    action: ActionLogFieldValues.ChangeFolderTitleCanceled,
-                    obj: ObjectLogFieldValues.FolderTitle,
+                    action: ActionLogFieldValues.Cancel,
+                    @object: ObjectLogFieldValues.FolderTitleChange,
                     trigger: TriggerLogFieldValues.Keyboard)
                 .WithField("folder_uuid", folderFilter.Fid.RemoteId)
                 .WithField("name", folderFilter.Name)
@@ -235,8 +236,8 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
             this.structuredLogging
                 .Create(
                     action: ActionLogFieldValues.Delete,
-                    obj: ObjectLogFieldValues.Folder,
-                    trigger: TriggerLogFieldValues.Init)
+                    @object: ObjectLogFieldValues.Folder,
+                    trigger: TriggerLogFieldValues.Click)
                 .WithField("folder_uuid", folderFilter.Fid.RemoteId)
                 .WithField("name", folderFilter.Name)
                 .Log();
@@ -275,7 +276,7 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
             // This flag disables creation while the request runs, keeping a second click from
             // starting another folder.
             this.IsCreatingFolder = true;
-            this.structuredLogging.Log(ActionLogFieldValues.CreateFolder, ObjectLogFieldValues.Folder, TriggerLogFieldValues.Init);
+            this.structuredLogging.Log(ActionLogFieldValues.Create, ObjectLogFieldValues.Folder, TriggerLogFieldValues.Click);
 
             using (var timeMeasure = this.schedulerHelper.StartTimeMeasure())
             {
