@@ -22,7 +22,7 @@ namespace JalleRio.Windows.Desktop.UserControls
     /// Base for a view that hosts the editor in an embedded browser; the view model arrives through
     /// DataContext, and the control tears itself down when its host window closes.
     /// </summary>
-    public abstract class EditorViewBase<T> : UserControl, IDisposable where T : class, IEditorViewModel
+    public abstract class EditorViewBase<T> : UserControl, IDisposable where T : class, ICefEditorViewModel
     {
         private LorvinoWindowBase hostWindow;
         protected readonly List<IDisposable> subscriptions;
@@ -90,7 +90,7 @@ namespace JalleRio.Windows.Desktop.UserControls
             var browserUrlBinding = new Binding
             {
                 Source = editorViewModel,
-                Path = new PropertyPath(nameof(IEditorViewModel.BrowserUrl)),
+                Path = new PropertyPath(nameof(ICefEditorViewModel.BrowserUrl)),
                 Mode = BindingMode.OneWay
             };
 

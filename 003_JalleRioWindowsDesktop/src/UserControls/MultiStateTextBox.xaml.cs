@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Desktop.Helpers;

@@ -39,7 +39,7 @@ namespace JalleRio.Windows.Desktop.Utils
 				.ObserveOn(schedulerHelper.TimerScheduler)
 				.Subscribe((Lid lid) =>
 				{
-					var lorvinoDescriptor = lorvinoStore.GetByLidOrOid(lid);
+					var lorvinoDescriptor = lorvinoStore.GetByLidOrOid(lid, null);
 					if (lorvinoDescriptor != null)
 					{
 						ScheduleLoggingIfEditorLoadingTakingTooLong(lorvinoDescriptor);

@@ -130,6 +130,7 @@ ClickReplayTemplatePreview,
 /// </summary>
 public enum CoreType {
 Analytics,
+FunnelBox,
 }
 public enum PlatformType {
 Desktop

@@ -15,6 +15,8 @@ namespace JalleRio.Windows.Core.Utils
         Exit                    = 1 << 0,
         Logout                  = 1 << 1,
         ConnectionChanged       = 1 << 2,
-        UpdateLorvinoCardVisibility   = 1 << 3
+        UpdateLorvinoCardVisibility   = 1 << 3,
+        LibraryRefresh          = 1 << 4,
+        CreatingPortable        = 1 << 5
     }
 }

@@ -143,6 +143,22 @@ namespace JalleRio.Windows.Desktop.Utils.App
             }
         }
 
+        public async Task<RemoveCurrentUserConfirmationResult> ShowRemoveCurrentUserConfirmationAsync(string lorvinoTitle)
+        {
+            using (var viewModel = new RemoveCurrentUserDialogViewModel(GetNewLocalizedVMHelper(), i18n, lorvinoTitle, null))
+            {
+                return await DisplayDialogAsync(viewModel);
+            }
+        }
+
+        public RemoveCurrentUserConfirmationResult ShowRemoveCurrentUserConfirmationInEditor(string lorvinoTitle, Lid editorId)
+        {
+            using (var viewModel = new RemoveCurrentUserDialogViewModel(GetNewLocalizedVMHelper(), i18n, lorvinoTitle, editorId))
+            {
+                return DisplayDialog(viewModel);
+            }
+        }
+
         public DialogResult ShowCefBrowserMessage(WindowId windowId, string message)
         {
             using (CefBrowserMessageViewModel viewModel = new CefBrowserMessageViewModel(GetNewLocalizedVMHelper(), i18n, windowId, message))

@@ -36,7 +36,7 @@ namespace JalleRio.Windows.Desktop.Utils.CEF
             browserContainer.Browser?.GetHost().ShowDevTools(windowInfo, client, browserSettings, inspectElementAt);
         }
 
-        public static void ExecuteJavaScript(this CefWebBrowser browserContainer, string code, string url, int line)
+        public static void ExecuteJavaScript(this CefWebBrowser browserContainer, string code, string url = "", int line = 0)
         {
             browserContainer.Browser?.GetMainFrame().ExecuteJavaScript(code, url, line);
         }

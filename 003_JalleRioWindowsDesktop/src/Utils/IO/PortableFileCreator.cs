@@ -160,16 +160,16 @@ namespace JalleRio.Windows.Desktop.Utils.IO
 
                 switch (assetInfo.AssetType)
                 {
-                    case PortableAssetType.SystemImage:
-                    case PortableAssetType.UserImage:
-                    case PortableAssetType.Thumbnail:
-                    case PortableAssetType.Document:
+                    case PortableAssetType.Image:
+                    case PortableAssetType.Swf:
+                    case PortableAssetType.EmbeddedVideoThumbnail:
                         await CopyAssetAsync(assetInfo, assetProgressObserver);
                         break;
 
-                    case PortableAssetType.Audio:
+                    case PortableAssetType.Sound:
                     case PortableAssetType.Video:
-                    case PortableAssetType.External:
+                    case PortableAssetType.YoutubeVideoThumbnail:
+                    case PortableAssetType.VimeoVideoThumbnail:
                         // Audio, video and external assets fall back to a placeholder thumbnail
                         // when the source is missing, so they never cause a missing-content error
                         // before the copy itself.
@@ -200,7 +200,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
             }
             // The path is resolved before the download runs, on the expectation that the download
             // writes to this same path.
-            var sourceFontPath = mediaStore.GetMediaEntityFilePath(State.CreationArgs.LorvinoDescriptor.Lid, mediaEntity);
+            var sourceFontPath = mediaStore.GetMediaEntityFilePath(State.CreationArgs.LorvinoDescriptor.Lid, mediaEntity, null);
 
             // Try to download online asset if missing
             await mediaManager.DownloadMissingOnlineMediaAsync(State.CreationArgs.LorvinoDescriptor.Lid, mediaEntity);

@@ -269,7 +269,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
                 exportLoggingHelper.LogExportProcess(ExportType.Portable, StatusLogFieldValues.Started, lorvinoDescriptor);
                 await ExportToPortable(lorvinoDescriptor, targetTypes, selectedFolder, true);
             }
-            else if (dialogResult.IsCancelSelected && dialogResult.UserAction == MessageBoxUserAction.SecondButton)
+            else if (dialogResult.IsCancelSelected && dialogResult.UserAction == MessageBoxUserAction.Button)
             {
                 lorvinoOpener.OpenLorvinoDescriptor(lorvinoDescriptor);
             }

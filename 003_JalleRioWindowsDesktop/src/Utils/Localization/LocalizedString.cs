@@ -77,7 +77,7 @@ namespace JalleRio.Windows.Desktop.Utils.Localization
 
             // A missing resource falls back to the key itself as the format string. A
             // string.Format failure (FormatException) propagates to the caller.
-            Value = string.Format(Resources.ResourceManager.GetString(resourceKey, cultureInfo) ?? resourceKey, arguments);
+            Value = string.Format(Properties.Resources.ResourceManager.GetString(resourceKey, cultureInfo) ?? resourceKey, arguments);
         }
 
         public override string ToString()

@@ -121,7 +121,7 @@ namespace JalleRio.Windows.Desktop.Utils.Localization
 
             if (this.modifiers.HasFlag(flag: ModifierKeys.Control))
             {
-                valueBuilder.Append(value: Resources.ResourceManager.GetString(name: "ControlKeyText", culture: cultureInfo));
+                valueBuilder.Append(value: Properties.Resources.ResourceManager.GetString(name: "ControlKeyText", culture: cultureInfo));
                 valueBuilder.Append(value: ShortcutConcatanationChar);
             }
 

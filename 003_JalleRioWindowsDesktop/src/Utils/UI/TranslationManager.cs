@@ -30,7 +30,7 @@ namespace JalleRio.Windows.Desktop.Utils.UI
 			{
 				// Any lookup exception yields null; an unknown key also gives null from
 				// ResourceManager.
-				return Resources.ResourceManager.GetString(key, cultureInfo);
+				return Properties.Resources.ResourceManager.GetString(key, cultureInfo);
 			}
 			catch
 			{

@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Globalization;
+using System.Threading.Tasks;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 
 using Caliburn.Micro;
 
@@ -13,6 +16,15 @@ namespace JalleRio.Windows.Desktop.Utils.UI
 {
 	public static class WpfExtensions
 	{
+		/// <summary>
+		/// Loads and freezes the image off the UI thread, the way the image cache converter does;
+		/// null when it cannot be loaded.
+		/// </summary>
+		public static Task<BitmapImage> CreateImageAsync(this Uri uri)
+		{
+			return Task.Run(() => new Converters.ImageCacheConverter().Convert(uri, typeof(BitmapImage), null, CultureInfo.InvariantCulture) as BitmapImage);
+		}
+
 		/// <summary>
 		/// Goes through the automation Invoke pattern, so the button reacts as it does to a user
 		/// press.

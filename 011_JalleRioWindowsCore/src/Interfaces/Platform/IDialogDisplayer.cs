@@ -48,6 +48,13 @@ namespace JalleRio.Windows.Core.Interfaces.Platform
 
         DialogResult ShowInsertMediaWithConversionOfflineErrorMessage(Lid lid);
 
+        /// <summary>
+        /// Asks before the user removes themselves from a presentation's collaborators: from the
+        /// main window, or blocking inside the presentation's editor.
+        /// </summary>
+        Task<RemoveCurrentUserConfirmationResult> ShowRemoveCurrentUserConfirmationAsync(string lorvinoTitle);
+        RemoveCurrentUserConfirmationResult ShowRemoveCurrentUserConfirmationInEditor(string lorvinoTitle, Lid editorId);
+
         DialogResult ShowCefBrowserMessage(WindowId windowId, string message);
 
         /// <summary>

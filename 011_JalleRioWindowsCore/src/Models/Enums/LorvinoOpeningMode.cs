@@ -37,6 +37,9 @@ namespace JalleRio.Windows.Core.Models.Enums
         LiveLorvino,
 
         [EnumMember(Value = "mobile-clicker")]
-        MobileClicker
+        MobileClicker,
+
+        [EnumMember(Value = "present-from-keycard")]
+        PresentFromKeycard
     }
 }

@@ -7,5 +7,11 @@ namespace JalleRio.Windows.Common.Services.Models.Share {
 
         [JsonProperty("name")]
         public string Name { get; set; }
+
+        /// <summary>
+        /// The filter text that the contact list marks in the name and e-mail.
+        /// </summary>
+        [JsonIgnore]
+        public string HighlightText { get; set; }
     }
 }

@@ -1,0 +1,13 @@
+namespace JalleRio.Windows.Desktop.Views.Dialogs
+{
+    /// <summary>
+    /// The view of the add-to-folder dialog view model.
+    /// </summary>
+    public partial class AddLorvinoToFolderDialog : System.Windows.Controls.UserControl
+    {
+        public AddLorvinoToFolderDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}

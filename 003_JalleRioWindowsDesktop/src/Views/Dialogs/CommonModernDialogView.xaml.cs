@@ -1,0 +1,13 @@
+namespace JalleRio.Windows.Desktop.Views.Dialogs
+{
+    /// <summary>
+    /// The view of the common dialog view models: the modern dialog with its title, texts and buttons.
+    /// </summary>
+    public partial class CommonModernDialogView : System.Windows.Controls.UserControl
+    {
+        public CommonModernDialogView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace JalleRio.Windows.Desktop.Views.Dialogs
+{
+    /// <summary>
+    /// The window that a dialog view is shown in, over its parent window.
+    /// </summary>
+    public partial class ModalDialog : MahApps.Metro.Controls.MetroWindow
+    {
+        public ModalDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace JalleRio.Windows.Desktop.Views.Dialogs
+{
+    /// <summary>
+    /// The view of the dialog shown while a presentation is saved before its editor closes.
+    /// </summary>
+    public partial class ModernSavingLorvinoDialog : System.Windows.Controls.UserControl
+    {
+        public ModernSavingLorvinoDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}
