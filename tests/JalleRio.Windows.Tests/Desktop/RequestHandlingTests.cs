@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Desktop.Utils;
 using JalleRio.Windows.Desktop.Utils.CEF;
