@@ -39,7 +39,7 @@ namespace JalleRio.Windows.Desktop.Utils
 				.ObserveOn(schedulerHelper.TimerScheduler)
 				.Subscribe((Lid lid) =>
 				{
-					var lorvinoDescriptor = lorvinoStore.GetByLidOrOid(lid);
+					var lorvinoDescriptor = lorvinoStore.GetByLidOrOid(lid, null);
 					if (lorvinoDescriptor != null)
 					{
 						ScheduleLoggingIfEditorLoadingTakingTooLong(lorvinoDescriptor);
@@ -70,7 +70,7 @@ namespace JalleRio.Windows.Desktop.Utils
 
 		public virtual void LogEditorLoadingTookTooLong()
 		{
-			structuredLogging.Log(ActionLogFieldValues.EditorLoadingTooLong, ObjectLogFieldValues.Editor, TriggerLogFieldValues.Automated);
+			structuredLogging.Log(ActionLogFieldValues.Load, ObjectLogFieldValues.EditorLoadingIsTooLong, TriggerLogFieldValues.Machine);
 		}
 
 		/// <summary>
