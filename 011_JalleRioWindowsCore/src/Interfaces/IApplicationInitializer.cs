@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 namespace JalleRio.Windows.Core.Interfaces
 {
     [InheritedExport]
-    public interface IApplicationInitializer : IUserValidityChecker
+    public interface IApplicationInitializer
     {
         /// <summary>
         /// Runs startup work; the token lets shutdown stop it part way.

@@ -47,12 +47,6 @@ namespace JalleRio.Windows.Core.Utils
 
         public abstract string LogCategory { get; }
 
-        /// <summary>
-        /// Set by InitializeUser: whether the stored session let the user in, which decides the
-        /// first screen.
-        /// </summary>
-        public bool IsValidUser { get; private set; }
-
         public ApplicationInitializer(IConnectionHealthChecker connectionHealthChecker, IPreferencesDataStorage preferencesDataStorage, IHsLoggerHandler hsLoggerHandler, IEnvironmentInfoProvider environmentInfoProvider, ICefRuntime cefRuntime, IEmbeddedResourceManager embeddedResourceManager, ILoggingManager loggingManager, ILogger logger, IDeviceIdProvider deviceIdProvider, IUserAuthenticator userAuthenticator, IUserStoragePathProvider userStoragePathProvider, ILocalizationManager localizationManager, IApplicationDataUpdater applicationDataUpdater, IConnectionHealthCheckerManager connectionHealthCheckerManager, ISchedulerHelper schedulerHelper, IStructuredLogging structuredLogging)
         {
             this.connectionHealthChecker = connectionHealthChecker;
@@ -171,8 +165,8 @@ namespace JalleRio.Windows.Core.Utils
 
         public virtual async Task<bool> InitializeUser()
         {
-            IsValidUser = await userAuthenticator.CheckStoredAuthenticationDetailsAndInitializeUserStores();
-            return IsValidUser;
+            var isValidUser = await userAuthenticator.CheckStoredAuthenticationDetailsAndInitializeUserStores();
+            return isValidUser;
         }
 
         public virtual async Task UpdateData()

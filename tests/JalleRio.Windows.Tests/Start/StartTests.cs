@@ -41,7 +41,6 @@ namespace JalleRio.Windows.Tests.Start
 
             var (initializer, authenticator) = await StartAsync();
 
-            Assert.True(initializer.IsValidUser);
             var result = authenticator.CurrentAuthenticationStatus;
             Assert.Equal(AuthenticationEvent.UserLoggedIn, result.AuthenticationEvent);
             Assert.True(result.IsLoggedInUsingStoredSessionData);
@@ -53,7 +52,6 @@ namespace JalleRio.Windows.Tests.Start
         {
             var (initializer, authenticator) = await StartAsync();
 
-            Assert.False(initializer.IsValidUser);
             Assert.Equal(AuthenticationEvent.UserLoggedOut, authenticator.CurrentAuthenticationStatus.AuthenticationEvent);
             userService.Verify(s => s.RefreshAuthTokenAsync(It.IsAny<SessionData>()), Times.Never);
         }
@@ -68,7 +66,6 @@ namespace JalleRio.Windows.Tests.Start
 
             var (initializer, authenticator) = await StartAsync();
 
-            Assert.False(initializer.IsValidUser);
             Assert.False(authenticator.IsUserAllowedToRunDesktop);
             Assert.Equal(AuthenticationEvent.UserLoggedOut, authenticator.CurrentAuthenticationStatus.AuthenticationEvent);
             lorvinoStore.Verify(s => s.Initialize(), Times.Never);
@@ -124,7 +121,7 @@ namespace JalleRio.Windows.Tests.Start
         {
             var preferences = new PreferencesDataStorage(Storage(), Mock.Of<IRegistryStorage>());
             var connection = Mock.Of<IConnectionHealthChecker>(c => c.StatusChanged == Observable.Never<bool>() && c.IsOnline);
-            var scheduler = Mock.Of<ISchedulerHelper>(s => s.TimerScheduler == Scheduler.Default && s.StartTimeMeasure() == new TimeMeasure(default(TimeSpan)));
+            var scheduler = Mock.Of<ISchedulerHelper>(s => s.TimerScheduler == Scheduler.Default && s.StartTimeMeasure() == Mock.Of<ITimeMeasure>());
             var authenticator = new Authenticator(userService.Object, preferences, Mock.Of<ILoginLoggingHelper>(), Mock.Of<ICsrfTokenProvider>(),
                 lorvinoStore.Object, Mock.Of<IEnvironmentInfoProvider>(), new GlobalCancellationCoordinator(), Mock.Of<ITranslationManager>(),
                 Mock.Of<IFolderStore>(), Mock.Of<IServiceTokenStore>(), connection, scheduler);
