@@ -1,3 +1,4 @@
+using System.ComponentModel.Composition;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Models.Lorvino;
 
@@ -6,6 +7,7 @@ namespace JalleRio.Windows.Core.Interfaces.Logging
     /// <summary>
     /// Logging for presenting and joining sessions.
     /// </summary>
+    [InheritedExport]
     public interface IFollowLoggingHelper
     {
         void LogPresent(LorvinoDescriptor lorvinoDescriptor, bool isEditor, bool isShare);

@@ -1,3 +1,4 @@
+using System.ComponentModel.Composition;
 using JalleRio.Windows.Core.Models.Lorvino;
 
 namespace JalleRio.Windows.Core.Interfaces.Logging
@@ -6,6 +7,7 @@ namespace JalleRio.Windows.Core.Interfaces.Logging
     /// Logging for package import. Every entry takes a processId so that entries from one import
     /// can be tied together.
     /// </summary>
+    [InheritedExport]
     public interface IImportLoggingHelper
     {
         void LogPezImportStarted(string processId);
