@@ -100,7 +100,7 @@ namespace JalleRio.Windows.Core.ViewModels
             this.subscriptions = new List<IDisposable>
             {
                 lorvinoDescriptorSyncManager.LorvinoListDownloaded.Subscribe(_ => this.UpdateLorvinoCount()),
-                userAuthenticator.AuthenticationResultCachedStream.PerformActionWhen(user => user.AuthenticationEvent == AuthenticationEvent.AuthenticationSuccess, UpdateLorvinoCount),
+                userAuthenticator.AuthenticationResultCachedStream.PerformActionWhen(user => user.AuthenticationEvent == AuthenticationEvent.UserLoggedIn, UpdateLorvinoCount),
                 productCapabilities.IsUploadBlockedChanged.Subscribe(isUploadBlocked => IsUploadBlocked = isUploadBlocked),
                 productCapabilities.IsLorvinoCreationEnabledChanged.Subscribe(lorvinoCreationEnabled => this.IsCreatingLorvinoAvailable = lorvinoCreationEnabled),
                 lorvinoFilterProvider.Subscribe(filter => this.LorvinoCreationPlacement = filter.LorvinoCreationPlacement),
@@ -418,10 +418,10 @@ namespace JalleRio.Windows.Core.ViewModels
                 return;
             }
 
-            this.structuredLogging.Log(ActionLogFieldValues.ToggleState, ObjectLogFieldValues.Logout);
+            this.structuredLogging.Log(ActionLogFieldValues.Logout, ObjectLogFieldValues.LogoutButton, TriggerLogFieldValues.Click);
             this.IsWaitingForLogout = true;
-            // Local presentations are not kept on logout.
-            await this.userAuthenticator.LogoutAsync(keepLocalPrezis: false);
+            // A logout asked for by the user is no session expiry.
+            await this.userAuthenticator.LogoutAsync(isSessionExpired: false);
             this.ActivateDefaultContentViewModel();
             this.IsWaitingForLogout = false;
         }
