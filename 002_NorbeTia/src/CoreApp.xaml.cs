@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Windows;
 using MahApps.Metro;
-using JalleRio.Windows.Desktop.Infrastructure.Utils;
 using JalleRio.Windows.Desktop.Interfaces;
 using JalleRio.Windows.Desktop.ViewModels;
 using JalleRio.Windows.Desktop.Utils.App;
@@ -10,11 +9,8 @@ using System.Configuration;
 using NorbeTia.Properties;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using NorbeTia.Actions;
-using JalleRio.Windows.Desktop.Services;
 using JalleRio.Windows.Common;
 using System.Windows.Interop;
-using JalleRio.Windows.Desktop.Infrastructure;
 
 namespace NorbeTia
 {

@@ -34,7 +34,7 @@ namespace NorbeTia
                 CefRuntime.Load();
 
                 mainArgs = new CefMainArgs(argsParser.CefArguments);
-                app = new WpfCefApp();
+                app = new JalleRio.Windows.Desktop.Utils.CEF.WpfCefApp();
 
                 // CEF starts this same executable for its child processes; in a child
                 // ExecuteProcess runs that process and returns its exit code, and only the browser

@@ -55,7 +55,7 @@ namespace NorbeTia.Utils
 		private readonly IHashProvider hashProvider;
 
 		public CoreLorvinoXmlProcessor(ICompressionLibrary compressionLibrary, IDiagnosticsLoggingHelper diagnosticsLoggingHelper, IMediaManager mediaManager, IHashProvider hashProvider)
-			: base(compressionLibrary, diagnosticsLoggingHelper, mediaManager, hashProvider)
+			: base(compressionLibrary, mediaManager, hashProvider)
 		{
 			this.compressionLibrary = compressionLibrary;
 			this.diagnosticsLoggingHelper = diagnosticsLoggingHelper;
@@ -63,9 +63,9 @@ namespace NorbeTia.Utils
 			this.hashProvider = hashProvider;
 		}
 
-		public override LorvinoXml ExtractCompressedLorvinoXml(byte[] byteArrayContent)
+		public override LorvinoXml ExtractCompressedLorvinoXmlWithExceptions(byte[] byteArrayContent)
 		{
-			var lorvinoXml = base.ExtractCompressedLorvinoXml(byteArrayContent);
+			var lorvinoXml = base.ExtractCompressedLorvinoXmlWithExceptions(byteArrayContent);
 			if (null == lorvinoXml)
 			{
 				return null;

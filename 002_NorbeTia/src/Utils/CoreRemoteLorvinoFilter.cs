@@ -12,7 +12,7 @@ namespace NorbeTia.Utils
         /// </summary>
         public string SupportedSchemaVersion => 0.ToString(CultureInfo.InvariantCulture);
 
-        public bool IsLorvinoSupported(RemoteLorvino remoteLorvino)
+        public bool IsLorvinoSupported(RemoteLorvinoInFolder remoteLorvino)
         {
             // An exact string match, so any other schema value, or a missing one, marks the
             // presentation as unsupported.

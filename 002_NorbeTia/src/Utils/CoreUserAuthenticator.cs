@@ -26,10 +26,10 @@ namespace NorbeTia.Utils
             ITranslationManager translationManager,
             IFolderStore folderStore, 
             IServiceTokenStore serviceTokenStore, 
-            IConnectionHealthCheckerManager connectionHealthCheckerManager, 
+            IConnectionHealthChecker connectionHealthChecker, 
             ISchedulerHelper schedulerHelper)
             : base(userService, preferencesDataStorage, loginLoggingHelper, csrfTokenProvider,
-                lorvinoStore, environmentInfoProvider, globalCancellationCoordinator, translationManager, folderStore, serviceTokenStore, connectionHealthCheckerManager, schedulerHelper)
+                lorvinoStore, environmentInfoProvider, globalCancellationCoordinator, translationManager, folderStore, serviceTokenStore, connectionHealthChecker, schedulerHelper)
         {
             this.preferencesDataStorage = preferencesDataStorage;
         }
@@ -38,25 +38,27 @@ namespace NorbeTia.Utils
         /// Updates IsUserAllowedToRunDesktop and IsProUser property based on the userAccount object in preferencesDataStorage.
         /// Should be called whenever the preferenceDataStorage object is modified.
         /// </summary>
-        public override void UpdateUserAccountLicenseState()
+        public override void UpdateUserAccountLicenseState(bool atStartup)
         {
+            base.UpdateUserAccountLicenseState(atStartup);
+            LicenseInformation license = preferencesDataStorage?.UserAccount?.EffectiveLicenseInformation;
             // When license features are present, the desktop may run only if the Core-create
             // feature is on and the license is valid; a null validity result counts as not
             // allowed.
-            Features features = preferencesDataStorage?.UserAccount?.LicenseData?.Features;
+            Features features = license?.Features;
             if (features != null)
             {
                 IsUserAllowedToRunDesktop = features.IsCoreCreate &&
-                                            (preferencesDataStorage?.UserAccount?.IsLicenseValid()) == true;
+                                            GetLicenseData(license).IsAllowed;
             }
             else
             {
                 // Without feature data, the decision falls back to the overall license status.
-                IsUserAllowedToRunDesktop = preferencesDataStorage.UserAccount?.GetLicenseStatus() == LicenseStatus.LicensedUser;
+                IsUserAllowedToRunDesktop = GetLicenseData(license).IsAllowed;
             }
             // Any signed-in user whose IsTrial is not true counts as pro, including when IsTrial
             // is null.
-            IsProUser = preferencesDataStorage.UserAccount != null && (preferencesDataStorage.UserAccount.IsTrial != true);
+            IsProUser = preferencesDataStorage.UserAccount != null && (license?.IsInTrial != true);
         }
     }
 }

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 namespace JalleRio.Windows.Core.Interfaces
 {
     [InheritedExport]
-    public interface IApplicationInitializer
+    public interface IApplicationInitializer : IUserValidityChecker
     {
         /// <summary>
         /// Runs startup work; the token lets shutdown stop it part way.

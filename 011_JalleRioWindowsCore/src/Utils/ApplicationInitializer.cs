@@ -47,6 +47,8 @@ namespace JalleRio.Windows.Core.Utils
 
         public abstract string LogCategory { get; }
 
+        public bool IsValidUser { get; private set; }
+
         public ApplicationInitializer(IConnectionHealthChecker connectionHealthChecker, IPreferencesDataStorage preferencesDataStorage, IHsLoggerHandler hsLoggerHandler, IEnvironmentInfoProvider environmentInfoProvider, ICefRuntime cefRuntime, IEmbeddedResourceManager embeddedResourceManager, ILoggingManager loggingManager, ILogger logger, IDeviceIdProvider deviceIdProvider, IUserAuthenticator userAuthenticator, IUserStoragePathProvider userStoragePathProvider, ILocalizationManager localizationManager, IApplicationDataUpdater applicationDataUpdater, IConnectionHealthCheckerManager connectionHealthCheckerManager, ISchedulerHelper schedulerHelper, IStructuredLogging structuredLogging)
         {
             this.connectionHealthChecker = connectionHealthChecker;
@@ -166,6 +168,7 @@ namespace JalleRio.Windows.Core.Utils
         public virtual async Task<bool> InitializeUser()
         {
             var isValidUser = await userAuthenticator.CheckStoredAuthenticationDetailsAndInitializeUserStores();
+            IsValidUser = isValidUser;
             return isValidUser;
         }
 

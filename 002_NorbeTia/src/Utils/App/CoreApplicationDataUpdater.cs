@@ -20,6 +20,14 @@ namespace NorbeTia.Utils.App
         }
 
         /// <summary>
+        /// Fonts listed in the stored font information need no signed-in user.
+        /// </summary>
+        public override async Task UpdateDataAsync()
+        {
+            await fontUpdater.DownloadMissingFontsFromFontInformationAsync();
+        }
+
+        /// <summary>
         /// Only styles are refreshed here; the base version of this step is not called.
         /// </summary>
         public override async Task UpdateDataThatRequiresAuthenticationAsync()

@@ -15,8 +15,8 @@ namespace NorbeTia.Utils.App
 	{
 		private readonly ILorvinoMigrationManager lorvinoMigrationManager;
 
-		public CoreApplicationInitializer(IConnectionHealthChecker connectionHealthChecker, IPreferencesDataStorage preferencesDataStorage, IHsLoggerHandler hsLoggerHandler, IEnvironmentInfoProvider environmentInfoProvider, ICefRuntime cefRuntime, IPdomServiceProvider pdomServiceProvider, IEmbeddedResourceManager embeddedResourceManager, ILoggingManager loggingManager, ILogger logger, IDeviceIdProvider deviceIdProvider, ILorvinoStore lorvinoStore, IUserAuthenticator userAuthenticator, IUserStoragePathProvider userStoragePathProvider, ILocalizationManager localizationManager, IFolderStore folderStore, IApplicationDataUpdater applicationDataUpdater, ILorvinoMigrationManager lorvinoMigrationManager, IConnectionHealthCheckerManager connectionHealthCheckerManager, IUnneededRemoteLorvinoRemover unneededRemoteLorvinoRemover)
-			: base(connectionHealthChecker, preferencesDataStorage, hsLoggerHandler, environmentInfoProvider, cefRuntime, pdomServiceProvider, embeddedResourceManager, loggingManager, logger, deviceIdProvider, lorvinoStore, userAuthenticator, userStoragePathProvider, localizationManager, folderStore, applicationDataUpdater, connectionHealthCheckerManager, unneededRemoteLorvinoRemover)
+		public CoreApplicationInitializer(IConnectionHealthChecker connectionHealthChecker, IPreferencesDataStorage preferencesDataStorage, IHsLoggerHandler hsLoggerHandler, IEnvironmentInfoProvider environmentInfoProvider, ICefRuntime cefRuntime, IEmbeddedResourceManager embeddedResourceManager, ILoggingManager loggingManager, ILogger logger, IDeviceIdProvider deviceIdProvider, IUserAuthenticator userAuthenticator, IUserStoragePathProvider userStoragePathProvider, ILocalizationManager localizationManager, IApplicationDataUpdater applicationDataUpdater, ILorvinoMigrationManager lorvinoMigrationManager, IConnectionHealthCheckerManager connectionHealthCheckerManager, ISchedulerHelper schedulerHelper, IStructuredLogging structuredLogging)
+			: base(connectionHealthChecker, preferencesDataStorage, hsLoggerHandler, environmentInfoProvider, cefRuntime, embeddedResourceManager, loggingManager, logger, deviceIdProvider, userAuthenticator, userStoragePathProvider, localizationManager, applicationDataUpdater, connectionHealthCheckerManager, schedulerHelper, structuredLogging)
 		{
 			this.lorvinoMigrationManager = lorvinoMigrationManager;
 		}
@@ -33,11 +33,12 @@ namespace NorbeTia.Utils.App
 		/// Migration runs only after the base user setup, since it depends on IsValidUser set
 		/// there.
 		/// </summary>
-		public override async Task InitializeUser()
+		public override async Task<bool> InitializeUser()
         {
-            await base.InitializeUser();
+            var isValidUser = await base.InitializeUser();
 
             await MigrateValidUser();
+            return isValidUser;
         }
 
         /// <summary>

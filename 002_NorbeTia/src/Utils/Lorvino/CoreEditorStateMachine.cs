@@ -13,6 +13,8 @@ using JalleRio.Windows.Common.Services.Models;
 using JalleRio.Windows.Common.Services.Models.ServiceRequestResults;
 using JalleRio.Windows.Common.Services.Utils;
 using JalleRio.Windows.Core.Interfaces;
+using JalleRio.Windows.Core.Interfaces.Localization;
+using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Logging;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
@@ -42,13 +44,13 @@ namespace NorbeTia.Utils.Lorvino
 
         public CoreEditorStateMachine(IInitialEditorStateLookup initialEditorStateLookup,
             ICoreConflictResolver conflictResolver, ISyncManager syncManager,
-            IObjectFactory<ISyncCommand, DownloadCommandCreationArgs> downloadCommandFactory,
+            IObjectFactory objectFactory,
             ILorvinoXmlService lorvinoXmlService, IViewManager viewManager,
-            IHomeScreenLoggingHelper homeScreenLoggingHelper, IConnectionHealthChecker connectionHealthChecker,
+            IStructuredLogging structuredLogging, IConnectionHealthChecker connectionHealthChecker,
             ILorvinoService lorvinoService, IDialogDisplayer dialogDisplayer, IRemoteLorvinoProcessor remoteLorvinoProcessor,
-            IObjectFactory<ISyncCommand, UploadCommandCreationArgs> uploadCommandFactory)
-            : base(syncManager, downloadCommandFactory, viewManager, homeScreenLoggingHelper, connectionHealthChecker,
-                dialogDisplayer)
+            IObjectFactory<ISyncCommand, UploadCommandCreationArgs> uploadCommandFactory, I18n i18n)
+            : base(syncManager, objectFactory, viewManager, structuredLogging, connectionHealthChecker,
+                dialogDisplayer, i18n)
         {
             this.initialEditorStateLookup = initialEditorStateLookup;
             this.conflictResolver = conflictResolver;
@@ -200,7 +202,7 @@ namespace NorbeTia.Utils.Lorvino
         /// An already-open editor is reused; in presentation mode it starts the remote
         /// presentation, otherwise nothing happens.
         /// </summary>
-        protected override void HandleEditorAlreadyOpenedState(OpenLorvinoArgs args, IEditorViewModel editorViewModel)
+        protected virtual void HandleEditorAlreadyOpenedState(OpenLorvinoArgs args, IEditorViewModel editorViewModel)
         {
             if (args.OpeningMode == LorvinoOpeningMode.Presentation)
             {

@@ -70,9 +70,9 @@ namespace NorbeTia.Utils.Lorvino
         }
 
 
-        public override string UpdateLorvinoXmlWithUploadedMediaEntities(string lorvinoXml, System.Collections.Generic.IDictionary<string, UploadMediaEntity> mediaEntities)
+        public override Task<string> UpdateLorvinoXmlWithUploadedMediaEntities(string lorvinoXml, System.Collections.Generic.IDictionary<string, UploadMediaEntity> mediaEntities)
         {
-            return lorvinoXmlProcessor.UpdateMediaProperties(lorvinoXml, mediaEntities);
+            return Task.FromResult(lorvinoXmlProcessor.UpdateMediaProperties(lorvinoXml, mediaEntities));
         }
 
         /// <summary>

@@ -2,14 +2,20 @@ using System;
 using System.Threading.Tasks;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Models.Lorvino;
+using JalleRio.Windows.Core.Utils.Lorvino;
+using JalleRio.Windows.Common.Logging.Interfaces;
 
 namespace NorbeTia.Utils.Lorvino
 {
     /// <summary>
-    /// IsAvailable reports true, yet both share operations throw NotSupportedException.
+    /// IsAvailable reports true, yet the share operations throw NotSupportedException.
     /// </summary>
-    public class CoreShareViaLinkFunctionality : ILorvinoShareViaLinkFunctionality
+    public class CoreShareViaLinkFunctionality : LoggingFunctionalityBase, ILorvinoShareViaLinkFunctionality
     {
+        public CoreShareViaLinkFunctionality(IStructuredLogging structuredLogging) : base(structuredLogging)
+        {
+        }
+
         public bool IsAvailable => true;
 
         public Task ShareViaLinkAsync(LorvinoDescriptor lorvinoDescriptor)
@@ -18,6 +24,11 @@ namespace NorbeTia.Utils.Lorvino
         }
 
         public void ShareViaLinkInEditor(LorvinoDescriptor lorvinoDescriptor)
+        {
+            throw new NotSupportedException();
+        }
+
+        public void ShowDetails(LorvinoDescriptor descriptor)
         {
             throw new NotSupportedException();
         }

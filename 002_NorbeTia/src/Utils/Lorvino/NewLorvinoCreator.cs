@@ -2,6 +2,7 @@ using System;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using JalleRio.Windows.Common.Interfaces;
+using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Logging;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
@@ -18,9 +19,10 @@ namespace NorbeTia.Utils.Lorvino
         private readonly ILorvinoCountDisplayer lorvinoCountDisplayer;
         private readonly ISyncedLorvinoCountDisplayer syncedLorvinoCountDisplayer;
         private readonly ILocalLorvinoCountDisplayer localLorvinoCountDisplayer;
+        private readonly ILorvinoListViewModel lorvinoListViewModel;
 
         public NewLorvinoCreator(ILorvinoStore lorvinoStore,
-            IHomeScreenLoggingHelper homeScreenLoggingHelper,
+            IStructuredLogging structuredLogging,
             ILorvinoFilterProvider lorvinoFilterProvider,
             ILorvinoOpener lorvinoOpener,
             ILorvinoListViewModel lorvinoListViewModel,
@@ -29,10 +31,11 @@ namespace NorbeTia.Utils.Lorvino
             ILocalLorvinoCountDisplayer localLorvinoCountDisplayer,
             ISchedulerHelper schedulerHelper)
             : base(lorvinoStore,
-                   homeScreenLoggingHelper,
                    lorvinoListViewModel,
-                   schedulerHelper)
+                   schedulerHelper,
+                   structuredLogging)
         {
+            this.lorvinoListViewModel = lorvinoListViewModel;
             this.lorvinoFilterProvider = lorvinoFilterProvider;
             this.lorvinoOpener = lorvinoOpener;
             this.lorvinoCountDisplayer = lorvinoCountDisplayer;
@@ -40,7 +43,7 @@ namespace NorbeTia.Utils.Lorvino
             this.localLorvinoCountDisplayer = localLorvinoCountDisplayer;
         }
 
-        public override bool IsAvailable => true;
+        public bool IsAvailable => true;
         public override async Task CreateNewLorvinoAsync()
         {
             var currentFilter = lorvinoFilterProvider.CurrentFilter;

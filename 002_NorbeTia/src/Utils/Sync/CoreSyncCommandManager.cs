@@ -1,10 +1,8 @@
 namespace NorbeTia.Utils.Sync
 {
-    using global::NorbeTia.Commands.Recyclebin;
     using JalleRio.Windows.Common.Factory;
     using JalleRio.Windows.Common.Logging;
     using JalleRio.Windows.Common.Logging.Interfaces;
-    using JalleRio.Windows.Core.Commands.Sync;
     using JalleRio.Windows.Core.Interfaces;
     using JalleRio.Windows.Core.Interfaces.Platform;
     using JalleRio.Windows.Core.Interfaces.Lorvino;

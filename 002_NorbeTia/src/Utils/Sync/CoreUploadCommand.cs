@@ -13,7 +13,6 @@ using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.Models.Sync;
 using JalleRio.Windows.Core.Utils.Lorvino;
 using JalleRio.Windows.Core.Utils.Sync;
-using JalleRio.Windows.Desktop.Base.Platform.ErrorHandling;
 using JalleRio.Windows.Common.Interfaces.Media;
 using JalleRio.Windows.Common.Interfaces.IO;
 using NorbeTia.Interfaces.Lorvino;
@@ -79,7 +78,6 @@ namespace NorbeTia.Utils.Sync
             compressionLibrary,
             fileManager,
             thumbnailImageCache,
-            diagnosticsLoggingHelper,
             structuredLogging,
             folderStore,
             keyGenerator,
@@ -107,6 +105,56 @@ namespace NorbeTia.Utils.Sync
 
         public override double OnlineMediaAvailabilityProgressPercentage => CheckOnlineMediaAvailabilityProgressPercentage;
         public override double LocalMediaUploadProgressPercentage => MediaUploadProgressPercentage;
+
+        /// <summary>
+        /// The steps in the order of the progress constants above. A presentation with no Oid has
+        /// never been uploaded, so it has no online copy to check or to warn editors of, and one is
+        /// created; a forced upload keeps the local version without the hash check.
+        /// </summary>
+        public override async Task RunSyncProcessAsync()
+        {
+            await syncUtility.RunStepAsync(this, ReadLorvinoXmlAsync);
+
+            State.LorvinoNotExist = !LorvinoDescriptor.Oid.IsValid();
+            if (!State.LorvinoNotExist && !ForceUpload)
+            {
+                await syncUtility.RunStepAsync(this, CheckOnlineLorvinoHashAsync);
+            }
+            NotifyProgressIfNotCancelledNorPaused(VersionCheckProgressPercentage);
+
+            if (!State.LorvinoNotExist)
+            {
+                await syncUtility.RunStepAsync(this, NotifyOnlineEditorsAboutTheUploadAsync);
+            }
+            NotifyProgressIfNotCancelledNorPaused(NotifyOnlineEditorsAboutTheUploadProgressPercentage);
+
+            await syncUtility.RunStepAsync(this, CheckOnlineMediaAvailabilityAsync);
+            NotifyProgressIfNotCancelledNorPaused(CheckOnlineMediaAvailabilityProgressPercentage);
+
+            await UploadMediaFilesAsync();
+            NotifyProgressIfNotCancelledNorPaused(MediaUploadProgressPercentage);
+
+            if (State.LorvinoNotExist)
+            {
+                await syncUtility.RunStepAsync(this, CreateRemoteLorvinoAsync);
+            }
+            NotifyProgressIfNotCancelledNorPaused(CreateRemoteLorvinoProgressPercentage);
+
+            await syncUtility.RunStepAsync(this, UploadXmlAsync);
+            await syncUtility.RunStepAsync(this, UpdateLocalLorvinoXmlAsync);
+            NotifyProgressIfNotCancelledNorPaused(XmlUploadProgressPercentage);
+
+            await syncUtility.RunStepAsync(this, UploadThumbnailsAsync);
+            await syncUtility.RunStepAsync(this, AddToFolderAsync);
+            NotifyProgressIfNotCancelledNorPaused(ThumbnailsUploadProgressPercentage);
+
+            await UpdateLorvinoDescriptorAsync();
+        }
+
+        public override UploadCommandRemoteLorvinoCreationArgs GetRemoteLorvinoCreationArgs()
+        {
+            return new UploadCommandRemoteLorvinoCreationArgs { SchemaVersion = LorvinoDescriptor.SchemaVersion, PrivacyLevel = State.PrivacyLevel };
+        }
 
         /// <summary>
         /// Compares the online XML hash with the hash recorded at the last upload, so an online
@@ -145,22 +193,15 @@ namespace NorbeTia.Utils.Sync
         /// Creates the online copy and rebinds the descriptor to it, so every later step uses the
         /// new Oid.
         /// </summary>
-        public virtual async Task CreateRemoteLorvinoAsync()
+        public override async Task CreateRemoteLorvinoAsync()
         {
-            LogCoordinator.SetCurrentStep(SyncStep.CreatingRemoteLorvino);
+            await base.CreateRemoteLorvinoAsync();
 
-            var remoteCoreLorvino = await lorvinoService.CreateRemoteCoreLorvinoAsync(LorvinoDescriptor.Title);
-            if (remoteCoreLorvino == null)
-            {
-                throw new SyncProcessException(FailedSyncResult);
-            }
-
-            LorvinoDescriptor.Oid = remoteCoreLorvino.Id;
+            LorvinoDescriptor.Oid = State.Oid;
             // A freshly created remote presentation has no synced history, so the version restarts
             // at zero.
             LorvinoDescriptor.SyncedVersion = 0;
-            LorvinoDescriptor.ThumbnailUrl = remoteCoreLorvino.ThumbnailUrl;
-            LorvinoDescriptor.PrivacyLevel = remoteCoreLorvino.GetPrivacyLevel();
+            LorvinoDescriptor.PrivacyLevel = State.PrivacyLevel;
         }
 
         /// <summary>
@@ -206,9 +247,10 @@ namespace NorbeTia.Utils.Sync
             State.MediaEntitiesToUpload = lorvinoXmlProcessor.CollectMediaObjects(State.LorvinoXml);
         }
 
-        public override void UpdateMediaPropertiesInLorvinoXmlAfterMediaUpload()
+        public override Task UpdateMediaPropertiesInLorvinoXmlAfterMediaUpload()
         {
             State.LorvinoXml = lorvinoXmlProcessor.UpdateMediaProperties(State.LorvinoXml, State.UploadedMediaEntities);
+            return Task.FromResult(0);
         }
 
         public virtual async Task UpdateLorvinoDescriptorAsync()

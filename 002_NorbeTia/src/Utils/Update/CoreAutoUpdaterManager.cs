@@ -13,6 +13,7 @@ namespace NorbeTia.Utils.Update
     using Polly;
     using JalleRio.Windows.Common.Interfaces;
     using JalleRio.Windows.Common.Logging.Models;
+    using LogFields = JalleRio.Windows.Common.Logging.Models.LogFields;
     using JalleRio.Windows.Common.Logging.Interfaces;
     using JalleRio.Windows.Common.Utils;
     using JalleRio.Windows.Core.Interfaces;

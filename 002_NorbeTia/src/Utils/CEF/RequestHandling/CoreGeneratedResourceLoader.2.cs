@@ -3,7 +3,7 @@ using JalleRio.Windows.Desktop.Utils.CEF.RequestHandling;
 
 namespace NorbeTia.Utils.Cef.RequestHandling
 {
-    public class CoreGeneratedResourceLoader : GeneratedResourceLoader
+    public partial class CoreGeneratedResourceLoader : GeneratedResourceLoader
     {
         private Dictionary<string, string> GetCachedTemplates()
         {

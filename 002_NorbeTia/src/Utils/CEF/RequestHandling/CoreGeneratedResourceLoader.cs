@@ -129,6 +129,15 @@ namespace NorbeTia.Utils.Cef.RequestHandling
 		}
 
 		/// <summary>
+		/// No symbol files ship under flash/resources with this program, so the symbol table is
+		/// empty and symbol urls fall through to the other loaders.
+		/// </summary>
+		private Dictionary<string, string> GetCachedSymbols()
+		{
+			return new Dictionary<string, string>();
+		}
+
+		/// <summary>
 		/// Recommended images are stored under two host forms, bucket in path and bucket in host,
 		/// for each thumbnail, and both forms map to the same relative file. Several keys can
 		/// therefore share one value. The dictionary initializer calls Add, so a repeated key in

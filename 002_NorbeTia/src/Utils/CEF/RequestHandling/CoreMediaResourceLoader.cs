@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using JalleRio.Windows.Common.Models.Analytics;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
@@ -20,12 +19,12 @@ namespace NorbeTia.Utils.Cef.RequestHandling
     /// </summary>
     public class CoreMediaResourceLoader: MediaResourceLoader
     {
-        private readonly Interfaces.ICoreMediaStore mediaStore;
+        private readonly NorbeTia.Interfaces.ICoreMediaStore mediaStore;
         private readonly ILocalizationManager localizationManager;
 
         private IDictionary<string, string> logoMappings;
 
-        public CoreMediaResourceLoader(IMediaManager mediaManager, IFileManager fileManager, Interfaces.ICoreMediaStore mediaStore, ILocalizationManager localizationManager, IGeneratedResourceLoader generatedResourceLoader, IConnectionHealthChecker connectionHealthChecker)
+        public CoreMediaResourceLoader(IMediaManager mediaManager, IFileManager fileManager, NorbeTia.Interfaces.ICoreMediaStore mediaStore, ILocalizationManager localizationManager, IGeneratedResourceLoader generatedResourceLoader, IConnectionHealthChecker connectionHealthChecker)
             : base(mediaManager, fileManager, mediaStore, generatedResourceLoader, connectionHealthChecker)
         {
             this.mediaStore = mediaStore;

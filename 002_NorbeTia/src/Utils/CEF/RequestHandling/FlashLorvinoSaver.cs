@@ -21,7 +21,6 @@ using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Models.Lorvino;
 using Xilium.CefGlue;
 using SaveLorvinoBeforeClosingResult = JalleRio.Windows.Core.Models.Lorvino.SaveLorvinoBeforeClosingResult;
-using JalleRio.Windows.Core.Interfaces.PresentationDetails;
 
 namespace NorbeTia.Utils.Cef.RequestHandling
 {
@@ -29,7 +28,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
     {
         private readonly ILorvinoDescriptorFilter lorvinoDescriptorFilter;
         private readonly ICoreLorvinoXmlProcessor lorvinoXmlProcessor;
-        private readonly Interfaces.Lorvino.ICoreLorvinoStore lorvinoStore;
+        private readonly NorbeTia.Interfaces.Lorvino.ICoreLorvinoStore lorvinoStore;
         private readonly IThumbnailImageCache thumbnailImageCache;
         private readonly ISyncManager syncManager;
         private readonly IConnectionHealthChecker connectionHealthChecker;
@@ -41,7 +40,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
         public FlashLorvinoSaver(ICefRequestResponseFactory cefRequestResponseFactory,
                                ILorvinoDescriptorFilter lorvinoDescriptorFilter,
                                ICoreLorvinoXmlProcessor lorvinoXmlProcessor,
-                               Interfaces.Lorvino.ICoreLorvinoStore lorvinoStore,
+                               NorbeTia.Interfaces.Lorvino.ICoreLorvinoStore lorvinoStore,
                                IThumbnailImageCache thumbnailImageCache,
                                ISyncManager syncManager,
                                IConnectionHealthChecker connectionHealthChecker,
