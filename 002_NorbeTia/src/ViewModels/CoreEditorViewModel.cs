@@ -27,7 +27,7 @@ namespace NorbeTia.ViewModels
     /// Adds coedit handling to the base editor. It also relays opening modes and JavaScript calls
     /// to the observers in openModeObservers.
     /// </summary>
-    public class CoreEditorViewModel : EditorViewModel, ICoreEditorViewModel
+    public class CoreEditorViewModel : CefEditorViewModel, ICoreEditorViewModel, IObserver<LorvinoOpeningMode>
     {
         private readonly ICoreCoeditConflictChecker coeditConflictResolver;
         private readonly IConnectionHealthChecker connectionHealthChecker;
@@ -55,7 +55,6 @@ namespace NorbeTia.ViewModels
             IDialogStackViewModel dialogStackViewModel,
             ISchedulerHelper schedulerHelper
             ) : base(
-            translationManager,
             editorClosingHandler,
             dialogDisplayer,
             viewManager,
@@ -225,10 +224,22 @@ namespace NorbeTia.ViewModels
         /// would break the call. The flag is cleared once the reload is requested, without waiting
         /// for it to finish.
         /// </summary>
-        public virtual void ReloadEditor()
+        public override void ReloadEditor()
         {
             OnNext(new JavascriptCall { Code = $"window.location.replace('{BrowserUrl}');" });
             IsReloadNeeded = false;
+        }
+
+        /// <summary>
+        /// An editor that is already open is reused; in presentation mode it starts the remote
+        /// presentation, otherwise nothing happens.
+        /// </summary>
+        public override void HandleEditorOpenRequest(LorvinoOpeningMode openingMode)
+        {
+            if (openingMode == LorvinoOpeningMode.Presentation)
+            {
+                StartRemotePresentation();
+            }
         }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace NorbeTia.Views
 
             // Each value the view model publishes sets the request handler's opening mode; the
             // subscription is kept with the view's other subscriptions.
-            AddSubscription(editorViewModel.Subscribe(RequestHandler.SetOpeningMode));
+            AddSubscription(editorViewModel.Subscribe<LorvinoOpeningMode>(RequestHandler.SetOpeningMode));
         }
 
         protected override LorvinoCefBrowserDisposeManager CreateBrowserDisposeManager(ISchedulerHelper schedulerHelper)

@@ -1,8 +1,10 @@
+using System;
+using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 
 namespace NorbeTia.ViewModels.Interfaces
 {
-    public interface ICoreEditorViewModel : IEditorViewModel
+    public interface ICoreEditorViewModel : ICefEditorViewModel, IObservable<LorvinoOpeningMode>
     {
         void SaveLorvinoIfNeeded();
 

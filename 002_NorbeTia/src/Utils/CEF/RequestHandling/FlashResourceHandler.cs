@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reactive.Linq;
 using Caliburn.Micro;
 using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
+using JalleRio.Windows.Desktop.Utils.CEF.Models;
 using JalleRio.Windows.Desktop.Utils.CEF.RequestHandling;
 using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Models.Enums;
@@ -88,7 +89,9 @@ namespace NorbeTia.Utils.Cef.RequestHandling
             fileDialogRequested = Observable.Merge(OrderedResourceHandlers.OfType<IObservable<FileDialogInformation>>());
         }
 
-        public override IObservable<FileDialogInformation> FileDialogRequested => fileDialogRequested;
+        public IObservable<FileDialogInformation> FileDialogRequested => fileDialogRequested;
+
+        public IObservable<KeyboardHandlingType> KeyboardHandlingChangeRequested => Observable.Empty<KeyboardHandlingType>();
 
         /// <summary>
         /// Write-only. Only the legacy log handler receives the id.

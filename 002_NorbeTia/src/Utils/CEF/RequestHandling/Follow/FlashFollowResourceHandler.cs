@@ -4,6 +4,7 @@ using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
+using JalleRio.Windows.Desktop.Utils.CEF.Models;
 using JalleRio.Windows.Desktop.Utils.CEF.RequestHandling;
 using JalleRio.Windows.Common.Services.Models;
 using Xilium.CefGlue;
@@ -32,12 +33,14 @@ namespace NorbeTia.Utils.Cef.RequestHandling.Follow
             get { return new IResourceHandler[] { followLorvinoLoader, interopServiceHandler}; }
         }
 
-        public override IObservable<FileDialogInformation> FileDialogRequested
+        public IObservable<FileDialogInformation> FileDialogRequested
         {
             // This handler never raises file dialogs, so the stream completes at once with no
             // items.
             get { return Observable.Empty<FileDialogInformation>(); }
         }
+
+        public IObservable<KeyboardHandlingType> KeyboardHandlingChangeRequested => Observable.Empty<KeyboardHandlingType>();
 
         public void SetFullScreenAsDefaultDisplayMode()
         {
