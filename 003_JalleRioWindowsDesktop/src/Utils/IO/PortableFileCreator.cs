@@ -112,7 +112,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
             // LorvinoInfo, so the export stops here.
             if (lorvinoInfo == null)
             {
-                throw new PortableFileCreationException(PortableCreationResultKind.NativeFormatError,
+                throw new PortableFileCreationException(PortableCreationResultKind.ConvertXmlFailed,
                     "Native engine could not process converted lorvino xml.");
             }
 
@@ -160,16 +160,16 @@ namespace JalleRio.Windows.Desktop.Utils.IO
 
                 switch (assetInfo.AssetType)
                 {
-                    case PortableAssetType.SystemImage:
-                    case PortableAssetType.UserImage:
-                    case PortableAssetType.Thumbnail:
-                    case PortableAssetType.Document:
+                    case PortableAssetType.Image:
+                    case PortableAssetType.Swf:
+                    case PortableAssetType.EmbeddedVideoThumbnail:
                         await CopyAssetAsync(assetInfo, assetProgressObserver);
                         break;
 
-                    case PortableAssetType.Audio:
+                    case PortableAssetType.Sound:
                     case PortableAssetType.Video:
-                    case PortableAssetType.External:
+                    case PortableAssetType.YoutubeVideoThumbnail:
+                    case PortableAssetType.VimeoVideoThumbnail:
                         // Audio, video and external assets fall back to a placeholder thumbnail
                         // when the source is missing, so they never cause a missing-content error
                         // before the copy itself.
@@ -200,7 +200,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
             }
             // The path is resolved before the download runs, on the expectation that the download
             // writes to this same path.
-            var sourceFontPath = mediaStore.GetMediaEntityFilePath(State.CreationArgs.LorvinoDescriptor.Lid, mediaEntity);
+            var sourceFontPath = mediaStore.GetMediaEntityFilePath(State.CreationArgs.LorvinoDescriptor.Lid, mediaEntity, null);
 
             // Try to download online asset if missing
             await mediaManager.DownloadMissingOnlineMediaAsync(State.CreationArgs.LorvinoDescriptor.Lid, mediaEntity);
@@ -232,7 +232,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
                     {
                         return;
                     }
-                    throw new PortableFileCreationException(PortableCreationResultKind.MissingContentError, sourceFilePath);
+                    throw new PortableFileCreationException(PortableCreationResultKind.AssetNotFoundInRepo, sourceFilePath);
                 }
 
                 sourceFilePath = fallbackFilePath;
@@ -251,7 +251,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
                 {
                     return;
                 }
-                throw new PortableFileCreationException(PortableCreationResultKind.MissingContentError, sourceFilePath);
+                throw new PortableFileCreationException(PortableCreationResultKind.AssetNotFoundInRepo, sourceFilePath);
             }
         }
 
@@ -267,7 +267,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
             await fileManager.CopyFileWithExceptionsAsync(archivePaths, tempArchivePath, State.CreationArgs.CancellationToken);
 
             // Archive type from current target type
-            var archiveType = State.CreationArgs.CurrentPortableTargetType == PortableTargetType.Windows ? ArchiveType.SevenZip : ArchiveType.Zip;
+            var archiveType = State.CreationArgs.CurrentPortableTargetType == PortableTargetType.Win ? ArchiveType.SevenZip : ArchiveType.Zip;
 
             // Add Lorvino Content folder to temp archive (This is mandatory for later steps)
             var sevenZipAddResult = await sevenZipManager.AddFilesToArchiveAsync(State.ContentFolder, tempArchivePath, archiveType);
@@ -281,7 +281,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
 
             progress.OnNext(50);
 
-            if (State.CreationArgs.CurrentPortableTargetType == PortableTargetType.Windows)
+            if (State.CreationArgs.CurrentPortableTargetType == PortableTargetType.Win)
             {
                 // Convert to SfX in case of Windows
                 var sfxResult = await sevenZipManager.CreateSfxFromSevenZipAsync(tempArchivePath, State.CreationArgs.DestionationFilePath);
@@ -307,7 +307,7 @@ namespace JalleRio.Windows.Desktop.Utils.IO
         {
             switch (State.CreationArgs.CurrentPortableTargetType)
             {
-                case PortableTargetType.Windows:
+                case PortableTargetType.Win:
                     // Only content with sound or video needs the larger package. Everything else
                     // uses the smaller "without-cef" template.
                     if (State.LorvinoInfo.HasBackgroundSound || State.LorvinoInfo.HasVoiceOver || State.LorvinoInfo.HasVideos)
