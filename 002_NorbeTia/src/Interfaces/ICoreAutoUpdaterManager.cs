@@ -3,7 +3,7 @@ using JalleRio.Windows.Core.Interfaces.Platform;
 
 namespace NorbeTia.Interfaces
 {
-    public interface ICoreAutoUpdaterManager : IAutoUpdaterManager, IDisposable
+    public interface ICoreAutoUpdaterManager : IAutoUpdaterManager, IAutoUpdateManager, IDisposable
     {
         void StartDownloadedUpdater();
     }

@@ -4,6 +4,7 @@ using NorbeTia.Models.Dialog;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Lorvino;
+using JalleRio.Windows.Common.Services.Models;
 
 namespace NorbeTia.Interfaces
 {
@@ -13,5 +14,9 @@ namespace NorbeTia.Interfaces
             bool showInLorvinoDialog);
 
         Task<DialogResult> ShowMigrationFailedInsufficientDiskSpaceAsync();
+
+        Task ShowLicenseExpirationDialogAsync(UserAccount userAccount);
+
+        Task<DialogResult> ShowTryingToOpenOrImportPezFileWithoutHavingLoggedIn();
     }
 }

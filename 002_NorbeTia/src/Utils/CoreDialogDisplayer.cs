@@ -13,6 +13,7 @@ using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Models;
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces;
+using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Models.Dialog;
@@ -39,6 +40,8 @@ namespace NorbeTia.Utils
 
         private readonly ICoreViewModelFactory _coreViewModelFactory;
         private readonly IStructuredLogging _structuredLogging;
+        private readonly I18n _i18n;
+        private readonly IUriNavigator _uriNavigator;
 
         public CoreDialogDisplayer(ITranslationManager translationManager,
             ILocalizationManager localizationManager,
@@ -46,9 +49,15 @@ namespace NorbeTia.Utils
             ICoreViewModelFactory coreViewModelFactory, 
             IStructuredLogging structuredLogging,
             ILorvinoMigrationManager lorvinoMigrationManager,
-            IUserStoragePathProvider userStoragePathProvider)
-            : base(translationManager, localizationManager, coreViewModelFactory)
+            IUserStoragePathProvider userStoragePathProvider,
+            I18n i18n,
+            IDependencyContainer container,
+            IFluentMessageBoxFactory fluentMessageBoxFactory,
+            IUriNavigator uriNavigator)
+            : base(i18n, localizationManager, container, fluentMessageBoxFactory)
         {
+            _i18n = i18n;
+            _uriNavigator = uriNavigator;
             _translationManager = translationManager;
             _localizationManager = localizationManager;
             _customIntervalFormatter = customIntervalFormatter;
@@ -63,24 +72,30 @@ namespace NorbeTia.Utils
         /// Whether migration is needed is worked out before the dialog is built, so the dialog can
         /// show the migration path for this account.
         /// </summary>
-        public override async Task<LicenseExpirationDialogResult> ShowLicenseExpirationDialogAsync(UserAccount userAccount)
+        public virtual async Task ShowLicenseExpirationDialogAsync(UserAccount userAccount)
         {
             bool isMigrationNeeded = _lorvinoMigrationManager.IsMigrationNeeded(userAccount);
 
-            using (var viewModel = new CoreLicenseExpirationDialogViewModel(_translationManager, _localizationManager, userAccount.Email,
-                isMigrationNeeded))
-                return await DisplayDialogAsync(viewModel);
+            var viewModel = new CoreLicenseExpirationDialogViewModel(this, _i18n, _uriNavigator, userAccount.Email,
+                isMigrationNeeded);
+                await viewModel.ShowDialogAsync();
         }
 
         public async Task<DialogResult> ShowMigrationFailedInsufficientDiskSpaceAsync()
         {
-            using (var viewModel = new InsufficientDiskSpaceForMigrationViewModel(_translationManager, _localizationManager, _userStoragePathProvider))
+            using (var viewModel = new InsufficientDiskSpaceForMigrationViewModel(_translationManager, GetNewLocalizedVMHelper(), _userStoragePathProvider))
+                return await DisplayDialogAsync(viewModel);
+        }
+
+        public async Task<DialogResult> ShowTryingToOpenOrImportPezFileWithoutHavingLoggedIn()
+        {
+            using (var viewModel = new TryingToOpenOrImportPezFileWithoutHavingLoggedInViewModel(GetNewLocalizedVMHelper(), _i18n))
                 return await DisplayDialogAsync(viewModel);
         }
 
         public override async Task<ExportPresentationDialogResult> ShowExportPresentationDialogAsync(LorvinoDescriptor lorvinoDescriptor)
         {
-            using (var viewModel = new CoreExportPresentationDialogViewModel(_translationManager, _localizationManager, lorvinoDescriptor.Title))
+            using (var viewModel = new CoreExportPresentationDialogViewModel(GetNewLocalizedVMHelper(), lorvinoDescriptor.Title))
                 return await DisplayDialogAsync(viewModel);
         }
 
@@ -127,13 +142,26 @@ namespace NorbeTia.Utils
             }
         }
 
+        /// <summary>
+        /// The editor's asynchronous variant: the dialog of ShowShareDialogInEditor, awaited like
+        /// the main-window one.
+        /// </summary>
+        public override async Task<ShareDialogResult> ShowShareDialogInEditorAsync(LorvinoDescriptor lorvinoDescriptor, ShareSection section)
+        {
+            using (var viewModel = _coreViewModelFactory.CreateShareDialogVM())
+            {
+                viewModel.InitializeShareDialog(lorvinoDescriptor, true, section).Forget();
+                return await DisplayDialogAsync(viewModel);
+            }
+        }
+
         [SuppressMessage("Microsoft.Design", "CA1062")]
         public async Task<CoreConflictResolutionResult> ShowLorvinoSynchronizationConflictAsync(LorvinoDescriptor lorvinoDescriptor, bool showInLorvinoDialog)
         {
             // The result is read inside the using block, because the view model is disposed as
             // soon as the block ends.
             using (var viewModel = new CoreConflictResolutionViewModel(_translationManager,
-                _localizationManager, _customIntervalFormatter, lorvinoDescriptor, showInLorvinoDialog))
+                GetNewLocalizedVMHelper(), _customIntervalFormatter, lorvinoDescriptor, showInLorvinoDialog))
             {
                 var result = await DisplayDialogAsync(viewModel);
                 return result;

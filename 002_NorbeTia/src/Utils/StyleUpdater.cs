@@ -84,7 +84,7 @@ namespace NorbeTia.Utils
             }, localCancellationCoordinator.Token);
             // Returns when the task finishes or when cancellation is requested, whichever comes
             // first.
-            await localCancellationCoordinator.AwaitOnCancellation(task);
+            await localCancellationCoordinator.ExecuteUntilCompletionOrCancellationAsync(_ => task);
         }
 
         /// <summary>

@@ -7,6 +7,8 @@ using JalleRio.Windows.Core.Interfaces.Sync;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.ViewModels;
 using JalleRio.Windows.Common.Interfaces.Platform;
+using JalleRio.Windows.Common.Logging.Interfaces;
+using JalleRio.Windows.Core.Interfaces.Localization;
 
 namespace NorbeTia.ViewModels
 {
@@ -16,8 +18,8 @@ namespace NorbeTia.ViewModels
     /// </summary>
     public class CoreLorvinoCardViewModel : LorvinoCardViewModel
     {
-        public CoreLorvinoCardViewModel(LorvinoDescriptor lorvinoDescriptor, ILorvinoThumbnailLoader lorvinoThumbnailLoader, IPermissionHandler permissionHandler, IHomeScreenLoggingHelper homeScreenLoggingHelper, ICustomIntervalFormatter customIntervalFormatter, IConnectionHealthChecker connectionHealthChecker, ISyncManager syncManager, IEditorStatusMonitor editorStatusMonitor, ITranslationManager translationManager, ILocalizationManager localizationManager, IFolderStore folderStore, ISchedulerHelper schedulerHelper)
-            : base(lorvinoDescriptor, lorvinoThumbnailLoader, permissionHandler, homeScreenLoggingHelper, customIntervalFormatter, connectionHealthChecker, syncManager, editorStatusMonitor, translationManager, localizationManager, folderStore, schedulerHelper)
+        public CoreLorvinoCardViewModel(LorvinoDescriptor lorvinoDescriptor, ILorvinoThumbnailLoader lorvinoThumbnailLoader, IPermissionHandler permissionHandler, IStructuredLogging structuredLogging, ICustomIntervalFormatter customIntervalFormatter, IConnectionHealthChecker connectionHealthChecker, ISyncManager syncManager, IChildWindowStatusMonitor childWindowStatusMonitor, I18n i18n, ILocalizationManager localizationManager, IFolderStore folderStore, ISchedulerHelper schedulerHelper, ILocalCancellationCoordinator cancellationCoordinatorForLogoutAndExit, IProductCapabilities productCapabilities)
+            : base(lorvinoDescriptor, lorvinoThumbnailLoader, permissionHandler, structuredLogging, customIntervalFormatter, connectionHealthChecker, syncManager, childWindowStatusMonitor, i18n, localizationManager, folderStore, schedulerHelper, cancellationCoordinatorForLogoutAndExit, productCapabilities)
         {
         }
 
@@ -35,12 +37,25 @@ namespace NorbeTia.ViewModels
             }
         }
 
+        private bool isContextMenuVisible;
+
+        public override bool IsContextMenuVisible
+        {
+            get { return isContextMenuVisible; }
+            set
+            {
+                if (isContextMenuVisible == value) return;
+                isContextMenuVisible = value;
+                NotifyOfPropertyChange(() => IsContextMenuVisible);
+            }
+        }
+
         public override bool IsJustCommentable
         {
             get { return false; }
         }
 
-        public override bool IsDiscoverableLablelVisible
+        public override bool IsDiscoverableLabelVisible
         {
             get { return false; }
         }

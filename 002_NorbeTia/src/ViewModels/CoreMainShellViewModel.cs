@@ -22,6 +22,7 @@ using JalleRio.Windows.Desktop.Interfaces;
 using JalleRio.Windows.Common.Interfaces.IO;
 using JalleRio.Windows.Common.Interfaces.Platform;
 using NorbeTia.Interfaces;
+using JalleRio.Windows.Common.Services.Models;
 
 namespace NorbeTia.ViewModels
 {
@@ -39,9 +40,10 @@ namespace NorbeTia.ViewModels
         private readonly ISyncStatusViewModel syncStatusViewModel;
         private readonly IPreferencesDataStorage preferencesDataStorage;
         private readonly ILocalCancellationCoordinator localCancellationCoordinator;
+        private readonly IUserAuthenticator userAuthenticator;
 
-        public CoreMainShellViewModel(ISplashScreenViewModel splashScreenViewModel, IStartViewModel startViewModel, IFileManager fileManager, IApplicationInitializer applicationInitializer, IUserAuthenticator userAuthenticator, IViewManager viewManager, IConnectionHealthChecker connectionHealthChecker, IGlobalCancellationCoordinator globalCancellationCoordinator, IUriNavigator uriNavigator, IHomeViewModel homeViewModel, IAutoUpdaterManager autoUpdateManager, ILorvinoMigrationManager lorvinoMigrationManager, ILocalCancellationCoordinatorFactory localCancellationCoordinatorFactory, ICoreDialogDisplayer coreDialogDisplayer, IStyleUpdater styleUpdater, IPezFileImporter pezFileImporter, ISyncStatusViewModel syncStatusViewModel, IDialogStackViewModel dialogStackViewModel, IEditorLoadingTimeMonitoring editorLoadingTimeMonitoring, IPreferencesDataStorage preferencesDataStorage, IStructuredLogging structuredLogging, ISchedulerHelper schedulerHelper)
-            : base(splashScreenViewModel, startViewModel, fileManager, applicationInitializer, userAuthenticator, viewManager, connectionHealthChecker, globalCancellationCoordinator, uriNavigator, homeViewModel, coreDialogDisplayer, autoUpdateManager, dialogStackViewModel, editorLoadingTimeMonitoring, preferencesDataStorage, structuredLogging, schedulerHelper, withSplashScreen: true)
+        public CoreMainShellViewModel(ISplashScreenViewModel splashScreenViewModel, IStartViewModel startViewModel, IFileManager fileManager, IApplicationInitializer applicationInitializer, IUserAuthenticator userAuthenticator, IViewManager viewManager, IConnectionHealthChecker connectionHealthChecker, IGlobalCancellationCoordinator globalCancellationCoordinator, IUriNavigator uriNavigator, IHomeViewModel homeViewModel, IAutoUpdateManager autoUpdateManager, ILorvinoMigrationManager lorvinoMigrationManager, ILocalCancellationCoordinatorFactory localCancellationCoordinatorFactory, ICoreDialogDisplayer coreDialogDisplayer, IStyleUpdater styleUpdater, IPezFileImporter pezFileImporter, ISyncStatusViewModel syncStatusViewModel, IDialogStackViewModel dialogStackViewModel, IEditorLoadingTimeMonitoring editorLoadingTimeMonitoring, IPreferencesDataStorage preferencesDataStorage, IStructuredLogging structuredLogging, ISchedulerHelper schedulerHelper, IObjectFactory objectFactory)
+            : base(splashScreenViewModel, startViewModel, fileManager, applicationInitializer, userAuthenticator, viewManager, connectionHealthChecker, globalCancellationCoordinator, homeViewModel, coreDialogDisplayer, autoUpdateManager, dialogStackViewModel, editorLoadingTimeMonitoring, preferencesDataStorage, structuredLogging, schedulerHelper, objectFactory)
         {
             this.fileManager = fileManager;
             this.lorvinoMigrationManager = lorvinoMigrationManager;
@@ -50,14 +52,15 @@ namespace NorbeTia.ViewModels
             this.pezFileImporter = pezFileImporter;
             this.syncStatusViewModel = syncStatusViewModel;
             this.preferencesDataStorage = preferencesDataStorage;
+            this.userAuthenticator = userAuthenticator;
 
             // Work started by the shell is cancelled through this coordinator when the shell
             // closes.
-            localCancellationCoordinator = localCancellationCoordinatorFactory.GetLocalCancellationCoordinator(CancellationReason.ShellClosing);
+            localCancellationCoordinator = localCancellationCoordinatorFactory.GetLocalCancellationCoordinator(CancellationReason.Exit);
 
             // The call is not awaited because a constructor cannot await. Any failure surfaces
             // through Forget, not here.
-            ActivateScreen(applicationInitializer.IsValidUser ? ScreenActivationType.PreInitialize : ScreenActivationType.Login).Forget();
+            ActivateScreen(applicationInitializer.IsValidUser ? ScreenActivationType.ActivateLorvinoList : ScreenActivationType.ActivateLoginScreen).Forget();
         }
 
         public ILorvinoMigrationManager LorvinoMigrationManager { get; set; }
@@ -77,7 +80,7 @@ namespace NorbeTia.ViewModels
                 }, localCancellationCoordinator.Token);
                 // Waits for the task or for shell cancellation, whichever happens first, so
                 // closing the shell is not blocked by a long migration.
-                await localCancellationCoordinator.AwaitOnCancellation(migrationTask);
+                await localCancellationCoordinator.ExecuteUntilCompletionOrCancellationAsync(_ => migrationTask);
             }
 
             // This check also runs when afterLogin is false, so a result stored by an earlier
@@ -159,6 +162,18 @@ namespace NorbeTia.ViewModels
         public override async Task FilesDroppedAsync(IEnumerable<string> files)
         {
             await ImportPezFilesAsync(files);
+        }
+
+        /// <summary>
+        /// A licence that no longer lets this account run the app is told to the user, with the
+        /// way to renew it; the authenticator has already refused the account.
+        /// </summary>
+        public override async Task HandleLicenseUpdatedAsync(UserAccount userAccount)
+        {
+            if (userAccount != null && !userAuthenticator.IsUserAllowedToRunDesktop)
+            {
+                await coreDialogDisplayer.ShowLicenseExpirationDialogAsync(userAccount);
+            }
         }
     }
 }

@@ -3,6 +3,9 @@ using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.ViewModels;
 using JalleRio.Windows.Common.Interfaces.Platform;
+using JalleRio.Windows.Common.Services.Models;
+using JalleRio.Windows.Core.Interfaces.Localization;
+using JalleRio.Windows.Core.Models.Platform;
 
 namespace NorbeTia.ViewModels
 {
@@ -14,27 +17,29 @@ namespace NorbeTia.ViewModels
     {
         private readonly IUriNavigator uriNavigator;
         private readonly ITranslationManager translationManager;
+        private readonly ILorvinoFilterProvider lorvinoFilterProvider;
 
-        public CoreSettingsViewModel(IPreferencesDataStorage preferencesDataStorage, IUriNavigator uriNavigator, IEnvironmentInfoProvider environmentInfoProvider, IAutoUpdaterManager autoUpdaterManager, ILocalizationManager localizationManager, ITranslationManager translationManager, IConnectionHealthChecker connectionHealthChecker)
-            : base(preferencesDataStorage, uriNavigator, environmentInfoProvider, autoUpdaterManager, localizationManager, translationManager, connectionHealthChecker)
+        public CoreSettingsViewModel(IPreferencesDataStorage preferencesDataStorage, IUriNavigator uriNavigator, IEnvironmentInfoProvider environmentInfoProvider, IAutoUpdateManager autoUpdaterManager, ILocalizationManager localizationManager, ITranslationManager translationManager, IConnectionHealthChecker connectionHealthChecker, ILocalizableViewModelHelper localizableViewModelHelper, I18n i18n, ILorvinoFilterProvider lorvinoFilterProvider)
+            : base(preferencesDataStorage, uriNavigator, environmentInfoProvider, autoUpdaterManager, localizationManager, connectionHealthChecker, localizableViewModelHelper, i18n)
         {
+            this.lorvinoFilterProvider = lorvinoFilterProvider;
             this.uriNavigator = uriNavigator;
             this.translationManager = translationManager;
         }
 
-        public override string LorvinoAppNameWithVersionFormat
+        public virtual string LorvinoAppNameWithVersionFormat
         {
             // This is a translation key that yields a format string. The version is substituted by
             // whatever consumes this property.
             get { return translationManager.GetTranslation("LorvinoAppNameWithVersionFormat"); }
         }
 
-        public override string LearnCenterForLorvinoLabel
+        public virtual string LearnCenterForLorvinoLabel
         {
             get { return translationManager.GetTranslation("LearnCenterForLorvino"); }
         }
 
-        public override string KnowledgeBaseForLabel
+        public virtual string KnowledgeBaseForLabel
         {
             get { return translationManager.GetTranslation("KnowledgeBaseForLorvinoForWindows"); }
         }
@@ -56,6 +61,27 @@ namespace NorbeTia.ViewModels
         public override void NavigateToContactSupport()
         {
             uriNavigator.TryNavigateToContactSupport();
+        }
+
+        /// <summary>
+        /// Updates are checked for from this page whenever the updater is there to ask.
+        /// </summary>
+        public override bool IsCheckForUpdatesEnabled => true;
+
+        public override string GetLicenseName(UserAccount userAccount)
+        {
+            return userAccount?.EffectiveLicenseInformation?.LicenseName ?? Unknown;
+        }
+
+        public override void NavigateToSyncedPrezis()
+        {
+            lorvinoFilterProvider.ShowSyncedPrezis();
+        }
+
+        protected override void HandleUpdateProgress(ApplicationUpdateProgress progress)
+        {
+            UpdateCurrentStep = progress.EventType;
+            UpdateCurrentProgressValue = progress.Progress;
         }
     }
 }

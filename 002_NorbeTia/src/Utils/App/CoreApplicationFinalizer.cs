@@ -32,7 +32,7 @@ namespace NorbeTia.Utils.App
         /// <summary>
         /// Runs after shutdown so the downloaded updater starts only once the app is closing down.
         /// </summary>
-        public override void ScheduleUpdateActionAfterShutdown()
+        public virtual void ScheduleUpdateActionAfterShutdown()
         {
             // Launches the already downloaded updater; nothing is downloaded here.
             autoUpdaterManager.StartDownloadedUpdater();

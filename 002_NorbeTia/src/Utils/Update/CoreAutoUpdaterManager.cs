@@ -4,6 +4,7 @@ namespace NorbeTia.Utils.Update
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;
+    using System.Reactive;
     using System.Reactive.Linq;
     using System.Threading.Tasks;
     using System.Windows;
@@ -19,6 +20,8 @@ namespace NorbeTia.Utils.Update
     using JalleRio.Windows.Core.Interfaces;
     using JalleRio.Windows.Core.Interfaces.Platform;
     using JalleRio.Windows.Core.Utils;
+    using JalleRio.Windows.Core.Models.Enums;
+    using JalleRio.Windows.Core.Models.Platform;
 
     /// <summary>
     /// Checks for and offers app updates, and asks the user to install only while no editor is
@@ -235,6 +238,36 @@ namespace NorbeTia.Utils.Update
         public void SetOfflineConfiguration()
         {
             // Nothing to do here.
+        }
+
+        /// <summary>
+        /// The update shell of the main window and the settings page: the check is the one of
+        /// StartUpdateProcessAsync, a downloaded update is installed by the updater after shutdown,
+        /// and no progress or install is reported from inside the app.
+        /// </summary>
+        public bool IsUpdateInProgress => false;
+
+        public IObservable<bool> IsUpdateInProgressChanged => Observable.Return(false);
+
+        public IObservable<Unit> UpdatesDownloadedStream => this.NewUpdatesDownloadedStream.Select(_ => Unit.Default);
+
+        public IObservable<Unit> UpdatesInstalledStream => Observable.Never<Unit>();
+
+        public IObservable<ApplicationUpdateProgress> UpdateProgress => Observable.Never<ApplicationUpdateProgress>();
+
+        public void Initialize()
+        {
+            this.InitializeAsync().Forget();
+        }
+
+        public Task StartManualUpdateProcessAsync(UpdateStartedFrom startedFrom)
+        {
+            return this.StartUpdateProcessAsync();
+        }
+
+        public void ScheduleUpdateActionAfterShutdown()
+        {
+            this.StartDownloadedUpdater();
         }
 
         private void HandleUpdateAvailable(DownloadedUpdateInfo updateInfo)

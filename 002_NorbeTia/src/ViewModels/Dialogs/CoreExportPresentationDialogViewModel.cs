@@ -1,5 +1,6 @@
 namespace NorbeTia.ViewModels.Dialogs
 {
+    using JalleRio.Windows.Core.Interfaces.Localization;
     using JalleRio.Windows.Core.Interfaces.Platform;
     using JalleRio.Windows.Core.ViewModels.Dialogs;
 
@@ -11,11 +12,10 @@ namespace NorbeTia.ViewModels.Dialogs
         /// <summary>
         /// Initializes a new instance of the <see cref="CoreExportPresentationDialogViewModel"/> class.
         /// </summary>
-        /// <param name="translationManager">Used for translation strings.</param>
-        /// <param name="localizationManager">Used for language change events.</param>
+        /// <param name="localizableViewModelHelper">Used for language change events.</param>
         /// <param name="lorvinoTitle">Title of the Lorvino to appear on the Export dialog.</param>
-        public CoreExportPresentationDialogViewModel(ITranslationManager translationManager, ILocalizationManager localizationManager, string lorvinoTitle)
-            : base(translationManager, localizationManager)
+        public CoreExportPresentationDialogViewModel(ILocalizableViewModelHelper localizableViewModelHelper, string lorvinoTitle)
+            : base(localizableViewModelHelper)
         {
             // A get-only auto property can only be set in the constructor, so the title is fixed
             // for the lifetime of the dialog.

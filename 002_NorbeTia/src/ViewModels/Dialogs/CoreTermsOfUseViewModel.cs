@@ -4,6 +4,7 @@ namespace NorbeTia.ViewModels.Dialogs
     using JalleRio.Windows.Common.Logging.Interfaces;
     using JalleRio.Windows.Core;
     using JalleRio.Windows.Core.Interfaces;
+    using JalleRio.Windows.Core.Interfaces.Localization;
     using JalleRio.Windows.Core.Interfaces.Platform;
     using JalleRio.Windows.Core.ViewModels.Dialogs;
 
@@ -19,17 +20,17 @@ namespace NorbeTia.ViewModels.Dialogs
         /// <param name="localizationManager">Used for language change events.</param>
         /// <param name="structuredLogging">Used for logging.</param>
         /// <param name="uriNavigator">Used for opening links.</param>
-        public CoreTermsOfUseViewModel(ITranslationManager translationManager, ILocalizationManager localizationManager, IStructuredLogging structuredLogging, IUriNavigator uriNavigator)
-            : base(translationManager, localizationManager, structuredLogging, uriNavigator)
+        public CoreTermsOfUseViewModel(IStructuredLogging structuredLogging, IUriNavigator uriNavigator, IDialogDisplayer dialogDisplayer, I18n i18n)
+            : base(structuredLogging, uriNavigator, dialogDisplayer, i18n)
         {
         }
 
         /// <inheritdoc/>
-        protected override Uri LargeImageUri
+        public override Uri TermsOfUseDialogIconUri
         {
             // A pack URI that loads the icon from the JalleRio.Windows.Desktop assembly's
             // resources, not from a file on disk; a new Uri is built on every read.
-            get { return new Uri("pack://application:,,,/JalleRio.Windows.Desktop;component/Assets/Images/App/icon_128x128.png", UriKind.RelativeOrAbsolute); }
+            get { return new Uri("pack://application:,,,/JalleRio.Windows.Desktop.Base;component/Assets/Images/App/icon_128x128.png", UriKind.RelativeOrAbsolute); }
         }
     }
 }

@@ -1,5 +1,7 @@
 using JalleRio.Windows.Core.Interfaces;
+using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
+using JalleRio.Windows.Core.Models.Platform;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Common.Models;
 using NorbeTia.Models.Dialog;
@@ -21,10 +23,10 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 
 		public CoreConflictResolutionViewModel(
 			ITranslationManager translationManager,
-			ILocalizationManager localizationManager,
+			ILocalizableViewModelHelper localizableViewModelHelper,
 			ICustomIntervalFormatter customIntervalFormatter,
 			LorvinoDescriptor lorvinoDescriptor, bool showInLorvinoDialog)
-			: base(localizationManager)
+			: base(localizableViewModelHelper)
 		{
 			this.translationManager = translationManager;
 			this.customIntervalFormatter = customIntervalFormatter;
@@ -36,11 +38,11 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 
 		public LorvinoDescriptor LorvinoDescriptor { get; }
 
-		public override Lid ParentEditorWindowLid
+		public override WindowId ParentWindowId
 		{
 			// A null parent lid means the dialog is not attached to that presentation's editor
 			// window.
-			get { return showInLorvinoDialog ? LorvinoDescriptor.Lid : null; }
+			get { return showInLorvinoDialog ? WindowId.CreateLorvinoWindowId(LorvinoDescriptor.Lid) : null; }
 		}
 
 		private string title;
@@ -135,7 +137,7 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 		/// Runs from the constructor, so every dependency must be assigned before the InitializeUI
 		/// call.
 		/// </summary>
-		protected override void InitializeUI()
+		protected void InitializeUI()
 		{
 			Title = translationManager.GetTranslation("ConflictResolutionDialogTitle");
 			Question = string.Format(translationManager.GetTranslation("ConflictResolutionDialogQuestion"), LorvinoDescriptor.Title);

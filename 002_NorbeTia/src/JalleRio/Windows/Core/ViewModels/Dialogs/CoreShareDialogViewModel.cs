@@ -1,6 +1,5 @@
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces;
-using JalleRio.Windows.Desktop.ViewModels.Dialogs;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Common.Services.Interfaces;
@@ -9,7 +8,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Reactive.Linq;
-using JalleRio.Windows.Core.Models.Share;
+using JalleRio.Windows.Core.Interfaces.Localization;
+using JalleRio.Windows.Core.Models.Platform;
 using System.Reactive.Subjects;
 using System.Reactive;
 using System.Threading.Tasks;
@@ -60,13 +60,13 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 			IShareService shareService,
 			IPreferencesDataStorage preferencesDataStorage,
 			IClipboard clipboard,
-			ILocalizationManager localizationManager,
+			ILocalizableViewModelHelper localizableViewModelHelper,
 			IConnectionHealthChecker connectionHealthChecker,
 			IEditorStatusMonitor editorStatusMonitor,
 			IShareLoggingHelper shareLoggingHelper,
 			IUriNavigator uriNavigator,
 			ICoreCollaboratorListViewModel collaboratorListViewModel)
-			: base(localizationManager)
+			: base(localizableViewModelHelper)
 		{
 			this.clipboard = clipboard;
 			this.connectionHealthChecker = connectionHealthChecker;
@@ -197,9 +197,9 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 			get { return editorStatusMonitor.IsEditorOpened(LorvinoDescriptor.Lid); }
 		}
 
-		public override Lid ParentEditorWindowLid
+		public override WindowId ParentWindowId
 		{
-			get { return showInEditorWindow ? LorvinoDescriptor.Lid : null; }
+			get { return showInEditorWindow ? WindowId.CreateLorvinoWindowId(LorvinoDescriptor.Lid) : null; }
 		}
 
 		public bool PrivacyAndCopyrightChangeFailedErrorMessageVisible
@@ -220,7 +220,7 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 		public virtual async Task<bool> InitializeShareDialog(
 			LorvinoDescriptor lorvinoDescriptor,
 			bool showInEditorWindow,
-			ShareSection section = ShareSection.ShareLink)
+			ShareSection section = ShareSection.Share)
 		{
 			LorvinoDescriptor = lorvinoDescriptor;
 			this.showInEditorWindow = showInEditorWindow;
@@ -347,7 +347,7 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 			jsCallObservers.CallOnNexts(javascriptCall);
 		}
 
-		protected override void InitializeUI()
+		protected void InitializeUI()
 		{
 		}
 
