@@ -71,6 +71,11 @@ namespace JalleRio.Windows.Common.Interfaces
         bool IsTermsOfUseAccepted { get; }
 
         /// <summary>
+        /// Whether the stored account's licence blocks uploading presentations.
+        /// </summary>
+        bool IsUploadBlocked { get; }
+
+        /// <summary>
         ///     Initializes the underline data.
         /// </summary>
         /// <remarks>

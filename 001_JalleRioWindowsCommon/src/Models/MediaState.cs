@@ -14,6 +14,11 @@ namespace JalleRio.Windows.Common.Models
         /// <summary>
         /// Stored with the presentation but no longer referenced by it.
         /// </summary>
-        Unused
+        Unused,
+
+        /// <summary>
+        /// Converted by the online conversion service after the upload.
+        /// </summary>
+        Converted
     }
 }

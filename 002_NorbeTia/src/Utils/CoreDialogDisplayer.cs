@@ -93,6 +93,54 @@ namespace NorbeTia.Utils
                 return await DisplayDialogAsync(viewModel);
         }
 
+        public async Task<PresentDialogResult> ShowPresentDialogInMainWindowAsync(LorvinoDescriptor lorvinoDescriptor)
+        {
+            using (var viewModel = _coreViewModelFactory.CreatePresentDialogVM())
+            {
+                viewModel.InitializePresentDialog(lorvinoDescriptor, false, true).Forget();
+                return await DisplayDialogAsync(viewModel);
+            }
+        }
+
+        public PresentDialogResult ShowPresentDialogInEditor(LorvinoDescriptor lorvinoDescriptor, bool fromShare)
+        {
+            using (var viewModel = _coreViewModelFactory.CreatePresentDialogVM())
+            {
+                viewModel.InitializePresentDialog(lorvinoDescriptor, true, fromShare).Forget();
+                return DisplayDialog(viewModel);
+            }
+        }
+
+        public AllowOnlineMediaConversionResult ShowInsertMediaWithConversionAllowedQuestion(Lid lid)
+        {
+            using (var viewModel = new MediaOnlineConversionRequestViewModel(GetNewLocalizedVMHelper(), _i18n, lid))
+                return DisplayDialog(viewModel);
+        }
+
+        public async Task<PezExportFailureDialogResult> ShowPezExportFailureAsync(PezFileCreationError error)
+        {
+            using (var viewModel = new PezExportFailureDialogViewModel(GetNewLocalizedVMHelper(), _i18n, error))
+                return await DisplayDialogAsync(viewModel);
+        }
+
+        public async Task<PezImportFailureDialogResult> ShowPezImportFailureAsync(PezFileImportError error)
+        {
+            using (var viewModel = new PezImportFailureDialogViewModel(GetNewLocalizedVMHelper(), _i18n, error))
+                return await DisplayDialogAsync(viewModel);
+        }
+
+        public async Task<PezImportConflictDialogResult> ShowPezImportConflictAsync(Uri thumbnailUri)
+        {
+            using (var viewModel = new PezImportConflictDialogViewModel(GetNewLocalizedVMHelper(), _i18n, thumbnailUri))
+                return await DisplayDialogAsync(viewModel);
+        }
+
+        public async Task<DialogResult> ShowFeedbackDialogAsync()
+        {
+            var viewModel = _coreViewModelFactory.CreateFeedbackDialogVM();
+            return await DisplayDialogAsync(viewModel);
+        }
+
         public override async Task<ExportPresentationDialogResult> ShowExportPresentationDialogAsync(LorvinoDescriptor lorvinoDescriptor)
         {
             using (var viewModel = new CoreExportPresentationDialogViewModel(GetNewLocalizedVMHelper(), lorvinoDescriptor.Title))
@@ -109,7 +157,7 @@ namespace NorbeTia.Utils
                 ActionLogFieldValues.Click, ObjectLogFieldValues.ShareDialog, TriggerLogFieldValues.Lorvino)
                 .WithLorvinoIds(lorvinoDescriptor)
                 .WithDetailedLorvinoInfo(lorvinoDescriptor)
-                .AddField("share_dialog_open_source", ShareDialogOpenSource.MainWindow)
+                .AddField("share_dialog_open_source", ShareDialogOpenSource.Homescreen)
                 .Log();
 
             using (var viewModel = _coreViewModelFactory.CreateShareDialogVM())

@@ -351,7 +351,7 @@ namespace NorbeTia.Utils
 				// For sounds the object id doubles as the resource id until upload assigns a new
 				// one.
 				mediaEntity.ObjectId = mediaEntity.ResourceId = sound.Attributes[AudioObjectIdAttribute].Value;
-				mediaEntity.MediaType = MediaType.Sound;
+				mediaEntity.MediaType = MediaType.Audio;
 			}
 			return mediaEntity;
 		}

@@ -52,7 +52,7 @@ namespace NorbeTia.Utils
             this.lorvinoXmlProcessor = lorvinoXmlProcessor;
             // The coordinator is bound to the style download reason, so cancelling that reason
             // stops this updater's loop and the awaited task.
-            localCancellationCoordinator = localCancellationCoordinatorFactory.GetLocalCancellationCoordinator(CancellationReason.DownloadStyle);
+            localCancellationCoordinator = localCancellationCoordinatorFactory.GetLocalCancellationCoordinator(CancellationReason.Exit | CancellationReason.Logout);
         }
 
         /// <summary>

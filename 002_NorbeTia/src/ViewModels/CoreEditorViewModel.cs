@@ -236,7 +236,7 @@ namespace NorbeTia.ViewModels
         /// </summary>
         public override void HandleEditorOpenRequest(LorvinoOpeningMode openingMode)
         {
-            if (openingMode == LorvinoOpeningMode.Presentation)
+            if (openingMode == LorvinoOpeningMode.Present)
             {
                 StartRemotePresentation();
             }
@@ -247,7 +247,7 @@ namespace NorbeTia.ViewModels
         /// </summary>
         public virtual void StartRemotePresentation()
         {
-            OnNext(LorvinoOpeningMode.PresentRemote);
+            OnNext(LorvinoOpeningMode.RemotePresent);
             var jsCall = $"document['main'].startRemotePresentation();";
             OnNext(new JavascriptCall { Code = jsCall });
         }

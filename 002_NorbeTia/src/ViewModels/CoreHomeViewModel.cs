@@ -1,3 +1,4 @@
+using NorbeTia.Interfaces;
 using System;
 using System.Threading.Tasks;
 using Caliburn.Micro;
@@ -25,10 +26,10 @@ namespace NorbeTia.ViewModels
     /// </summary>
     public class CoreHomeViewModel : HomeViewModel
     {
-        private readonly IDialogDisplayer dialogDisplayer;
+        private readonly ICoreDialogDisplayer dialogDisplayer;
         private readonly IJoinPresentationViewModel joinPresentationViewModel;
 
-        public CoreHomeViewModel(IDefaultContentViewModel defaultContentViewModel, IUserAuthenticator userAuthenticator, IConnectionHealthChecker connectionHealthChecker, IAutoUpdaterManager autoUpdaterManager, IHomeScreenLoggingHelper homeScreenLoggingHelper, IUriNavigator uriNavigator, ITranslationManager translationManager, ILorvinoStore lorvinoStore, ILorvinoDescriptorSyncManager lorvinoDescriptorSyncManager, ILorvinoFilterProvider lorvinoFilterProvider, ISearchTextProvider searchTextProvider, ILorvinoFilterListViewModel lorvinoFiterListViewModel, IDialogDisplayer dialogDisplayer, ISettingsViewModel settingsViewModel, IPreferencesDataStorage preferencesDataStorage, IJoinPresentationViewModel joinPresentationViewModel, ISyncManager syncManager)
+        public CoreHomeViewModel(IDefaultContentViewModel defaultContentViewModel, IUserAuthenticator userAuthenticator, IConnectionHealthChecker connectionHealthChecker, IAutoUpdaterManager autoUpdaterManager, IHomeScreenLoggingHelper homeScreenLoggingHelper, IUriNavigator uriNavigator, ITranslationManager translationManager, ILorvinoStore lorvinoStore, ILorvinoDescriptorSyncManager lorvinoDescriptorSyncManager, ILorvinoFilterProvider lorvinoFilterProvider, ISearchTextProvider searchTextProvider, ILorvinoFilterListViewModel lorvinoFiterListViewModel, ICoreDialogDisplayer dialogDisplayer, ISettingsViewModel settingsViewModel, IPreferencesDataStorage preferencesDataStorage, IJoinPresentationViewModel joinPresentationViewModel, ISyncManager syncManager)
             : base(defaultContentViewModel, userAuthenticator, autoUpdaterManager, homeScreenLoggingHelper, uriNavigator, translationManager, lorvinoStore, lorvinoDescriptorSyncManager, lorvinoFilterProvider, searchTextProvider, lorvinoFiterListViewModel, settingsViewModel, preferencesDataStorage, syncManager)
         {
             this.dialogDisplayer = dialogDisplayer;
@@ -36,7 +37,7 @@ namespace NorbeTia.ViewModels
 
             // Registers the join page under its key so the base conductor can activate it like any
             // other home page.
-            viewModels[HomePages.JoinPresentation] = joinPresentationViewModel;
+            viewModels[HomePages.JoinRemotePresentation] = joinPresentationViewModel;
         }
 
         public override bool IsSyncedPrezisNodeSelected

@@ -23,14 +23,14 @@ namespace NorbeTia.ViewModels
 
             viewModels = new Dictionary<StartPages, IConductorItemViewModel>
             {
-                { StartPages.SignIn, loginViewModel },
-                { StartPages.JoinPresentation, joinPresentationViewModel }
+                { StartPages.Login, loginViewModel },
+                { StartPages.JoinRemotePresentation, joinPresentationViewModel }
             };
 
             // On the start screen, the join page shows extra links that the home screen version
             // does not.
             joinPresentationViewModel.IsDisplayingAdditionalLinks = true;
-            ShowViewModel(StartPages.SignIn);
+            ShowViewModel(StartPages.Login);
         }
 
         /// <summary>

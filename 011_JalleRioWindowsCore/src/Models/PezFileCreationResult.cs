@@ -29,6 +29,7 @@ namespace JalleRio.Windows.Core.Models
         Unknown,
         AccessDenied,
         NoAvailableSpace,
-        AssetNotFoundInRepo
+        AssetNotFoundInRepo,
+        LorvinoNotAvailableOffline
     }
 }

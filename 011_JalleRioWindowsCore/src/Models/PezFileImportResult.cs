@@ -28,6 +28,7 @@ namespace JalleRio.Windows.Core.Models
     {
         Unknown,
         AssetNotFoundInRepo,
-        Cancel
+        Cancel,
+        IncorrectPassword
     }
 }

@@ -23,8 +23,8 @@ namespace NorbeTia.Utils.App
         /// </summary>
         private readonly ICoreAutoUpdaterManager autoUpdaterManager;
 
-        public CoreApplicationFinalizer(ICefRuntime cefRuntime, IPreferencesDataStorage preferencesDataStorage, IHsLoggerHandler hsLoggerHandler, ILorvinoStore lorvinoStore, IConnectionHealthChecker connectionHealthChecker, IMainShellViewModel mainShellViewModel, IUserAuthenticator userAuthenticator, ILoggingManager loggingManager, IGlobalCancellationCoordinator globalCancellationCoordinator, IDiagnosticsLoggingHelper diagnosticsLoggingHelper, ICoreAutoUpdaterManager autoUpdaterManager, IUserLorvinoFirstLoadingStatus userLorvinoFirstLoadingStatus, IUnneededRemoteLorvinoRemover unneededRemoteLorvinoRemover)
-            : base(cefRuntime, preferencesDataStorage, hsLoggerHandler, lorvinoStore, connectionHealthChecker, mainShellViewModel, userAuthenticator, loggingManager, globalCancellationCoordinator, diagnosticsLoggingHelper, autoUpdaterManager, userLorvinoFirstLoadingStatus, unneededRemoteLorvinoRemover)
+        public CoreApplicationFinalizer(ICefRuntime cefRuntime, IPreferencesDataStorage preferencesDataStorage, IHsLoggerHandler hsLoggerHandler, ILorvinoStore lorvinoStore, IConnectionHealthChecker connectionHealthChecker, IMainShellViewModel mainShellViewModel, IUserAuthenticator userAuthenticator, ILoggingManager loggingManager, IGlobalCancellationCoordinator globalCancellationCoordinator, IStructuredLogging structuredLogging, ICoreAutoUpdaterManager autoUpdaterManager, IUserLorvinoFirstLoadingStatus userLorvinoFirstLoadingStatus, IUnneededRemoteLorvinoRemover unneededRemoteLorvinoRemover)
+            : base(cefRuntime, preferencesDataStorage, hsLoggerHandler, lorvinoStore, connectionHealthChecker, mainShellViewModel, userAuthenticator, loggingManager, globalCancellationCoordinator, structuredLogging, autoUpdaterManager, userLorvinoFirstLoadingStatus, unneededRemoteLorvinoRemover)
         {
             this.autoUpdaterManager = autoUpdaterManager;
         }

@@ -22,6 +22,8 @@ using JalleRio.Windows.Desktop.Utils.App;
 using JalleRio.Windows.Desktop.Utils.CEF;
 using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
 using JalleRio.Windows.Desktop.Utils.Offline;
+using JalleRio.Windows.Desktop.Utils.Resources;
+using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Desktop.Utils.UI;
 using JalleRio.Windows.FakeServices;
 using JalleRio.Windows.Services.Fluent;

@@ -8,7 +8,9 @@ using NorbeTia.Models;
 using NorbeTia.Models.Update;
 using NorbeTia.ViewModels.Interfaces;
 using JalleRio.Windows.Common.Services.Models;
+using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Platform;
+using JalleRio.Windows.Core.Models.Platform;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 using System;
 using System.Reactive.Linq;
@@ -25,8 +27,8 @@ namespace NorbeTia.Utils.App
         private readonly Subject<IDialogViewModelBase> dialogRequested;
 
         public CoreViewManager(ICoreViewModelFactory viewModelFactory, ICoreLorvinoWindowManager windowManager,
-            ITranslationManager translationManager)
-            : base(viewModelFactory, windowManager, translationManager)
+            ITranslationManager translationManager, IObjectFactory objectFactory)
+            : base(objectFactory, windowManager)
         {
             this.viewModelFactory = viewModelFactory;
             this.windowManager = windowManager;
@@ -37,10 +39,10 @@ namespace NorbeTia.Utils.App
 
         public void OpenFollowLorvinoView(FollowHtml followHtml)
         {
-            var lorvinoWindow = windowManager.GetLorvinoWindow(followHtml.Url);
+            var lorvinoWindow = windowManager.GetChildWindow(WindowId.CreateFollowWindowId(followHtml));
             if (lorvinoWindow != null)
             {
-                BringEditorWindowToFront(lorvinoWindow);
+                BringWindowToFrontInUIThread(lorvinoWindow);
                 return;
             }
 

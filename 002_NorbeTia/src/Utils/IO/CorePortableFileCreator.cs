@@ -70,7 +70,7 @@ namespace NorbeTia.Utils.IO
             string lorvinoDataFolder, IObserver<double> progress)
         {
             // Any PDF asset makes portable creation fail with MissingMedia for that asset's URL.
-            throw new PortableFileCreationException(PortableCreationResultKind.MissingMedia, onlineAssetUrl);
+            throw new PortableFileCreationException(PortableCreationResultKind.AssetNotFoundInRepo, onlineAssetUrl);
         }
     }
 }

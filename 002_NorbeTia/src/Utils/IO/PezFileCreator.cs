@@ -71,11 +71,11 @@ namespace NorbeTia.Utils.IO
             }
             catch (UnauthorizedAccessException)
             {
-                return new PezFileCreationResult(PezFileCreationError.NoWritePermission);
+                return new PezFileCreationResult(PezFileCreationError.AccessDenied);
             }
             catch (FileNotFoundException)
             {
-                return new PezFileCreationResult(PezFileCreationError.MissingMedia);
+                return new PezFileCreationResult(PezFileCreationError.AssetNotFoundInRepo);
             }
             catch (ArgumentException e)
             {
@@ -84,7 +84,7 @@ namespace NorbeTia.Utils.IO
                 // the user will be presented an error, so no need to figure out which one's up in advance.
                 if (e.Message.Contains("Cannot add content to zipfile."))
                 {
-                    return new PezFileCreationResult(PezFileCreationError.MissingMedia);
+                    return new PezFileCreationResult(PezFileCreationError.AssetNotFoundInRepo);
                 }
                 diagnosticsLoggingHelper.LogException(e);
             }

@@ -1,3 +1,4 @@
+using NorbeTia.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Reactive.Linq;
@@ -33,7 +34,7 @@ namespace NorbeTia.Utils.IO
     {
         private readonly IPezFileCreator                                                  pezFileCreator;
         private readonly IViewManager                                                     viewManager;
-        private readonly IDialogDisplayer                                                 dialogDisplayer;
+        private readonly ICoreDialogDisplayer                                                 dialogDisplayer;
         private readonly IUriNavigator                                                    uriNavigator;
         private readonly ILorvinoOpener                                                    lorvinoOpener;
         private readonly IExportLoggingHelper                                            exportLoggingHelper;
@@ -48,7 +49,7 @@ namespace NorbeTia.Utils.IO
 
         public PezFileExporter(IPezFileCreator                                  pezFileCreator,
                                IViewManager                                     viewManager,
-                               IDialogDisplayer                                 dialogDisplayer,
+                               ICoreDialogDisplayer                                 dialogDisplayer,
                                IUriNavigator                                    uriNavigator,
                                ILorvinoOpener                                     lorvinoOpener,
                                IExportLoggingHelper                             exportLoggingHelper,
@@ -72,7 +73,7 @@ namespace NorbeTia.Utils.IO
 
         public void LogSelectedFromContextMenu(LorvinoDescriptor lorvinoDescriptor)
         {
-            homeScreenLoggingHelper.LogUserClicksOnContextMenu(LorvinoFeatureName.Export, lorvinoDescriptor);
+            homeScreenLoggingHelper.LogUserClicksOnContextMenu(LorvinoFeatureName.PezExport, lorvinoDescriptor);
         }
 
         /// <summary>
@@ -81,18 +82,18 @@ namespace NorbeTia.Utils.IO
         /// </summary>
         public async Task ExportToPezAsync(LorvinoDescriptor lorvinoDescriptor)
         {
-            exportLoggingHelper.LogExportProcess(ExportType.ExportToPez, StatusLogFieldValues.Started, lorvinoDescriptor);
+            exportLoggingHelper.LogExportProcess(ExportType.Pez, StatusLogFieldValues.Started, lorvinoDescriptor);
 
             var filter = this.translationManager.GetTranslation("PezFileFilter");
             // The suggested file name is the title passed through ToValidFileName(20).
             var selectedFilePath = viewManager.PromptUserFileSaveSelection(null, filter, lorvinoDescriptor.Title.ToValidFileName(20));
             if (string.IsNullOrWhiteSpace(selectedFilePath))
             {
-                exportLoggingHelper.LogExportProcess(ExportType.ExportToPez, StatusLogFieldValues.Cancelled, lorvinoDescriptor);
+                exportLoggingHelper.LogExportProcess(ExportType.Pez, StatusLogFieldValues.Cancelled, lorvinoDescriptor);
                 return;
             }
 
-            exportLoggingHelper.LogExportFileNameChoosen(ExportType.ExportToPez, selectedFilePath, lorvinoDescriptor);
+            exportLoggingHelper.LogExportFileNameChoosen(ExportType.Pez, selectedFilePath, lorvinoDescriptor);
             await ExportToPez(lorvinoDescriptor, selectedFilePath, false);
         }
 
@@ -133,18 +134,18 @@ namespace NorbeTia.Utils.IO
         {
             var statusVM = GetStatusViewModel(lorvinoDescriptor);
 
-            this.exportLoggingHelper.LogExportProcess(ExportType.ExportToPez, StatusLogFieldValues.Successful, lorvinoDescriptor);
+            this.exportLoggingHelper.LogExportProcess(ExportType.Pez, StatusLogFieldValues.Successful, lorvinoDescriptor);
 
             // Completed at 100% comes one animation interval after logging, and the idle success
             // animation one interval after that.
             Observable.Timer(LorvinoCardViewModel.ProgressAnimationDuration).Subscribe(_ =>
             {
-                statusVM.ExportState = FunctionalityProgressState.Completed;
+                statusVM.ExportState = FunctionalityProgressState.Succeeded;
                 statusVM.ProgressPercentage = 100;
 
                 Observable.Timer(LorvinoCardViewModel.ProgressAnimationDuration).Subscribe(___ =>
                 {
-                    statusVM.ExportState = FunctionalityProgressState.Idle;
+                    statusVM.ExportState = FunctionalityProgressState.None;
                     statusVM.IsDisplayingSuccessAnimation = true;
                 });
 
@@ -162,15 +163,15 @@ namespace NorbeTia.Utils.IO
         {
             var exportingFailedStatusViewModel = GetStatusViewModel(lorvinoDescriptor);
 
-            exportLoggingHelper.LogExportProcessFailed(ExportType.ExportToPez, lorvinoDescriptor, result.Error.ToString());
+            exportLoggingHelper.LogExportProcessFailed(ExportType.Pez, lorvinoDescriptor, result.Error.ToString());
 
-            exportingFailedStatusViewModel.ExportState = FunctionalityProgressState.Idle;
+            exportingFailedStatusViewModel.ExportState = FunctionalityProgressState.None;
             var offlineLorvinoErrorResult = await dialogDisplayer.ShowPezExportFailureAsync(result.Error);
             if (result.Error == PezFileCreationError.LorvinoNotAvailableOffline)
             {
                 switch (offlineLorvinoErrorResult.SelectedAction)
                 {
-                    case PezExportFailureAction.ExportAllowMissingContents:
+                    case PezExportFailureAction.ExportAsIs:
                         // Re-runs the whole export, accepting missing content, with a fresh
                         // progress animation on the same card.
                         await ExportToPez(lorvinoDescriptor, selectedFilePath, true);

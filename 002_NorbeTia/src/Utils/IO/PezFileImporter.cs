@@ -1,3 +1,4 @@
+using NorbeTia.Interfaces;
 using System;
 using System.Threading.Tasks;
 using JalleRio.Windows.Common.Interfaces;
@@ -38,7 +39,7 @@ namespace NorbeTia.Utils.IO
         private readonly IPdomServiceProvider            pdomServiceProvider;
         private readonly IFontUpdater                    fontUpdater;
         private readonly ISyncManager                    syncManager;
-        private readonly IDialogDisplayer                dialogDisplayer;
+        private readonly ICoreDialogDisplayer                dialogDisplayer;
         private readonly ITranslationManager             translationManager;
         private readonly IViewManager                    viewManager;
         private readonly IImportLoggingHelper            importLoggingHelper;
@@ -62,7 +63,7 @@ namespace NorbeTia.Utils.IO
             IPdomServiceProvider                    pdomServiceProvider,
             IFontUpdater                            fontUpdater,
             ISyncManager                            syncManager,
-            IDialogDisplayer                        dialogDisplayer,
+            ICoreDialogDisplayer                        dialogDisplayer,
             ITranslationManager                     translationManager,
             IViewManager                            viewManager,
             IImportLoggingHelper                    importLoggingHelper,
@@ -167,7 +168,7 @@ namespace NorbeTia.Utils.IO
             var importResult = result;
             // The user dismissed the password prompt, so no failure dialog is shown; the status
             // entry is just removed.
-            if (result.Error == PezFileImportError.UserCanceledPassword)
+            if (result.Error == PezFileImportError.Cancel)
             {
                 importStatusDisplayer.RemoveImportSession(statusViewModel);
                 return;

@@ -1,3 +1,4 @@
+using NorbeTia.Interfaces;
 using System;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
@@ -37,7 +38,7 @@ namespace NorbeTia.Utils.IO
 
         private readonly ISyncManager syncManager;
 
-        private readonly IDialogDisplayer dialogDisplayer;
+        private readonly ICoreDialogDisplayer dialogDisplayer;
 
         private readonly IImportLoggingHelper importLoggingHelper;
 
@@ -61,7 +62,7 @@ namespace NorbeTia.Utils.IO
 
         private IDisposable fakeProgress;
 
-        public PezImportSession(IUserStoragePathProvider userStoragePathProvider, ILorvinoStore lorvinoStore, IPreferencesDataStorage preferencesDataStorage, IThumbnailImageCache thumbnailImageCache, ICompressionLibrary compressionLibrary, ISyncManager syncManager, IDialogDisplayer dialogDisplayer, IImportLoggingHelper importLoggingHelper, ILorvinoOpener lorvinoOpener, IImportStatusViewModel importStatusViewModel, ILocalLorvinoCountDisplayer localLorvinoCountDisplayer, ILorvinoCountDisplayer lorvinoCountDisplayer, IPezStructureImporter pezStructureImporter, string filePath, string session, bool isDragAndDrop)
+        public PezImportSession(IUserStoragePathProvider userStoragePathProvider, ILorvinoStore lorvinoStore, IPreferencesDataStorage preferencesDataStorage, IThumbnailImageCache thumbnailImageCache, ICompressionLibrary compressionLibrary, ISyncManager syncManager, ICoreDialogDisplayer dialogDisplayer, IImportLoggingHelper importLoggingHelper, ILorvinoOpener lorvinoOpener, IImportStatusViewModel importStatusViewModel, ILocalLorvinoCountDisplayer localLorvinoCountDisplayer, ILorvinoCountDisplayer lorvinoCountDisplayer, IPezStructureImporter pezStructureImporter, string filePath, string session, bool isDragAndDrop)
         {
             this.userStoragePathProvider = userStoragePathProvider;
             this.lorvinoStore = lorvinoStore;
@@ -131,12 +132,12 @@ namespace NorbeTia.Utils.IO
                 catch (MissingAssetException)
                 {
                     PauseProgress();
-                    return new PezFileImportResult(PezFileImportError.MissingMedia);
+                    return new PezFileImportResult(PezFileImportError.AssetNotFoundInRepo);
                 }
                 catch (OperationCanceledException)
                 {
                     PauseProgress();
-                    return new PezFileImportResult(PezFileImportError.OperationCancelled);
+                    return new PezFileImportResult(PezFileImportError.Cancel);
                 }
                 catch (Exception ex)
                 {
@@ -166,7 +167,7 @@ namespace NorbeTia.Utils.IO
                 PauseProgress();
                 var thumbnailImagePath = thumbnailImageCache.GetLatestCachedPreviewThumbnail(conflictedLorvinoDescriptor.Lid);
                 PezImportConflictDialogResult dialogResult = await dialogDisplayer.ShowPezImportConflictAsync(thumbnailImagePath);
-                if (dialogResult.SelectedAction == PezImportConflictAction.Abort)
+                if (dialogResult.SelectedAction == PezImportConflictAction.Cancel)
                 {
                     importLoggingHelper.LogPezImportCancelled(session, isDragAndDrop, lorvinoDescriptor);
                     throw new OperationCanceledException();
@@ -190,7 +191,7 @@ namespace NorbeTia.Utils.IO
         public virtual void StartProgress()
         {
             timeMeasure = new TimeMeasure();
-            importStatusViewModel.ImportState = FunctionalityProgressState.Loading;
+            importStatusViewModel.ImportState = FunctionalityProgressState.InProgress;
             importStatusViewModel.IsDisplayingSuccessAnimation = false;
             // Because the step size is computed with +1, each tick adds 11 points: values run 0,
             // 11, ... 88 over 9 ticks.
@@ -224,12 +225,12 @@ namespace NorbeTia.Utils.IO
                 {
                     case 0:
                         StopFakeProgress();
-                        importStatusViewModel.ImportState = FunctionalityProgressState.Loaded;
+                        importStatusViewModel.ImportState = FunctionalityProgressState.Succeeded;
                         importStatusViewModel.ProgressPercentage = 100.0;
                         break;
                     case 1:
                         importStatusViewModel.IsDisplayingSuccessAnimation = true;
-                        importStatusViewModel.ImportState = FunctionalityProgressState.Saved;
+                        importStatusViewModel.ImportState = FunctionalityProgressState.Succeeded;
                         break;
                 }
             });

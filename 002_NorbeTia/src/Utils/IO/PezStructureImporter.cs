@@ -131,7 +131,7 @@ namespace NorbeTia.Utils.IO
                 foreach (var entity2 in onlineMissing)
                 {
                     bool current = allowMissing;
-                    bool flag = ((await mediaManager.DownloadMissingOnlineMediaAsync(lorvinoDescriptor.Lid, entity2)) == DownloadMissingMediaResult.Missing) ? false : true;
+                    bool flag = ((await mediaManager.DownloadMissingOnlineMediaAsync(lorvinoDescriptor.Lid, entity2)) == DownloadMissingMediaResult.Fail) ? false : true;
                     allowMissing = current && flag;
                 }
                 if (!allowMissing)

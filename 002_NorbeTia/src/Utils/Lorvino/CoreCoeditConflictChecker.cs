@@ -42,11 +42,11 @@ namespace NorbeTia.Utils.Lorvino
                 // Both sides changed gives a conflict; only local changes cannot be merged; only
                 // online changes can be merged.
                 return hashDifferences && versionDifferences
-                    ? CoreCoeditConflictState.BothSidesAreChanged
+                    ? CoreCoeditConflictState.Conflict
                     : hashDifferences
-                        ? CoreCoeditConflictState.OfflineChangesCantBeMerged
+                        ? CoreCoeditConflictState.UploadOfflineVersion
                         : versionDifferences
-                            ? CoreCoeditConflictState.MergeChanges
+                            ? CoreCoeditConflictState.DownloadOnlineVersion
                             : CoreCoeditConflictState.NoConflict;
             }
 

@@ -76,7 +76,7 @@ namespace NorbeTia.Utils.Lorvino
             editorViewModel.SubscribeToLorvinoDescriptorForDownloadAndLoadStatus(
                 editorViewModel.ReloadEditor);
 
-            await TransitionState(args, EditorDisplayState.Download);
+            await TransitionState(args, EditorDisplayState.StartDownloadLorvino);
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace NorbeTia.Utils.Lorvino
             editorViewModel.SubscribeToLorvinoDescriptorForUploadStatus(
                 editorViewModel.NotifyOtherEditorsAboutChanges);
 
-            await TransitionState(args, EditorDisplayState.CoeditUpload);
+            await TransitionState(args, EditorDisplayState.CoeditStartUpload);
         }
 
         public override Dictionary<EditorDisplayState, Func<OpenLorvinoArgs, Task<EditorDisplayState>>> CreateMappings()
@@ -105,7 +105,7 @@ namespace NorbeTia.Utils.Lorvino
             // one online-version retry.
             dictionary[EditorDisplayState.OpenExistingEditor] = async args => await HandleExistingEditor(args);
 
-            dictionary[EditorDisplayState.CoeditUpload] = async args =>
+            dictionary[EditorDisplayState.CoeditStartUpload] = async args =>
             {
                 var lorvinoDescriptor = args.LorvinoDescriptor;
                 // The upload is queued as a priority command, ahead of other sync commands; the
@@ -114,7 +114,7 @@ namespace NorbeTia.Utils.Lorvino
 
                 syncManager.AddPriorityCommand(command);
 
-                return await Task.FromResult(EditorDisplayState.CoeditUploading);
+                return await Task.FromResult(EditorDisplayState.CoeditUploadProgress);
             };
 
             dictionary[EditorDisplayState.FinalizeWaitingCoeditUpload] = async args =>
@@ -204,7 +204,7 @@ namespace NorbeTia.Utils.Lorvino
         /// </summary>
         protected virtual void HandleEditorAlreadyOpenedState(OpenLorvinoArgs args, IEditorViewModel editorViewModel)
         {
-            if (args.OpeningMode == LorvinoOpeningMode.Presentation)
+            if (args.OpeningMode == LorvinoOpeningMode.Present)
             {
                 (editorViewModel as ICoreEditorViewModel)?.StartRemotePresentation();
             }

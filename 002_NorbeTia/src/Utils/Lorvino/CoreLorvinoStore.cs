@@ -179,7 +179,7 @@ namespace NorbeTia.Utils.Lorvino
 
             // A descriptor with no privacy level becomes Private, and forced synchronization is
             // cleared together with it.
-            if (lorvinoDescriptor.PrivacyLevel == DesktopPrivacyLevel.NotSet)
+            if (lorvinoDescriptor.PrivacyLevel == DesktopPrivacyLevel.Local)
             {
                 lorvinoDescriptor.PrivacyLevel = DesktopPrivacyLevel.Private;
                 lorvinoDescriptor.ForceSynchronization = false;

@@ -1,3 +1,4 @@
+using NorbeTia.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Logging;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models.Dialog;
@@ -17,7 +18,7 @@ namespace NorbeTia.Utils.Lorvino
     /// </summary>
     public class LorvinoShareFunctionality : LorvinoShareFunctionalityBase
     {
-        private readonly IDialogDisplayer dialogDisplayer;
+        private readonly ICoreDialogDisplayer dialogDisplayer;
 
         private readonly ILorvinoListViewModel lorvinoListViewModel;
 
@@ -26,7 +27,7 @@ namespace NorbeTia.Utils.Lorvino
         private readonly ISyncedLorvinoCountDisplayer syncedLorvinoCountDisplayer;
 
         public LorvinoShareFunctionality(IHomeScreenLoggingHelper homeScreenLoggingHelper,
-            IDialogDisplayer dialogDisplayer, ILorvinoListViewModel lorvinoListViewModel, IPreferencesDataStorage preferencesDataStorage, 
+            ICoreDialogDisplayer dialogDisplayer, ILorvinoListViewModel lorvinoListViewModel, IPreferencesDataStorage preferencesDataStorage, 
              ISyncedLorvinoCountDisplayer syncedLorvinoCountDisplayer) :
              base(homeScreenLoggingHelper)
         {
@@ -44,7 +45,7 @@ namespace NorbeTia.Utils.Lorvino
 
         public override async Task ShareLorvinoAsync(LorvinoDescriptor lorvinoDescriptor)
         {
-            await ShareLorvinoAsync(lorvinoDescriptor, ShareSection.AutoOpenShareLink);
+            await ShareLorvinoAsync(lorvinoDescriptor, ShareSection.Share);
         }
 
         public override void ShareLorvinoInEditor(LorvinoDescriptor lorvinoDescriptor, ShareSection initialShareSection)
@@ -67,13 +68,13 @@ namespace NorbeTia.Utils.Lorvino
         {
             // Removing a presentation lowers both the shared and the synced counters by one,
             // because a removed shared presentation was counted in each.
-            if (action == ShareDialogUserAction.RemoveFromMyLorvino)
+            if (action == ShareDialogUserAction.RemoveCurrentUserFromLorvino)
             {
                 lorvinoListViewModel.RemoveLorvinoDescriptor(lorvinoDescriptor);
                 syncedLorvinoCountDisplayer.SharedSyncedLorvinoCount--;
                 syncedLorvinoCountDisplayer.SyncedLorvinoCount--;
             }
-            else if (action == ShareDialogUserAction.Present)
+            else if (action == ShareDialogUserAction.ShowRemotePresent)
             {
                 var presentResult = await dialogDisplayer.ShowPresentDialogInMainWindowAsync(lorvinoDescriptor);
                 if (presentResult.Action == PresentDialogUserAction.Present)
@@ -90,7 +91,7 @@ namespace NorbeTia.Utils.Lorvino
         {
             // The present dialog opens only when the share dialog returned Present, because the &&
             // stops evaluation before the dialog call.
-            if (action == ShareDialogUserAction.Present && dialogDisplayer.ShowPresentDialogInEditor(lorvinoDescriptor, true).Action == PresentDialogUserAction.Present)
+            if (action == ShareDialogUserAction.ShowRemotePresent && dialogDisplayer.ShowPresentDialogInEditor(lorvinoDescriptor, true).Action == PresentDialogUserAction.Present)
             {
                 ShareLorvinoInEditor(lorvinoDescriptor, ShareSection.Present);
             }

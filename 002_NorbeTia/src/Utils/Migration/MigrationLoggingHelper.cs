@@ -84,7 +84,7 @@ namespace NorbeTia.Utils.Migration
 
         private ILogEntry GetMigrationEntry(ActionLogFieldValues action)
         {
-            var logEntry = logObjectFactory.CreateLogEntry(action, ObjectLogFieldValues.App, TriggerLogFieldValues.Auto);
+            var logEntry = logObjectFactory.CreateLogEntry(action, ObjectLogFieldValues.Application, TriggerLogFieldValues.Auto);
             AddFeatureLogEntry(logEntry);
             return logEntry;
         }
@@ -93,7 +93,7 @@ namespace NorbeTia.Utils.Migration
         {
             // Error entries use the Technical trigger rather than Auto, which sets them apart from
             // the start and end entries.
-            var logEntry = logObjectFactory.CreateLogEntry(ActionLogFieldValues.Dropped_TechnicalError, ObjectLogFieldValues.App, TriggerLogFieldValues.Technical);
+            var logEntry = logObjectFactory.CreateLogEntry(ActionLogFieldValues.Dropped_TechnicalError, ObjectLogFieldValues.Application, TriggerLogFieldValues.Technical);
             AddFeatureLogEntry(logEntry);
             return logEntry;
         }

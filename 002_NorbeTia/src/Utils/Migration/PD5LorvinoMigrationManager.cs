@@ -55,7 +55,7 @@ namespace NorbeTia.Utils.Migration
             this.userLorvinoFirstLoadingStatus = userLorvinoFirstLoadingStatus;
             this.translationManager = translationManager;
             this.userStoragePathProvider = userStoragePathProvider;
-            localCancellationCoordinator = localCancellationCoordinatorFactory.GetLocalCancellationCoordinator(CancellationReason.AppShutdown);
+            localCancellationCoordinator = localCancellationCoordinatorFactory.GetLocalCancellationCoordinator(CancellationReason.Exit);
         }
 
         public MigrationResult LastMigrationResult { get; private set; }

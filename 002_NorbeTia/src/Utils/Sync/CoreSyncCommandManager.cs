@@ -37,7 +37,7 @@ namespace NorbeTia.Utils.Sync
             // Local-only documents are never synced.
             if (lorvinoDescriptor.IsLocal())
             {
-                return Task.FromResult(SyncAction.NoSyncIsNeeded);
+                return Task.FromResult(SyncAction.None);
             }
 
             // Any mismatch counts as a change, including a document that has never been uploaded,
@@ -52,20 +52,20 @@ namespace NorbeTia.Utils.Sync
 
             if (isContentModified && isOnlineVersionAdvanced)
             {
-                return Task.FromResult(SyncAction.FullSyncIsNeeded);
+                return Task.FromResult(SyncAction.Conflict);
             }
 
             if (isContentModified)
             {
-                return Task.FromResult(SyncAction.UploadIsNeeded);
+                return Task.FromResult(SyncAction.Upload);
             }
 
             if (isOnlineVersionAdvanced)
             {
-                return Task.FromResult(SyncAction.DownloadIsNeeded);
+                return Task.FromResult(SyncAction.Download);
             }
 
-            return Task.FromResult(SyncAction.NoSyncIsNeeded);
+            return Task.FromResult(SyncAction.None);
         }
     }
 }

@@ -162,7 +162,7 @@ namespace NorbeTia.Utils.Sync
         /// </summary>
         public virtual async Task CheckOnlineLorvinoHashAsync()
         {
-            LogCoordinator.SetCurrentStep(SyncStep.CheckingOnlineLorvinoXmlHash);
+            LogCoordinator.SetCurrentStep(SyncStep.CheckOnlineLorvinoHash);
 
             var onlineHashResult = await lorvinoXmlService.GetOnlineLorvinoXmlHashAsync(LorvinoDescriptor.Oid);
 
@@ -185,7 +185,7 @@ namespace NorbeTia.Utils.Sync
             // different from the uploaded one aborts with a conflict.
             if (onlineHashResult.Hash != "UNKNOWN" && onlineHashResult.Hash != LorvinoDescriptor.UploadedHash)
             {
-                throw new SyncProcessException(SyncResult.Conflict);
+                throw new SyncProcessException(SyncResult.UploadFailedBecauseOfConflict);
             }
         }
 
@@ -223,7 +223,7 @@ namespace NorbeTia.Utils.Sync
                 return;
             }
 
-            LogCoordinator.SetCurrentStep(SyncStep.NotifyingOnlineEditorsAboutUpload);
+            LogCoordinator.SetCurrentStep(SyncStep.ConnectToMeetingService);
 
             var collabPolicyResult = await meetingService.GetCollabPolicy(LorvinoDescriptor.Oid);
             // Without a collab policy there is no one to notify reliably, so the sync fails rather

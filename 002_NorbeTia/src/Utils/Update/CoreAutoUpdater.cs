@@ -353,7 +353,7 @@ namespace NorbeTia.Utils.Update
 						UpdateVersion = updateVersion,
 						ReleaseNotesPath = Path.Combine(metadataDir, ChangeLogFileName),
 						UpdaterPath = updaterDirFiles[0],
-						UpdateType = this.fileManager.FileExists(Path.Combine(metadataDir, CriticalFileName)) ? UpdateType.Critical : UpdateType.Regular
+						UpdateType = this.fileManager.FileExists(Path.Combine(metadataDir, CriticalFileName)) ? UpdateType.Critical : UpdateType.Normal
 					};
 				}
 			}
@@ -399,17 +399,17 @@ namespace NorbeTia.Utils.Update
 
 		private void LogCheckForUpdateStarted(bool background)
 		{
-			this.structuredLogging.Create(ActionLogFieldValues.update, ObjectLogFieldValues.desktop_client, this.GetTriggerValueForUpdateProcess(background)).WithProcessId(this.downloadUpdaterViewModel.ProcessId).LogWithStatus(StatusLogFieldValues.start);
+			this.structuredLogging.Create(ActionLogFieldValues.Update, ObjectLogFieldValues.desktop_client, this.GetTriggerValueForUpdateProcess(background)).WithProcessId(this.downloadUpdaterViewModel.ProcessId).LogWithStatus(StatusLogFieldValues.Started);
 		}
 
 		private void LogCheckForUpdateFinishedSuccesfully(bool background)
 		{
-			this.structuredLogging.Create(ActionLogFieldValues.update, ObjectLogFieldValues.desktop_client, this.GetTriggerValueForUpdateProcess(background)).WithProcessId(this.downloadUpdaterViewModel.ProcessId).WithNextVersion(this.AppCast?.UpdateVersion).LogWithStatus(StatusLogFieldValues.finish);
+			this.structuredLogging.Create(ActionLogFieldValues.Update, ObjectLogFieldValues.desktop_client, this.GetTriggerValueForUpdateProcess(background)).WithProcessId(this.downloadUpdaterViewModel.ProcessId).WithNextVersion(this.AppCast?.UpdateVersion).LogWithStatus(StatusLogFieldValues.Finished);
 		}
 
 		private void LogCheckForUpdateFailed(bool background, Exception ex)
 		{
-			this.structuredLogging.Create(ActionLogFieldValues.update, ObjectLogFieldValues.desktop_client, this.GetTriggerValueForUpdateProcess(background)).WithProcessId(this.downloadUpdaterViewModel.ProcessId).AddExceptionInformation(ex).WithNextVersion(this.AppCast?.UpdateVersion).LogWithStatus(StatusLogFieldValues.error);
+			this.structuredLogging.Create(ActionLogFieldValues.Update, ObjectLogFieldValues.desktop_client, this.GetTriggerValueForUpdateProcess(background)).WithProcessId(this.downloadUpdaterViewModel.ProcessId).AddExceptionInformation(ex).WithNextVersion(this.AppCast?.UpdateVersion).LogWithStatus(StatusLogFieldValues.Failed);
 		}
 	}
 }

@@ -48,7 +48,7 @@ namespace NorbeTia.Utils.Update
             this.autoUpdater = autoUpdater;
             this.viewManager = viewManager;
             this.diagnosticsLoggingHelper = diagnosticsLoggingHelper;
-            this.localCancellationCoordinator = localCancellationCoordinatorFactory.GetLocalCancellationCoordinator(CancellationReason.OperationScope);
+            this.localCancellationCoordinator = localCancellationCoordinatorFactory.GetLocalCancellationCoordinator(CancellationReason.Exit);
             this.subscriptions = new List<IDisposable>()
             {
                 this.autoUpdater.UpdateAvailable.ObserveOn(schedulerHelper.UIScheduler).Subscribe(this.HandleUpdateAvailable)

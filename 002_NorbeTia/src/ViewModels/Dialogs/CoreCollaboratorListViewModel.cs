@@ -108,8 +108,8 @@ namespace NorbeTia.ViewModels.Dialogs
             {
                 return new ContributionType[]
                     {
-                        ContributionType.CoEditor,
-                        ContributionType.Collaborator,
+                        ContributionType.Editor,
+                        ContributionType.Viewer,
                     };
             }
         }
@@ -119,7 +119,7 @@ namespace NorbeTia.ViewModels.Dialogs
         /// </summary>
         public override ContributionType DefaultContributorType
         {
-            get { return ContributionType.CoEditor; }
+            get { return ContributionType.Editor; }
         }
 
         /// <summary>
@@ -183,7 +183,7 @@ namespace NorbeTia.ViewModels.Dialogs
 
             // Read before the awaits so the logged role and the first-co-editor check use the type
             // chosen when the invite started.
-            var canEdit = this.SelectedContributorType == ContributionType.CoEditor;
+            var canEdit = this.SelectedContributorType == ContributionType.Editor;
 
             // if user is invalid, stops the invitation
             var email = this.UserToAdd;
@@ -298,7 +298,7 @@ namespace NorbeTia.ViewModels.Dialogs
         public override async Task ChangeCollaboratorPermissions(LorvinoCollaboratorItem collaborator, ContributionType contributionType)
         {
             // return if there's nothing to change
-            var canEdit = contributionType == ContributionType.CoEditor;
+            var canEdit = contributionType == ContributionType.Editor;
             // Nothing to do and no service call or log entry when the role is unchanged.
             if (collaborator.ContributionType == contributionType)
             {
@@ -363,7 +363,7 @@ namespace NorbeTia.ViewModels.Dialogs
             this.CanInviteForView = this.CanInviteForEdit;
             this.CanInviteForComment = false;
             this.CanRemoveCollaborators = sharingInfo.CanRemoveCollaborator || sharingInfo.IsOwner;
-            this.SelectedContributorType = this.CanInviteForEdit ? ContributionType.CoEditor : ContributionType.Collaborator;
+            this.SelectedContributorType = this.CanInviteForEdit ? ContributionType.Editor : ContributionType.Viewer;
             // Raised before the list is built, so subscribers get the sharing info even when
             // loading later fails because the current user was removed.
             this.sharingInformationAcquired.OnNext(sharingInfo);
@@ -419,7 +419,7 @@ namespace NorbeTia.ViewModels.Dialogs
         /// <param name="result">Indicates the success of the the change.</param>
         private void LogChangeCollaboratorPermissions(LorvinoCollaboratorItem collaborator, bool canEdit, SetSharePermissionResult result)
         {
-            var permission = canEdit ? LorvinoCollaboratorRole.CoEditor : LorvinoCollaboratorRole.Collaborator;
+            var permission = canEdit ? LorvinoCollaboratorRole.MakeEditor : LorvinoCollaboratorRole.MakeViewer;
             var isContact = this.IsContact(collaborator.Email);
             this.shareLoggingHelper.LogChangeRole(this.LorvinoDescriptor, collaborator.Email, permission, isContact, collaborator.IsLorvinoUser, collaborator.Id, result.IsSucceeded());
         }
@@ -478,7 +478,7 @@ namespace NorbeTia.ViewModels.Dialogs
             // True only when exactly one person edits or owns, meaning no co-editor has been added
             // yet, so the next co-edit invite counts as the first.
             this.reloadEditorWithCoeditIfFirstCollaboratorAdded =
-                this.CollaboratorItems.Where(t => t.ContributionType == ContributionType.CoEditor || t.IsOwner).Select(t => t.Id).Count() == 1;
+                this.CollaboratorItems.Where(t => t.ContributionType == ContributionType.Editor || t.IsOwner).Select(t => t.Id).Count() == 1;
             this.IsCollaboratorListDownloaded = true;
             
             return true;

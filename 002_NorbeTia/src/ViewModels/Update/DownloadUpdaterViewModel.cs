@@ -40,9 +40,9 @@ namespace NorbeTia.ViewModels.Update
 
         /// <summary>
         /// Gets a value indicating whether the progress bar should be visible.
-        /// True if the status is initial or it is <see cref="CheckForUpdateStatus.DownloadingUpdate"/>, otherwise false.
+        /// True if the status is the initial one (checking the appcast) or it is <see cref="CheckForUpdateStatus.DownloadingUpdate"/>, otherwise false.
         /// </summary>
-        public bool IsProgressBarVisible => this.status == CheckForUpdateStatus.InitialInProgress
+        public bool IsProgressBarVisible => this.status == CheckForUpdateStatus.CheckingAppCast
                                          || this.status == CheckForUpdateStatus.DownloadingUpdate;
 
         /// <summary>

@@ -51,6 +51,20 @@ namespace JalleRio.Windows.Core.Models.Enums
 
         SwitchFromNativeToBoxfish,
 
-        LorvinoHasUnknownElement
+        LorvinoHasUnknownElement,
+
+        // The states the program's own editor state machine and editor view model add.
+        OpenExistingEditor,
+        FinalizeWaitingCoeditUpload,
+        AwaitAction,
+        Retry,
+        Upload,
+        UploadResume,
+        LocalLorvino,
+        OfflinePolicyEditBlocked,
+        DeleteLorvino,
+        ReloadNeeded,
+        OnlineNotificationDisplayed,
+        OfflineNotificationDisplayed
     }
 }

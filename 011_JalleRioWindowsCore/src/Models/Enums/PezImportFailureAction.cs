@@ -8,5 +8,7 @@ namespace JalleRio.Windows.Core.Models.Enums
         Cancel,
 
         ImportAsIs,
+
+        RetryImport,
     }
 }

@@ -11,6 +11,8 @@ namespace JalleRio.Windows.Core.Models.Enums
 
         Share,
 
-        Collab
+        Collab,
+
+        Present
     }
 }

@@ -21,5 +21,9 @@ namespace JalleRio.Windows.Core.Models.Sync
 
         [LogInformation(ActionLogFieldValues.Conflict, ObjectLogFieldValues.Lorvino)]
         Conflict = 3,
+
+        Create = 4,
+
+        Delete = 5,
     }
 }

@@ -90,6 +90,8 @@ namespace JalleRio.Windows.Core.Utils.Preferences
 
         public bool IsUpdatingResourcesAtStartup { get; set; }
 
+        public bool IsUploadBlocked => UserAccount.IsCoreUploadBlocked();
+
         public bool IsTermsOfUseAccepted
         {
             get { return termsOfUseAccepted; }

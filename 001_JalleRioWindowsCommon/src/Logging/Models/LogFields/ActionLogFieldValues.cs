@@ -442,5 +442,41 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         ToggleState,
         [LogFieldValue("preview")]
         Preview,
+
+        // Logged by the program (002).
+        [LogFieldValue("coedit_apply_online_changes_only")]
+        CoeditApplyOnlineChangesOnly,
+        [LogFieldValue("coedit_online_changes")]
+        CoeditOnlineChanges,
+        [LogFieldValue("coedit_sync_conflict")]
+        CoeditSyncConflict,
+        [LogFieldValue("conflict_display_dialog")]
+        ConflictDisplayDialog,
+        [LogFieldValue("conflict_resolved_as_keep_both")]
+        ConflictResolvedAsKeepBoth,
+        [LogFieldValue("conflict_resolved_as_keep_offline_version")]
+        ConflictResolvedAsKeepOfflineVersion,
+        [LogFieldValue("conflict_resolved_as_keep_online_version")]
+        ConflictResolvedAsKeepOnlineVersion,
+        [LogFieldValue("dropped_notneeded")]
+        Dropped_NotNeeded,
+        [LogFieldValue("dropped_technicalerror")]
+        Dropped_TechnicalError,
+        [LogFieldValue("finish_make_offline_copy")]
+        FinishMakeOfflineCopy,
+        [LogFieldValue("make_conflict_copy_and_open_it")]
+        MakeConflictCopyAndOpenIt,
+        [LogFieldValue("make_offline_copy_and_open_it")]
+        MakeOfflineCopyAndOpenIt,
+        [LogFieldValue("reviewed")]
+        Reviewed,
+        [LogFieldValue("should_not")]
+        ShouldNot,
+        [LogFieldValue("update_ask_for_installation")]
+        UpdateAskForInstallation,
+        [LogFieldValue("update_install")]
+        UpdateInstall,
+        [LogFieldValue("update_postpone")]
+        UpdatePostpone,
     }
 }

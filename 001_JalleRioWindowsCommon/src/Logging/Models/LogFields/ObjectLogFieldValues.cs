@@ -762,5 +762,17 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
 
         [LogFieldValue("file")]
         File,
+
+        // Logged by the program (002).
+        [LogFieldValue("client")]
+        Client,
+        [LogFieldValue("coedit_sidebar")]
+        CoeditSidebar,
+        [LogFieldValue("desktop_core_lorvino")]
+        DesktopCoreLorvino,
+        [LogFieldValue("presentation")]
+        Presentation,
+        [LogFieldValue("desktop_client")]
+        desktop_client,
     }
 }

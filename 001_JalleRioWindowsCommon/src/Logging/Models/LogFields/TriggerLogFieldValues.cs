@@ -256,5 +256,27 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
 
         [LogFieldValue("unknown")]
         Unknown,
+
+        // Logged by the program (002).
+        [LogFieldValue("app_updater")]
+        AppUpdater,
+        [LogFieldValue("app_window")]
+        AppWindow,
+        [LogFieldValue("coedit")]
+        Coedit,
+        [LogFieldValue("desktop")]
+        Desktop,
+        [LogFieldValue("desktop_core_lorvino")]
+        DesktopCoreLorvino,
+        [LogFieldValue("device")]
+        Device,
+        [LogFieldValue("lorvino")]
+        Lorvino,
+        [LogFieldValue("technical")]
+        Technical,
+        [LogFieldValue("force_check")]
+        force_check,
+        [LogFieldValue("timer")]
+        timer,
     }
 }

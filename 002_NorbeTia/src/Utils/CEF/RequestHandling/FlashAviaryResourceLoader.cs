@@ -32,23 +32,23 @@ namespace NorbeTia.Utils.Cef.RequestHandling
         protected override UrlMappingBase[] CreateOrderedUrlMappings()
         {
             // redirect existing local css and js files directly
-            var aviaryCssMapping = new PartialUrlResourceMapping("aviary/aviary.css", "flash.aviary.aviary.css", ResourceType.Embedded);
-            var featherCoreCssMapping = new PartialUrlResourceMapping("aviary/feather_core_minimum.css", "flash.aviary.aviary.feather.css.feather_core_minimum.css", ResourceType.Embedded);
-            var aviaryJsMapping = new PartialUrlResourceMapping("aviary/aviary.js", "flash.aviary.aviary.js", ResourceType.Embedded);
+            var aviaryCssMapping = new PartialUrlResourceMapping("aviary/aviary.css", "flash.aviary.aviary.css", ResourceType.EmbeddedResource);
+            var featherCoreCssMapping = new PartialUrlResourceMapping("aviary/feather_core_minimum.css", "flash.aviary.aviary.feather.css.feather_core_minimum.css", ResourceType.EmbeddedResource);
+            var aviaryJsMapping = new PartialUrlResourceMapping("aviary/aviary.js", "flash.aviary.aviary.js", ResourceType.EmbeddedResource);
 
             // The query string after feather.js is ignored, so every cache-busting variant maps to
             // the same embedded file.
-            var featherCssRegexMapping = new RegexUrlResourceMapping(@"https:\/\/dme0ih8comzn4.cloudfront.net\/js\/feather\.js(.*)", "flash.aviary.feather.js.feather.js", ResourceType.Embedded);
-            var featherCssInnerMapping = new RegexUrlResourceMapping(@"https:\/\/dme0ih8comzn4.cloudfront.net\/(\d*.\d*.\d*.\d*)\/css\/(.*)\.css(.*)", "flash.aviary.feather.css.{1}.css", ResourceType.Embedded);
+            var featherCssRegexMapping = new RegexUrlResourceMapping(@"https:\/\/dme0ih8comzn4.cloudfront.net\/js\/feather\.js(.*)", "flash.aviary.feather.js.feather.js", ResourceType.EmbeddedResource);
+            var featherCssInnerMapping = new RegexUrlResourceMapping(@"https:\/\/dme0ih8comzn4.cloudfront.net\/(\d*.\d*.\d*.\d*)\/css\/(.*)\.css(.*)", "flash.aviary.feather.css.{1}.css", ResourceType.EmbeddedResource);
             // Must come before the generic js mapping, because that pattern would also match
             // feathercontrols_desktop files and map them to a different resource name.
-            var featherJsControlsRegexMapping = new RegexUrlResourceMapping(@"https:\/\/dme0ih8comzn4.cloudfront.net\/(\d*.\d*.\d*.\d*)\/js\/feathercontrols_desktop_(.*)\.js(.*)", "flash.aviary.feather.js.feathercontrols_desktop_{1}.js", ResourceType.Embedded);
-            var featherJsRegexMapping = new RegexUrlResourceMapping(@"https:\/\/dme0ih8comzn4.cloudfront.net\/(\d*.\d*.\d*.\d*)\/js\/(.*)\.js(.*)", "flash.aviary.feather.js.{1}.js", ResourceType.Embedded);
+            var featherJsControlsRegexMapping = new RegexUrlResourceMapping(@"https:\/\/dme0ih8comzn4.cloudfront.net\/(\d*.\d*.\d*.\d*)\/js\/feathercontrols_desktop_(.*)\.js(.*)", "flash.aviary.feather.js.feathercontrols_desktop_{1}.js", ResourceType.EmbeddedResource);
+            var featherJsRegexMapping = new RegexUrlResourceMapping(@"https:\/\/dme0ih8comzn4.cloudfront.net\/(\d*.\d*.\d*.\d*)\/js\/(.*)\.js(.*)", "flash.aviary.feather.js.{1}.js", ResourceType.EmbeddedResource);
             // The extension group takes 3 or 4 characters, so "x/images/a.png" maps to
             // flash.aviary.feather.images.a.png.
-            var featherImgRegexMapping = new RegexUrlResourceMapping(@"https:\/\/dme0ih8comzn4.cloudfront.net\/(\d*.\d*.\d*.\d*)\/images\/(.*)\.(.{3,4})", "flash.aviary.feather.images.{1}.{2}", ResourceType.Embedded);
+            var featherImgRegexMapping = new RegexUrlResourceMapping(@"https:\/\/dme0ih8comzn4.cloudfront.net\/(\d*.\d*.\d*.\d*)\/images\/(.*)\.(.{3,4})", "flash.aviary.feather.images.{1}.{2}", ResourceType.EmbeddedResource);
             var loadBase64ImageMapping = new RegexUrlActionMapping(@"https:\/\/featherservices.aviary.com\/imgjsonpserver.aspx\?callback=(.*)&url=(.*)&_=(.*)", LoadBase64Image);
-            var ttfxFontsRegexMapping = new RegexUrlResourceMapping(@"https:\/\/dme0ih8comzn4.cloudfront.net\/(.*).ttfx", "flash.aviary.fonts.{0}.ttfx", ResourceType.Embedded);
+            var ttfxFontsRegexMapping = new RegexUrlResourceMapping(@"https:\/\/dme0ih8comzn4.cloudfront.net\/(.*).ttfx", "flash.aviary.fonts.{0}.ttfx", ResourceType.EmbeddedResource);
 
             // Order matters: the first mapping that matches handles the request, so specific
             // patterns must stay ahead of broader ones.

@@ -1,3 +1,4 @@
+using JalleRio.Windows.Core.Models.Platform;
 using System.Threading.Tasks;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
@@ -42,17 +43,17 @@ namespace NorbeTia.Utils.Cef.RequestHandling
                 // The window change is queued on the UI thread. The empty response is returned
                 // without waiting for it.
                 ExecuteOnUIThreadAsync(
-                    () => viewManager.ShowLorvinoEditorWindowInFullScreen(this.LorvinoDescriptor.Lid.Value));
+                    () => viewManager.ShowLorvinoEditorWindowInFullScreen(WindowId.CreateLorvinoWindowId(this.LorvinoDescriptor.Lid)));
                 return this.GetEmptyResponseAsync();
             }
             if (url == FlashLeaveFullscreenRequestUrl)
             {
-                ExecuteOnUIThreadAsync(() => viewManager.RestoreLorvinoEditorWindow(this.LorvinoDescriptor.Lid.Value));
+                ExecuteOnUIThreadAsync(() => viewManager.RestoreLorvinoEditorWindow(WindowId.CreateLorvinoWindowId(this.LorvinoDescriptor.Lid)));
                 return this.GetEmptyResponseAsync();
             }
             if (url == FlashFocusOnFlashEditorRequestUrl)
             {
-                ExecuteOnUIThreadAsync(() => viewManager.FocusOnEditor(this.LorvinoDescriptor.Lid.Value));
+                ExecuteOnUIThreadAsync(() => viewManager.FocusOnEditor(WindowId.CreateLorvinoWindowId(this.LorvinoDescriptor.Lid)));
                 return this.GetEmptyResponseAsync();
             }
 

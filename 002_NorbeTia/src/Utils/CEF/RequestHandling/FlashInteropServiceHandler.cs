@@ -1,3 +1,5 @@
+using JalleRio.Windows.Core.Models.Platform;
+using NorbeTia.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
 using JalleRio.Windows.Desktop.Utils.CEF.Models;
@@ -23,7 +25,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
     /// </summary>
     public class FlashInteropServiceHandler : BaseResourceLoaderWithUrlMapping, IFlashInteropServiceHandler
     {
-        readonly IDialogDisplayer dialogDisplayer;
+        readonly ICoreDialogDisplayer dialogDisplayer;
         readonly IViewManager viewManager;
         readonly IFileManager fileManager;
         readonly ITranslationManager translationManager;
@@ -32,7 +34,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
 
         public FlashInteropServiceHandler(
             ICefRequestResponseFactory cefRequestResponseFactory,
-            IDialogDisplayer dialogDisplayer,
+            ICoreDialogDisplayer dialogDisplayer,
             IViewManager viewManager,
             IFileManager fileManager,
             ITranslationManager translationManager,
@@ -162,7 +164,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
         private CefRequestResponse SaveFile(string filename, string filter, byte[] data)
         {
             var locFilter = translationManager.GetTranslatedFileExtensionFilter(filter);
-            var filenameToSave = viewManager.PromptUserFileSaveSelection(LorvinoDescriptor.Lid.Value, locFilter, filename);
+            var filenameToSave = viewManager.PromptUserFileSaveSelection(WindowId.CreateLorvinoWindowId(LorvinoDescriptor.Lid), locFilter, filename);
             // A null selection means the user cancelled, and nothing is written.
             if (filenameToSave == null)
             {
@@ -179,7 +181,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
         {
             // The dialog is queued on the UI thread and the request answers at once without
             // waiting for it.
-            Execute.OnUIThreadAsync(() => lorvinoShareFunctionality.ShareLorvinoInEditor(LorvinoDescriptor, ShareSection.Collaborate));
+            Execute.OnUIThreadAsync(() => lorvinoShareFunctionality.ShareLorvinoInEditor(LorvinoDescriptor, ShareSection.Collab));
             return GetEmptyResponse();
         }
 

@@ -31,7 +31,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
         /// </summary>
         protected override LegacySourceFieldValues Source
         {
-            get { return LegacySourceFieldValues.Editor; }
+            get { return LegacySourceFieldValues.FlashEditor; }
         }
 
         /// <summary>

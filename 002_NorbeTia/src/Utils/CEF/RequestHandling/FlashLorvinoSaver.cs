@@ -114,7 +114,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
                 return GetEmptyResponse();
             }
 
-            if (SaveLorvinoBeforeClosingResultMapping[result.ToLower()] == SaveLorvinoBeforeClosingResult.Saved)
+            if (SaveLorvinoBeforeClosingResultMapping[result.ToLower()] == SaveLorvinoBeforeClosingResult.Completed)
             {
                 LorvinoDescriptor.LorvinoState.XmlSaveNeeded = false;
                 LorvinoDescriptor.LorvinoState.PreviewSaveNeeded = false;
@@ -342,9 +342,9 @@ namespace NorbeTia.Utils.Cef.RequestHandling
         /// </summary>
         private static readonly Dictionary<string, SaveLorvinoBeforeClosingResult> SaveLorvinoBeforeClosingResultMapping = new Dictionary<string, SaveLorvinoBeforeClosingResult>
         {
-            {"completed", SaveLorvinoBeforeClosingResult.Saved},
-            {"cancelled", SaveLorvinoBeforeClosingResult.NotSaved},
-            {"failed", SaveLorvinoBeforeClosingResult.Unknown}
+            {"completed", SaveLorvinoBeforeClosingResult.Completed},
+            {"cancelled", SaveLorvinoBeforeClosingResult.Cancelled},
+            {"failed", SaveLorvinoBeforeClosingResult.Failed}
         };
     }
 }

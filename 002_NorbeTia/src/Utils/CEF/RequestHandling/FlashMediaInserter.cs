@@ -56,7 +56,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
         private readonly IMediaUploaderService mediaUploaderService;
         private readonly IConversionService conversionService;
         private readonly IMediaUploadUtility mediaUploadUtility;
-        private readonly IDialogDisplayer dialogDisplayer;
+        private readonly ICoreDialogDisplayer dialogDisplayer;
         private readonly IVideoThumbnailUrlProvider thumbnailProvider;
         private readonly IBinaryDownloaderService binaryDownloader;
         private readonly IMediaUploadFileProvider mediaUploadFileProvider;
@@ -73,7 +73,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
         public FlashMediaInserter(ICefRequestResponseFactory cefRequestResponseFactory, IFileManager fileManager, IConnectionHealthChecker connectionHealthChecker,
             ISerializationHelper serializationHelper, ITranslationManager translationManager, IDummyEditorTokenGenerator editorTokenGenerator,
             IMediaStore mediaStore, IMediaManager mediaManager, IMediaUploaderService mediaUploaderService, IConversionService conversionService,
-            IMediaUploadUtility mediaUploadUtility, IDialogDisplayer dialogDisplayer, IVideoThumbnailUrlProvider thumbnailProvider,
+            IMediaUploadUtility mediaUploadUtility, ICoreDialogDisplayer dialogDisplayer, IVideoThumbnailUrlProvider thumbnailProvider,
             IBinaryDownloaderService binaryDownloader, IMediaUploadFileProvider mediaUploadFileProvider)
             : base(cefRequestResponseFactory)
         {

@@ -28,66 +28,75 @@ namespace NorbeTia.Utils.Cef.RequestHandling
                     new ExactUrlResourceMapping(
                         "https://cdn-a.slides.example/bin/SkinOverPlaySeekMute.swf",
                         "flash.SkinOverPlaySeekMute.swf",
-                        ResourceType.Text),
+                        ResourceType.EmbeddedResource),
 
                     // JS resources
                     new RegexUrlResourceMapping(
                         @"\/jsi18n\/$",
-                        "flash.js.jsi18n.js"), // this is in the html, but needs the app base path as a parameter. Just serve it.
+                        "flash.js.jsi18n.js",
+                        ResourceType.EmbeddedResource), // this is in the html, but needs the app base path as a parameter. Just serve it.
                     new RegexUrlResourceMapping(
                         @"\/layout-js-flash-[^\.]+\.js$",
-                        "flash.js.layout-js-flash.js"), // note the - instead of .
+                        "flash.js.layout-js-flash.js",
+                        ResourceType.EmbeddedResource), // note the - instead of .
                     new RegexUrlResourceMapping(
                         @"\/client-ui-chart-ui-[^\.]+\.js$",
-                        "flash.js.client-ui-chart-ui.js"), // note the - instead of .
+                        "flash.js.client-ui-chart-ui.js",
+                        ResourceType.EmbeddedResource), // note the - instead of .
                     new RegexUrlResourceMapping(
                         @"\/js\/([^\/]+)\.js$",
-                        "flash.js.{0}.js"),
+                        "flash.js.{0}.js",
+                        ResourceType.EmbeddedResource),
                     new RegexUrlResourceMapping(
                         @"\/css\/([^\/]+)\.css$",
-                        "flash.css.{0}.css"),
+                        "flash.css.{0}.css",
+                        ResourceType.EmbeddedResource),
 
                     // Images
                     new RegexUrlResourceMapping(
                         @"^https:\/\/slides\.example\/images\/([^\/]+)$",
-                        @"flash.images.{0}"),
+                        @"flash.images.{0}",
+                        ResourceType.EmbeddedResource),
 
                     // modules
                     new RegexUrlResourceMapping(
                         @"\/bin\/modules\/(.*)-[^\.]+\.swf$",
-                        @"flash.modules.{0}.swf"), // note the -, not . before version numbers.
+                        @"flash.modules.{0}.swf",
+                        ResourceType.EmbeddedResource), // note the -, not . before version numbers.
 
                     // Dictionaries
                     new RegexUrlResourceMapping(
                         @"\/assets\/dictionaries\/([^\/]+)\/([^\/]+)$",
                         @"flash\resources\dictionaries\{0}\{1}",
-                        ResourceType.Binary),
+                        ResourceType.RelativeFilePath),
 
                     // Layouts
                     new RegexUrlResourceMapping(
                         @"^https?:\/\/s3\.amazonaws\.com\/prezitemplates\/layout-thumbnails\/([^\/\?]+)\??$",
                         @"flash\resources\layouts\{0}",
-                        ResourceType.Binary),
+                        ResourceType.RelativeFilePath),
 
                     // Diagrams
                     new RegexUrlResourceMapping(
                         @"^https?:\/\/s3\.amazonaws\.com\/prezitemplates\/templateadmin-drawing\/[^\/]+\/([^\/\?]+)\??$",
                         @"flash\resources\diagrams\{0}",
-                        ResourceType.Binary), // available in a folder per drawing id.
+                        ResourceType.RelativeFilePath), // available in a folder per drawing id.
                     new RegexUrlResourceMapping(
                         @"^https?:\/\/s3\.amazonaws\.com\/prezitemplates\/templateadmin-drawing\/([^\/\?]+)\??$",
                         @"flash\resources\diagrams\{0}",
-                        ResourceType.Binary),
+                        ResourceType.RelativeFilePath),
 
                     // Symbols
                     new RegexUrlResourceMapping(
                         @"^https?:\/\/s3\.amazonaws\.com\/prezitemplates\/templateadmin-symbol\/(list|categories)([^\.]*).json\??$",
-                        @"flash\resources\symbols\{0}.json"),
+                        @"flash\resources\symbols\{0}.json",
+                        ResourceType.RelativeFilePath),
 
                     // Templates
                     new RegexUrlResourceMapping(
                         @"^https?:\/\/s3\.amazonaws\.com\/prezitemplates\/templateadmin\/(list|categories)([^\.]*).json\??$",
-                        @"flash\resources\templates\{0}.json"),
+                        @"flash\resources\templates\{0}.json",
+                        ResourceType.RelativeFilePath),
 
                     // Discard some not needed request
                     new StartsWithUrlActionMapping(

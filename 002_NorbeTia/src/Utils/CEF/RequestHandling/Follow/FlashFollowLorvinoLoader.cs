@@ -1,3 +1,4 @@
+using JalleRio.Windows.Core.Models.Platform;
 using CefGlue = Xilium.CefGlue;
 using JalleRio.Windows.Core;
 using JalleRio.Windows.Common.Services.Models;
@@ -42,19 +43,19 @@ namespace NorbeTia.Utils.Cef.RequestHandling.Follow
         /// </summary>
         private CefRequestResponse SetFocus(CefGlue.CefRequest arg)
         {
-            ExecuteOnUIThreadAsync(() => { viewManager.FocusOnEditor(followHtml.Url); });
+            ExecuteOnUIThreadAsync(() => { viewManager.FocusOnEditor(WindowId.CreateFollowWindowId(followHtml)); });
             return GetEmptyResponse();
         }
 
         private CefRequestResponse EnterFullscreen(CefGlue.CefRequest arg)
         {
-            ExecuteOnUIThreadAsync(() => { viewManager.ShowLorvinoEditorWindowInFullScreen(followHtml.Url); });
+            ExecuteOnUIThreadAsync(() => { viewManager.ShowLorvinoEditorWindowInFullScreen(WindowId.CreateFollowWindowId(followHtml)); });
             return GetEmptyResponse();
         }
 
         private CefRequestResponse ExitFullscreen(CefGlue.CefRequest arg)
         {
-            ExecuteOnUIThreadAsync(() => { viewManager.RestoreLorvinoEditorWindow(followHtml.Url); });
+            ExecuteOnUIThreadAsync(() => { viewManager.RestoreLorvinoEditorWindow(WindowId.CreateFollowWindowId(followHtml)); });
             return GetEmptyResponse();
         }
 

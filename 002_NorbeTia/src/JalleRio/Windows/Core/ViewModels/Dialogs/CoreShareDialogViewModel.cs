@@ -234,7 +234,7 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 
 			LogCoreShareDialogLoad(succeeded, SelectedOnlinePrivacy, SelectedCopyright);
 
-			SelectedAccordionItem = succeeded ? section : ShareSection.InviteCollaborator;
+			SelectedAccordionItem = succeeded ? section : ShareSection.Collab;
 
 			return succeeded;
 		}
@@ -321,7 +321,7 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 
 		public void Present()
 		{
-			DialogResult = ShareDialogUserAction.Present;
+			DialogResult = ShareDialogUserAction.ShowRemotePresent;
 		}
 
 		public async Task ToggleCopyright()
