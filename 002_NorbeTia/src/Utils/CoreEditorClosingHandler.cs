@@ -30,7 +30,7 @@ namespace NorbeTia.Utils
         /// A pending save asked for by a collaboration command counts the same as a local unsaved
         /// change.
         /// </summary>
-        public override bool SaveNeeded => LorvinoDescriptor.LorvinoState.SaveNeeded || LorvinoDescriptor.LorvinoState.SaveNeededByCollabCommand;
+        public override bool SaveNeeded => LorvinoDescriptor.LorvinoState.IsSaveNeeded || LorvinoDescriptor.LorvinoState.SaveNeededByCollabCommand;
 
         public virtual void TriggerEditorClose()
         {

@@ -14,7 +14,7 @@ namespace NorbeTia.Utils
             IUserStoragePathProvider userStoragePathProvider,
             IUserAuthenticator userAuthenticator,
             IUserValidityChecker userValidityChecker)
-            : base(fileManager, userSettingsService, serializationHelper, userStoragePathProvider, userAuthenticator, userValidityChecker)
+            : base(fileManager, userSettingsService, serializationHelper, userStoragePathProvider, userAuthenticator)
         {
         }
 

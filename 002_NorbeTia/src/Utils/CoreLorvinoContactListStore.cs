@@ -22,7 +22,7 @@ namespace NorbeTia.Utils
         /// </summary>
         protected override async Task<LorvinoUserContactList> GetLorvinoUserContactList()
         {
-            var lorvinoUserContactList = await shareService.GetLorvinoUserContactListAsync();
+            var lorvinoUserContactList = await shareService.GetLorvinoUserContactListAsync(false, false);
             return lorvinoUserContactList;
         }
     }

@@ -8,7 +8,6 @@ namespace NorbeTia.Utils
     {
         [UsedImplicitly]
         public CoreRegistryStorage(IDiagnosticsLoggingHelper diagnosticsLoggingHelper)
-            : base(diagnosticsLoggingHelper)
         {
         }
 

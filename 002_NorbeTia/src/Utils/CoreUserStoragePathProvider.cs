@@ -11,8 +11,8 @@ namespace NorbeTia.Utils
     public class CoreUserStoragePathProvider : UserStoragePathProvider, ICoreUserStoragePathProvider
     {
         public CoreUserStoragePathProvider(IPreferencesDataStorage preferencesDataStorage,IStorageIdentifierProvider storageIdentifierProvider,
-            IFileManager fileManager, IRegistryStorage registryStorage, IDiagnosticsLoggingHelper diagnosticsLoggingHelper)
-            : base(preferencesDataStorage, storageIdentifierProvider, fileManager, registryStorage, diagnosticsLoggingHelper)
+            IFileManager fileManager, IRegistryStorage registryStorage, IStructuredLogging structuredLogging)
+            : base(preferencesDataStorage, storageIdentifierProvider, fileManager, registryStorage, structuredLogging)
         {
             // Fixed once at construction from the storage root; if the root later changes, this
             // path does not follow.

@@ -93,7 +93,7 @@ namespace NorbeTia.Utils
         /// <returns>Style list</returns>
         public virtual async Task<Style[]> DownloadStyleListOrReadCached(CultureInfo culture)
         {
-            var json = await styleService.DownloadStyleListJson(culture);
+            var json = await styleService.DownloadStyleListJson(culture, localCancellationCoordinator.Token);
             Style[] cachedStyles = serializationHelper.Deserialize<Style[]>(json);
             // A failed download or unreadable JSON both deserialize to null and fall back to the
             // local copy; an empty server list is not null and is used as is.
@@ -134,7 +134,7 @@ namespace NorbeTia.Utils
             {
                 // Checked before each style, so cancellation takes effect between styles rather
                 // than mid-download; the exception is swallowed by DownloadMissingStylesAsync.
-                if (localCancellationCoordinator.IsCancellationRequested) throw new System.OperationCanceledException();
+                localCancellationCoordinator.Token.ThrowIfCancellationRequested();
                 if (style == null) continue;
                 bool cached = await DownloadStyleIfNotCached(culture, style);
                 // A style is kept only when its CSS, fonts and logo are all available.
@@ -172,7 +172,7 @@ namespace NorbeTia.Utils
             var styleCssFileName = style.GetStyleCssFileName();
             if (!localResourceManager.IsStyleAssetAvailable(culture, style.GetStyleCssFileName()))
             {
-                string styleCss = await styleService.DownloadStyleCss(culture,style.Id);
+                string styleCss = await styleService.DownloadStyleCss(culture,style.Id, localCancellationCoordinator.Token);
                 if (!string.IsNullOrEmpty(styleCss))
                 {
                     var isSaved = await localResourceManager.SaveStyleCssAsync(culture, styleCssFileName, styleCss);

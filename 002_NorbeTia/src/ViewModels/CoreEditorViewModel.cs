@@ -213,7 +213,7 @@ namespace NorbeTia.ViewModels
 
         public virtual void SaveLorvinoIfNeeded()
         {
-            if (LorvinoDescriptor.LorvinoState.SaveNeeded)
+            if (LorvinoDescriptor.LorvinoState.IsSaveNeeded)
             {
                 OnNext(new JavascriptCall { Code = "document['main'].save();" });
             }

@@ -1,3 +1,4 @@
+using JalleRio.Windows.Common.Logging.Interfaces;
 using NorbeTia.Interfaces;
 using System;
 using System.Threading.Tasks;
@@ -29,8 +30,8 @@ namespace NorbeTia.ViewModels
         private readonly ICoreDialogDisplayer dialogDisplayer;
         private readonly IJoinPresentationViewModel joinPresentationViewModel;
 
-        public CoreHomeViewModel(IDefaultContentViewModel defaultContentViewModel, IUserAuthenticator userAuthenticator, IConnectionHealthChecker connectionHealthChecker, IAutoUpdaterManager autoUpdaterManager, IHomeScreenLoggingHelper homeScreenLoggingHelper, IUriNavigator uriNavigator, ITranslationManager translationManager, ILorvinoStore lorvinoStore, ILorvinoDescriptorSyncManager lorvinoDescriptorSyncManager, ILorvinoFilterProvider lorvinoFilterProvider, ISearchTextProvider searchTextProvider, ILorvinoFilterListViewModel lorvinoFiterListViewModel, ICoreDialogDisplayer dialogDisplayer, ISettingsViewModel settingsViewModel, IPreferencesDataStorage preferencesDataStorage, IJoinPresentationViewModel joinPresentationViewModel, ISyncManager syncManager)
-            : base(defaultContentViewModel, userAuthenticator, autoUpdaterManager, homeScreenLoggingHelper, uriNavigator, translationManager, lorvinoStore, lorvinoDescriptorSyncManager, lorvinoFilterProvider, searchTextProvider, lorvinoFiterListViewModel, settingsViewModel, preferencesDataStorage, syncManager)
+        public CoreHomeViewModel(IDefaultContentViewModel defaultContentViewModel, IUserAuthenticator userAuthenticator, IConnectionHealthChecker connectionHealthChecker, IAutoUpdaterManager autoUpdaterManager, IStructuredLogging structuredLogging, IUriNavigator uriNavigator, ITranslationManager translationManager, ILorvinoStore lorvinoStore, ILorvinoDescriptorSyncManager lorvinoDescriptorSyncManager, ILorvinoFilterProvider lorvinoFilterProvider, ISearchTextProvider searchTextProvider, ILorvinoFilterListViewModel lorvinoFiterListViewModel, ICoreDialogDisplayer dialogDisplayer, ISettingsViewModel settingsViewModel, IPreferencesDataStorage preferencesDataStorage, IJoinPresentationViewModel joinPresentationViewModel, ISyncManager syncManager, IProductCapabilities productCapabilities)
+            : base(defaultContentViewModel, userAuthenticator, structuredLogging, uriNavigator, lorvinoStore, lorvinoDescriptorSyncManager, lorvinoFilterProvider, searchTextProvider, lorvinoFiterListViewModel, settingsViewModel, preferencesDataStorage, syncManager, productCapabilities)
         {
             this.dialogDisplayer = dialogDisplayer;
             this.joinPresentationViewModel = joinPresentationViewModel;

@@ -7,6 +7,8 @@ using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.ViewModels.Filter;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 using JalleRio.Windows.Common.Interfaces.Platform;
+using JalleRio.Windows.Common.Logging.Interfaces;
+using JalleRio.Windows.Core.Interfaces.Localization;
 
 namespace NorbeTia.ViewModels
 {
@@ -16,8 +18,8 @@ namespace NorbeTia.ViewModels
     /// </summary>
     public class CoreLorvinoFilterListViewModel : LorvinoFilterListViewModel
     {
-        public CoreLorvinoFilterListViewModel(IFolderStore folderStore, ITranslationManager translationManager, ILocalizationManager localizationManager, ILorvinoFilterListLoggingHelper logging, IDialogDisplayer dialogDisplayer, IConnectionHealthChecker connectionHealthChecker, IUserAuthenticator userAuthenticator)
-            : base(folderStore, translationManager, localizationManager, logging, dialogDisplayer, connectionHealthChecker, userAuthenticator)
+        public CoreLorvinoFilterListViewModel(IFolderStore folderStore, IAppDependentI18n appDependentI18n, ILocalizationManager localizationManager, IStructuredLogging structuredLogging, IDialogDisplayer dialogDisplayer, IConnectionHealthChecker connectionHealthChecker, IUserAuthenticator userAuthenticator, ISchedulerHelper schedulerHelper)
+            : base(folderStore, appDependentI18n, localizationManager, structuredLogging, dialogDisplayer, connectionHealthChecker, userAuthenticator, schedulerHelper)
         {
         }
 

@@ -151,7 +151,7 @@ namespace NorbeTia.ViewModels
         {
             // Drops are refused while logged out or while a sync is running. A single .pez file is
             // enough to accept a drop.
-            if (!IsLoggedIn || syncStatusViewModel.IsSyncInProgress)
+            if (!IsLoggedIn || syncStatusViewModel.IsLorvinoSyncInProgress)
             {
                 return false;
             }

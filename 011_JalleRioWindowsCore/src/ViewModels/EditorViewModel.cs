@@ -172,6 +172,8 @@ namespace JalleRio.Windows.Core.ViewModels
             }
         }
 
+        public bool IsReloadNeeded { get; set; }
+
         public bool IsFileDialogVisible
         {
             get { return this.isFileDialogVisible; }

@@ -3,6 +3,7 @@ using System.Windows.Input;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Interfaces.Platform;
+using JalleRio.Windows.Core.Models.Platform;
 using JalleRio.Windows.Desktop.Utils.CEF;
 using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
 using Xilium.CefGlue;
@@ -13,7 +14,7 @@ namespace NorbeTia.Utils.Cef
     {
         public CoreCefWebBrowser(ICefRequestHandler requestHandler, ICefToNativeMessageProcessor cefToNativeMessageProcessor,
             IDiagnosticsLoggingHelper diagnosticsLoggingHelper, IDialogDisplayer dialogDisplayer, Lid lorvinoLid)
-            : base(requestHandler, cefToNativeMessageProcessor, diagnosticsLoggingHelper, dialogDisplayer, null, lorvinoLid)
+            : base(requestHandler, dialogDisplayer, null, WindowId.CreateLorvinoWindowId(lorvinoLid))
         {
         }
 

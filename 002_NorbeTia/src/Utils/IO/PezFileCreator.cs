@@ -1,3 +1,4 @@
+using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.Platform;
 using JalleRio.Windows.Common.Logging.Interfaces;

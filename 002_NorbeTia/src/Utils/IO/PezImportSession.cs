@@ -3,6 +3,7 @@ using System;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using JalleRio.Windows.Common.Interfaces;
+using JalleRio.Windows.Common.Interfaces.IO;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Interfaces.IO;
 using JalleRio.Windows.Core.Interfaces.Logging;
@@ -109,7 +110,7 @@ namespace NorbeTia.Utils.IO
                     var xmlConvertResult = pezStructureImporter.LoadAndConvertLorvinoXml(temporaryPath);
                     // The file name without extension becomes the title handed to the descriptor.
                     path = System.IO.Path.GetFileNameWithoutExtension(filePath);
-                    lorvinoDescriptor = pezStructureImporter.LoadAndUpdateLorvinoDescriptor(temporaryPath, xmlConvertResult, path);
+                    lorvinoDescriptor = pezStructureImporter.LoadAndUpdateLorvinoDescriptor(temporaryPath, xmlConvertResult, path, false);
                     // This may throw OperationCanceledException when the user aborts or opens the
                     // existing item instead; that is reported as cancelled, not as a failure.
                     await CheckForConflictWithExistingLorvino(temporaryPath, xmlConvertResult, lorvinoDescriptor);

@@ -90,7 +90,7 @@ namespace NorbeTia.Utils.IO
             {
                 throw new Exception();
             }
-            await lorvinoStore.AddLorvinoDescriptorAsync(lorvinoDescriptor);
+            await lorvinoStore.AddAndSaveLorvinoDescriptorAsync(lorvinoDescriptor);
             if (settings.CheckForMissingFonts)
             {
                 // Fire-and-forget: font download failures never fail the import.
@@ -141,11 +141,11 @@ namespace NorbeTia.Utils.IO
             }
             return localMissing.Any();
         }
-        public virtual void DownloadMissingFontsInBackground(string lorvinoXml)
+        public virtual async void DownloadMissingFontsInBackground(string lorvinoXml)
         {
             if (connectionHealthChecker.IsOnline)
             {
-                PdomObject pdom = pdomServiceProvider.ConvertAndParseXml(lorvinoXml);
+                PdomObject pdom = await pdomServiceProvider.ConvertAndParseXmlAsync(lorvinoXml);
                 if (pdom != null)
                 {
                     fontUpdater.DownloadMissingFontsAsync(pdom.FontFileNames).Forget();
@@ -156,7 +156,7 @@ namespace NorbeTia.Utils.IO
         {
             if (connectionHealthChecker.IsOnline)
             {
-                PdomObject pdom = pdomServiceProvider.ConvertAndParseXml(lorvinoXml);
+                PdomObject pdom = await pdomServiceProvider.ConvertAndParseXmlAsync(lorvinoXml);
                 if (pdom != null)
                 {
                     // Thumbnail download failures are swallowed one by one, so the rest are still

@@ -31,16 +31,16 @@ namespace NorbeTia.Utils.Lorvino
         private readonly IRobustFileManager robustFileManager;
         private readonly ILorvinoDescriptorFactory lorvinoDescriptorFactory;
 
-        public CoreLorvinoStore(IPreferencesDataStorage preferencesDataStorage, IFileManager fileManager,
+        public CoreLorvinoStore(IProductCapabilities productCapabilities, IFileManager fileManager,
             ISerializationHelper serializationHelper, ITranslationManager translationManager,
             IEmbeddedResourceManager embeddedResourceManager, IPdomServiceProvider pdomServiceProvider,
             IMediaManager mediaManager, IUserStoragePathProvider userStoragePathProvider,
             IThumbnailImageCache thumbnailImageCache, ICoreLorvinoXmlProcessor lorvinoXmlProcessor,
             IStructuredLogging structuredLogging, IKeyGenerator keyGenerator, IRobustFileManager robustFileManager,
             IDiagnosticsLoggingHelper diagnosticsLoggingHelper, ILorvinoDescriptorFactory lorvinoDescriptorFactory)
-            : base(preferencesDataStorage, fileManager, serializationHelper, pdomServiceProvider, mediaManager,
+            : base(productCapabilities, fileManager, serializationHelper, mediaManager,
                 userStoragePathProvider, thumbnailImageCache, structuredLogging, keyGenerator, robustFileManager,
-                diagnosticsLoggingHelper, lorvinoDescriptorFactory)
+                lorvinoDescriptorFactory)
         {
             this.fileManager = fileManager;
             this.serializationHelper = serializationHelper;
@@ -59,7 +59,7 @@ namespace NorbeTia.Utils.Lorvino
             var lorvinoDescriptor = lorvinoDescriptorFactory.CreateLocal(GenerateNewUniqueLid());
             var defaultLorvinoXml = embeddedResourceManager.ReadResourceFile(@"Assets.Editor.flash.defaultLorvino.xml");
 
-            await AddLorvinoDescriptorAsync(lorvinoDescriptor);
+            await AddAndSaveLorvinoDescriptorAsync(lorvinoDescriptor);
 
             if (!await SaveLorvinoXmlAsync(lorvinoDescriptor.Lid, defaultLorvinoXml))
             {

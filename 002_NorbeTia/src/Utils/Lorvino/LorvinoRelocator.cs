@@ -76,7 +76,7 @@ namespace NorbeTia.Utils.Lorvino
             lorvinoCard.IsMoveToSyncedEnabled = false;
             await lorvinoCard.StartFadeTransitionAsync();
 
-            syncManager.RestrictLorvinoFromSynchronization(lorvinoDescriptor.Lid);
+            await syncManager.RestrictLorvinoFromSynchronizationAsync(lorvinoDescriptor.Lid);
             lorvinoCard.IsSelected = false;
 
             var result = await lorvinoCopier.MakeACopyAsync(lorvinoDescriptor, lorvinoDescriptor.Title);
@@ -106,7 +106,6 @@ namespace NorbeTia.Utils.Lorvino
             var lorvinoCardVM = GetViewModel(lorvinoDescriptor);
             await lorvinoCardVM.StartFadeTransitionAsync();
 
-            syncManager.ReallowLorvinoForSynchronization(lorvinoDescriptor.Lid);
             lorvinoDescriptor.IsDownloadable = true;
             lorvinoDescriptor.IsDeleted = false;
             lorvinoDescriptor.ForceSynchronization = true;

@@ -6,6 +6,7 @@ using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Logging;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
+using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.Utils.Lorvino;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
@@ -47,15 +48,15 @@ namespace NorbeTia.Utils.Lorvino
         public override async Task CreateNewLorvinoAsync()
         {
             var currentFilter = lorvinoFilterProvider.CurrentFilter;
-            // Creation is forced local unless the active filter is local, shared or template; a
+            // Creation is forced local unless the active list is local or the filter shared; a
             // null filter also forces local.
-            var forceLocal = !(currentFilter?.IsLocal == true || currentFilter?.IsShared == true || currentFilter?.IsTemplate == true);
+            var forceLocal = !(currentFilter?.LorvinoListView == LorvinoListView.LocalPrezis || currentFilter?.LorvinoFilterType == LorvinoFilterType.SharedWithMe);
 
             var newLorvinoDescriptor = await CreateNewLorvinoDescriptorAsync(forceLocal, currentFilter?.Fid);
 
             if (newLorvinoDescriptor != null)
             {
-                if (currentFilter?.IsShared == true)
+                if (currentFilter?.LorvinoFilterType == LorvinoFilterType.SharedWithMe)
                 {
                     // After creating from the shared filter the view switches to synced
                     // presentations so the new card is visible.
@@ -64,7 +65,7 @@ namespace NorbeTia.Utils.Lorvino
 
                 SetEditorClosingAndSavingBehaviour(newLorvinoDescriptor);
 
-                var lorvinoCardViewModel = lorvinoListViewModel.AddLorvinoDescriptor(newLorvinoDescriptor);
+                var lorvinoCardViewModel = lorvinoListViewModel.AddOrUpdateLorvinoDescriptor(newLorvinoDescriptor);
                 lorvinoOpener.OpenLorvinoCard(lorvinoCardViewModel);
             }
         }

@@ -1,3 +1,4 @@
+using JalleRio.Windows.Common.Utils;
 using Newtonsoft.Json.Linq;
 using NorbeTia.Interfaces.Migration;
 using NorbeTia.Models;
@@ -107,7 +108,7 @@ namespace NorbeTia.Utils.Migration
                 int indexProcessing = 0;
                 foreach (var sourceLorvinoFolder in lorvinoFoldersToMigrate)
                 {
-                    if (localCancellationCoordinator.IsCancellationRequested)
+                    if (localCancellationCoordinator.Token.IsCancellationRequested)
                     {
                         return MigrationResult.Cancelled;
                     }

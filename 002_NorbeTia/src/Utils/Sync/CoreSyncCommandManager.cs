@@ -19,11 +19,10 @@ namespace NorbeTia.Utils.Sync
             ISyncCommandList syncCommandList,
             ILorvinoDescriptorFilter lorvinoDescriptorFilter,
             IStructuredLogging structuredLogging,
-            IEditorStatusMonitor editorStatusMonitor,
+            IChildWindowStatusMonitor editorStatusMonitor,
             ILorvinoStore lorvinoStore,
-            IObjectFactory<ISyncCommand, DownloadCommandCreationArgs> downloadCommandFactory,
-            IObjectFactory<ISyncCommand, UploadCommandCreationArgs> uploadCommandFactory)
-            : base(syncCommandList, lorvinoDescriptorFilter, structuredLogging, editorStatusMonitor, lorvinoStore, downloadCommandFactory, uploadCommandFactory)
+            IObjectFactory objectFactory)
+            : base(syncCommandList, lorvinoDescriptorFilter, structuredLogging, editorStatusMonitor, lorvinoStore, objectFactory)
         {
             //empty
         }

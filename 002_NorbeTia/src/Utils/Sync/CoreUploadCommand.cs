@@ -4,6 +4,7 @@ using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.Platform;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Logging.Models.LogFields;
+using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Platform;
@@ -230,7 +231,7 @@ namespace NorbeTia.Utils.Sync
             // than uploading silently.
             if (collabPolicyResult.Content == null)
             {
-                throw new SyncProcessException(FailedSyncResult);
+                throw ThrowsCancelledOrCreateSyncFailedException();
             }
 
             await meetingService.NotifyOnlineEditorsAboutTheUpload(collabPolicyResult.Content);

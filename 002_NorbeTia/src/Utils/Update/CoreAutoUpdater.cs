@@ -187,7 +187,7 @@ namespace NorbeTia.Utils.Update
 
 		public virtual async Task DownloadAppCastAsync()
 		{
-			var appCastString = await this.coreUpdateService.DownloadAppCastAsync(this.AppCastUrl);
+			var appCastString = await this.coreUpdateService.DownloadAppCastAsync(this.AppCastUrl, CancellationToken.None);
 			this.AppCast = this.appCastParser.Parse(appCastString, this.installedVersion);
 		}
 
@@ -287,7 +287,7 @@ namespace NorbeTia.Utils.Update
 		public virtual async Task DownloadUpdateFileAsync(string downloadUrl, string localFilePath, IDownloadUpdaterViewModel downloadVM = null)
 		{
 			await this.coreUpdateService
-				.DownloadAsync(downloadUrl, localFilePath)
+				.DownloadAsync(downloadUrl, localFilePath, CancellationToken.None)
 				.Do(progress =>
 					{
 						if (downloadVM == null)
@@ -345,7 +345,7 @@ namespace NorbeTia.Utils.Update
 				var updateVersion = new Version(Path.GetFileName(updateDir));
 
 				var updaterDirFiles = this.fileManager.GetFiles(updateDir, "*.*");
-				if (updaterDirFiles.Count == 1)
+				if (updaterDirFiles.Length == 1)
 				{
 					return new DownloadedUpdateInfo
 					{

@@ -95,6 +95,30 @@ namespace JalleRio.Windows.Core.Models.Lorvino
             this.saveStreamSubject.OnNext(saveState);
         }
 
+        private bool xmlSaveNeeded;
+        private bool previewSaveNeeded;
+
+        /// <summary>
+        /// The editor's own record of unsaved XML and preview. Either one makes the presentation
+        /// dirty; once neither is left it counts as saved.
+        /// </summary>
+        public bool XmlSaveNeeded
+        {
+            get { return this.xmlSaveNeeded; }
+            set { this.xmlSaveNeeded = value; this.SignalEditorSaveState(); }
+        }
+
+        public bool PreviewSaveNeeded
+        {
+            get { return this.previewSaveNeeded; }
+            set { this.previewSaveNeeded = value; this.SignalEditorSaveState(); }
+        }
+
+        private void SignalEditorSaveState()
+        {
+            this.SignalSaveStateChange(this.xmlSaveNeeded || this.previewSaveNeeded ? LorvinoSaveState.Dirty : LorvinoSaveState.Saved);
+        }
+
         public bool IsRemoteSessionOngoing
         {
             get

@@ -26,6 +26,11 @@ namespace JalleRio.Windows.Core.ViewModels.Interfaces
         LorvinoOpeningMode OpeningMode { get; set; }
 
         /// <summary>
+        /// Set when the presentation changed under the open editor and the page must be reloaded.
+        /// </summary>
+        bool IsReloadNeeded { get; set; }
+
+        /// <summary>
         /// Whether the Lorvino is opened in editor or presentation mode.
         /// </summary>
         bool IsStartedInPresentMode { get; }

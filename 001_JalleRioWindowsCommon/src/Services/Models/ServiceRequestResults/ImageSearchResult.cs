@@ -1,12 +1,18 @@
+using System.Collections.Generic;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 
 namespace JalleRio.Windows.Common.Services.Models.ServiceRequestResults {
     /// <summary>
-    /// Image search reply; the items are handed on to the editor as they came.
+    /// Image search reply: the found images keyed by id, {"items": {"id": {"thumbnail_url": ...}}};
+    /// the reply itself is handed on to the editor as it came.
     /// </summary>
     public class ImageSearchResult {
         [JsonProperty("items")]
-        public JArray Items { get; set; }
+        public Dictionary<string, ImageSearchItem> Items { get; set; }
+
+        public class ImageSearchItem {
+            [JsonProperty("thumbnail_url")]
+            public string ThumbnailUrl { get; set; }
+        }
     }
 }

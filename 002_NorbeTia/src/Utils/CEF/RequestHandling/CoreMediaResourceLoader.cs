@@ -21,12 +21,14 @@ namespace NorbeTia.Utils.Cef.RequestHandling
     {
         private readonly NorbeTia.Interfaces.ICoreMediaStore mediaStore;
         private readonly ILocalizationManager localizationManager;
+        private readonly IFileManager fileManager;
 
         private IDictionary<string, string> logoMappings;
 
         public CoreMediaResourceLoader(IMediaManager mediaManager, IFileManager fileManager, NorbeTia.Interfaces.ICoreMediaStore mediaStore, ILocalizationManager localizationManager, IGeneratedResourceLoader generatedResourceLoader, IConnectionHealthChecker connectionHealthChecker)
-            : base(mediaManager, fileManager, mediaStore, generatedResourceLoader, connectionHealthChecker)
+            : base(mediaManager, mediaStore, generatedResourceLoader, connectionHealthChecker)
         {
+            this.fileManager = fileManager;
             this.mediaStore = mediaStore;
             this.localizationManager = localizationManager;
         }
@@ -55,7 +57,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
 
         private byte[] LoadIfStyleLogo(MediaEntity mediaEntity)
         {
-            string logoFilePath;
+            string logoFilePath = null;
             // A null mapping table counts as "not a logo", so lookups before any valid descriptor
             // return null instead of throwing.
             var isKnownLogo = logoMappings != null && logoMappings.TryGetValue(mediaEntity.UnifiedUrl, out logoFilePath);

@@ -182,7 +182,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
 
             if (LorvinoDescriptor.LorvinoState.IsCoeditEnabledAndOnline)
             {
-                await previewUploaderService.Upload(LorvinoDescriptor.Oid, postDataContent);
+                await previewUploaderService.UploadAsync(LorvinoDescriptor.Oid, postDataContent, System.Threading.CancellationToken.None);
             }
             else
             {

@@ -449,7 +449,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
                 if (pendingConversions.TryGetValue(jobId, out conversionProgressToken))
                 {
                     var details = new CefRequestResponseDetails { MimeType = "application/json" };
-                    var result = await conversionService.CheckConversionAsync(conversionProgressToken);
+                    var result = await conversionService.CheckConversionAsync(conversionProgressToken, System.Threading.CancellationToken.None);
                     if (result.Content != null)
                     {
                         string stringToReturn = result.Content.ConversionFinishedToken != null

@@ -244,7 +244,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
         private void CleanUpCacheFolder(string cacheSubDirectoryName, IEnumerable<string> activePersonalLibraryResources)
         {
             var cacheSubDirectoryPath = Path.Combine(this.cacheFolderPath, cacheSubDirectoryName);
-            var cachedPersonalObjectsToDelete = fileManager.GetFiles(cacheSubDirectoryPath, "*");
+            var cachedPersonalObjectsToDelete = fileManager.GetFiles(cacheSubDirectoryPath, "*").ToList();
 
             // Names the active URLs' hashes as they are computed in LoadCachedOrDownloadContent.
             // If the two computations diverged, every cached file would be deleted.

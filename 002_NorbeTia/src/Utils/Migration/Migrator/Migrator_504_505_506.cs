@@ -107,7 +107,7 @@ namespace NorbeTia.Utils.Migration.Migrator
                 var descriptorPath = Path.Combine(sourceFolder, "prezis.json");
                 var descriptorsParent = fileManager.ReadTextFile(descriptorPath);
                 JArray descriptors = null;
-                if (!descriptorsParent.TryParseJArray(out descriptors))
+                if (!descriptorsParent.TryParseJArray(ref descriptors))
                 {
                     // Thrown only to reach the catch below, which logs it and returns null.
                     throw new Exception("descriptors file corrupted!");

@@ -100,7 +100,7 @@ namespace NorbeTia.Utils.Migration.Migrator
                 JArray json = null;
                 // Parse failures are turned into an exception so they reach the single error log
                 // below, and the caller then gets null.
-                if (!descriptorContent.TryParseJArray(out json))
+                if (!descriptorContent.TryParseJArray(ref json))
                 {
                     throw new Exception("descriptors file corrupted!");
                 }
