@@ -10,5 +10,25 @@ namespace JalleRio.Windows.FakeServices
 		{
 			return await Task.FromResult(EmbeddedResourceHelper.GetResourceStringOrDummy("JalleRio.Windows.FakeServices.Flash.PersonalLibrary.object_list.json"));
 		}
+
+		public Task<string> AddObject(byte[] objectDetails)
+		{
+			return Task.FromResult(string.Empty);
+		}
+
+		public Task<string> DeleteObject(string objectId)
+		{
+			return Task.FromResult(string.Empty);
+		}
+
+		public Task<string> GetFrameRecommendationsJson()
+		{
+			return Task.FromResult(string.Empty);
+		}
+
+		public Task<string> SearchForFrames(byte[] searchDetails)
+		{
+			return Task.FromResult(string.Empty);
+		}
 	}
 }

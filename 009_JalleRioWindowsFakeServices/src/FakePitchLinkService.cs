@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Interfaces.Pitch;
 using JalleRio.Windows.Common.Services.Models;
-using JalleRio.Windows.Common.Services.Models.Pitch;
 using System;
 
 namespace JalleRio.Windows.FakeServices

@@ -3,7 +3,6 @@ using System.Net.Http;
 using JalleRio.Windows.Common.Models;
 using System.Threading;
 using JalleRio.Windows.Common.Services.Interfaces.Pitch;
-using JalleRio.Windows.Common.Models.Requests;
 using Newtonsoft.Json;
 
 namespace JalleRio.Windows.FakeServices

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using JalleRio.Windows.Common.Extensions;
 using JalleRio.Windows.Common.Services;
 using JalleRio.Windows.Common.Services.Interfaces.Pitch;
 using JalleRio.Windows.Common.Services.Models;
