@@ -17,7 +17,7 @@ namespace JalleRio.Windows.Services.Fluent {
 	using Common.Services.Models.ServiceRequestResults;
 	using Common.Utils;
 	using Newtonsoft.Json;
-	using Services.Adapters;
+	using JalleRio.Windows.Services.Adapters;
 
 	public abstract class FluentRequestBase<T> : IFluentRequest<T> {
 
@@ -351,11 +351,11 @@ namespace JalleRio.Windows.Services.Fluent {
 
 			var cookieContainer = new CookieContainer();
 			if (this.authSessionIdCookie != null) {
-				cookieContainer.Add(RemoteUrls.BaseUri, this.authSessionIdCookie);
+				cookieContainer.Add(RemoteUrls.BaseUri, this.authSessionIdCookie.WithoutDomain());
 			}
 
 			if (this.lorvinoAuthCookie != null) {
-				cookieContainer.Add(RemoteUrls.BaseUri, this.lorvinoAuthCookie);
+				cookieContainer.Add(RemoteUrls.BaseUri, this.lorvinoAuthCookie.WithoutDomain());
 			}
 
 			// The CSRF token is sent both as a header and as the csrftoken cookie, which must

@@ -10,7 +10,7 @@ using JalleRio.Windows.Common.Interfaces.IO;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Common.Services.Models.ServiceRequestResults;
-using JalleRio.Windows.Core.Helpers;
+using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Interfaces;
 
 namespace JalleRio.Windows.Core.Utils
@@ -42,14 +42,14 @@ namespace JalleRio.Windows.Core.Utils
 			// construction still sets UserFolder.
 			userAuthenticator.AuthenticationResultCachedStream.Subscribe(authenticationResult =>
 			{
-				if (authenticationResult.AuthenticationEvent == AuthenticationEvent.Logout)
+				if (authenticationResult.AuthenticationEvent == AuthenticationEvent.UserLoggedOut)
 				{
 					// Dropping the cache forces the next read to go back to the file or the
 					// server.
 					userSettings = null;
 				}
 
-				if (authenticationResult.AuthenticationEvent == AuthenticationEvent.SuccessfulLogin)
+				if (authenticationResult.AuthenticationEvent == AuthenticationEvent.UserLoggedIn)
 				{
 					UserFolder = userStoragePathProvider.GetPrezisContentPath();
 				}

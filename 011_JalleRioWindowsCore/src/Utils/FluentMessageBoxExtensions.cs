@@ -3,7 +3,6 @@ using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models;
 using System;
 using JalleRio.Windows.Common.Interfaces;
-using JalleRio.Windows.Core.Models.Interactions;
 
 namespace JalleRio.Windows.Core.Utils
 {
@@ -67,8 +66,8 @@ namespace JalleRio.Windows.Core.Utils
 
     public static IFluentMessageBox WithCloseButton(this IFluentMessageBox fluentMessageBox, I18n i18n)
     {
-      // The button is flagged as the close button, under its own automation id.
-      return fluentMessageBox.WithButton(new MessageBoxButton(i18n.Close, isClose: true) { CustomAutomationId = CloseButtonAutomationId });
+      // The close button is the dialog's cancel button, under its own automation id.
+      return fluentMessageBox.WithButton(new MessageBoxButton(i18n.Close, isCancel: true) { CustomAutomationId = CloseButtonAutomationId });
     }
 
     /// <summary>

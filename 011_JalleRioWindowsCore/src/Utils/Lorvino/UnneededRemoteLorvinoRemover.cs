@@ -12,7 +12,6 @@ using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
-using JalleRio.Windows.Core.Models.ModelLocator;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 
@@ -142,11 +141,11 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
             switch (authenticationResult.AuthenticationEvent)
             {
                 // Reloads the logged-in user's saved list from their storage path.
-                case AuthenticationEvent.Login:
+                case AuthenticationEvent.UserLoggedIn:
                     Initialize();
                     return;
                 // Drops the previous user's list without touching its saved file.
-                case AuthenticationEvent.CheckFailed:
+                case AuthenticationEvent.UserLoggedOut:
                     CreateNewEmptyList();
                     return;
             }

@@ -12,6 +12,7 @@ using JalleRio.Windows.Common.Logging.Models.LogFields;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Common.Services.Models;
+using JalleRio.Windows.Common.Services.Models.ServiceRequestResults;
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Font;
@@ -108,7 +109,7 @@ namespace JalleRio.Windows.Core.Utils.Sync
         {
             // Only entities not yet stored are downloaded. The count logged here is the number of
             // files actually fetched, not the total number of entities.
-            var mediaEntitiesToDownload = mediaEntities.Where(x => x.MediaState == MediaState.NotStored).ToList();
+            var mediaEntitiesToDownload = mediaEntities.Where(x => x.MediaState == MediaState.NotExisting).ToList();
             syncCommand.LogCoordinator.MediaFilesCount = mediaEntitiesToDownload.Count;
             syncCommand.LogCoordinator.SetCurrentStep(SyncStep.DownloadMediaFiles);
 
@@ -129,7 +130,7 @@ namespace JalleRio.Windows.Core.Utils.Sync
             }
         }
 
-        public virtual async Task<ServiceRequestResults.ServiceRequestResult<ServiceRequestResults.XmlUploadResult>> UploadXmlAsync(string lorvinoXmlContent, Oid remoteOid, string hash, CancellationToken cancellationToken)
+        public virtual async Task<ServiceRequestResult<XmlUploadResult>> UploadXmlAsync(string lorvinoXmlContent, Oid remoteOid, string hash, CancellationToken cancellationToken)
         {
             // The XML is zlib-compressed and Base64-encoded before upload. The hash is passed
             // through unchanged, so it must already match whatever the service expects.
@@ -150,14 +151,14 @@ namespace JalleRio.Windows.Core.Utils.Sync
 
             switch (downloadMediaResult)
             {
-                case MediaDownloadResult.Cancelled:
+                case MediaDownloadResult.Failed:
                     {
                         throw args.SyncCommand.ThrowsCancelledOrCreateSyncFailedException();
                     }
-                // Files the server reports as gone (404/410) are skipped with a log entry instead
+                // Files the server reports as missing or forbidden (404/403) are skipped with a log entry instead
                 // of throwing. Because the step then returns normally, it is not retried.
-                case MediaDownloadResult.Failed404:
-                case MediaDownloadResult.Failed410:
+                case MediaDownloadResult.NotFoundInServer:
+                case MediaDownloadResult.NotAccessibleInServer:
                     {
                         args.SyncCommand.LogCoordinator.LogDownloadNonAccessibleFileSkipped(args.MediaEntity.Url, downloadMediaResult);
                         return;
