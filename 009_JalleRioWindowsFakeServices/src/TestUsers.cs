@@ -16,8 +16,6 @@ namespace JalleRio.Windows.FakeServices
     {
         public const string PitchPrefix = "pitch-";
 
-        public static TestUsers I { get; } = new TestUsers();
-
         private static readonly string[] UserNames =
         {
             "sync", "folder", "pitch-folder", "pitch-template", "pitch-template-with-org-templates",
@@ -38,6 +36,11 @@ namespace JalleRio.Windows.FakeServices
         };
 
         private static readonly (string Id, string Title)[] PitchPrezis = { ("pitch-owned", "OWNED-LORVINO"), ("pitch-boxfish", "Boxfish test lorvino") };
+
+        /// <summary>
+        /// Made after the data above, which its constructor reads.
+        /// </summary>
+        public static TestUsers I { get; } = new TestUsers();
 
         private readonly ConcurrentDictionary<string, UserAccountWithJson> accounts = new ConcurrentDictionary<string, UserAccountWithJson>();
 
