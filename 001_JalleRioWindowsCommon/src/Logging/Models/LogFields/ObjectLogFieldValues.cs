@@ -759,5 +759,8 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         FolderTitle,
         [LogFieldValue("local_lorvino_list_search_box")]
         LocalLorvinoListSearchBox,
+
+        [LogFieldValue("file")]
+        File,
     }
 }

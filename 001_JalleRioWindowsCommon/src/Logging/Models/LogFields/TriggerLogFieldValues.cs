@@ -253,5 +253,8 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         UserInteraction,
         [LogFieldValue("background_service")]
         BackgroundService,
+
+        [LogFieldValue("unknown")]
+        Unknown,
     }
 }
