@@ -118,6 +118,7 @@ namespace NorbeTia.Utils.App
             container.Singleton<ICoreLorvinoStore, CoreLorvinoStore>();
             container.RegisterImplementation<ILorvinoStore, ICoreLorvinoStore>();
 
+            container.Singleton<IObjectFactory, CoreObjectFactory>();
             container.Singleton<ICoreViewManager, CoreViewManager>();
             container.RegisterImplementation<IViewManager, ICoreViewManager>();
 
