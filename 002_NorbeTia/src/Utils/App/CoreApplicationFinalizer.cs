@@ -23,8 +23,8 @@ namespace NorbeTia.Utils.App
         /// </summary>
         private readonly ICoreAutoUpdaterManager autoUpdaterManager;
 
-        public CoreApplicationFinalizer(ICefRuntime cefRuntime, IPreferencesDataStorage preferencesDataStorage, IHsLoggerHandler hsLoggerHandler, ILorvinoStore lorvinoStore, IConnectionHealthChecker connectionHealthChecker, IMainShellViewModel mainShellViewModel, IUserAuthenticator userAuthenticator, ILoggingManager loggingManager, IGlobalCancellationCoordinator globalCancellationCoordinator, IDiagnosticsLoggingHelper diagnosticsLoggingHelper, ICoreAutoUpdaterManager autoUpdaterManager, IUserLorvinoFirstLoadingStatus userLorvinoFirstLoadingStatus, IUnneededRemoteLorvinoRemover unneededRemoteLorvinoRemover)
-            : base(cefRuntime, preferencesDataStorage, hsLoggerHandler, lorvinoStore, connectionHealthChecker, mainShellViewModel, userAuthenticator, loggingManager, globalCancellationCoordinator, diagnosticsLoggingHelper, autoUpdaterManager, userLorvinoFirstLoadingStatus, unneededRemoteLorvinoRemover)
+        public CoreApplicationFinalizer(ICefRuntime cefRuntime, IPreferencesDataStorage preferencesDataStorage, IHsLoggerHandler hsLoggerHandler, ILorvinoStore lorvinoStore, IConnectionHealthChecker connectionHealthChecker, IMainShellViewModel mainShellViewModel, IUserAuthenticator userAuthenticator, ILoggingManager loggingManager, IGlobalCancellationCoordinator globalCancellationCoordinator, IStructuredLogging structuredLogging, ICoreAutoUpdaterManager autoUpdaterManager, IUserLorvinoFirstLoadingStatus userLorvinoFirstLoadingStatus, IUnneededRemoteLorvinoRemover unneededRemoteLorvinoRemover)
+            : base(cefRuntime, preferencesDataStorage, hsLoggerHandler, lorvinoStore, connectionHealthChecker, mainShellViewModel, userAuthenticator, loggingManager, globalCancellationCoordinator, structuredLogging, autoUpdaterManager, userLorvinoFirstLoadingStatus, unneededRemoteLorvinoRemover)
         {
             this.autoUpdaterManager = autoUpdaterManager;
         }
@@ -32,7 +32,7 @@ namespace NorbeTia.Utils.App
         /// <summary>
         /// Runs after shutdown so the downloaded updater starts only once the app is closing down.
         /// </summary>
-        public override void ScheduleUpdateActionAfterShutdown()
+        public virtual void ScheduleUpdateActionAfterShutdown()
         {
             // Launches the already downloaded updater; nothing is downloaded here.
             autoUpdaterManager.StartDownloadedUpdater();

@@ -1,3 +1,4 @@
+using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.Platform;
 using JalleRio.Windows.Common.Logging.Interfaces;
@@ -71,11 +72,11 @@ namespace NorbeTia.Utils.IO
             }
             catch (UnauthorizedAccessException)
             {
-                return new PezFileCreationResult(PezFileCreationError.NoWritePermission);
+                return new PezFileCreationResult(PezFileCreationError.AccessDenied);
             }
             catch (FileNotFoundException)
             {
-                return new PezFileCreationResult(PezFileCreationError.MissingMedia);
+                return new PezFileCreationResult(PezFileCreationError.AssetNotFoundInRepo);
             }
             catch (ArgumentException e)
             {
@@ -84,7 +85,7 @@ namespace NorbeTia.Utils.IO
                 // the user will be presented an error, so no need to figure out which one's up in advance.
                 if (e.Message.Contains("Cannot add content to zipfile."))
                 {
-                    return new PezFileCreationResult(PezFileCreationError.MissingMedia);
+                    return new PezFileCreationResult(PezFileCreationError.AssetNotFoundInRepo);
                 }
                 diagnosticsLoggingHelper.LogException(e);
             }

@@ -1,7 +1,9 @@
+using NorbeTia.Interfaces;
 using System;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using JalleRio.Windows.Common.Interfaces;
+using JalleRio.Windows.Common.Interfaces.IO;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Interfaces.IO;
 using JalleRio.Windows.Core.Interfaces.Logging;
@@ -37,7 +39,7 @@ namespace NorbeTia.Utils.IO
 
         private readonly ISyncManager syncManager;
 
-        private readonly IDialogDisplayer dialogDisplayer;
+        private readonly ICoreDialogDisplayer dialogDisplayer;
 
         private readonly IImportLoggingHelper importLoggingHelper;
 
@@ -61,7 +63,7 @@ namespace NorbeTia.Utils.IO
 
         private IDisposable fakeProgress;
 
-        public PezImportSession(IUserStoragePathProvider userStoragePathProvider, ILorvinoStore lorvinoStore, IPreferencesDataStorage preferencesDataStorage, IThumbnailImageCache thumbnailImageCache, ICompressionLibrary compressionLibrary, ISyncManager syncManager, IDialogDisplayer dialogDisplayer, IImportLoggingHelper importLoggingHelper, ILorvinoOpener lorvinoOpener, IImportStatusViewModel importStatusViewModel, ILocalLorvinoCountDisplayer localLorvinoCountDisplayer, ILorvinoCountDisplayer lorvinoCountDisplayer, IPezStructureImporter pezStructureImporter, string filePath, string session, bool isDragAndDrop)
+        public PezImportSession(IUserStoragePathProvider userStoragePathProvider, ILorvinoStore lorvinoStore, IPreferencesDataStorage preferencesDataStorage, IThumbnailImageCache thumbnailImageCache, ICompressionLibrary compressionLibrary, ISyncManager syncManager, ICoreDialogDisplayer dialogDisplayer, IImportLoggingHelper importLoggingHelper, ILorvinoOpener lorvinoOpener, IImportStatusViewModel importStatusViewModel, ILocalLorvinoCountDisplayer localLorvinoCountDisplayer, ILorvinoCountDisplayer lorvinoCountDisplayer, IPezStructureImporter pezStructureImporter, string filePath, string session, bool isDragAndDrop)
         {
             this.userStoragePathProvider = userStoragePathProvider;
             this.lorvinoStore = lorvinoStore;
@@ -108,7 +110,7 @@ namespace NorbeTia.Utils.IO
                     var xmlConvertResult = pezStructureImporter.LoadAndConvertLorvinoXml(temporaryPath);
                     // The file name without extension becomes the title handed to the descriptor.
                     path = System.IO.Path.GetFileNameWithoutExtension(filePath);
-                    lorvinoDescriptor = pezStructureImporter.LoadAndUpdateLorvinoDescriptor(temporaryPath, xmlConvertResult, path);
+                    lorvinoDescriptor = pezStructureImporter.LoadAndUpdateLorvinoDescriptor(temporaryPath, xmlConvertResult, path, false);
                     // This may throw OperationCanceledException when the user aborts or opens the
                     // existing item instead; that is reported as cancelled, not as a failure.
                     await CheckForConflictWithExistingLorvino(temporaryPath, xmlConvertResult, lorvinoDescriptor);
@@ -131,12 +133,12 @@ namespace NorbeTia.Utils.IO
                 catch (MissingAssetException)
                 {
                     PauseProgress();
-                    return new PezFileImportResult(PezFileImportError.MissingMedia);
+                    return new PezFileImportResult(PezFileImportError.AssetNotFoundInRepo);
                 }
                 catch (OperationCanceledException)
                 {
                     PauseProgress();
-                    return new PezFileImportResult(PezFileImportError.OperationCancelled);
+                    return new PezFileImportResult(PezFileImportError.Cancel);
                 }
                 catch (Exception ex)
                 {
@@ -166,7 +168,7 @@ namespace NorbeTia.Utils.IO
                 PauseProgress();
                 var thumbnailImagePath = thumbnailImageCache.GetLatestCachedPreviewThumbnail(conflictedLorvinoDescriptor.Lid);
                 PezImportConflictDialogResult dialogResult = await dialogDisplayer.ShowPezImportConflictAsync(thumbnailImagePath);
-                if (dialogResult.SelectedAction == PezImportConflictAction.Abort)
+                if (dialogResult.SelectedAction == PezImportConflictAction.Cancel)
                 {
                     importLoggingHelper.LogPezImportCancelled(session, isDragAndDrop, lorvinoDescriptor);
                     throw new OperationCanceledException();
@@ -190,7 +192,7 @@ namespace NorbeTia.Utils.IO
         public virtual void StartProgress()
         {
             timeMeasure = new TimeMeasure();
-            importStatusViewModel.ImportState = FunctionalityProgressState.Loading;
+            importStatusViewModel.ImportState = FunctionalityProgressState.InProgress;
             importStatusViewModel.IsDisplayingSuccessAnimation = false;
             // Because the step size is computed with +1, each tick adds 11 points: values run 0,
             // 11, ... 88 over 9 ticks.
@@ -224,12 +226,12 @@ namespace NorbeTia.Utils.IO
                 {
                     case 0:
                         StopFakeProgress();
-                        importStatusViewModel.ImportState = FunctionalityProgressState.Loaded;
+                        importStatusViewModel.ImportState = FunctionalityProgressState.Succeeded;
                         importStatusViewModel.ProgressPercentage = 100.0;
                         break;
                     case 1:
                         importStatusViewModel.IsDisplayingSuccessAnimation = true;
-                        importStatusViewModel.ImportState = FunctionalityProgressState.Saved;
+                        importStatusViewModel.ImportState = FunctionalityProgressState.Succeeded;
                         break;
                 }
             });

@@ -2,9 +2,11 @@ using System;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using JalleRio.Windows.Common.Interfaces;
+using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Logging;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
+using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.Utils.Lorvino;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
@@ -18,9 +20,10 @@ namespace NorbeTia.Utils.Lorvino
         private readonly ILorvinoCountDisplayer lorvinoCountDisplayer;
         private readonly ISyncedLorvinoCountDisplayer syncedLorvinoCountDisplayer;
         private readonly ILocalLorvinoCountDisplayer localLorvinoCountDisplayer;
+        private readonly ILorvinoListViewModel lorvinoListViewModel;
 
         public NewLorvinoCreator(ILorvinoStore lorvinoStore,
-            IHomeScreenLoggingHelper homeScreenLoggingHelper,
+            IStructuredLogging structuredLogging,
             ILorvinoFilterProvider lorvinoFilterProvider,
             ILorvinoOpener lorvinoOpener,
             ILorvinoListViewModel lorvinoListViewModel,
@@ -29,10 +32,11 @@ namespace NorbeTia.Utils.Lorvino
             ILocalLorvinoCountDisplayer localLorvinoCountDisplayer,
             ISchedulerHelper schedulerHelper)
             : base(lorvinoStore,
-                   homeScreenLoggingHelper,
                    lorvinoListViewModel,
-                   schedulerHelper)
+                   schedulerHelper,
+                   structuredLogging)
         {
+            this.lorvinoListViewModel = lorvinoListViewModel;
             this.lorvinoFilterProvider = lorvinoFilterProvider;
             this.lorvinoOpener = lorvinoOpener;
             this.lorvinoCountDisplayer = lorvinoCountDisplayer;
@@ -40,19 +44,19 @@ namespace NorbeTia.Utils.Lorvino
             this.localLorvinoCountDisplayer = localLorvinoCountDisplayer;
         }
 
-        public override bool IsAvailable => true;
+        public bool IsAvailable => true;
         public override async Task CreateNewLorvinoAsync()
         {
             var currentFilter = lorvinoFilterProvider.CurrentFilter;
-            // Creation is forced local unless the active filter is local, shared or template; a
+            // Creation is forced local unless the active list is local or the filter shared; a
             // null filter also forces local.
-            var forceLocal = !(currentFilter?.IsLocal == true || currentFilter?.IsShared == true || currentFilter?.IsTemplate == true);
+            var forceLocal = !(currentFilter?.LorvinoListView == LorvinoListView.LocalPrezis || currentFilter?.LorvinoFilterType == LorvinoFilterType.SharedWithMe);
 
             var newLorvinoDescriptor = await CreateNewLorvinoDescriptorAsync(forceLocal, currentFilter?.Fid);
 
             if (newLorvinoDescriptor != null)
             {
-                if (currentFilter?.IsShared == true)
+                if (currentFilter?.LorvinoFilterType == LorvinoFilterType.SharedWithMe)
                 {
                     // After creating from the shared filter the view switches to synced
                     // presentations so the new card is visible.
@@ -61,7 +65,7 @@ namespace NorbeTia.Utils.Lorvino
 
                 SetEditorClosingAndSavingBehaviour(newLorvinoDescriptor);
 
-                var lorvinoCardViewModel = lorvinoListViewModel.AddLorvinoDescriptor(newLorvinoDescriptor);
+                var lorvinoCardViewModel = lorvinoListViewModel.AddOrUpdateLorvinoDescriptor(newLorvinoDescriptor);
                 lorvinoOpener.OpenLorvinoCard(lorvinoCardViewModel);
             }
         }

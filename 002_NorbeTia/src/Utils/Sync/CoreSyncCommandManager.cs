@@ -1,10 +1,8 @@
 namespace NorbeTia.Utils.Sync
 {
-    using global::NorbeTia.Commands.Recyclebin;
     using JalleRio.Windows.Common.Factory;
     using JalleRio.Windows.Common.Logging;
     using JalleRio.Windows.Common.Logging.Interfaces;
-    using JalleRio.Windows.Core.Commands.Sync;
     using JalleRio.Windows.Core.Interfaces;
     using JalleRio.Windows.Core.Interfaces.Platform;
     using JalleRio.Windows.Core.Interfaces.Lorvino;
@@ -21,11 +19,10 @@ namespace NorbeTia.Utils.Sync
             ISyncCommandList syncCommandList,
             ILorvinoDescriptorFilter lorvinoDescriptorFilter,
             IStructuredLogging structuredLogging,
-            IEditorStatusMonitor editorStatusMonitor,
+            IChildWindowStatusMonitor editorStatusMonitor,
             ILorvinoStore lorvinoStore,
-            IObjectFactory<ISyncCommand, DownloadCommandCreationArgs> downloadCommandFactory,
-            IObjectFactory<ISyncCommand, UploadCommandCreationArgs> uploadCommandFactory)
-            : base(syncCommandList, lorvinoDescriptorFilter, structuredLogging, editorStatusMonitor, lorvinoStore, downloadCommandFactory, uploadCommandFactory)
+            IObjectFactory objectFactory)
+            : base(syncCommandList, lorvinoDescriptorFilter, structuredLogging, editorStatusMonitor, lorvinoStore, objectFactory)
         {
             //empty
         }
@@ -39,7 +36,7 @@ namespace NorbeTia.Utils.Sync
             // Local-only documents are never synced.
             if (lorvinoDescriptor.IsLocal())
             {
-                return Task.FromResult(SyncAction.NoSyncIsNeeded);
+                return Task.FromResult(SyncAction.None);
             }
 
             // Any mismatch counts as a change, including a document that has never been uploaded,
@@ -54,20 +51,20 @@ namespace NorbeTia.Utils.Sync
 
             if (isContentModified && isOnlineVersionAdvanced)
             {
-                return Task.FromResult(SyncAction.FullSyncIsNeeded);
+                return Task.FromResult(SyncAction.Conflict);
             }
 
             if (isContentModified)
             {
-                return Task.FromResult(SyncAction.UploadIsNeeded);
+                return Task.FromResult(SyncAction.Upload);
             }
 
             if (isOnlineVersionAdvanced)
             {
-                return Task.FromResult(SyncAction.DownloadIsNeeded);
+                return Task.FromResult(SyncAction.Download);
             }
 
-            return Task.FromResult(SyncAction.NoSyncIsNeeded);
+            return Task.FromResult(SyncAction.None);
         }
     }
 }

@@ -187,7 +187,7 @@ namespace NorbeTia.Utils.Update
 
 		public virtual async Task DownloadAppCastAsync()
 		{
-			var appCastString = await this.coreUpdateService.DownloadAppCastAsync(this.AppCastUrl);
+			var appCastString = await this.coreUpdateService.DownloadAppCastAsync(this.AppCastUrl, CancellationToken.None);
 			this.AppCast = this.appCastParser.Parse(appCastString, this.installedVersion);
 		}
 
@@ -287,7 +287,7 @@ namespace NorbeTia.Utils.Update
 		public virtual async Task DownloadUpdateFileAsync(string downloadUrl, string localFilePath, IDownloadUpdaterViewModel downloadVM = null)
 		{
 			await this.coreUpdateService
-				.DownloadAsync(downloadUrl, localFilePath)
+				.DownloadAsync(downloadUrl, localFilePath, CancellationToken.None)
 				.Do(progress =>
 					{
 						if (downloadVM == null)
@@ -345,7 +345,7 @@ namespace NorbeTia.Utils.Update
 				var updateVersion = new Version(Path.GetFileName(updateDir));
 
 				var updaterDirFiles = this.fileManager.GetFiles(updateDir, "*.*");
-				if (updaterDirFiles.Count == 1)
+				if (updaterDirFiles.Length == 1)
 				{
 					return new DownloadedUpdateInfo
 					{
@@ -353,7 +353,7 @@ namespace NorbeTia.Utils.Update
 						UpdateVersion = updateVersion,
 						ReleaseNotesPath = Path.Combine(metadataDir, ChangeLogFileName),
 						UpdaterPath = updaterDirFiles[0],
-						UpdateType = this.fileManager.FileExists(Path.Combine(metadataDir, CriticalFileName)) ? UpdateType.Critical : UpdateType.Regular
+						UpdateType = this.fileManager.FileExists(Path.Combine(metadataDir, CriticalFileName)) ? UpdateType.Critical : UpdateType.Normal
 					};
 				}
 			}
@@ -399,17 +399,17 @@ namespace NorbeTia.Utils.Update
 
 		private void LogCheckForUpdateStarted(bool background)
 		{
-			this.structuredLogging.Create(ActionLogFieldValues.update, ObjectLogFieldValues.desktop_client, this.GetTriggerValueForUpdateProcess(background)).WithProcessId(this.downloadUpdaterViewModel.ProcessId).LogWithStatus(StatusLogFieldValues.start);
+			this.structuredLogging.Create(ActionLogFieldValues.Update, ObjectLogFieldValues.desktop_client, this.GetTriggerValueForUpdateProcess(background)).WithProcessId(this.downloadUpdaterViewModel.ProcessId).LogWithStatus(StatusLogFieldValues.Started);
 		}
 
 		private void LogCheckForUpdateFinishedSuccesfully(bool background)
 		{
-			this.structuredLogging.Create(ActionLogFieldValues.update, ObjectLogFieldValues.desktop_client, this.GetTriggerValueForUpdateProcess(background)).WithProcessId(this.downloadUpdaterViewModel.ProcessId).WithNextVersion(this.AppCast?.UpdateVersion).LogWithStatus(StatusLogFieldValues.finish);
+			this.structuredLogging.Create(ActionLogFieldValues.Update, ObjectLogFieldValues.desktop_client, this.GetTriggerValueForUpdateProcess(background)).WithProcessId(this.downloadUpdaterViewModel.ProcessId).WithNextVersion(this.AppCast?.UpdateVersion).LogWithStatus(StatusLogFieldValues.Finished);
 		}
 
 		private void LogCheckForUpdateFailed(bool background, Exception ex)
 		{
-			this.structuredLogging.Create(ActionLogFieldValues.update, ObjectLogFieldValues.desktop_client, this.GetTriggerValueForUpdateProcess(background)).WithProcessId(this.downloadUpdaterViewModel.ProcessId).AddExceptionInformation(ex).WithNextVersion(this.AppCast?.UpdateVersion).LogWithStatus(StatusLogFieldValues.error);
+			this.structuredLogging.Create(ActionLogFieldValues.Update, ObjectLogFieldValues.desktop_client, this.GetTriggerValueForUpdateProcess(background)).WithProcessId(this.downloadUpdaterViewModel.ProcessId).AddExceptionInformation(ex).WithNextVersion(this.AppCast?.UpdateVersion).LogWithStatus(StatusLogFieldValues.Failed);
 		}
 	}
 }

@@ -21,7 +21,6 @@ using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Models.Lorvino;
 using Xilium.CefGlue;
 using SaveLorvinoBeforeClosingResult = JalleRio.Windows.Core.Models.Lorvino.SaveLorvinoBeforeClosingResult;
-using JalleRio.Windows.Core.Interfaces.PresentationDetails;
 
 namespace NorbeTia.Utils.Cef.RequestHandling
 {
@@ -29,7 +28,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
     {
         private readonly ILorvinoDescriptorFilter lorvinoDescriptorFilter;
         private readonly ICoreLorvinoXmlProcessor lorvinoXmlProcessor;
-        private readonly Interfaces.Lorvino.ICoreLorvinoStore lorvinoStore;
+        private readonly NorbeTia.Interfaces.Lorvino.ICoreLorvinoStore lorvinoStore;
         private readonly IThumbnailImageCache thumbnailImageCache;
         private readonly ISyncManager syncManager;
         private readonly IConnectionHealthChecker connectionHealthChecker;
@@ -41,7 +40,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
         public FlashLorvinoSaver(ICefRequestResponseFactory cefRequestResponseFactory,
                                ILorvinoDescriptorFilter lorvinoDescriptorFilter,
                                ICoreLorvinoXmlProcessor lorvinoXmlProcessor,
-                               Interfaces.Lorvino.ICoreLorvinoStore lorvinoStore,
+                               NorbeTia.Interfaces.Lorvino.ICoreLorvinoStore lorvinoStore,
                                IThumbnailImageCache thumbnailImageCache,
                                ISyncManager syncManager,
                                IConnectionHealthChecker connectionHealthChecker,
@@ -115,7 +114,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
                 return GetEmptyResponse();
             }
 
-            if (SaveLorvinoBeforeClosingResultMapping[result.ToLower()] == SaveLorvinoBeforeClosingResult.Saved)
+            if (SaveLorvinoBeforeClosingResultMapping[result.ToLower()] == SaveLorvinoBeforeClosingResult.Completed)
             {
                 LorvinoDescriptor.LorvinoState.XmlSaveNeeded = false;
                 LorvinoDescriptor.LorvinoState.PreviewSaveNeeded = false;
@@ -183,7 +182,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
 
             if (LorvinoDescriptor.LorvinoState.IsCoeditEnabledAndOnline)
             {
-                await previewUploaderService.Upload(LorvinoDescriptor.Oid, postDataContent);
+                await previewUploaderService.UploadAsync(LorvinoDescriptor.Oid, postDataContent, System.Threading.CancellationToken.None);
             }
             else
             {
@@ -343,9 +342,9 @@ namespace NorbeTia.Utils.Cef.RequestHandling
         /// </summary>
         private static readonly Dictionary<string, SaveLorvinoBeforeClosingResult> SaveLorvinoBeforeClosingResultMapping = new Dictionary<string, SaveLorvinoBeforeClosingResult>
         {
-            {"completed", SaveLorvinoBeforeClosingResult.Saved},
-            {"cancelled", SaveLorvinoBeforeClosingResult.NotSaved},
-            {"failed", SaveLorvinoBeforeClosingResult.Unknown}
+            {"completed", SaveLorvinoBeforeClosingResult.Completed},
+            {"cancelled", SaveLorvinoBeforeClosingResult.Cancelled},
+            {"failed", SaveLorvinoBeforeClosingResult.Failed}
         };
     }
 }
