@@ -35,11 +35,11 @@ namespace NorbeTia.Utils.App
 
         protected override void Configure()
         {
-            // Base services are registered first, then core-specific ones, which may depend on
-            // them.
-            base.Configure();
+            // Core-specific services are registered first: the container hands out a service's
+            // first registration, so they stand over the base scan, which adds the rest.
             var bootstrapperConfigurator = new CoreBootstrapperConfigurator(Container);
             bootstrapperConfigurator.ConfigureCoreSpecificServices();
+            base.Configure();
         }
 
         protected override void OnStartup(object sender, StartupEventArgs e)

@@ -50,6 +50,8 @@ using NorbeTia.Utils.IO;
 using NorbeTia.Utils.Update;
 using NorbeTia.Utils.Cef;
 using JalleRio.Windows.Core;
+using JalleRio.Windows.Core.Utils.Logging;
+using JalleRio.Windows.Common.Logging.Interfaces;
 
 namespace NorbeTia.Utils.App
 {
@@ -143,7 +145,7 @@ namespace NorbeTia.Utils.App
             container.RegisterImplementation<IMediaStore, ICoreMediaStore>();
             container.PerRequest<IEditorClosingHandler, CoreEditorClosingHandler>();
             container.PerRequest<ICrashReporting, CoreCrashReporting>();
-            container.Singleton<IResourceLocator, InstalledResourceLocator>();
+            container.Singleton<IInstalledResourceLocator, InstalledResourceLocator>();
             container.Singleton<ICachedResourceLocator, CachedResourceLocator>();
             container.Singleton<ILocalResourceManager, LocalResourceManager>();
             container.PerRequest<IPermissionHandler, PermissionHandler>();
@@ -165,6 +167,7 @@ namespace NorbeTia.Utils.App
             container.Singleton<ICoreCoeditConflictChecker, CoreCoeditConflictChecker>();
             container.Singleton<IConnectionHealthCheckerUrlProvider, ConnectionHealthCheckerUrlProvider>();
             container.Singleton<ILegacyLogProcessor, LegacyLogProcessor>();
+            container.Singleton<IDiagnosticsLoggingHelper, DiagnosticsLoggingHelper>();
         }
 
 

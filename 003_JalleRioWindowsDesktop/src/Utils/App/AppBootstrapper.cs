@@ -119,6 +119,8 @@ namespace JalleRio.Windows.Desktop.Utils.App
             // Lets XAML action messages pass "$prezidescriptor" as an argument, resolved from the
             // clicked element's data context or its logical ancestors.
             MessageBinder.SpecialValues.Add("$prezidescriptor", GetLorvinoDescriptorFromActionExecutionContext);
+            // The attribute scan over the program's assembly and its own references.
+            new BootstrapperConfigurator(GetType().Assembly, Container).Configure();
         }
 
         protected override object GetInstance(Type service, string key)

@@ -187,10 +187,18 @@ namespace JalleRio.Windows.Desktop.Utils.App
             var requiredExports = new[] { typeof(ProductConstants), typeof(ProductUrls), typeof(FluentHttpClient), typeof(StructuredLogging), typeof(PdomServiceProvider) };
 
             var registeredServices = new Dictionary<Type, Type>();
+            Assembly fakeServicesAssembly = null;
 
             // these are the Assemblies what the container knows about
             foreach (var asm in GetAssemblies())
             {
+                // Fakes register only through RegisterFakeServices, never over the real services.
+                if (asm.GetAssemblyName() == Assemblies.FakeServiceAssemblyName)
+                {
+                    fakeServicesAssembly = asm;
+                    continue;
+                }
+
                 // these are the types defined by the given assemblies
                 foreach (var type in asm.GetTypes())
                 {
@@ -203,6 +211,7 @@ namespace JalleRio.Windows.Desktop.Utils.App
                 }
             }
 
+            RegisterFakeServices(fakeServicesAssembly, registeredServices);
             registeredServices.Clear();
 
             var lorvinoWindowManager = typeof(ILorvinoWindowManager);

@@ -1,3 +1,4 @@
+using System.ComponentModel.Composition;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Core.Models.Lorvino;
 
@@ -6,6 +7,7 @@ namespace JalleRio.Windows.Core.Interfaces.Logging
     /// <summary>
     /// Adds the fields of a presentation to a log entry.
     /// </summary>
+    [InheritedExport]
     public interface ILorvinoLogInfoHelper
     {
         void AddLorvinoInfoToLogEntry(ILogEntry logEntry, LorvinoDescriptor lorvinoDescriptor);
