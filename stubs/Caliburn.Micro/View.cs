@@ -29,6 +29,10 @@ namespace Caliburn.Micro
         public static readonly DependencyProperty ModelProperty = DependencyProperty.RegisterAttached(
             "Model", typeof(object), typeof(View), new PropertyMetadata(null, OnModelChanged));
 
+        public static object GetModel(DependencyObject target) => target.GetValue(ModelProperty);
+
+        public static void SetModel(DependencyObject target, object value) => target.SetValue(ModelProperty, value);
+
         private static void OnModelChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
         {
             if (!(target is ContentControl host) || e.NewValue == e.OldValue)

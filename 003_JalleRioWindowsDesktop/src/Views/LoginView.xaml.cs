@@ -21,5 +21,16 @@ namespace JalleRio.Windows.Desktop.Views
         {
             (sender as TextBox).SelectAll();
         }
+
+        /// <summary>
+        /// A password box has no bindable text, so its password is handed to the model here.
+        /// </summary>
+        private void Password_PasswordChanged(object sender, System.Windows.RoutedEventArgs e)
+        {
+            if (DataContext is JalleRio.Windows.Core.ViewModels.LoginViewModel loginViewModel)
+            {
+                loginViewModel.Password = ((PasswordBox)sender).Password;
+            }
+        }
     }
 }

@@ -6,32 +6,44 @@ using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using JalleRio.Windows.Common.Interfaces;
+using JalleRio.Windows.Common.Interfaces.IO;
 using JalleRio.Windows.Common.Interfaces.Platform;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Common.Services.Models;
 using JalleRio.Windows.Core.Interfaces;
+using JalleRio.Windows.Core.Interfaces.IO;
 using JalleRio.Windows.Core.Interfaces.Logging;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Utils;
 using JalleRio.Windows.Core.Utils.Preferences;
+using JalleRio.Windows.Core.ViewModels.Interfaces;
+using JalleRio.Windows.Desktop.Interfaces;
 using JalleRio.Windows.Services.Fluent;
 using Moq;
+using NorbeTia.Interfaces;
+using NorbeTia.Interfaces.Migration;
+using NorbeTia.Utils;
+using NorbeTia.Utils.App;
+using NorbeTia.ViewModels;
 using Xunit;
 
 namespace JalleRio.Windows.Tests.Start
 {
     /// <summary>
-    /// The start's user step: the application initializer over the stored preferences of an
-    /// earlier run, the authenticator checking the stored session and its licence.
+    /// The start as the splash runs it: the program's initializer over the stored preferences of
+    /// an earlier run, its authenticator checking the stored session and its licence, then the
+    /// main shell choosing the first screen.
     /// </summary>
     public class StartTests
     {
         private readonly Dictionary<string, string> stored = new Dictionary<string, string>();
         private readonly Mock<IUserService> userService = new Mock<IUserService>();
         private readonly Mock<ILorvinoStore> lorvinoStore = new Mock<ILorvinoStore>();
+        private readonly IHomeViewModel home = Mock.Of<IHomeViewModel>();
+        private readonly IStartViewModel login = Mock.Of<IStartViewModel>();
 
         [Fact]
         public async Task StoredValidSessionStartsOnTheHomeScreen()
@@ -39,8 +51,9 @@ namespace JalleRio.Windows.Tests.Start
             StoreEarlierSession(licenceExpired: false);
             ServerAnswers(licenceExpired: false);
 
-            var (initializer, authenticator) = await StartAsync();
+            var (shell, authenticator) = await StartAsync();
 
+            Assert.Same(home, shell.ActiveItem);
             var result = authenticator.CurrentAuthenticationStatus;
             Assert.Equal(AuthenticationEvent.UserLoggedIn, result.AuthenticationEvent);
             Assert.True(result.IsLoggedInUsingStoredSessionData);
@@ -50,8 +63,9 @@ namespace JalleRio.Windows.Tests.Start
         [Fact]
         public async Task NoStoredSessionStartsOnTheLoginScreen()
         {
-            var (initializer, authenticator) = await StartAsync();
+            var (shell, authenticator) = await StartAsync();
 
+            Assert.Same(login, shell.ActiveItem);
             Assert.Equal(AuthenticationEvent.UserLoggedOut, authenticator.CurrentAuthenticationStatus.AuthenticationEvent);
             userService.Verify(s => s.RefreshAuthTokenAsync(It.IsAny<SessionData>()), Times.Never);
         }
@@ -64,8 +78,9 @@ namespace JalleRio.Windows.Tests.Start
             StoreEarlierSession(storedLicenceExpired);
             ServerAnswers(serverLicenceExpired);
 
-            var (initializer, authenticator) = await StartAsync();
+            var (shell, authenticator) = await StartAsync();
 
+            Assert.Same(login, shell.ActiveItem);
             Assert.False(authenticator.IsUserAllowedToRunDesktop);
             Assert.Equal(AuthenticationEvent.UserLoggedOut, authenticator.CurrentAuthenticationStatus.AuthenticationEvent);
             lorvinoStore.Verify(s => s.Initialize(), Times.Never);
@@ -105,7 +120,7 @@ namespace JalleRio.Windows.Tests.Start
 
         private static UserAccountWithJson Account(bool licenceExpired)
         {
-            var licence = new LicenseInformation { IsEnabled = true, IsExpired = licenceExpired, ValidUntil = "2031-01-01" };
+            var licence = new LicenseInformation { IsEnabled = true, IsExpired = licenceExpired, ValidUntil = "2031-01-01", Features = new Features { IsCoreCreate = true } };
             return new UserAccountWithJson { UserId = new UserId("42"), Email = "user@example.com", Core = licence, EffectiveLicenseInformation = licence };
         }
 
@@ -116,55 +131,36 @@ namespace JalleRio.Windows.Tests.Start
                 .ReturnsAsync(() => Account(licenceExpired));
         }
 
-        /// <summary>This run's start-up, through the initializer that the splash waits for.</summary>
-        private async Task<(ApplicationInitializer, UserAuthenticator)> StartAsync()
+        /// <summary>This run's start-up, through the initializer that the splash waits for, then the shell.</summary>
+        private async Task<(CoreMainShellViewModel, UserAuthenticator)> StartAsync()
         {
             var preferences = new PreferencesDataStorage(Storage(), Mock.Of<IRegistryStorage>());
             var connection = Mock.Of<IConnectionHealthChecker>(c => c.StatusChanged == Observable.Never<bool>() && c.IsOnline);
-            var scheduler = Mock.Of<ISchedulerHelper>(s => s.TimerScheduler == Scheduler.Default && s.StartTimeMeasure() == Mock.Of<ITimeMeasure>());
-            var authenticator = new Authenticator(userService.Object, preferences, Mock.Of<ILoginLoggingHelper>(), Mock.Of<ICsrfTokenProvider>(),
-                lorvinoStore.Object, Mock.Of<IEnvironmentInfoProvider>(), new GlobalCancellationCoordinator(), Mock.Of<ITranslationManager>(),
+            var scheduler = Mock.Of<ISchedulerHelper>(s => s.TimerScheduler == Scheduler.Default && s.UIScheduler == ImmediateScheduler.Instance
+                                                           && s.StartTimeMeasure() == Mock.Of<ITimeMeasure>());
+            var cancellation = new GlobalCancellationCoordinator();
+            var authenticator = new CoreUserAuthenticator(userService.Object, preferences, Mock.Of<ILoginLoggingHelper>(), Mock.Of<ICsrfTokenProvider>(),
+                lorvinoStore.Object, Mock.Of<IEnvironmentInfoProvider>(), cancellation, Mock.Of<ITranslationManager>(),
                 Mock.Of<IFolderStore>(), Mock.Of<IServiceTokenStore>(), connection, scheduler);
             var loggingManager = new Mock<ILoggingManager>();
             loggingManager.As<IObserver<CultureInfo>>();
             var localization = Mock.Of<ILocalizationManager>(l => l.CurrentUICulture == CultureInfo.InvariantCulture && l.CultureChanged == Observable.Never<CultureInfo>());
-            var initializer = new Initializer(connection, preferences, Mock.Of<IHsLoggerHandler>(), Mock.Of<IEnvironmentInfoProvider>(),
+            var logging = new Mock<IStructuredLogging> { DefaultValue = DefaultValue.Mock }.Object;
+            var migration = Mock.Of<ILorvinoMigrationManager>();
+            var initializer = new CoreApplicationInitializer(connection, preferences, Mock.Of<IHsLoggerHandler>(), Mock.Of<IEnvironmentInfoProvider>(),
                 Mock.Of<ICefRuntime>(), Mock.Of<IEmbeddedResourceManager>(), loggingManager.Object, Mock.Of<ILogger>(), Mock.Of<IDeviceIdProvider>(),
-                authenticator, Mock.Of<IUserStoragePathProvider>(), localization, Mock.Of<IApplicationDataUpdater>(),
-                Mock.Of<IConnectionHealthCheckerManager>(), scheduler, new Mock<IStructuredLogging> { DefaultValue = DefaultValue.Mock }.Object);
+                authenticator, Mock.Of<IUserStoragePathProvider>(), localization, Mock.Of<IApplicationDataUpdater>(), migration,
+                Mock.Of<IConnectionHealthCheckerManager>(), scheduler, logging);
 
             await initializer.InitializeApplication(CancellationToken.None);
-            return (initializer, authenticator);
-        }
 
-        /// <summary>The initializer with the log category its product subclass (002) names.</summary>
-        private sealed class Initializer : ApplicationInitializer
-        {
-            public Initializer(IConnectionHealthChecker connectionHealthChecker, IPreferencesDataStorage preferencesDataStorage, IHsLoggerHandler hsLoggerHandler,
-                IEnvironmentInfoProvider environmentInfoProvider, ICefRuntime cefRuntime, IEmbeddedResourceManager embeddedResourceManager,
-                ILoggingManager loggingManager, ILogger logger, IDeviceIdProvider deviceIdProvider, IUserAuthenticator userAuthenticator,
-                IUserStoragePathProvider userStoragePathProvider, ILocalizationManager localizationManager, IApplicationDataUpdater applicationDataUpdater,
-                IConnectionHealthCheckerManager connectionHealthCheckerManager, ISchedulerHelper schedulerHelper, IStructuredLogging structuredLogging)
-                : base(connectionHealthChecker, preferencesDataStorage, hsLoggerHandler, environmentInfoProvider, cefRuntime, embeddedResourceManager,
-                    loggingManager, logger, deviceIdProvider, userAuthenticator, userStoragePathProvider, localizationManager, applicationDataUpdater,
-                    connectionHealthCheckerManager, schedulerHelper, structuredLogging)
-            {
-            }
-
-            public override string LogCategory => "desktop_client_structured";
-        }
-
-        /// <summary>The authenticator with the constructor its product subclass (002) calls.</summary>
-        private sealed class Authenticator : UserAuthenticator
-        {
-            public Authenticator(IUserService userService, IPreferencesDataStorage preferencesDataStorage, ILoginLoggingHelper loginLoggingHelper,
-                ICsrfTokenProvider csrfTokenProvider, ILorvinoStore lorvinoStore, IEnvironmentInfoProvider environmentInfoProvider,
-                IGlobalCancellationCoordinator globalCancellationCoordinator, ITranslationManager translationManager, IFolderStore folderStore,
-                IServiceTokenStore serviceTokenStore, IConnectionHealthChecker connectionHealthChecker, ISchedulerHelper schedulerHelper)
-                : base(userService, preferencesDataStorage, loginLoggingHelper, csrfTokenProvider, lorvinoStore, environmentInfoProvider,
-                    globalCancellationCoordinator, translationManager, folderStore, serviceTokenStore, connectionHealthChecker, schedulerHelper)
-            {
-            }
+            var dialogs = new Mock<ICoreDialogDisplayer> { DefaultValue = DefaultValue.Mock };
+            var shell = new CoreMainShellViewModel(Mock.Of<ISplashScreenViewModel>(), login, Mock.Of<IFileManager>(), initializer, authenticator,
+                Mock.Of<IViewManager>(), connection, cancellation, Mock.Of<IUriNavigator>(), home, Mock.Of<IAutoUpdateManager>(), migration,
+                cancellation, dialogs.Object, Mock.Of<IStyleUpdater>(), Mock.Of<IPezFileImporter>(), Mock.Of<ISyncStatusViewModel>(),
+                Mock.Of<IDialogStackViewModel>(), Mock.Of<IEditorLoadingTimeMonitoring>(), preferences, logging, scheduler,
+                new Mock<IObjectFactory> { DefaultValue = DefaultValue.Mock }.Object);
+            return (shell, authenticator);
         }
     }
 }

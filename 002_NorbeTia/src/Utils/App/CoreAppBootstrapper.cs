@@ -49,9 +49,9 @@ namespace NorbeTia.Utils.App
 
             // Example: NorbeTia.ViewModels.CoreShareDialogViewModel maps to
             // JalleRio.Windows.Desktop.Views.ShareDialogView.
-            const string coreViewSearchPattern = @"Lorvino\.Desktop\.ViewModels\.Core(?<basename>[A-Za-z_]\w*)(?<suffix>ViewModel$)";
+            const string coreViewSearchPattern = @"NorbeTia\.ViewModels\.Core(?<basename>[A-Za-z_]\w*)(?<suffix>ViewModel$)";
             const string coreViewReplacePattern = @"JalleRio.Windows.Desktop.Views.${basename}View";
-            const string coreViewSkipPattern = @"Lorvino\.Desktop\.ViewModels\.Core([A-Za-z_]\w*\.)*[A-Za-z_]\w*ViewModel$";
+            const string coreViewSkipPattern = @"NorbeTia\.ViewModels\.Core([A-Za-z_]\w*\.)*[A-Za-z_]\w*ViewModel$";
             // Caliburn.Micro currently uses .Net Regex, which we don't close this pattern properly with \A \z (Match start/end of a string),
             // meaning that it will recognize substring patterns as valid, resulting in some possible wrong view finds, need to put a workaround
             ViewLocator.NameTransformer.AddRule(coreViewSearchPattern, coreViewReplacePattern, coreViewSkipPattern);

@@ -289,7 +289,8 @@ namespace JalleRio.Windows.Core.Utils.Preferences
                     ValidUntil = preferencesStorage.GetSecureValue(PreferencesStorageKeys.ValidUntil),
                     IsInTrial = preferencesStorage.GetSecureValue(PreferencesStorageKeys.IsTrial, false),
                     IsExpired = preferencesStorage.GetSecureValue(PreferencesStorageKeys.IsExpired, false),
-                    Features = new Features()
+                    // The stored enabled flag is the one that replaced the Core-create feature key.
+                    Features = new Features { IsCoreCreate = shouldLicenseBeAvailable }
                 };
             }
 
