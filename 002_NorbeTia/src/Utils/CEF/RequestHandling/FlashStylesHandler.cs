@@ -3,6 +3,7 @@ using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Services;
 using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Platform;
+using JalleRio.Windows.Desktop.Utils.CEF;
 using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
 using JalleRio.Windows.Desktop.Utils.CEF.Models;
 using JalleRio.Windows.Desktop.Utils.CEF.RequestHandling;
@@ -63,7 +64,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
         /// </summary>
         private CefRequestResponse ToJsonResponse<T>(T result) where T : class
         {
-            return result == null ? GetEmptyJsonResponse() : serializationHelper.Serialize(result).ToResponse();
+            return result == null ? GetEmptyJsonResponse() : result.ToJsonResponse(serializationHelper);
         }
     }
 }
