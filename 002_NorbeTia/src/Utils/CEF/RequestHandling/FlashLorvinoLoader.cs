@@ -1,5 +1,4 @@
 using System;
-using JalleRio.Windows.Common.Services;
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
@@ -13,7 +12,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
     /// <summary>
     /// Loads the editor for the open presentation: the editor page, which hands the editor object
     /// ("main", the one the view model's script calls address) the presentation id, the opening
-    /// mode and its service tokens, and the presentation's stored version.
+    /// mode and its service tokens.
     /// </summary>
     public class FlashLorvinoLoader : BaseResourceLoaderWithUrlMapping, IFlashLorvinoLoader
     {
@@ -35,8 +34,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
         {
             return new UrlMappingBase[]
             {
-                new RegexUrlActionMapping(@"^https:\/\/[^\/]+\/([^\/]+)\/edit\/$", LoadEditorPage),
-                new RegexUrlActionMapping(AppGeneratedRequestUrls.PresentationServiceVersionUrlRegex, LoadVersion)
+                new RegexUrlActionMapping(@"^https:\/\/[^\/]+\/([^\/]+)\/edit\/$", LoadEditorPage)
             };
         }
 
@@ -53,14 +51,6 @@ namespace NorbeTia.Utils.Cef.RequestHandling
             var lid = groups[0];
             var flashVars = $"lid={Uri.EscapeDataString(lid)}&mode={openingMode.Description()}&tokens={Uri.EscapeDataString(tokenGenerator.GenerateAllTokensJson(lid))}";
             return string.Format(EditorPageFormat, flashVars).ToResponse(new CefRequestResponseDetails { MimeType = "text/html" });
-        }
-
-        /// <summary>
-        /// Answers in the shape the save answers in; with no presentation open the version is 0.
-        /// </summary>
-        private CefRequestResponse LoadVersion(CefRequest request, string[] groups)
-        {
-            return $"{{\"status_code\": 200, \"version\": {LorvinoDescriptor?.OnlineVersion ?? 0}}}".ToResponse();
         }
     }
 }
