@@ -78,7 +78,7 @@ namespace NorbeTia.Utils
 
             var viewModel = new CoreLicenseExpirationDialogViewModel(this, _i18n, _uriNavigator, userAccount.Email,
                 isMigrationNeeded);
-                await viewModel.ShowDialogAsync();
+            await viewModel.ShowDialogAsync();
         }
 
         public async Task<DialogResult> ShowMigrationFailedInsufficientDiskSpaceAsync()
