@@ -75,7 +75,7 @@ namespace JalleRio.Windows.Logging
                 if (userId != null)
                 {
                     // Compares the current user's id with the given owner id; equal means Owned,
-                    // otherwise Foreign.
+                    // otherwise Shared.
                     var isCreatedByUser = userId == ownerId ? LogFields.LorvinoOwnerShipLogFieldValues.Owned : LogFields.LorvinoOwnerShipLogFieldValues.Shared;
                     AddField("lorvino_ownership", isCreatedByUser);
                 }

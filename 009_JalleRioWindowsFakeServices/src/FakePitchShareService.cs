@@ -80,7 +80,7 @@ namespace JalleRio.Windows.FakeServices
 		}
 
 		/// <summary>
-		/// This address always gets NoPermission; any other email is added with a fixed name.
+		/// This address always gets Failed; any other email is added with a fixed name.
 		/// </summary>
 		public Task<AddPitchLorvinoCollaboratorResult> AddCollaboratorAsync(Oid oid, string email, CancellationToken cancellationToken)
 		{
@@ -114,7 +114,7 @@ namespace JalleRio.Windows.FakeServices
 				return Task.FromResult(new AddPitchLorvinoCollaboratorResult { Result = AddPitchLorvinoCollaboratorResultType.Failed });
 			}
 			// Commenters and viewers otherwise reuse the collaborator result, including its
-			// NoPermission case.
+			// Failed case.
 			return AddCollaboratorAsync(oid, email, cancellationToken);
 		}
 
@@ -128,7 +128,7 @@ namespace JalleRio.Windows.FakeServices
 			// Only "OWNED-LORVINO" counts here, unlike GetCollaboratorsAsync, which also accepts
 			// the Boxfish title.
 			var isOwner = TestUsers.I.GetCurrentUserPrezis().Single(x => x.Id == oid).Title == "OWNED-LORVINO";
-			// Edit implies comment; for example CommentOrganization gives CanComment true and
+			// Edit implies comment; for example Commenter gives CanComment true and
 			// CanEdit false.
 			if (isOwner)
 			{

@@ -55,7 +55,7 @@ namespace JalleRio.Windows.FakeServices
                 });
             }
 
-            // Any other token, including null, fails with the Unknown reason.
+            // Any other token, including null, fails with the Other reason.
             return Task.FromResult(new GoogleAuthResponse
             {
                 IsSucceeded = false,

@@ -41,7 +41,7 @@ namespace JalleRio.Windows.Services
         }
 
         /// <summary>
-        /// Records a font deployment that ended in error; the status is always Error, so the error
+        /// Records a font deployment that ended in error; the status is always Failed, so the error
         /// value and custom message are passed on to the entry.
         /// </summary>
         public void LogDeployFontsFailed(ErrorLogFieldValues errorValue, string fontName, string customErrorMessage = null)

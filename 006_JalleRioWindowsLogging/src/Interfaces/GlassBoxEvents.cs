@@ -126,7 +126,7 @@ RenamePresentation,
 ClickReplayTemplatePreview,
 }
 /// <summary>
-/// The only core type; every event is logged as analytics.
+/// Every event is logged as analytics.
 /// </summary>
 public enum CoreType {
 Analytics,

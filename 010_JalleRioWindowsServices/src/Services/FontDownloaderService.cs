@@ -22,8 +22,8 @@ namespace JalleRio.Windows.Services.Services
             string fontName,
             CancellationToken cancellationToken)
         {
-            // Starts as Error so an empty argument, an empty mirror list or a swallowed exception
-            // all return Error.
+            // Starts as Failed so an empty argument, an empty mirror list or a swallowed exception
+            // all return Failed.
             var downloadResult = MediaDownloadResult.Failed;
             if (string.IsNullOrEmpty(fontName) || string.IsNullOrEmpty(fontsFolderPath))
             {

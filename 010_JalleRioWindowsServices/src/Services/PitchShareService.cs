@@ -65,7 +65,7 @@ namespace JalleRio.Windows.Services.Services
         public AddPitchLorvinoCollaboratorResult GetFirstAddedUser(SimplePitchLorvinoCollaborator[] addedCollaborators)
         {
             // The PUT may return several collaborators, but only the first is kept. A null or
-            // empty array gives CollaboratorNotFoundInfo with a null AddedCollaborator.
+            // empty array gives Failed with a null AddedCollaborator.
             var addedCollaborator = addedCollaborators?.FirstOrDefault();
             return new AddPitchLorvinoCollaboratorResult
             {
@@ -92,8 +92,8 @@ namespace JalleRio.Windows.Services.Services
                     };
                 }
                 // Matched case-insensitively, so any casing the server sends for this code maps to
-                // InsufficentPlan. It is only checked when the status is not 404, because a 404
-                // returns UserNotFound first.
+                // RoleNotSupportedByLicense. It is only checked when the status is not 404, because a
+                // 404 returns NotLorvinoUser first.
                 if (string.Equals(lorvinoDownException.LorvinoErrorCode, "REQUESTED_ROLE_NOT_SUPPORTED_BY_LICENSE", StringComparison.OrdinalIgnoreCase))
                 {
                     return new AddPitchLorvinoCollaboratorResult

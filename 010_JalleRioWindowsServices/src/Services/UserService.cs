@@ -139,7 +139,7 @@ namespace JalleRio.Windows.Services.Services
 
         public async Task<SessionData> LoginWithUserNameAndPasswordAsync(string username, string password)
         {
-            // The "sent" phase is logged before the request; the outcome is logged again from the
+            // The started login is logged before the request; the outcome is logged again from the
             // result validator with the HTTP status.
             LogUserAuthentication(StatusLogFieldValues.Started, AuthenticationPhaseLogFieldValues.Login);
 
@@ -168,7 +168,7 @@ namespace JalleRio.Windows.Services.Services
             var content = await response.Content.ReadAsStringAsync();
 
             var isSuccess = this.IsAuthResponseOK(content);
-            // Any non-OK body is logged as a client API error together with the HTTP status,
+            // Any non-OK body is logged as a failed password login together with the HTTP status,
             // whatever that status was.
             this.LogLoginWithUserNameAndPasswordAsync(isSuccess, ErrorLogFieldValues.UserNamePasswordAuthenticationFailed, response.StatusCode);
 
@@ -321,7 +321,7 @@ namespace JalleRio.Windows.Services.Services
         }
 
         /// <summary>
-        /// Every authentication log entry is a system-triggered login action on the Windows client;
+        /// Every authentication log entry is a machine-triggered login action on the application;
         /// the HTTP status field is added only when a code is given.
         /// </summary>
         public virtual void LogUserAuthentication(

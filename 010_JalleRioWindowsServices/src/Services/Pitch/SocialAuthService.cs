@@ -74,7 +74,7 @@ namespace JalleRio.Windows.Services.Services.Pitch
             else
             {
                 // Reasons are derived from the code here rather than read from the body, so any
-                // unlisted code maps to Unknown.
+                // unlisted code maps to Other.
                 result.ErrorReason = TranslateErrorReason(result.ErrorCode);
             }
             
@@ -82,8 +82,8 @@ namespace JalleRio.Windows.Services.Services.Pitch
         }
         
         /// <summary>
-        /// Maps a null or unrecognised code to Unknown, 1003 to UserDoesNotExist and 3001 to
-        /// EmailAlreadyRegistered.
+        /// Maps a null or unrecognised code to Other, 1003 to UserDoesNotExist and 3001 to
+        /// AssociationInitiated.
         /// </summary>
         private GoogleAuthErrorReasons TranslateErrorReason(int? errorCode)
         {
