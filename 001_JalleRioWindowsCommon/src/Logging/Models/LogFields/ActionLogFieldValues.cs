@@ -443,7 +443,6 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         [LogFieldValue("preview")]
         Preview,
 
-        // Logged by the program (002).
         [LogFieldValue("coedit_apply_online_changes_only")]
         CoeditApplyOnlineChangesOnly,
         [LogFieldValue("coedit_online_changes")]

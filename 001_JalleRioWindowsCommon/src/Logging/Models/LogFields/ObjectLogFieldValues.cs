@@ -763,7 +763,6 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         [LogFieldValue("file")]
         File,
 
-        // Logged by the program (002).
         [LogFieldValue("client")]
         Client,
         [LogFieldValue("coedit_sidebar")]

@@ -257,7 +257,6 @@ namespace JalleRio.Windows.Common.Logging.Models.LogFields
         [LogFieldValue("unknown")]
         Unknown,
 
-        // Logged by the program (002).
         [LogFieldValue("app_updater")]
         AppUpdater,
         [LogFieldValue("app_window")]
