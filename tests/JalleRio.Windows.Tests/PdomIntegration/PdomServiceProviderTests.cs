@@ -6,11 +6,12 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml;
-using JalleRio.Windows.Common.Interfaces.Media;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Logging.Models.LogFields;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Utils;
+using JalleRio.Windows.Core.Models.Factory;
+using JalleRio.Windows.Core.Utils;
 using JalleRio.Windows.PdomIntegration;
 using Xunit;
 
@@ -53,7 +54,7 @@ namespace JalleRio.Windows.Tests.PdomIntegration
 
         public PdomServiceProviderTests()
         {
-            provider = new PdomServiceProvider(log, new AssetFactory(), new SerializationHelper());
+            provider = new PdomServiceProvider(log, new MediaAssetFactory(new VideoThumbnailUrlProvider()), new SerializationHelper());
         }
 
         public void Dispose() => provider.Dispose();
@@ -169,28 +170,6 @@ namespace JalleRio.Windows.Tests.PdomIntegration
                 public void LogError() => log.Errors.Add(fields);
                 public bool HasField(string fieldKey) => fields.ContainsKey(fieldKey);
             }
-        }
-
-        /// <summary>
-        /// The container's media asset factory lives in 011 Core, not yet in the build.
-        /// </summary>
-        private class AssetFactory : IMediaAssetFactory
-        {
-            private static T With<T>(T asset, string id, string url) where T : MediaAsset
-            {
-                asset.OnlineAssetId = id;
-                asset.OnlineAssetUrl = url;
-                return asset;
-            }
-
-            public MediaAsset CreateUnkownMediaAsset(string id, string url) => With(new UnknownMediaAsset(), id, url);
-            public MediaAsset CreateImageMediaAsset(string id, string url) => With(new ImageMediaAsset(), id, url);
-            public MediaAsset CreateSwfMediaAsset(string id, string url) => With(new SwfMediaAsset(), id, url);
-            public PdfMediaAsset CreatePdfMediaAsset(string id, string url, List<int> pageNumbers) => With(new PdfMediaAsset(pageNumbers), id, url);
-            public MediaAsset CreateYoutubeVideoMediaAsset(string id) => With(new YouTubeVideoMediaAsset(id + ".jpg"), id, null);
-            public MediaAsset CreateEmbeddedVideoMediaAsset(string id, string url) => With(new EmbeddedVideoMediaAsset(url + ".jpg"), id, url);
-            public MediaAsset CreateLogoMediaAsset(string url) => With(new LogoMediaAsset(), null, url);
-            public MediaAsset CreateSoundMediaAsset(string id, string url) => With(new SoundMediaAsset(), id, url);
         }
     }
 }
