@@ -11,7 +11,7 @@ namespace Caliburn.Micro
 {
     /// <summary>
     /// Starts the framework for an application: fills AssemblySource, runs Configure, points IoC at
-    /// the container overrides and, when asked to, hooks the application's startup, exit and
+    /// the GetInstance override and, when asked to, hooks the application's startup, exit and
     /// unhandled-exception events.
     /// </summary>
     public abstract class BootstrapperBase
@@ -68,8 +68,6 @@ namespace Caliburn.Micro
             Configure();
 
             IoC.GetInstance = GetInstance;
-            IoC.GetAllInstances = GetAllInstances;
-            IoC.BuildUp = BuildUp;
         }
 
         /// <summary>

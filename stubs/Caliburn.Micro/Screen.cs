@@ -118,16 +118,6 @@ namespace Caliburn.Micro
             }
         }
 
-        public bool IsInitialized
-        {
-            get { return isInitialized; }
-            private set
-            {
-                isInitialized = value;
-                NotifyOfPropertyChange(nameof(IsInitialized));
-            }
-        }
-
         public event EventHandler<DeactivationEventArgs> Deactivated;
 
         void IActivate.Activate()
@@ -137,9 +127,9 @@ namespace Caliburn.Micro
                 return;
             }
 
-            if (!IsInitialized)
+            if (!isInitialized)
             {
-                IsInitialized = true;
+                isInitialized = true;
                 OnInitialize();
             }
 
@@ -153,7 +143,7 @@ namespace Caliburn.Micro
         /// </summary>
         void IDeactivate.Deactivate(bool close)
         {
-            if (!IsActive && !(close && IsInitialized))
+            if (!IsActive && !(close && isInitialized))
             {
                 return;
             }
