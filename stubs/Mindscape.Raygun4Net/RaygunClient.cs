@@ -15,7 +15,7 @@ namespace Mindscape.Raygun4Net
     /// </summary>
     public class RaygunClient
     {
-        public static readonly string ReportFilePath = Path.Combine(Path.GetTempPath(), "Raygun4Net", "reports.log");
+        private static readonly string ReportFilePath = Path.Combine(Path.GetTempPath(), "Raygun4Net", "reports.log");
 
         private static readonly object FileLock = new object();
 
