@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reactive.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.IO;
@@ -18,19 +16,20 @@ using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.Utils;
 using JalleRio.Windows.Core.Utils.Lorvino;
 using JalleRio.Windows.Core.Utils.Preferences;
+using JalleRio.Windows.Desktop.Utils;
 using Moq;
 
 namespace JalleRio.Windows.Tests.Core
 {
     /// <summary>
-    /// The local store of 011 over a temporary storage folder: the 003 file and path services it
-    /// is built with are test doubles that work on the disk.
+    /// The local store of 011 over a temporary storage folder, built with the 003 file services
+    /// that the program registers; the storage paths are a double that points into the folder.
     /// </summary>
     internal sealed class CoreEnvironment : IDisposable
     {
         public readonly string Root = Path.Combine(Path.GetTempPath(), "core-tests-" + Guid.NewGuid().ToString("N"));
-        public readonly Mock<IFileManager> Files = new Mock<IFileManager>();
-        public readonly Mock<IRobustFileManager> RobustFiles = new Mock<IRobustFileManager>();
+        public readonly FileManager Files;
+        public readonly RobustFileManager RobustFiles;
         public readonly Mock<IUserStoragePathProvider> Paths = new Mock<IUserStoragePathProvider>();
         public readonly Mock<IProductCapabilities> Capabilities = new Mock<IProductCapabilities>();
         public readonly Mock<IConnectionHealthChecker> Connection = new Mock<IConnectionHealthChecker>();
@@ -59,10 +58,11 @@ namespace JalleRio.Windows.Tests.Core
             });
             Connection.Setup(c => c.StatusChanged).Returns(Observable.Never<bool>());
             Connection.Setup(c => c.IsOnline).Returns(true);
-            SetUpFiles();
+            Files = new FileManager(Logging, Mock.Of<IStorageIdentifierProvider>());
+            RobustFiles = new RobustFileManager(Logging);
             DescriptorFactory = new LorvinoDescriptorFactory(Preferences, Mock.Of<IDefaultLorvinoTitleProvider>());
-            Store = new StoreOnDisk(Capabilities.Object, Files.Object, Serialization, Mock.Of<IMediaManager>(), Paths.Object,
-                Mock.Of<IThumbnailImageCache>(), Logging, Keys, RobustFiles.Object, DescriptorFactory);
+            Store = new StoreOnDisk(Capabilities.Object, Files, Serialization, Mock.Of<IMediaManager>(), Paths.Object,
+                Mock.Of<IThumbnailImageCache>(), Logging, Keys, RobustFiles, DescriptorFactory);
         }
 
         public string FolderOf(Lid lid) => Paths.Object.GetLorvinoFilesRootPath(lid);
@@ -82,45 +82,6 @@ namespace JalleRio.Windows.Tests.Core
             Lid = Lid.Create(lid), Oid = new Oid(oid), Title = title, SchemaVersion = "1", CanEdit = true,
             PrivacyLevel = DesktopPrivacyLevel.Hidden, LorvinoState = new LorvinoState()
         };
-
-        private void SetUpFiles()
-        {
-            Files.Setup(f => f.GetSubFolders(It.IsAny<string>())).Returns<string>(p => Directory.Exists(p) ? Directory.GetDirectories(p) : null);
-            Files.Setup(f => f.GetFiles(It.IsAny<string>(), It.IsAny<string>())).Returns<string, string>((p, s) => Directory.Exists(p) ? Directory.GetFiles(p, s) : new string[0]);
-            Files.Setup(f => f.GetFileName(It.IsAny<string>())).Returns<string>(Path.GetFileName);
-            Files.Setup(f => f.DirectoryExists(It.IsAny<string>())).Returns<string>(Directory.Exists);
-            Files.Setup(f => f.FileExists(It.IsAny<string>())).Returns<string>(File.Exists);
-            Files.Setup(f => f.DeleteFolder(It.IsAny<string>(), It.IsAny<bool>())).Callback<string, bool>((p, r) => { if (Directory.Exists(p)) Directory.Delete(p, r); });
-            Files.Setup(f => f.CreateFolderWithExceptions(It.IsAny<string>())).Callback<string>(p => Directory.CreateDirectory(p));
-            Files.Setup(f => f.CopyFolderContent(It.IsAny<string>(), It.IsAny<string>(), It.IsAny<Func<string, bool>>()))
-                .Returns<string, string, Func<string, bool>>((from, to, filter) =>
-                {
-                    foreach (var file in Directory.GetFiles(from).Where(filter))
-                        File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
-                    return true;
-                });
-            Files.Setup(f => f.MoveFolderContent(It.IsAny<string>(), It.IsAny<string>())).Returns<string, string>((from, to) =>
-            {
-                Directory.CreateDirectory(to);
-                foreach (var file in Directory.GetFiles(from))
-                {
-                    var target = Path.Combine(to, Path.GetFileName(file));
-                    if (File.Exists(target)) File.Delete(target);
-                    File.Move(file, target);
-                }
-                return true;
-            });
-            Files.Setup(f => f.MoveFile(It.IsAny<string>(), It.IsAny<string>())).Returns<string, string>((from, to) => { File.Move(from, to); return true; });
-            RobustFiles.Setup(f => f.ReadTextWithoutLockingAsync(It.IsAny<string>())).Returns<string>(p => Task.FromResult(File.Exists(p) ? File.ReadAllText(p) : null));
-            RobustFiles.Setup(f => f.ReadTextExclusivelyAsync(It.IsAny<string>())).Returns<string>(p => Task.FromResult(File.Exists(p) ? File.ReadAllText(p) : null));
-            RobustFiles.Setup(f => f.CheckFileExistsAndNotEmptyExclusivelyAsync(It.IsAny<string>())).Returns<string>(p => Task.FromResult(File.Exists(p) && new FileInfo(p).Length > 0));
-            RobustFiles.Setup(f => f.WriteTextFileExclusivelyAsync(It.IsAny<string>(), It.IsAny<string>())).Returns<string, string>((p, c) =>
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(p));
-                File.WriteAllText(p, c);
-                return Task.FromResult(true);
-            });
-        }
 
         public void Dispose()
         {

@@ -65,8 +65,8 @@ namespace JalleRio.Windows.Tests.Core
         {
             using (var env = new CoreEnvironment())
             {
-                var store = new CoreEnvironment.StoreOnDisk(new ProductCapabilities(env.Preferences), env.Files.Object, env.Serialization,
-                    Mock.Of<IMediaManager>(), env.Paths.Object, Mock.Of<IThumbnailImageCache>(), env.Logging, env.Keys, env.RobustFiles.Object, env.DescriptorFactory);
+                var store = new CoreEnvironment.StoreOnDisk(new ProductCapabilities(env.Preferences), env.Files, env.Serialization,
+                    Mock.Of<IMediaManager>(), env.Paths.Object, Mock.Of<IThumbnailImageCache>(), env.Logging, env.Keys, env.RobustFiles, env.DescriptorFactory);
                 var shown = env.SyncedDescriptor("shown", "o1", "Public deck");
                 shown.PrivacyLevel = DesktopPrivacyLevel.Public;
                 env.WritePresentation(shown, "<lorvino/>");
@@ -262,7 +262,7 @@ namespace JalleRio.Windows.Tests.Core
                                                    == Task.FromResult(new DownloadMissingFontsResult { IsSucceeded = true }));
             var thumbnails = Mock.Of<IThumbnailImageCache>(t => t.RefreshPreviewThumbnailWithoutThrottlingAsync(It.IsAny<Lid>(), It.IsAny<string>(), It.IsAny<CancellationToken>())
                                                                 == Task.FromResult(new Uri("file:///thumbnail.png")));
-            return new LorvinoSyncUtility(MediaManager(), fonts, Mock.Of<IMediaStore>(), env.Files.Object, thumbnails,
+            return new LorvinoSyncUtility(MediaManager(), fonts, Mock.Of<IMediaStore>(), env.Files, thumbnails,
                 Mock.Of<ICompressionLibrary>(), xmlService, env.Logging);
         }
 
@@ -279,7 +279,7 @@ namespace JalleRio.Windows.Tests.Core
                 p.ParseXmlAsync("<converted/>") == Task.FromResult(new PdomObject { FontFileNames = new string[0], MediaAssets = new MediaAsset[0] }));
             IObjectFactory<ISyncCommand, DownloadCommandCreationArgs> factory = new SyncCommandFactory(xmlService, env.Store, Mock.Of<IDiagnosticsLoggingHelper>(),
                 pdom, MediaManager(), Mock.Of<IThumbnailImageCache>(), env.Logging, new SyncCommandList(), env.Keys, SyncUtility(env, xmlService),
-                Scheduler(), new GlobalCancellationCoordinator(), env.Files.Object);
+                Scheduler(), new GlobalCancellationCoordinator(), env.Files);
             return factory.Create(new DownloadCommandCreationArgs(descriptor));
         }
 
@@ -301,7 +301,7 @@ namespace JalleRio.Windows.Tests.Core
 
             public XmlUploadCommand(CoreEnvironment env, ILorvinoSyncUtility syncUtility, ILorvinoXmlService xmlService, LorvinoDescriptor descriptor)
                 : base(Mock.Of<ILorvinoService>(), env.Store, xmlService, Mock.Of<IPreviewUploaderService>(), Mock.Of<IMediaUploaderService>(),
-                    MediaManager(), Mock.Of<IMediaStore>(), Mock.Of<ICompressionLibrary>(), env.Files.Object, Mock.Of<IThumbnailImageCache>(),
+                    MediaManager(), Mock.Of<IMediaStore>(), Mock.Of<ICompressionLibrary>(), env.Files, Mock.Of<IThumbnailImageCache>(),
                     env.Logging, Mock.Of<IFolderStore>(), env.Keys, syncUtility, Mock.Of<IUnneededRemoteLorvinoRemover>(), Mock.Of<IMediaUploader>(),
                     descriptor, TriggerLogFieldValues.Sync, false)
             {
