@@ -1,5 +1,6 @@
 using System.Globalization;
 using JalleRio.Windows.Common.Interfaces;
+using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 

@@ -93,13 +93,5 @@ namespace JalleRio.Windows.Core.ViewModels
                 }
             }
         }
-
-        /// <summary>
-        /// Upper-cases the first letter, e.g. "français" becomes "Français".
-        /// </summary>
-        public static string Capitalize(this string value)
-        {
-            return string.IsNullOrEmpty(value) ? value : char.ToUpper(value[0]) + value.Substring(1);
-        }
     }
 }
