@@ -24,7 +24,7 @@ using JalleRio.Windows.Common.Interfaces.Platform;
 namespace JalleRio.Windows.Core.Utils
 {
     /// <summary>
-    /// The second form of the authenticator: the constructor its subclasses call, Facebook login and the pro flag.
+    /// Facebook sign-in, the pro flag, and the constructor that takes the translation manager.
     /// </summary>
     public abstract partial class UserAuthenticator
     {

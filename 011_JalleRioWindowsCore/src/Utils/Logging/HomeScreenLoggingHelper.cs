@@ -117,7 +117,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
             var logEntry = logObjectFactory.CreateLogEntry(ActionLogFieldValues.Delete, ObjectLogFieldValues.Lorvino, TriggerLogFieldValues.Load);
 
             var errorValue = ErrorLogFieldValues.Nothing;
-            // The error value stays Nothing unless the status is Fail; a fail then means either a
+            // The error value stays Nothing unless the status is Failed; a fail then means either a
             // missing card view model or an expired auth that was retried.
             if (statusValue == StatusLogFieldValues.Failed)
             {

@@ -33,7 +33,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
 
         public void LogDownloadLorvinoFontList(StatusLogFieldValues statusValue)
         {
-            // A plain status call records no error value, even when the status is Fail.
+            // A plain status call records no error value, even when the status is Failed.
             LogDownloadLorvinoFontList(statusValue, ErrorLogFieldValues.Nothing);
 		}
 

@@ -45,7 +45,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
 
         /// <summary>
         /// Returns one entity per file: stored files not named by any URL stay Unused, stored files
-        /// that match a URL become Cached, and URLs with no stored file become New.
+        /// that match a URL become Existing, and URLs with no stored file become NotExisting.
         /// </summary>
         public IList<MediaEntity> CheckMediaAvailability(Lid lid, IEnumerable<string> requiredMediaUrls, IEnumerable<string> optionalMediaUrls = null)
         {

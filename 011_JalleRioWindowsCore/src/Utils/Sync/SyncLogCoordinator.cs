@@ -72,7 +72,7 @@ namespace JalleRio.Windows.Core.Utils.Sync
             }
 
             // A retry logs the same step again as BeforeRetry and does not close the previous
-            // step. Any other change first logs the previous step as Succeeded, then logs the new
+            // step. Any other change first logs the previous step as Successful, then logs the new
             // step as Started.
             var isRetryingStep = IsRetryingStep(currentSyncStep, newCurrentSyncStep);
             var status = isRetryingStep ? StatusLogFieldValues.BeforeRetry : StatusLogFieldValues.Started;
@@ -270,7 +270,7 @@ namespace JalleRio.Windows.Core.Utils.Sync
 
         public void LogDownloadNonAccessibleFileSkipped(string url, MediaDownloadResult mediaResult)
         {
-            // Every result other than CannotFindOrAccessFile is reported as a read failure.
+            // Every result other than NotAccessibleInServer is reported as a read failure.
             var errorCode = mediaResult == MediaDownloadResult.NotAccessibleInServer
                 ? ErrorLogFieldValues.DownloadOrAccessFail
                 : ErrorLogFieldValues.DownloadReadFail;
