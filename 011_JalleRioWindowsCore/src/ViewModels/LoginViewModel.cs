@@ -180,13 +180,13 @@ namespace JalleRio.Windows.Core.ViewModels
             this.loginLoggingHelper.LogLoginButtonPress();
 
             SetUIForLoginStarted();
-            this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.LorvinoAuthentication, StatusLogFieldValues.Started, false);
+            this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.None, StatusLogFieldValues.Started, false);
 
-            // When offline, the attempt is logged as a server error and the authenticator is not
+            // When offline, the attempt is logged as failed and the authenticator is not
             // called.
             if (!this.connectionHealthChecker.IsOnline)
             {
-                this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.LorvinoAuthentication, StatusLogFieldValues.Failed, false);
+                this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.None, StatusLogFieldValues.Failed, false);
                 SetUIForOfflineLoginFailed();
                 return;
             }

@@ -1229,7 +1229,7 @@ namespace JalleRio.Windows.Core.ViewModels
                 .Create(
                     ActionLogFieldValues.Show,
                     ObjectLogFieldValues.Lorvino,
-                    asContextMenu ? TriggerLogFieldValues.RightClickMenu : TriggerLogFieldValues.Click)
+                    asContextMenu ? TriggerLogFieldValues.RightClickMenu : TriggerLogFieldValues.None)
                 .WithLorvinoIds(lorvinoDescriptor)
                 .WithDetailedLorvinoInfo(lorvinoDescriptor)
                 .Log();
