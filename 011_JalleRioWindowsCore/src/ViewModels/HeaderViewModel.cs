@@ -256,7 +256,7 @@ namespace JalleRio.Windows.Core.ViewModels
 
         public void UserClickedToTheSearchBox()
         {
-            structuredLogging.Create(ActionLogFieldValues.Click, ObjectLogFieldValues.Search, TriggerLogFieldValues.Click)
+            structuredLogging.Create(ActionLogFieldValues.AccessItem, ObjectLogFieldValues.LocalLorvinoListSearchBox, TriggerLogFieldValues.Click)
                 .WithField("view", lorvinoFilterProvider.CurrentFilter.LorvinoListView)
                 .Log();
         }

@@ -418,7 +418,7 @@ namespace JalleRio.Windows.Core.ViewModels
                 return;
             }
 
-            this.structuredLogging.Log(ActionLogFieldValues.Logout, ObjectLogFieldValues.LogoutButton, TriggerLogFieldValues.Click);
+            this.structuredLogging.Log(ActionLogFieldValues.ToggleState, ObjectLogFieldValues.Logout, TriggerLogFieldValues.Click);
             this.IsWaitingForLogout = true;
             // A logout asked for by the user is no session expiry.
             await this.userAuthenticator.LogoutAsync(isSessionExpired: false);

@@ -182,11 +182,11 @@ namespace JalleRio.Windows.Core.ViewModels
             SetUIForLoginStarted();
             this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.None, StatusLogFieldValues.Started, false);
 
-            // When offline, the attempt is logged as failed and the authenticator is not
+            // When offline, the attempt is logged as a server error and the authenticator is not
             // called.
             if (!this.connectionHealthChecker.IsOnline)
             {
-                this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.None, StatusLogFieldValues.Failed, false);
+                this.loginLoggingHelper.LogLoginProcess(AuthTypeLogFieldValues.None, StatusLogFieldValues.ServerError, false);
                 SetUIForOfflineLoginFailed();
                 return;
             }
@@ -265,9 +265,9 @@ namespace JalleRio.Windows.Core.ViewModels
         private void HandleUserAccountRefreshFailed(AuthTypeLogFieldValues authType)
         {
             this.loginLoggingHelper.LogLoginProcess(authType,
-                                                    StatusLogFieldValues.Failed,
+                                                    StatusLogFieldValues.ServerError,
                                                     false,
-                                                    ErrorLogFieldValues.UserAccountRefreshFailed);
+                                                    ErrorLogFieldValues.RefreshUserAccountRequestFailed);
             IsPasswordFocused = true;
             AlertMessage = i18n.LoginFailedMessage;
         }
@@ -275,9 +275,9 @@ namespace JalleRio.Windows.Core.ViewModels
         private void HandleAuthenticationFailed(AuthTypeLogFieldValues authType, I18nString userFriendlyErrorMessage = null)
         {
             this.loginLoggingHelper.LogLoginProcess(authType,
-                                                    StatusLogFieldValues.Failed,
+                                                    StatusLogFieldValues.ServerError,
                                                     false,
-                                                    ErrorLogFieldValues.UserNamePasswordAuthenticationFailed);
+                                                    ErrorLogFieldValues.WrongUserOrPassword);
 
             SetUIForLoginFailed(userFriendlyErrorMessage);
         }

@@ -1227,9 +1227,9 @@ namespace JalleRio.Windows.Core.ViewModels
         {
             structuredLogging
                 .Create(
-                    ActionLogFieldValues.Show,
+                    ActionLogFieldValues.Preview,
                     ObjectLogFieldValues.Lorvino,
-                    asContextMenu ? TriggerLogFieldValues.RightClickMenu : TriggerLogFieldValues.None)
+                    asContextMenu ? TriggerLogFieldValues.BackgroundRightClickMenu : TriggerLogFieldValues.None)
                 .WithLorvinoIds(lorvinoDescriptor)
                 .WithDetailedLorvinoInfo(lorvinoDescriptor)
                 .Log();

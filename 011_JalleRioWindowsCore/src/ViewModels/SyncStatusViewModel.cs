@@ -344,7 +344,7 @@ namespace JalleRio.Windows.Core.ViewModels
         /// </summary>
         public void RefreshLorvinoList()
         {
-            structuredLogging.Log(ActionLogFieldValues.Start, ObjectLogFieldValues.Lorvino, TriggerLogFieldValues.Click);
+            structuredLogging.Log(ActionLogFieldValues.Start, ObjectLogFieldValues.Lorvino, TriggerLogFieldValues.UserInteraction);
 
             if (!IsLorvinoSyncInProgress)
             {

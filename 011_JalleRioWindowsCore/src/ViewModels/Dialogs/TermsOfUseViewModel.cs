@@ -37,7 +37,7 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
         {
             // Logged before awaiting, so a display is recorded even if the dialog call fails
             // later.
-            this.structuredLogging.Log(ActionLogFieldValues.Display, ObjectLogFieldValues.TermsOfUseDialog, TriggerLogFieldValues.Machine);
+            this.structuredLogging.Log(ActionLogFieldValues.Displayed, ObjectLogFieldValues.TermsOfUseDialog, TriggerLogFieldValues.AppEvent);
 
             // Escape is disabled so the notice needs an explicit button press; the title is null,
             // so the title stays hidden.
@@ -51,13 +51,13 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
             // to see the licence page.
             if(result.IsDefaultSelected)
             {
-                this.structuredLogging.Log(ActionLogFieldValues.Click, ObjectLogFieldValues.TermsOfUseLink, TriggerLogFieldValues.Button);
+                this.structuredLogging.Log(ActionLogFieldValues.Click, ObjectLogFieldValues.TermsOfUseDialog_seeWhatsNew, TriggerLogFieldValues.Button);
 
                 this.uriNavigator.TryNavigateToDesktopEULA();
             }
 
             // Logged on every completed path, whichever button closed the dialog.
-            this.structuredLogging.Log(ActionLogFieldValues.Close, ObjectLogFieldValues.TermsOfUseDialog, TriggerLogFieldValues.Machine);
+            this.structuredLogging.Log(ActionLogFieldValues.Closed, ObjectLogFieldValues.TermsOfUseDialog, TriggerLogFieldValues.AppEvent);
         }
     }
 }

@@ -146,9 +146,9 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
             if (filterViewModelFolder != null)
             {
                 this.structuredLogging.Log(
-                    action: ActionLogFieldValues.Rename,
+                    action: ActionLogFieldValues.ChangeFolderTitle,
                     @object: ObjectLogFieldValues.Folder,
-                    trigger: TriggerLogFieldValues.Click);
+                    trigger: TriggerLogFieldValues.Init);
                 filterViewModelFolder.IsRenaming = true;
             }
         }
@@ -174,8 +174,8 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
                 return;
             }
             this.structuredLogging.Create(
-                    action: ActionLogFieldValues.Rename,
-                    @object: ObjectLogFieldValues.FolderTitleChange,
+                    action: ActionLogFieldValues.ChangeFolderTitleModified,
+                    @object: ObjectLogFieldValues.FolderTitle,
                     trigger: folderFilter.IsRenamedCloseByPressingEnter ? TriggerLogFieldValues.Keyboard : TriggerLogFieldValues.Button)
                 .WithField("new_name", testedName)
                 .Log();
@@ -212,8 +212,8 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
 
             this.structuredLogging
                 .Create(
-                    action: ActionLogFieldValues.Cancel,
-                    @object: ObjectLogFieldValues.FolderTitleChange,
+                    action: ActionLogFieldValues.ChangeFolderTitleCanceled,
+                    @object: ObjectLogFieldValues.FolderTitle,
                     trigger: TriggerLogFieldValues.Keyboard)
                 .WithField("folder_uuid", folderFilter.Fid.RemoteId)
                 .WithField("name", folderFilter.Name)
@@ -237,7 +237,7 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
                 .Create(
                     action: ActionLogFieldValues.Delete,
                     @object: ObjectLogFieldValues.Folder,
-                    trigger: TriggerLogFieldValues.Click)
+                    trigger: TriggerLogFieldValues.Init)
                 .WithField("folder_uuid", folderFilter.Fid.RemoteId)
                 .WithField("name", folderFilter.Name)
                 .Log();
@@ -276,7 +276,7 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
             // This flag disables creation while the request runs, keeping a second click from
             // starting another folder.
             this.IsCreatingFolder = true;
-            this.structuredLogging.Log(ActionLogFieldValues.Create, ObjectLogFieldValues.Folder, TriggerLogFieldValues.Click);
+            this.structuredLogging.Log(ActionLogFieldValues.CreateFolder, ObjectLogFieldValues.Folder, TriggerLogFieldValues.Init);
 
             using (var timeMeasure = this.schedulerHelper.StartTimeMeasure())
             {
