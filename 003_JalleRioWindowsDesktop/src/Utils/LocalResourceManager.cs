@@ -7,7 +7,6 @@ using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Font;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models.Enums;
-using JalleRio.Windows.Common.Interfaces.IO;
 
 namespace JalleRio.Windows.Desktop.Utils
 {

@@ -1,5 +1,4 @@
 using JalleRio.Windows.Common.Interfaces;
-using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace JalleRio.Windows.Desktop.Utils.Offline
 {

@@ -6,8 +6,6 @@ using System.Reactive.Threading.Tasks;
 using System.Threading;
 using System.Threading.Tasks;
 using JalleRio.Windows.Common.Interfaces;
-using JalleRio.Windows.Common.Interfaces.Platform;
-using JalleRio.Windows.Common.Interfaces.Threading;
 
 namespace JalleRio.Windows.Desktop.Utils.Offline
 {
