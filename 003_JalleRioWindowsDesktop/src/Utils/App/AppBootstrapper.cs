@@ -106,6 +106,7 @@ namespace JalleRio.Windows.Desktop.Utils.App
                 {typeof(OldLorvinoInOnlineViewerDialogViewModel), typeof(CommonModernDialogView)},
                 {typeof(MediaOnlineConversionOfflineErrorViewModel), typeof(CommonModernDialogView)},
                 {typeof(CefBrowserMessageViewModel), typeof(CommonModernDialogView)},
+                {typeof(RemoveCurrentUserDialogViewModel), typeof(CommonModernDialogView)},
                 {typeof(AddLorvinoToFolderDialogViewModel), typeof(AddLorvinoToFolderDialog)},
                 {typeof(SaveLorvinoDialogViewModel), typeof(ModernSavingLorvinoDialog)},
                 {typeof(MessageBoxViewModel), typeof(MessageBoxView)}
