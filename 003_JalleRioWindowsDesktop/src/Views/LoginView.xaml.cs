@@ -1,7 +1,9 @@
 namespace JalleRio.Windows.Desktop.Views
 {
+    using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
+    using JalleRio.Windows.Core.ViewModels;
 
     /// <summary>
     /// Interaction logic for LoginView.xaml
@@ -25,9 +27,9 @@ namespace JalleRio.Windows.Desktop.Views
         /// <summary>
         /// A password box has no bindable text, so its password is handed to the model here.
         /// </summary>
-        private void Password_PasswordChanged(object sender, System.Windows.RoutedEventArgs e)
+        private void Password_PasswordChanged(object sender, RoutedEventArgs e)
         {
-            if (DataContext is JalleRio.Windows.Core.ViewModels.LoginViewModel loginViewModel)
+            if (DataContext is LoginViewModel loginViewModel)
             {
                 loginViewModel.Password = ((PasswordBox)sender).Password;
             }

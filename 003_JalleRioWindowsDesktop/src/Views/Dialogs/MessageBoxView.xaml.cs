@@ -1,13 +1,15 @@
+using System.Windows.Controls;
+
 namespace JalleRio.Windows.Desktop.Views.Dialogs
 {
     /// <summary>
     /// The view of the message box view model.
     /// </summary>
-    public partial class MessageBoxView : System.Windows.Controls.UserControl
+    public partial class MessageBoxView : UserControl
     {
         public MessageBoxView()
         {
-            InitializeComponent();
+            this.InitializeComponent();
         }
     }
 }

@@ -1,13 +1,15 @@
+using MahApps.Metro.Controls;
+
 namespace JalleRio.Windows.Desktop.Views.Dialogs
 {
     /// <summary>
     /// The window that a dialog view is shown in, over its parent window.
     /// </summary>
-    public partial class ModalDialog : MahApps.Metro.Controls.MetroWindow
+    public partial class ModalDialog : MetroWindow
     {
         public ModalDialog()
         {
-            InitializeComponent();
+            this.InitializeComponent();
         }
     }
 }
