@@ -20,6 +20,7 @@ namespace NorbeTia.ViewModels
         {
             this.loginViewModel = loginViewModel;
             this.joinPresentationViewModel = joinPresentationViewModel;
+            loginViewModel.Initialize();
 
             viewModels = new Dictionary<StartPages, IConductorItemViewModel>
             {

@@ -21,6 +21,8 @@ using JalleRio.Windows.Desktop.Utils;
 using JalleRio.Windows.Desktop.Utils.App;
 using JalleRio.Windows.Desktop.Utils.CEF;
 using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
+using JalleRio.Windows.Desktop.Utils.CEF.Messaging;
+using JalleRio.Windows.Desktop.Utils.CEF.RequestHandling;
 using JalleRio.Windows.Desktop.Utils.Offline;
 using JalleRio.Windows.Desktop.Utils.Resources;
 using JalleRio.Windows.Common.Utils;
@@ -102,15 +104,16 @@ namespace NorbeTia.Utils.App
 
         private void ConfigureUtils()
         {
-            // One window manager object is registered under four interfaces, so window handling,
-            // the editor status monitor and Caliburn's own IWindowManager all see the same state.
-            // Registering the class per interface instead would split that state across separate
-            // objects.
-            CoreLorvinoWindowManager lorvinoWindowManager = new CoreLorvinoWindowManager();
-            container.RegisterInstance( typeof( ICoreLorvinoWindowManager ), null, lorvinoWindowManager );
-            container.RegisterInstance( typeof( ILorvinoWindowManager ), null, lorvinoWindowManager );
-            container.RegisterInstance( typeof( IWindowManager ), null, lorvinoWindowManager );
-            container.RegisterInstance( typeof( IEditorStatusMonitor ), null, lorvinoWindowManager );
+            // One window manager object, made when first asked for, is registered under five
+            // interfaces, so window handling, the editor status monitor and Caliburn's own
+            // IWindowManager all see the same state. Registering the class per interface instead
+            // would split that state across separate objects.
+            container.Singleton<CoreLorvinoWindowManager, CoreLorvinoWindowManager>();
+            container.RegisterImplementation<ICoreLorvinoWindowManager, CoreLorvinoWindowManager>();
+            container.RegisterImplementation<ILorvinoWindowManager, CoreLorvinoWindowManager>();
+            container.RegisterImplementation<IWindowManager, CoreLorvinoWindowManager>();
+            container.RegisterImplementation<IEditorStatusMonitor, CoreLorvinoWindowManager>();
+            container.RegisterImplementation<IChildWindowStatusMonitor, CoreLorvinoWindowManager>();
 
             container.Singleton<ICoreUserStoragePathProvider, CoreUserStoragePathProvider>();
             container.RegisterImplementation<IUserStoragePathProvider, ICoreUserStoragePathProvider>();
@@ -248,6 +251,7 @@ namespace NorbeTia.Utils.App
         private void ConfigureFlashEditorResourceHandlers()
         {
             container.PerRequest<IFlashResourceHandler, FlashResourceHandler>();
+            container.PerRequest<IFontResourceLoader, FontResourceLoader>();
             container.PerRequest<IFlashCrossDomainXmlLoader, FlashCrossDomainXmlLoader>();
             container.PerRequest<IFlashStaticResourceLoader, FlashStaticResourceLoader>();
             container.PerRequest<IFlashTokenGenerator, FlashTokenGenerator>();
@@ -273,6 +277,7 @@ namespace NorbeTia.Utils.App
             container.PerRequest<IEditorCefRequestHandler<ICoreEditorViewModel>, FlashRequestHandler>();
             container.PerRequest<IFlashCoeditLorvinoHandler, FlashCoeditLorvinoHandler>();
 
+            container.PerRequest<ICefToNativeMessageProcessor, CefToNativeMessageProcessor>();
             container.PerRequest<IFlashFollowCefRequestHandler, FlashFollowRequestHandler>();
             container.PerRequest<IFlashFollowResourceHandler, FlashFollowResourceHandler>();
             container.PerRequest<IFlashFollowLorvinoLoader, FlashFollowLorvinoLoader>();
@@ -288,9 +293,10 @@ namespace NorbeTia.Utils.App
         private void ConfigureAutoUpdate()
         {
             container.Singleton<ICoreAutoUpdaterManager, CoreAutoUpdaterManager>();
-            // The auto-updater manager is reachable through both interfaces, and both give the
+            // The auto-updater manager is reachable through all three interfaces, and all give the
             // same singleton.
             container.RegisterImplementation<IAutoUpdaterManager, ICoreAutoUpdaterManager>();
+            container.RegisterImplementation<IAutoUpdateManager, ICoreAutoUpdaterManager>();
             container.Singleton<ICoreAutoUpdater, CoreAutoUpdater>();
             container.PerRequest<IAppCastParser, AppCastParser>();
         }

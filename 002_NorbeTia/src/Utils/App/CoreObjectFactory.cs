@@ -18,19 +18,22 @@ namespace NorbeTia.Utils.App
     /// </summary>
     public class CoreObjectFactory : ObjectFactory
     {
-        private readonly IObjectFactory<ILorvinoCardViewModel, LorvinoCardViewModelCreationArgs> cardFactory;
         private readonly IDependencyContainer container;
 
-        public CoreObjectFactory(IDependencyContainer container, IObjectFactory<ILorvinoCardViewModel, LorvinoCardViewModelCreationArgs> cardFactory)
+        public CoreObjectFactory(IDependencyContainer container)
             : base(container)
         {
             this.container = container;
-            this.cardFactory = cardFactory;
         }
 
+        /// <summary>
+        /// The card factory is taken when a card is made: it reaches the sync command manager,
+        /// which takes this factory.
+        /// </summary>
         public override ILorvinoCardViewModel CreateLorvinoCard(LorvinoDescriptor lorvinoDescriptor)
         {
-            return cardFactory.Create(new LorvinoCardViewModelCreationArgs(lorvinoDescriptor));
+            return container.Get<IObjectFactory<ILorvinoCardViewModel, LorvinoCardViewModelCreationArgs>>()
+                .Create(new LorvinoCardViewModelCreationArgs(lorvinoDescriptor));
         }
 
         public override ILicenseExpirationDialogViewModel CreateLicenseExpirationDialogViewModel(UserAccount userAccount, bool hasOnlyOtherLicense)

@@ -1,3 +1,4 @@
+using System.ComponentModel.Composition;
 using JalleRio.Windows.Common.Models;
 
 namespace JalleRio.Windows.Core.Interfaces.Logging
@@ -5,6 +6,7 @@ namespace JalleRio.Windows.Core.Interfaces.Logging
     /// <summary>
     /// Logging for frame-rate statistics, with one method per renderer.
     /// </summary>
+    [InheritedExport]
     public interface IPerformanceLoggingHelper
     {
         void LogJsFpsPerformance(Oid oid, int frames, double averageFps, double frames95RenderTimeMs, int laggingFrames);

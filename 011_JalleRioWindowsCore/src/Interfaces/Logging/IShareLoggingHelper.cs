@@ -1,3 +1,4 @@
+using System.ComponentModel.Composition;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Models.Logging;
 using JalleRio.Windows.Core.Models.Lorvino;
@@ -7,6 +8,7 @@ namespace JalleRio.Windows.Core.Interfaces.Logging
     /// <summary>
     /// Logging for share-dialog actions. Each method records whether the action succeeded.
     /// </summary>
+    [InheritedExport]
     public interface IShareLoggingHelper
     {
         void LogCopyLorvinoLinkButtonClicked(LorvinoDescriptor lorvinoDescriptor);

@@ -23,10 +23,10 @@ using LogFields = JalleRio.Windows.Common.Logging.Models.LogFields;
 namespace JalleRio.Windows.Core.Utils.Sync
 {
     /// <summary>
-    /// NonShared gives every importer its own instance and its own LorvinoListDownloaded subject,
-    /// so listeners only hear syncs started on the same instance.
+    /// Shared: one instance and one LorvinoListDownloaded subject, so every listener hears the
+    /// list downloads of every sync.
     /// </summary>
-    [PartCreationPolicy(CreationPolicy.NonShared)]
+    [PartCreationPolicy(CreationPolicy.Shared)]
     public class LorvinoDescriptorSyncManager : ILorvinoDescriptorSyncManager
     {
         private readonly ILorvinoStore lorvinoStore;
