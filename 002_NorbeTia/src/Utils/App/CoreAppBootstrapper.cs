@@ -24,6 +24,10 @@ namespace NorbeTia.Utils.App
             var dialogViewModelBindings = base.InitializeDialogViewModelViewBindings();
             dialogViewModelBindings.Add(typeof(CoreLicenseExpirationDialogViewModel), typeof(CommonModernDialogView));
             dialogViewModelBindings.Add(typeof(InsufficientDiskSpaceForMigrationViewModel), typeof(CommonModernDialogView));
+            dialogViewModelBindings.Add(typeof(TryingToOpenOrImportPezFileWithoutHavingLoggedInViewModel), typeof(CommonModernDialogView));
+            dialogViewModelBindings.Add(typeof(PezImportConflictDialogViewModel), typeof(CommonModernDialogView));
+            dialogViewModelBindings.Add(typeof(PezImportFailureDialogViewModel), typeof(CommonModernDialogView));
+            dialogViewModelBindings.Add(typeof(MediaOnlineConversionRequestViewModel), typeof(CommonModernDialogView));
             dialogViewModelBindings.Add(typeof(FeedbackDialogViewModel), typeof(FeedbackDialogView));
             dialogViewModelBindings.Add(typeof(CoreShareDialogViewModel), typeof(CoreShareDialogView));
             dialogViewModelBindings.Add(typeof(CoreExportPresentationDialogViewModel), typeof(CoreExportPresentationDialog));

@@ -40,7 +40,7 @@ namespace NorbeTia.ViewModels.Dialogs
         }
 
         /// <inheritdoc/>
-        public override WindowId ParentWindowId => null;
+        public override WindowId ParentWindowId => WindowId.MainWindow;
 
         /// <inheritdoc/>
         public override DialogResult CreateNewResult(CommonUserAction userAction)

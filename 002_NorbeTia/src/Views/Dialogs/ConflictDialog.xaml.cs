@@ -9,8 +9,9 @@ namespace NorbeTia.Views.Dialogs
     public partial class ConflictDialog : UserControl, INotifyPropertyChanged
     {
         /// <summary>
-        /// Set by the click handlers. The dialog only records the choice and never closes itself,
-        /// so the host reads this value once the dialog ends.
+        /// Set by the click handlers. The dialog only records the choice and never closes itself;
+        /// each choice raises PropertyChanged, even one equal to the default Cancel, so the host
+        /// hands it on at once.
         /// </summary>
         public static readonly DependencyProperty ResultProperty =
             DependencyProperty.Register(nameof(Result), typeof(CoreConflictResolutionStrategy), typeof(ConflictDialog));
@@ -40,7 +41,11 @@ namespace NorbeTia.Views.Dialogs
         public CoreConflictResolutionStrategy Result
         {
             get { return (CoreConflictResolutionStrategy)GetValue(ResultProperty); }
-            set { SetValue(ResultProperty, value); }
+            set
+            {
+                SetValue(ResultProperty, value);
+                OnPropertyChanged();
+            }
         }
 
         public bool IsDialogClosedUsingTheKeyboard
