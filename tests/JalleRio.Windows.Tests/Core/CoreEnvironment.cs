@@ -1,71 +1,71 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Reactive.Linq;
 using System.Threading.Tasks;
+using Caliburn.Micro;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.IO;
 using JalleRio.Windows.Common.Interfaces.Platform;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Common.Services.Models;
-using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
-using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models.Lorvino;
-using JalleRio.Windows.Core.Utils;
-using JalleRio.Windows.Core.Utils.Lorvino;
-using JalleRio.Windows.Core.Utils.Preferences;
-using JalleRio.Windows.Desktop.Utils;
+using JalleRio.Windows.Desktop.Utils.Offline;
+using JalleRio.Windows.Services.Fluent;
+using JalleRio.Windows.Tests.Services;
+using JalleRio.Windows.Tests.Start;
 using Moq;
 
 namespace JalleRio.Windows.Tests.Core
 {
     /// <summary>
-    /// The local store of 011 over a temporary storage folder, built with the 003 file services
-    /// that the program registers; the storage paths are a double that points into the folder.
+    /// The program's container (Start/ProgramContainer) with its storage root, which the program reads
+    /// from the registry, in a temporary folder and the web API stand-in at the end of its request
+    /// pipeline; a user is set and the connection is up. The store is the program's own.
     /// </summary>
     internal sealed class CoreEnvironment : IDisposable
     {
         public readonly string Root = Path.Combine(Path.GetTempPath(), "core-tests-" + Guid.NewGuid().ToString("N"));
-        public readonly FileManager Files;
-        public readonly RobustFileManager RobustFiles;
-        public readonly Mock<IUserStoragePathProvider> Paths = new Mock<IUserStoragePathProvider>();
-        public readonly Mock<IProductCapabilities> Capabilities = new Mock<IProductCapabilities>();
-        public readonly Mock<IConnectionHealthChecker> Connection = new Mock<IConnectionHealthChecker>();
-        public readonly IStructuredLogging Logging = new Mock<IStructuredLogging> { DefaultValue = DefaultValue.Mock }.Object;
-        public readonly PreferencesDataStorage Preferences = new PreferencesDataStorage(Mock.Of<IPreferencesStorage>(), Mock.Of<IRegistryStorage>());
-        public readonly SerializationHelper Serialization = new SerializationHelper();
-        public readonly KeyGenerator Keys = new KeyGenerator();
-        public readonly LorvinoDescriptorFactory DescriptorFactory;
-        public readonly StoreOnDisk Store;
+        public readonly SimpleContainer Container;
+        public readonly IPreferencesDataStorage Preferences;
+        public readonly IUserStoragePathProvider Paths;
+        public readonly IProductCapabilities Capabilities;
+        public readonly IConnectionHealthChecker Connection;
+        public readonly IFileManager Files;
+        public readonly IStructuredLogging Logging;
+        public readonly ISerializationHelper Serialization;
+        public readonly IKeyGenerator Keys;
+        public readonly ILorvinoDescriptorFactory DescriptorFactory;
+        public readonly ILorvinoStore Store;
 
-        public CoreEnvironment()
+        /// <param name="first">Registrations that stand over the program's.</param>
+        public CoreEnvironment(Action<SimpleContainer> first = null)
         {
-            var content = Path.Combine(Root, "Content");
-            Directory.CreateDirectory(content);
-            Preferences.UserAccount = new UserAccount { UserId = new UserId("user") };
-            Paths.Setup(p => p.GetPrezisContentPath()).Returns(content);
-            Paths.Setup(p => p.GetPersonalLibraryCacheFolder()).Returns(Path.Combine(content, "cache"));
-            Paths.Setup(p => p.GetLorvinoFilesRootPath(It.IsAny<Lid>())).Returns<Lid>(lid => Path.Combine(content, lid.Value));
-            Paths.Setup(p => p.GetTemporaryDownloadFolder(It.IsAny<Lid>(), It.IsAny<string>()))
-                .Returns<Lid, string>((lid, process) => Path.Combine(Root, "Cache", lid.Value, process));
-            Paths.Setup(p => p.GetTemporaryDirectory()).Returns(() =>
+            var registry = Mock.Of<IRegistryStorage>(r => r.TryReadPerGlobalStringValue(RegistryStringStorageKeys.UserStorageRootFolder) == Root);
+            Container = ProgramContainer.Fill(c =>
             {
-                var path = Path.Combine(Root, "Temp", Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(path);
-                return Mock.Of<ITemporaryDirectory>(t => t.Path == path);
+                first?.Invoke(c);
+                c.RegisterInstance(typeof(IRegistryStorage), null, registry);
+                c.Singleton<IFluentRequestFactory, StandInRequestFactory>();
             });
-            Connection.Setup(c => c.StatusChanged).Returns(Observable.Never<bool>());
-            Connection.Setup(c => c.IsOnline).Returns(true);
-            Files = new FileManager(Logging, Mock.Of<IStorageIdentifierProvider>());
-            RobustFiles = new RobustFileManager(Logging);
-            DescriptorFactory = new LorvinoDescriptorFactory(Preferences, Mock.Of<IDefaultLorvinoTitleProvider>());
-            Store = new StoreOnDisk(Capabilities.Object, Files, Serialization, Mock.Of<IMediaManager>(), Paths.Object,
-                Mock.Of<IThumbnailImageCache>(), Logging, Keys, RobustFiles, DescriptorFactory);
+            Preferences = Container.GetInstance<IPreferencesDataStorage>();
+            Preferences.UserAccount = new UserAccount { UserId = new UserId("user") };
+            var connection = (ConnectionHealthChecker)Container.GetInstance<IConnectionHealthChecker>();
+            connection.ProcessConnectionResult(true);
+            connection.ProcessConnectionResult(true);
+            Connection = connection;
+            Paths = Container.GetInstance<IUserStoragePathProvider>();
+            Capabilities = Container.GetInstance<IProductCapabilities>();
+            Files = Container.GetInstance<IFileManager>();
+            Logging = Container.GetInstance<IStructuredLogging>();
+            Serialization = Container.GetInstance<ISerializationHelper>();
+            Keys = Container.GetInstance<IKeyGenerator>();
+            DescriptorFactory = Container.GetInstance<ILorvinoDescriptorFactory>();
+            Store = Container.GetInstance<ILorvinoStore>();
         }
 
-        public string FolderOf(Lid lid) => Paths.Object.GetLorvinoFilesRootPath(lid);
+        public string FolderOf(Lid lid) => Paths.GetLorvinoFilesRootPath(lid);
 
         /// <summary>Writes a presentation folder as the program leaves it: the descriptor and, if given, its XML.</summary>
         public void WritePresentation(LorvinoDescriptor descriptor, string xml)
@@ -83,28 +83,18 @@ namespace JalleRio.Windows.Tests.Core
             PrivacyLevel = DesktopPrivacyLevel.Hidden, LorvinoState = new LorvinoState()
         };
 
+        /// <summary>Signs the user in at the web API stand-in through the program's user service.</summary>
+        public async Task<WebApiStandIn> SignInAsync()
+        {
+            var server = ((StandInRequestFactory)Container.GetInstance<IFluentRequestFactory>()).Server;
+            server.Accounts.Add(new WebApiStandIn.Account { Id = 42, UserName = "user", Password = "secret" });
+            Preferences.SessionData = await Container.GetInstance<IUserService>().LoginWithUserNameAndPasswordAsync("user", "secret");
+            return server;
+        }
+
         public void Dispose()
         {
             if (Directory.Exists(Root)) Directory.Delete(Root, true);
-        }
-
-        /// <summary>The store with the three members that the product's own subclass (002) adds.</summary>
-        internal sealed class StoreOnDisk : LorvinoStore
-        {
-            public StoreOnDisk(IProductCapabilities productCapabilities, IFileManager fileManager, ISerializationHelper serializationHelper,
-                IMediaManager mediaManager, IUserStoragePathProvider userStoragePathProvider, IThumbnailImageCache thumbnailImageCache,
-                IStructuredLogging structuredLogging, IKeyGenerator keyGenerator, IRobustFileManager robustFileManager,
-                ILorvinoDescriptorFactory lorvinoDescriptorFactory)
-                : base(productCapabilities, fileManager, serializationHelper, mediaManager, userStoragePathProvider, thumbnailImageCache,
-                    structuredLogging, keyGenerator, robustFileManager, lorvinoDescriptorFactory)
-            {
-            }
-
-            public override Task<LorvinoDescriptor> CreateNewLocalLorvino() => throw new NotSupportedException();
-
-            public override Task<string> UpdateLorvinoXmlWithUploadedMediaEntities(string lorvinoXml, IDictionary<string, UploadMediaEntity> mediaEntities) => Task.FromResult(lorvinoXml);
-
-            public override Task BeforeLoadingLorvinoDescriptor(LorvinoDescriptor lorvinoDescriptor, string lorvinoFullPath) => Task.CompletedTask;
         }
     }
 }

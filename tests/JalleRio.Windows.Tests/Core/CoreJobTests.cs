@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reactive;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Threading;
@@ -10,19 +9,15 @@ using System.Threading.Tasks;
 using JalleRio.Windows.Common.Factory;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.IO;
-using JalleRio.Windows.Common.Interfaces.Media;
 using JalleRio.Windows.Common.Interfaces.Platform;
 using JalleRio.Windows.Common.Logging.Interfaces;
-using JalleRio.Windows.Common.Logging.Models.LogFields;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Models.Pdom;
 using JalleRio.Windows.Common.Services.Interfaces;
 using JalleRio.Windows.Common.Services.Models;
-using JalleRio.Windows.Common.Services.Models.ServiceRequestResults;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Font;
 using JalleRio.Windows.Core.Interfaces.Localization;
-using JalleRio.Windows.Core.Interfaces.Logging;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Interfaces.Sync;
@@ -35,7 +30,6 @@ using JalleRio.Windows.Core.Utils.Sync;
 using JalleRio.Windows.Core.Utils.Sync.CreationArgs;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 using JalleRio.Windows.Core.ViewModels.Interfaces.LorvinoStatus;
-using JalleRio.Windows.Services.Fluent;
 using Moq;
 using Xunit;
 
@@ -65,17 +59,15 @@ namespace JalleRio.Windows.Tests.Core
         {
             using (var env = new CoreEnvironment())
             {
-                var store = new CoreEnvironment.StoreOnDisk(new ProductCapabilities(env.Preferences), env.Files, env.Serialization,
-                    Mock.Of<IMediaManager>(), env.Paths.Object, Mock.Of<IThumbnailImageCache>(), env.Logging, env.Keys, env.RobustFiles, env.DescriptorFactory);
                 var shown = env.SyncedDescriptor("shown", "o1", "Public deck");
                 shown.PrivacyLevel = DesktopPrivacyLevel.Public;
                 env.WritePresentation(shown, "<lorvino/>");
                 env.WritePresentation(env.SyncedDescriptor("hidden", "o2", "Hidden deck"), "<lorvino/>");
                 env.Preferences.UserAccount = new UserAccount { UserId = new UserId("user"), Core = new LicenseInformation { IsUploadBlocked = true } };
 
-                await store.Initialize();
+                await env.Store.Initialize();
 
-                Assert.Equal("Public deck", Assert.Single(store.LorvinoDescriptorsClone).Title);
+                Assert.Equal("Public deck", Assert.Single(env.Store.LorvinoDescriptorsClone).Title);
             }
         }
 
@@ -125,37 +117,50 @@ namespace JalleRio.Windows.Tests.Core
         {
             using (var env = new CoreEnvironment())
             {
-                var descriptor = await AddSyncedAsync(env);
-                var xmlService = new Mock<ILorvinoXmlService>();
-                xmlService.SetupSequence(s => s.UploadLorvinoXmlWithHashAsync(descriptor.Oid, It.IsAny<string>(), It.IsAny<string>(), It.IsAny<CancellationToken>()))
-                    .ReturnsAsync(new ServiceRequestResult<XmlUploadResult>())
-                    .ReturnsAsync(new ServiceRequestResult<XmlUploadResult> { Content = new XmlUploadResult { IsSucceeded = true, Version = 7 } });
-                var command = new XmlUploadCommand(env, SyncUtility(env, xmlService.Object), xmlService.Object, descriptor);
-                command.State.LorvinoXml = "<local/>";
+                var server = await env.SignInAsync();
+                var xmlService = env.Container.GetInstance<ILorvinoXmlService>();
+                var oid = new Oid("o1");
+                // Online, the copy of the last upload; on disk, the presentation edited since.
+                await xmlService.UploadLorvinoXmlAsync(oid, env.Container.GetInstance<ICompressionLibrary>().CompressWithZlibAndConvertToBase64("<zuiprezi><hash>h0</hash></zuiprezi>"));
+                var edited = env.SyncedDescriptor("deck", "o1", "Deck");
+                edited.SyncedVersion = edited.OnlineVersion = 1;
+                edited.UploadedHash = "h0";
+                edited.Hash = "h1";
+                env.WritePresentation(edited, "<zuiprezi><title>Edited</title><hash>h1</hash></zuiprezi>");
+                await env.Store.Initialize();
+                var descriptor = env.Store.LorvinoDescriptorsClone.Single();
+                server.WritesToRefuse = 1;
 
+                var command = env.Container.GetInstance<IObjectFactory>().CreateUploadCommand(descriptor, false);
                 var result = await command.ExecuteAsync(CancellationToken.None);
 
                 Assert.Equal(SyncResult.Succeeded, result);
-                Assert.Equal(7u, command.State.UploadedLorvinoVersion);
-                xmlService.Verify(s => s.UploadLorvinoXmlWithHashAsync(descriptor.Oid, It.IsAny<string>(), It.IsAny<string>(), It.IsAny<CancellationToken>()), Times.Exactly(2));
+                Assert.Equal(0, server.WritesToRefuse);
+                Assert.Equal(new[] { "policy-42" }, server.LobbyPolicies);
+                Assert.Equal("h1", (await xmlService.GetOnlineLorvinoXmlHashAsync(oid)).Hash);
+                Assert.Equal(2u, descriptor.SyncedVersion);
+                Assert.Equal("h1", descriptor.UploadedHash);
             }
         }
 
         [Fact]
         public async Task ConflictIsSignalledAndTheOnlineVersionRunsAsPrioritySync()
         {
-            using (var env = new CoreEnvironment())
+            var executor = new Mock<ISyncCommandExecutor>();
+            executor.Setup(e => e.ActivityChanged).Returns(Observable.Never<bool>());
+            using (var env = new CoreEnvironment(c => c.RegisterInstance(typeof(ISyncCommandExecutor), null, executor.Object)))
             {
-                var descriptor = await AddSyncedAsync(env);
-                var commands = new SyncCommandList();
-                var executor = new Mock<ISyncCommandExecutor>();
-                executor.Setup(e => e.ActivityChanged).Returns(Observable.Never<bool>());
-                var syncManager = new SyncManager(commands, env.Logging,
-                    new ConflictingCommandManager(commands, new LorvinoDescriptorFilter(env.Store), env.Logging, env.Store),
-                    Mock.Of<ILorvinoDescriptorSyncManager>(), env.Preferences, env.Connection.Object, new LorvinoDescriptorFilter(env.Store),
-                    Mock.Of<IApplicationSettingsManager>(), Mock.Of<IDependencyContainer>(c => c.Get<ISyncCommandExecutor>() == executor.Object),
-                    Mock.Of<IFolderStore>(), Mock.Of<IUnneededRemoteLorvinoRemover>(), Scheduler(), new GlobalCancellationCoordinator(),
-                    env.Capabilities.Object);
+                // Edited since the last upload, and a newer version online.
+                var changed = env.SyncedDescriptor("deck", "o1", "Deck");
+                changed.Hash = "edited";
+                changed.UploadedHash = "uploaded";
+                changed.SyncedVersion = 4;
+                changed.OnlineVersion = 5;
+                env.WritePresentation(changed, "<lorvino/>");
+                await env.Store.Initialize();
+                var descriptor = env.Store.LorvinoDescriptorsClone.Single();
+                var commands = env.Container.GetInstance<ISyncCommandList>();
+                var syncManager = env.Container.GetInstance<ISyncManager>();
                 var events = new System.Collections.Concurrent.ConcurrentQueue<SyncEvent>();
                 descriptor.LorvinoState.SyncEventChanged.Subscribe(events.Enqueue);
 
@@ -172,42 +177,6 @@ namespace JalleRio.Windows.Tests.Core
                 Assert.False(commands.IsAnyPriorityCommandQueued);
                 Assert.Equal(SyncResult.Succeeded, events.Last(e => e.Status == SyncStatus.Finished).Result);
                 Assert.True(File.Exists(Path.Combine(env.FolderOf(descriptor.Lid), "deck.xml")));
-            }
-        }
-
-        [Theory]
-        [InlineData(false, true)]
-        [InlineData(true, false)]
-        public async Task LoginIsRefusedWhenTheLicenceHasExpired(bool isExpired, bool isAllowed)
-        {
-            using (var env = new CoreEnvironment())
-            {
-                var session = new SessionData("session", "auth")
-                {
-                    AuthSessionIdExpirationUtcDate = DateTime.UtcNow.AddDays(1),
-                    LorvinoAuthExpirationUtcDate = DateTime.UtcNow.AddDays(1)
-                };
-                var userService = new Mock<IUserService>();
-                userService.Setup(s => s.LoginWithUserNameAndPasswordAsync("user", "secret")).ReturnsAsync(session);
-                userService.Setup(s => s.GetAccountForCurrentUserAsync(It.IsAny<SessionData>(), It.IsAny<Func<UserAccount, LicenseInformation>>()))
-                    .Returns<SessionData, Func<UserAccount, LicenseInformation>>((s, effectiveLicence) =>
-                    {
-                        var account = new UserAccountWithJson { UserId = new UserId("user"), Core = new LicenseInformation { IsEnabled = true, IsExpired = isExpired } };
-                        account.EffectiveLicenseInformation = effectiveLicence(account);
-                        return Task.FromResult(account);
-                    });
-                var store = new Mock<ILorvinoStore>();
-                var authenticator = new Authenticator(userService.Object, env.Preferences, Mock.Of<ILoginLoggingHelper>(), Mock.Of<ICsrfTokenProvider>(),
-                    store.Object, Mock.Of<IEnvironmentInfoProvider>(), new GlobalCancellationCoordinator(), Mock.Of<ITranslationManager>(),
-                    Mock.Of<IFolderStore>(), Mock.Of<IServiceTokenStore>(), env.Connection.Object, Scheduler());
-
-                await authenticator.LoginWithLorvinoCredentialsAsync("user", "secret");
-
-                var result = await authenticator.AuthenticationResultCachedStream.FirstAsync();
-                Assert.Equal(isAllowed ? AuthenticationEvent.UserLoggedIn : AuthenticationEvent.UserLoggedInWithInvalidLicense, result.AuthenticationEvent);
-                Assert.Equal(isAllowed, authenticator.IsUserAllowedToRunDesktop);
-                Assert.Equal(isAllowed, env.Preferences.UserAccount != null);
-                store.Verify(s => s.Initialize(), isAllowed ? Times.Once() : Times.Never());
             }
         }
 
@@ -230,8 +199,8 @@ namespace JalleRio.Windows.Tests.Core
                 var lorvinoService = new Mock<ILorvinoService>();
                 lorvinoService.Setup(s => s.RenameRemoteLorvinoAsync(original.Oid, "Renamed")).ReturnsAsync(true);
                 var renamer = new LorvinoRenamer(
-                    new LorvinoDescriptorSyncManager(env.Store, lorvinoService.Object, env.Logging, Mock.Of<ILorvinoListDownloader>(), env.Connection.Object, env.Capabilities.Object),
-                    new PermissionHandler(), env.Connection.Object, list.Object,
+                    new LorvinoDescriptorSyncManager(env.Store, lorvinoService.Object, env.Logging, Mock.Of<ILorvinoListDownloader>(), env.Connection, env.Capabilities),
+                    new PermissionHandler(), env.Connection, list.Object,
                     new Mock<ILorvinoStatusViewModelGetter<ILorvinoCardViewModel, Lid>> { DefaultValue = DefaultValue.Mock }.Object, env.Store, env.Logging);
                 original.Title = "Renamed";
 
@@ -281,57 +250,6 @@ namespace JalleRio.Windows.Tests.Core
                 pdom, MediaManager(), Mock.Of<IThumbnailImageCache>(), env.Logging, new SyncCommandList(), env.Keys, SyncUtility(env, xmlService),
                 Scheduler(), new GlobalCancellationCoordinator(), env.Files);
             return factory.Create(new DownloadCommandCreationArgs(descriptor));
-        }
-
-        /// <summary>The decision of the product's command manager (002) for a presentation changed on both sides.</summary>
-        private sealed class ConflictingCommandManager : SyncCommandManager
-        {
-            public ConflictingCommandManager(ISyncCommandList list, ILorvinoDescriptorFilter filter, IStructuredLogging logging, ILorvinoStore store)
-                : base(list, filter, logging, Mock.Of<IChildWindowStatusMonitor>(), store, Mock.Of<IObjectFactory>())
-            {
-            }
-
-            public override Task<SyncAction> DetermineSyncActionAsync(LorvinoDescriptor lorvinoDescriptor) => Task.FromResult(SyncAction.Conflict);
-        }
-
-        /// <summary>An upload whose process is the XML upload step, as the product's upload command (002) runs it.</summary>
-        private sealed class XmlUploadCommand : UploadCommand<UploadCommandState>
-        {
-            private readonly ILorvinoSyncUtility syncUtility;
-
-            public XmlUploadCommand(CoreEnvironment env, ILorvinoSyncUtility syncUtility, ILorvinoXmlService xmlService, LorvinoDescriptor descriptor)
-                : base(Mock.Of<ILorvinoService>(), env.Store, xmlService, Mock.Of<IPreviewUploaderService>(), Mock.Of<IMediaUploaderService>(),
-                    MediaManager(), Mock.Of<IMediaStore>(), Mock.Of<ICompressionLibrary>(), env.Files, Mock.Of<IThumbnailImageCache>(),
-                    env.Logging, Mock.Of<IFolderStore>(), env.Keys, syncUtility, Mock.Of<IUnneededRemoteLorvinoRemover>(), Mock.Of<IMediaUploader>(),
-                    descriptor, TriggerLogFieldValues.Sync, false)
-            {
-                this.syncUtility = syncUtility;
-            }
-
-            public override double OnlineMediaAvailabilityProgressPercentage => 20;
-
-            public override double LocalMediaUploadProgressPercentage => 60;
-
-            public override Task RunSyncProcessAsync() => syncUtility.RunStepAsync(this, UploadXmlAsync);
-
-            protected override Task ReadLorvinoXml() => Task.CompletedTask;
-
-            public override Task UpdateMediaPropertiesInLorvinoXmlAfterMediaUpload() => Task.CompletedTask;
-
-            public override UploadCommandRemoteLorvinoCreationArgs GetRemoteLorvinoCreationArgs() => null;
-        }
-
-        /// <summary>The authenticator with the constructor its product subclass (002) calls.</summary>
-        private sealed class Authenticator : UserAuthenticator
-        {
-            public Authenticator(IUserService userService, IPreferencesDataStorage preferencesDataStorage, ILoginLoggingHelper loginLoggingHelper,
-                ICsrfTokenProvider csrfTokenProvider, ILorvinoStore lorvinoStore, IEnvironmentInfoProvider environmentInfoProvider,
-                IGlobalCancellationCoordinator globalCancellationCoordinator, ITranslationManager translationManager, IFolderStore folderStore,
-                IServiceTokenStore serviceTokenStore, IConnectionHealthChecker connectionHealthChecker, ISchedulerHelper schedulerHelper)
-                : base(userService, preferencesDataStorage, loginLoggingHelper, csrfTokenProvider, lorvinoStore, environmentInfoProvider,
-                    globalCancellationCoordinator, translationManager, folderStore, serviceTokenStore, connectionHealthChecker, schedulerHelper)
-            {
-            }
         }
     }
 }

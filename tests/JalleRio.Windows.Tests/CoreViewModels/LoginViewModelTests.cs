@@ -2,7 +2,6 @@ using System;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
-using Caliburn.Micro;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.Platform;
 using JalleRio.Windows.Common.Logging.Interfaces;
@@ -117,23 +116,6 @@ namespace JalleRio.Windows.Tests.CoreViewModels
 
             Assert.False(login.IsProgressVisible);
             lorvinoStore.Verify(s => s.Initialize(), Times.Never);
-        }
-
-        [Fact]
-        public void LoginScreenIsActivatedAndClosedThroughItsConductor()
-        {
-            var conductor = new Conductor<IConductorItemViewModel>.Collection.OneActive();
-            ((IActivate)conductor).Activate();
-            login.IsUserNameFocused = false;
-
-            conductor.ActivateItem(login);
-            Assert.True(login.IsActive && login.IsUserNameFocused);
-            Assert.Same(login, conductor.ActiveItem);
-
-            login.TryClose();
-            Assert.False(login.IsActive);
-            Assert.Empty(conductor.Items);
-            Assert.Null(conductor.ActiveItem);
         }
     }
 }

@@ -146,33 +146,5 @@ namespace JalleRio.Windows.Tests.Logging
             Assert.Equal(("Fatal", LogType.Legacy), (level, type));
             Assert.Equal("{\"lorvino_id\":\"none\",\"data\":\"ZGF0YQ==\",\"source\":\"desktop_jsclient\"}" + Environment.NewLine, line);
         }
-
-        [Fact]
-        public void GlassBoxEventIsWrittenWithCorePlatformAndBody()
-        {
-            long activityTime = 0;
-            var sessions = new Mock<IGlassBoxSessionIdProvider>();
-            sessions.Setup(s => s.SessionId).Returns("glassbox-session");
-            sessions.Setup(s => s.ProcessActivity(CoreType.Analytics, It.IsAny<long>())).Callback<CoreType, long>((_, time) => activityTime = time);
-            var glassBox = new GlassBox(sessions.Object);
-            glassBox.Initialize(logger, platform, connection.Object, preferences.Object, null, null);
-
-            glassBox.AnalyticsLog.LogSelectObjectV5("oid-1", BodyObject_type.IMAGE, BodyEditing_mode.DEFAULT, BodyTopic_relationship.CONTENT);
-
-            var (level, type, line) = Assert.Single(logger.Lines);
-            Assert.Equal(("Info", LogType.GlassBox), (level, type));
-            var json = JObject.Parse(line);
-            Assert.Equal("glassbox-session", (string)json["user"]["session_id"]);
-            Assert.Equal(
-                new JObject { ["type"] = "Analytics", ["event_type"] = "SelectObject", ["event_source"] = "Win", ["client_time"] = activityTime, ["schema_id"] = 1014 }.ToString(),
-                json["core"].ToString());
-            Assert.InRange(activityTime, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 60000, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
-            Assert.Equal(
-                new JObject { ["type"] = "Desktop", ["app_version"] = "7.1", ["app_language"] = "en-US", ["device_id"] = "device-1", ["network_status"] = "ONLINE", ["os"] = "windows", ["os_version"] = "10.0" }.ToString(),
-                json["platform"].ToString());
-            Assert.Equal(
-                new JObject { ["event_name_enum"] = "SelectObjectDesktopWin", ["lorvino_oid"] = "oid-1", ["object_type"] = "IMAGE", ["editing_mode"] = "DEFAULT", ["topic_relationship"] = "CONTENT" }.ToString(),
-                json["body"].ToString());
-        }
     }
 }

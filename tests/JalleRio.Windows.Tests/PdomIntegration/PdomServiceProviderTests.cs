@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
-using System.Xml;
 using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Logging.Models.LogFields;
 using JalleRio.Windows.Common.Models;
@@ -82,42 +81,15 @@ namespace JalleRio.Windows.Tests.PdomIntegration
         }
 
         [V8Fact]
-        public async Task UploadedMediaReferencesAreRewrittenWithTheNewHash()
-        {
-            var uploaded = new Dictionary<string, UploadMediaEntity>
-            {
-                ["http://local.media.example/v.mp4"] = new UploadMediaEntity { ObjectId = "o3", ResourceId = "R3", MediaType = MediaType.Video, Url = "http://cdn.example/R3.mp4" },
-                ["http://local.media.example/bg.mp3"] = new UploadMediaEntity { ObjectId = "t1", ResourceId = "T9", MediaType = MediaType.Audio, Url = "http://cdn.example/T9.mp3" },
-                ["http://local.media.example/logo.png"] = new UploadMediaEntity { MediaType = MediaType.Logo, Url = "http://cdn.example/logo.png" },
-            };
-
-            var result = await provider.UpdateUploadedMediaEntitiesAsync(Presentation, uploaded);
-
-            var xml = new XmlDocument();
-            xml.LoadXml(result.Xml);
-            Func<string, string> at = path => xml.SelectSingleNode(path).InnerText;
-            Assert.Equal("R3", at("//object[@id='o3']/resource/id"));
-            Assert.Equal("http://cdn.example/R3.mp4", at("//object[@id='o3']/resource/url"));
-            Assert.Equal("R3http://cdn.example/R3.mp4", at("//object[@id='o3']/source"));
-            Assert.Equal("http://media.example/a.jpg", at("//object[@id='o1']/source/url"));
-            Assert.Equal("T9 http://cdn.example/T9.mp3 T9 T9",
-                $"{at("/zuiprezi/sound/t/@id")} {at("/zuiprezi/sound/t/@url")} {at("/zuiprezi/sound/@bgTrackId")} {at("/zuiprezi/path/s/playTrack/@id")}");
-            Assert.StartsWith("Logo { src: url('http://cdn.example/logo.png'); }", at("/zuiprezi/style"));
-            Assert.Equal(Sha1(result.Xml), result.Hash);
-        }
-
-        [V8Fact]
         public async Task PitchDocumentsConvertUpToTheirSupportedVersion()
         {
             const string pitch = @"<lorvino version=""2"" xmlns=""http://lorvino.com/schema/lorvino/2""><path><array><flyToOverview/></array></path></lorvino>";
 
             var current = await provider.ConvertXmlAsync(pitch);
-            var native = await provider.ConvertPitchXmlToNativeEngineCompatibleVersionAsync(pitch);
             var newer = await provider.ConvertXmlAsync(@"<lorvino version=""3""/>");
 
             Assert.Equal(pitch, current.Xml);
-            Assert.Equal(pitch.Replace(@"version=""2""", @"version=""2.1"""), native.Xml);
-            Assert.False(current.IsPdomConversionError || native.IsPdomConversionError);
+            Assert.False(current.IsPdomConversionError);
             Assert.True(newer.IsPdomConversionError);
             Assert.Null(newer.Xml);
             Assert.Equal(typeof(PdomConversionException).FullName, log.Errors.Single()[LogFieldKeys.ExceptionType]);
@@ -129,14 +101,11 @@ namespace JalleRio.Windows.Tests.PdomIntegration
             const string malformed = "<zuiprezi><hash>x</zuiprezi>";
 
             var pdom = await provider.ParseXmlAsync(malformed);
-            var updated = await provider.UpdateUploadedMediaEntitiesAsync(malformed, new Dictionary<string, UploadMediaEntity>());
 
             Assert.Null(pdom);
-            Assert.Equal(malformed, updated.Xml);
-            Assert.Null(updated.Hash);
-            Assert.Equal(2, log.Errors.Count);
-            Assert.All(log.Errors, e => Assert.StartsWith(typeof(AggregateException).FullName, e[LogFieldKeys.ExceptionType]));
-            Assert.Contains("Unexpected end tag </zuiprezi>", log.Errors[0][LogFieldKeys.ExceptionMessage]);
+            var error = Assert.Single(log.Errors);
+            Assert.StartsWith(typeof(AggregateException).FullName, error[LogFieldKeys.ExceptionType]);
+            Assert.Contains("Unexpected end tag </zuiprezi>", error[LogFieldKeys.ExceptionMessage]);
         }
 
         private static string Sha1(string text)

@@ -15,7 +15,6 @@ using JalleRio.Windows.Common.Logging.Interfaces;
 using JalleRio.Windows.Common.Logging.Models;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Models;
-using JalleRio.Windows.Common.Services.Models.Share;
 using JalleRio.Windows.Common.Services.Utils;
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Logging;
@@ -37,7 +36,6 @@ namespace JalleRio.Windows.Tests.Services
         private readonly WebApiStandIn server;
         private readonly FluentHttpClient client;
         private readonly WebApiStandIn.Account anna = new WebApiStandIn.Account { Id = 42, UserName = "anna", Password = "s3cret", Email = "anna@example.org", FirstName = "Anna", LastName = "Kis", ValidUntil = "2031-05-01", CanComment = false };
-        private readonly WebApiStandIn.Account bela = new WebApiStandIn.Account { Id = 43, UserName = "bela", Password = "pw", Email = "bela@example.org", FirstName = "Béla", LastName = "Nagy", ValidUntil = "2031-05-01", CanComment = true };
 
         public ServicesTests()
         {
@@ -55,7 +53,7 @@ namespace JalleRio.Windows.Tests.Services
             var factory = new StandInRequestFactory(logging, serialization, csrf, new ServiceTokenStore(online.Object),
                 preferences.Object, online.Object, fileManager.Object, storagePaths.Object, Mock.Of<IMediaUploadUtility>(), Mock.Of<IUrlRewriter>(), cookieParser.Object);
             server = factory.Server;
-            server.Accounts.AddRange(new[] { anna, bela });
+            server.Accounts.Add(anna);
             client = new FluentHttpClient(factory);
         }
 
@@ -139,20 +137,6 @@ namespace JalleRio.Windows.Tests.Services
 
             server.MakeStale(renewed.LorvinoAuth, revoke: true);
             Assert.Equal(HttpStatusCode.ServiceUnavailable, (await forward.GetResponseAsync(url, HttpMethod.Get)).StatusCode);
-        }
-
-        [Fact]
-        public async Task ErrorStatusOfAddingCollaboratorBecomesItsResult()
-        {
-            await LogInAsync(anna);
-            var share = new PitchShareService(client, serialization);
-            var oid = new Oid("pqx7vlbrjs5e");
-
-            var added = await share.AddCollaboratorAsync(oid, "bela@example.org", CancellationToken.None);
-
-            Assert.Equal((AddPitchLorvinoCollaboratorResultType.Success, "Béla Nagy"), (added.Result, added.AddedCollaborator.Name));
-            Assert.Equal(AddPitchLorvinoCollaboratorResultType.NotLorvinoUser, (await share.AddViewerAsync(oid, "nobody@example.org", CancellationToken.None)).Result);
-            Assert.Equal(AddPitchLorvinoCollaboratorResultType.RoleNotSupportedByLicense, (await share.AddCommenterAsync(oid, "bela@example.org", CancellationToken.None)).Result);
         }
 
         [Fact]

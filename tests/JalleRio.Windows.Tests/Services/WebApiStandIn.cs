@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.IO;
 using JalleRio.Windows.Common.Interfaces.Media;
@@ -126,6 +127,11 @@ namespace JalleRio.Windows.Tests.Services
                 return IssueToken(uri, user);
             }
 
+            if (await AnswerUploadAsync(request, uri, path) is HttpResponseMessage upload)
+            {
+                return upload;
+            }
+
             if (uri.Host == "storage.service.example")
             {
                 return await AnswerWithTokenAsync(request, path);
@@ -226,6 +232,61 @@ namespace JalleRio.Windows.Tests.Services
             }
 
             return Json(HttpStatusCode.OK, new JObject { ["status_code"] = 200, ["not_found"] = false, ["themes"] = new JArray(themes) });
+        }
+
+        /// <summary>Storage writes to refuse with 503 Service Unavailable before one is taken.</summary>
+        public int WritesToRefuse;
+        /// <summary>The policies that the meeting server's lobby received, by which online editors are told of an upload.</summary>
+        public readonly List<string> LobbyPolicies = new List<string>();
+
+        /// <summary>
+        /// What an upload asks besides the storage: the online copy's hash (its document's hash
+        /// element), the meeting token and the meeting server's hello, lobby and policy; and the
+        /// refused writes. Null for any other request.
+        /// </summary>
+        private async Task<HttpResponseMessage> AnswerUploadAsync(HttpRequestMessage request, Uri uri, string path)
+        {
+            if (path == "/api/desktop/hash/json/")
+            {
+                var oid = (await request.Content.ReadAsFormDataAsync())["oid"];
+                return Json(HttpStatusCode.OK, storage.TryGetValue(oid, out var online)
+                    ? new JObject { ["hash"] = (string)XElement.Parse(Ionic.Zlib.ZlibStream.UncompressString(online.Zipped)).Element("hash") ?? "UNKNOWN" }
+                    : new JObject { ["error"] = "ERROR: LORVINO DOES NOT EXIST" });
+            }
+
+            if (uri.Host == "storage.service.example" && path.EndsWith("/meeting/"))
+            {
+                var header = request.Headers.TryGetValues("authorization", out var values) ? values.Single() : null;
+                return header != null && grants.TryGetValue(header, out var grant) && grant.Url == uri.GetLeftPart(UriPartial.Path)
+                    ? Json(HttpStatusCode.OK, new JObject { ["hostname"] = "meeting.service.example", ["policy"] = "policy-" + grant.Account.Id, ["signature"] = "signed" })
+                    : Json(HttpStatusCode.Unauthorized, new JObject { ["code"] = "INVALID_TOKEN" });
+            }
+
+            if (uri.Host == "meeting.service.example")
+            {
+                // The hello answers the connection id that the later messages carry.
+                var form = await request.Content.ReadAsFormDataAsync();
+                if (form["mode"] == "d")
+                {
+                    return new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent("<U><M>u66</M><L><A>OK</A><A>connection-1</A><A>Meeting/1.0</A><A>true</A><A>?</A><A>?</A></L></U>") };
+                }
+
+                var policy = System.Text.RegularExpressions.Regex.Match(form["data"], @"<A>policy\|([^<]*)</A>");
+                if (policy.Success)
+                {
+                    LobbyPolicies.Add(policy.Groups[1].Value);
+                }
+
+                return new HttpResponseMessage(form["sid"] == "connection-1" ? HttpStatusCode.OK : HttpStatusCode.BadRequest);
+            }
+
+            if (WritesToRefuse > 0 && uri.Host == "storage.service.example" && path.EndsWith("/write/"))
+            {
+                WritesToRefuse--;
+                return new HttpResponseMessage(HttpStatusCode.ServiceUnavailable);
+            }
+
+            return null;
         }
 
         private string NewAuth(string sessionId, Account account)
