@@ -149,7 +149,82 @@ namespace JalleRio.Windows.Tests.Services
                 return Json(HttpStatusCode.OK, new JArray(new JObject { ["email"] = invited.Email, ["first_name"] = invited.FirstName, ["last_name"] = invited.LastName }));
             }
 
+            if (uri.Host == "www.slides.example" && path.StartsWith("/api/presentations/"))
+            {
+                return await AnswerSharingAsync(request, path, user);
+            }
+
             return new HttpResponseMessage(HttpStatusCode.NotFound);
+        }
+
+        /// <summary>
+        /// The sharing of one presentation: the first user to ask about it owns it; the others are
+        /// invited by e-mail address, each with the permission list sent ("1" edits, "2" views).
+        /// </summary>
+        public class Sharing
+        {
+            public Account Owner;
+            public string Privacy = "private";
+            public bool Copyright;
+            public readonly Dictionary<string, string> Invited = new Dictionary<string, string>();
+        }
+
+        /// <summary>Sharing by presentation oid.</summary>
+        public readonly Dictionary<string, Sharing> Sharings = new Dictionary<string, Sharing>();
+
+        private async Task<HttpResponseMessage> AnswerSharingAsync(HttpRequestMessage request, string path, Account user)
+        {
+            var info = System.Text.RegularExpressions.Regex.Match(path, "^/api/presentations/([^/]+)/sharing_info/$");
+            var form = request.Method == HttpMethod.Post ? await request.Content.ReadAsFormDataAsync() : null;
+            var oid = info.Success ? info.Groups[1].Value : form?["id"];
+            if (oid == null)
+            {
+                return new HttpResponseMessage(HttpStatusCode.NotFound);
+            }
+
+            var sharing = Sharings.TryGetValue(oid, out var known) ? known : Sharings[oid] = new Sharing { Owner = user };
+            if (path == "/api/presentations/privacy/")
+            {
+                sharing.Privacy = form["privacy"];
+                sharing.Copyright = form["copyright"] == "1";
+                return Json(HttpStatusCode.OK, new JObject { ["status"] = "OK" });
+            }
+
+            if (path == "/api/presentations/setpermission/")
+            {
+                sharing.Invited[form["target_user_email"]] = form["list"];
+                var invited = Accounts.SingleOrDefault(u => u.Email == form["target_user_email"]);
+                return Json(HttpStatusCode.OK, new JObject
+                {
+                    ["success"] = true,
+                    ["collaborator"] = new JObject { ["id"] = invited?.Id.ToString(), ["name"] = invited == null ? null : invited.FirstName + " " + invited.LastName }
+                });
+            }
+
+            if (!info.Success)
+            {
+                return new HttpResponseMessage(HttpStatusCode.NotFound);
+            }
+
+            var people = new[] { (Account: sharing.Owner, IsEditor: true) }
+                .Concat(sharing.Invited.Select(p => (Account: Accounts.SingleOrDefault(u => u.Email == p.Key), IsEditor: p.Value == "1")))
+                .Where(p => p.Account != null)
+                .Select(p => (p.IsEditor, Json: new JObject
+                {
+                    ["id"] = p.Account.Id.ToString(), ["name"] = p.Account.FirstName + " " + p.Account.LastName, ["email"] = p.Account.Email,
+                    ["is_editor"] = p.IsEditor, ["is_owner"] = p.Account == sharing.Owner
+                }))
+                .ToList();
+            var canEdit = people.Any(p => p.IsEditor && (string)p.Json["id"] == user.Id.ToString());
+            return Json(HttpStatusCode.OK, new JObject
+            {
+                ["editors"] = new JArray(people.Where(p => p.IsEditor).Select(p => p.Json)),
+                ["viewers"] = new JArray(people.Where(p => !p.IsEditor).Select(p => p.Json)),
+                ["can_invite_for_edit"] = canEdit, ["can_invite_for_view"] = canEdit,
+                ["can_remove_collaborator"] = user == sharing.Owner, ["is_owner"] = user == sharing.Owner,
+                ["privacy"] = sharing.Privacy, ["copyright"] = sharing.Copyright,
+                ["canonical_landing_url_short"] = "http://lorvino.com/s/" + oid
+            });
         }
 
         private HttpResponseMessage AnswerLorvinoCom(Uri uri, Dictionary<string, string> cookies, Account user, string auth)

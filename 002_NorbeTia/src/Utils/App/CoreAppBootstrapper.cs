@@ -3,6 +3,7 @@ using JalleRio.Windows.Core.ViewModels.Dialogs;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 using JalleRio.Windows.Desktop.Utils.App;
 using JalleRio.Windows.Desktop.Views.Dialogs;
+using JalleRio.Windows.Desktop.Views.Dialogs.ShareDialog;
 using NorbeTia.ViewModels.Dialogs;
 using NorbeTia.Views.Dialogs;
 using System;
@@ -29,6 +30,7 @@ namespace NorbeTia.Utils.App
             dialogViewModelBindings.Add(typeof(CoreExportPresentationDialogViewModel), typeof(CoreExportPresentationDialog));
             dialogViewModelBindings.Add(typeof(CoreConflictResolutionViewModel), typeof(CoreConflictResolutionView));
             dialogViewModelBindings.Add(typeof(CoreTermsOfUseViewModel), typeof(CommonModernDialogView));
+            dialogViewModelBindings.Add(typeof(CoreCollaboratorListViewModel), typeof(CollaboratorListView));
 
             return dialogViewModelBindings;
         }

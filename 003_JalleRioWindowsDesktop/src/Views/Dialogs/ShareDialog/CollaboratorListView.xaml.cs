@@ -3,6 +3,8 @@ namespace JalleRio.Windows.Desktop.Views.Dialogs.ShareDialog
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Media;
+    using JalleRio.Windows.Common.Services.Models.Share;
+    using JalleRio.Windows.Core.Models;
     using UserControls;
 
     public partial class CollaboratorListView : UserControl
@@ -73,6 +75,24 @@ namespace JalleRio.Windows.Desktop.Views.Dialogs.ShareDialog
         {
             get { return (Thickness)this.GetValue(ListInnerMarginProperty); }
             set { this.SetValue(ListInnerMarginProperty, value); }
+        }
+
+        /// <summary>
+        /// A row's role box asks for the chosen role; the list view model skips a role the
+        /// collaborator already has, such as the one the binding selects when the row appears.
+        /// </summary>
+        private void ContributionTypeComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var comboBox = (ComboBox)sender;
+            if (comboBox.SelectedItem is ContributionType contributionType)
+            {
+                ((LorvinoCollaboratorItem)comboBox.DataContext).ChangePermission(contributionType);
+            }
+        }
+
+        private void RemoveButton_Click(object sender, RoutedEventArgs e)
+        {
+            ((LorvinoCollaboratorItem)((FrameworkElement)sender).DataContext).Remove();
         }
     }
 }
