@@ -7,6 +7,7 @@ namespace JalleRio.Windows.Desktop.UserControls
 
     using MahApps.Metro.Controls;
 
+    using JalleRio.Windows.Common.Utils;
     using JalleRio.Windows.Core.Interfaces;
     using JalleRio.Windows.Core.ViewModels;
 
@@ -73,6 +74,15 @@ namespace JalleRio.Windows.Desktop.UserControls
             // Marking handled stops WPF from opening the menu itself; it is opened here instead,
             // or not at all.
             e.Handled = true;
+        }
+
+        /// <summary>
+        /// Both download buttons of the notification bar start a priority download of the card's
+        /// presentation.
+        /// </summary>
+        private void DownloadButtonClick(object sender, RoutedEventArgs e)
+        {
+            (this.ViewModel as LorvinoCardViewModel)?.SynchorizeLorvinoAsync().Forget();
         }
 
         private void ContextMenuClosed(object sender, RoutedEventArgs e)

@@ -149,7 +149,43 @@ namespace JalleRio.Windows.Tests.Services
                 return Json(HttpStatusCode.OK, new JArray(new JObject { ["email"] = invited.Email, ["first_name"] = invited.FirstName, ["last_name"] = invited.LastName }));
             }
 
+            if (uri.Host == "slides.example" && path == "/api/v4/presentation/" && request.Method == HttpMethod.Get)
+            {
+                return ListPresentations(uri, user);
+            }
+
             return new HttpResponseMessage(HttpStatusCode.NotFound);
+        }
+
+        private readonly List<(Account Owner, JObject Listed)> presentations = new List<(Account, JObject)>();
+
+        /// <summary>
+        /// A presentation of the account as the web app leaves a new one: in the presentation list,
+        /// its zipped document stored as version 1, its thumbnail served at the list's preview URL.
+        /// </summary>
+        public void AddPresentation(Account owner, string oid, string title, string xml)
+        {
+            var thumbnail = "https://thumbnails.service.example/" + oid + ".png";
+            Files[thumbnail] = new byte[] { 0x89, 0x50, 0x4E, 0x47 };
+            storage[oid] = (Ionic.Zlib.ZlibStream.CompressString(xml), 1);
+            var now = DateTime.UtcNow.ToString("o");
+            presentations.Add((owner, new JObject
+            {
+                ["oid"] = oid, ["title"] = title, ["created_at"] = now, ["modified_at"] = now, ["schema_version"] = "0",
+                ["current_version"] = 1, ["owner_id"] = owner.Id.ToString(), ["public"] = false,
+                ["user_permissions"] = new JObject { ["can_edit"] = true, ["can_delete"] = true, ["can_comment"] = owner.CanComment },
+                ["preview_urls"] = new JObject { ["larger_overview"] = thumbnail }
+            }));
+        }
+
+        /// <summary>The user's presentations of the schema asked for, newest first, in the range asked for.</summary>
+        private HttpResponseMessage ListPresentations(Uri uri, Account user)
+        {
+            var query = uri.ParseQueryString();
+            var listed = presentations.Where(p => p.Owner == user && (string)p.Listed["schema_version"] == query["schema_version"])
+                .Select(p => p.Listed).OrderByDescending(p => (DateTime)p["modified_at"])
+                .Skip(int.Parse(query["offset"])).Take((int)Math.Min(uint.Parse(query["limit"]), int.MaxValue));
+            return Json(HttpStatusCode.OK, new JArray(listed));
         }
 
         private HttpResponseMessage AnswerLorvinoCom(Uri uri, Dictionary<string, string> cookies, Account user, string auth)
@@ -256,6 +292,13 @@ namespace JalleRio.Windows.Tests.Services
                 ["license_name"] = user.CanComment ? "Business" : "Standard",
                 ["desktop_valid_until"] = user.ValidUntil,
                 ["feature_set"] = new JObject { ["pitch_create"] = true, ["commenting"] = user.CanComment }
+            },
+            ["core"] = new JObject
+            {
+                ["enabled"] = true,
+                ["license_name"] = "Standard",
+                ["desktop_valid_until"] = user.ValidUntil,
+                ["feature_set"] = new JObject { ["core_create"] = true }
             }
         };
 
