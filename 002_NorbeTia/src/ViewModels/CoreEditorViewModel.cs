@@ -27,7 +27,7 @@ namespace NorbeTia.ViewModels
     /// Adds coedit handling to the base editor. It also relays opening modes and JavaScript calls
     /// to the observers in openModeObservers.
     /// </summary>
-    public class CoreEditorViewModel : CefEditorViewModel, ICoreEditorViewModel, IObserver<LorvinoOpeningMode>
+    public class CoreEditorViewModel : CefEditorViewModel, ICoreEditorViewModel, ILorvinoViewModel, IObserver<LorvinoOpeningMode>
     {
         private readonly ICoreCoeditConflictChecker coeditConflictResolver;
         private readonly IConnectionHealthChecker connectionHealthChecker;
@@ -74,6 +74,12 @@ namespace NorbeTia.ViewModels
 
             openModeObservers = new List<IObserver<LorvinoOpeningMode>>();
         }
+
+        /// <summary>
+        /// The id of the editor window, which makes the window manager host the editor in a tracked
+        /// editor window.
+        /// </summary>
+        public string Id => WindowId.Value;
 
         #region Overrides
 
