@@ -101,9 +101,22 @@ namespace NorbeTia.Utils.Lorvino
         {
             var dictionary = base.CreateMappings();
 
-            // Opening an existing editor picks its first state from the initial-state lookup, with
-            // one online-version retry.
-            dictionary[EditorDisplayState.OpenExistingEditor] = async args => await HandleExistingEditor(args);
+            // A newly opened editor picks its first state from the initial-state lookup, with one
+            // online-version retry.
+            dictionary[EditorDisplayState.GetInitialState] = async args => await HandleExistingEditor(args);
+
+            // The lookup's fall-back is an up-to-date presentation, which is loaded as it is; a
+            // reload the page asked for is made when the presentation is shown again (SetEditorState).
+            dictionary[EditorDisplayState.CheckForNewVersion] = async args => await Task.FromResult(args.EditorViewModel.LorvinoLoadingDisplayState);
+            dictionary[EditorDisplayState.ReloadNeeded] = dictionary[EditorDisplayState.CheckForNewVersion];
+
+            // An older downloaded version is offered in the old-version dialogs: offline it can
+            // be edited, online it can only be viewed or the newer version downloaded.
+            dictionary[EditorDisplayState.LocalLorvino] = dictionary[EditorDisplayState.OldLorvinoVersionSelectedWithOfflineEditorDialog];
+            dictionary[EditorDisplayState.OfflinePolicyEditBlocked] = dictionary[EditorDisplayState.OldLorvinoVersionSelectedWithOnlineViewerDialog];
+
+            // After a conflict dialog the editor waits for the synchronization it started.
+            dictionary[EditorDisplayState.AwaitAction] = dictionary[EditorDisplayState.WaitingForDownload];
 
             dictionary[EditorDisplayState.CoeditStartUpload] = async args =>
             {
@@ -116,6 +129,10 @@ namespace NorbeTia.Utils.Lorvino
 
                 return await Task.FromResult(EditorDisplayState.CoeditUploadProgress);
             };
+
+            // A pending upload, running or still queued, is made in the same way.
+            dictionary[EditorDisplayState.Upload] = dictionary[EditorDisplayState.CoeditStartUpload];
+            dictionary[EditorDisplayState.UploadResume] = dictionary[EditorDisplayState.CoeditStartUpload];
 
             dictionary[EditorDisplayState.FinalizeWaitingCoeditUpload] = async args =>
             {
@@ -188,9 +205,9 @@ namespace NorbeTia.Utils.Lorvino
 
         protected override void SetEditorState(OpenLorvinoArgs args, EditorDisplayState nextState)
         {
-            // Reloads the editor before the base switches to DeleteLorvino, only when the view
-            // model says a reload is needed.
-            if (nextState == EditorDisplayState.DeleteLorvino && args.EditorViewModel.IsReloadNeeded)
+            // Reloads the editor before the base switches back to the presentation, only when the
+            // view model says a reload is needed.
+            if (nextState == EditorDisplayState.Lorvino && args.EditorViewModel.IsReloadNeeded)
             {
                 (args.EditorViewModel as ICoreEditorViewModel)?.ReloadEditor();
             }
