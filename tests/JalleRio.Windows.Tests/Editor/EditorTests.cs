@@ -1,7 +1,15 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Caliburn.Micro;
+using Ionic.Zlib;
+using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.Platform;
 using JalleRio.Windows.Common.Models;
+using JalleRio.Windows.Common.Services;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Interfaces.Platform;
@@ -9,13 +17,17 @@ using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
+using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
 using JalleRio.Windows.Desktop.Utils.Offline;
 using JalleRio.Windows.Services.Fluent;
 using JalleRio.Windows.Tests.Services;
 using JalleRio.Windows.Tests.Start;
 using Moq;
+using Newtonsoft.Json.Linq;
 using NorbeTia.Interfaces;
+using NorbeTia.Interfaces.Lorvino;
 using NorbeTia.ViewModels;
+using Xilium.CefGlue;
 using Xunit;
 
 namespace JalleRio.Windows.Tests.Editor
@@ -25,9 +37,30 @@ namespace JalleRio.Windows.Tests.Editor
     /// handlers that serve the editor page, and its closing. The editor window is WPF: the view
     /// manager double opens the editor view model the program's factory makes.
     /// </summary>
-    public class EditorTests
+    public class EditorTests : IDisposable
     {
-        private readonly SimpleContainer container = ProgramContainer.Fill(c => c.Singleton<IFluentRequestFactory, StandInRequestFactory>());
+        private readonly string root = Path.Combine(Path.GetTempPath(), "editor-tests-" + Guid.NewGuid().ToString("N"));
+        private readonly SimpleContainer container;
+
+        public EditorTests()
+        {
+            // The program's files, the presentations among them, are kept under a temporary folder.
+            var paths = new Mock<IUserStoragePathProvider>();
+            paths.SetReturnsDefault(root);
+            paths.Setup(p => p.GetLorvinoFilesRootPath(It.IsAny<Lid>())).Returns<Lid>(lid => Path.Combine(root, lid.Value));
+            container = ProgramContainer.Fill(c =>
+            {
+                c.Singleton<IFluentRequestFactory, StandInRequestFactory>();
+                c.RegisterInstance(typeof(IUserStoragePathProvider), null, paths.Object);
+            });
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(root)) Directory.Delete(root, true);
+        }
+
+        private static string Xml(string title) => $"<zuiprezi><style /><hash>{title}</hash><title>{title}</title></zuiprezi>";
 
         private static LorvinoDescriptor Downloaded() => new LorvinoDescriptor
         {
@@ -59,6 +92,64 @@ namespace JalleRio.Windows.Tests.Editor
             return editor;
         }
 
+        private class Continued : CefCallback
+        {
+            public readonly ManualResetEventSlim Done = new ManualResetEventSlim();
+
+            public override void Continue() => Done.Set();
+        }
+
+        /// <summary>
+        /// The editor's request handlers as its browser has them for the open presentation.
+        /// </summary>
+        private IFlashResourceHandler Handlers(LorvinoDescriptor descriptor)
+        {
+            var handlers = container.GetInstance<IFlashResourceHandler>();
+            handlers.SetLorvinoDescriptor(descriptor);
+            return handlers;
+        }
+
+        /// <summary>
+        /// Each request gets a copy of the handlers, which answers from the first handler that
+        /// claims the request.
+        /// </summary>
+        private static string Serve(IFlashResourceHandler handlers, string method, string url, string form = null)
+        {
+            var request = new CefRequest { Url = url, Method = method };
+            if (form != null)
+            {
+                var element = new CefPostDataElement();
+                element.SetToBytes(Encoding.ASCII.GetBytes(form));
+                request.PostData = new CefPostData();
+                request.PostData.Add(element);
+            }
+
+            var handler = handlers.Clone();
+            var callback = new Continued();
+            Call(handler, "ProcessRequest", request, callback);
+            Assert.True(callback.Done.Wait(5000));
+            // An unanswered request reads as empty.
+            var body = new MemoryStream();
+            var read = new object[] { body, 4096, 0, null };
+            while ((bool)Call(handler, "ReadResponse", read) && (int)read[2] > 0)
+            {
+            }
+
+            return Encoding.UTF8.GetString(body.ToArray());
+        }
+
+        private static object Call(CefResourceHandler handler, string name, params object[] arguments) =>
+            typeof(CefResourceHandler).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(handler, arguments);
+
+        /// <summary>
+        /// The editor asks for a service token, then sends its request where the token says.
+        /// </summary>
+        private static string WithToken(IFlashResourceHandler handlers, string tokenUrl, string form = null)
+        {
+            var token = JObject.Parse(Serve(handlers, "GET", tokenUrl));
+            return Serve(handlers, (string)token["method"], (string)token["url"], form);
+        }
+
         [Fact]
         public void ADownloadedPresentationOpensOnTheEditorPage()
         {
@@ -68,6 +159,35 @@ namespace JalleRio.Windows.Tests.Editor
 
             Assert.Equal("https://editor.example/deck/edit/", editor.BrowserUrl);
             Assert.True(editor.IsEditorVisible);
+        }
+    
+        [Fact]
+        public async Task TheEditorReadsTheOpenPresentationFromStorageAndItsSaveIsStored()
+        {
+            var descriptor = Downloaded();
+            var handlers = Handlers(descriptor);
+            Assert.True(await container.GetInstance<ICoreLorvinoStore>().SaveLorvinoXmlAsync(descriptor.Lid, Xml("Plan")));
+            var read = string.Format(RemoteUrls.TokenStorageRead, "deck");
+
+            Assert.Contains("<title>Plan</title>", WithToken(handlers, read));
+
+            var zipped = Convert.ToBase64String(ZlibStream.CompressBuffer(Encoding.UTF8.GetBytes(Xml("Board"))));
+            var saved = WithToken(handlers, string.Format(RemoteUrls.TokenStorageWrite, "deck"), "b64_zipped_xml_content=" + Uri.EscapeDataString(zipped));
+
+            Assert.Equal("{\"status_code\": 200, \"version\": 4}", saved);
+            Assert.Contains("<title>Board</title>", WithToken(handlers, read));
+        }
+
+        [Fact]
+        public void TheEditorsTokenForTheUserStylesReachesTheStylesHandler()
+        {
+            var handlers = Handlers(Downloaded());
+
+            var styles = JObject.Parse(WithToken(handlers, RemoteUrls.ListUserStylesTokenUrl));
+
+            // Logged out, the style service answers an empty list.
+            Assert.Equal(200, (int)styles["status_code"]);
+            Assert.Empty(styles["themes"]);
         }
     }
 }

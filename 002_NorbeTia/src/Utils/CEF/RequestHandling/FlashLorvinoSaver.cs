@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using JalleRio.Windows.Desktop.Utils.CEF;
 using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
 using JalleRio.Windows.Desktop.Utils.CEF.Models;
 using JalleRio.Windows.Desktop.Utils.CEF.RequestHandling;
@@ -227,11 +228,17 @@ namespace NorbeTia.Utils.Cef.RequestHandling
         }
 
         /// <summary>
-        /// The form field holds the zipped XML as base64. An empty or whitespace payload is
-        /// answered with an empty JSON response and saves nothing.
+        /// A GET is the editor's storage read, answered with the stored presentation. A save's
+        /// form field holds the zipped XML as base64. An empty or whitespace payload is answered
+        /// with an empty JSON response and saves nothing.
         /// </summary>
         private async Task<CefRequestResponse> ProcessSaveZuiLorvinoRequestAsync(CefRequest request, string[] matchedGroups)
         {
+            if (request.IsGetRequest())
+            {
+                return (await lorvinoStore.GetLorvinoXmlContent(LorvinoDescriptor.Lid)).ToResponse();
+            }
+
             var formData = GetFormData(request.PostData);
             var lorvinoXmlBase64 = formData["b64_zipped_xml_content"];
 

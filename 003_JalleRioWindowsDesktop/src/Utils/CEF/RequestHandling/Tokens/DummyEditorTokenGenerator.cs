@@ -98,12 +98,12 @@ namespace JalleRio.Windows.Desktop.Utils.CEF.RequestHandling.Tokens
 
         public string GenerateListPersonalLibraryTokenJson()
         {
-            return CreateDummyTokenJson<EditorServiceTokenWithStatus>("https://objectlibrary.slides.example/object/user/");
+            return CreateDummyTokenJson<EditorServiceTokenWithStatus>("https://objectlibrary.presenter.example/object/user/");
         }
 
         public string GenerateAddObjectToPersonalLibraryTokenJson()
         {
-            return CreateDummyTokenJson<EditorServiceTokenWithStatus>("https://objectlibrary.slides.example/object/create/");
+            return CreateDummyTokenJson<EditorServiceTokenWithStatus>("https://objectlibrary.presenter.example/object/create/");
         }
 
         public string GenerateDeleteObjectFromPersonalLibraryTokenJson(string objectId)
@@ -113,22 +113,22 @@ namespace JalleRio.Windows.Desktop.Utils.CEF.RequestHandling.Tokens
 
         public string GenerateImageRecommendationsTokenJson()
         {
-            return CreateDummyTokenJson<EditorServiceTokenWithStatus>("https://search.slides.example/imgrec/");
+            return CreateDummyTokenJson<EditorServiceTokenWithStatus>(AppGeneratedRequestUrls.ImageRecommendationsUrl);
         }
 
         public string GenerateImageSearchTokenJson()
         {
-            return CreateDummyTokenJson<EditorServiceTokenWithStatus>("https://search.slides.example/image/");
+            return CreateDummyTokenJson<EditorServiceTokenWithStatus>(AppGeneratedRequestUrls.ImageSearchUrl);
         }
 
         public string GenerateFrameRecommendationsTokenJson()
         {
-            return CreateDummyTokenJson<EditorServiceTokenWithStatus>("https://search.slides.example/recommend/frame/");
+            return CreateDummyTokenJson<EditorServiceTokenWithStatus>("https://search.presenter.example/recommend/frame/");
         }
 
         public string GenerateFrameSearchTokenJson()
         {
-            return CreateDummyTokenJson<EditorServiceTokenWithStatus>("https://search.slides.example/snippet/");
+            return CreateDummyTokenJson<EditorServiceTokenWithStatus>("https://search.presenter.example/snippet/");
         }
 
         public string GenerateInsertRecommendedFrameTokenJson(string frameId)
@@ -138,12 +138,12 @@ namespace JalleRio.Windows.Desktop.Utils.CEF.RequestHandling.Tokens
 
         public string GenerateListUserStylesTokenJson()
         {
-            return CreateDummyTokenJson<EditorServiceTokenWithStatus>("https://themeservice.slides.example/theme/list");
+            return CreateDummyTokenJson<EditorServiceTokenWithStatus>(AppGeneratedRequestUrls.ListUserStylesUrl);
         }
 
         public string GenerateCreateUserStyleTokenJson()
         {
-            return CreateDummyTokenJson<EditorServiceTokenWithStatus>("https://themeservice.slides.example/theme/create");
+            return CreateDummyTokenJson<EditorServiceTokenWithStatus>(AppGeneratedRequestUrls.CreateUserStyleUrl);
         }
 
         public string GenerateDeleteUserStyleTokenJson(string styleId)
@@ -153,7 +153,7 @@ namespace JalleRio.Windows.Desktop.Utils.CEF.RequestHandling.Tokens
 
         public string GenerateMediaUploadInitTokenJson()
         {
-            return CreateDummyTokenJson<EditorServiceTokenWithStatus>("https://media.slides.example/api/v1/job/");
+            return CreateDummyTokenJson<EditorServiceTokenWithStatus>("https://media.example/api/v1/job/");
         }
 
         /// <summary>
@@ -186,7 +186,7 @@ namespace JalleRio.Windows.Desktop.Utils.CEF.RequestHandling.Tokens
 
         public string GenerateMediaConversionTokenJson()
         {
-            var conversionToken = CreateDummyToken<EditorServiceToken>("https://conversionservice.slides.example/api/v1/job/init/");
+            var conversionToken = CreateDummyToken<EditorServiceToken>("https://conversionservice.example/api/v1/job/init/");
             return serializationHelper.Serialize(conversionToken);
         }
 
@@ -225,14 +225,14 @@ namespace JalleRio.Windows.Desktop.Utils.CEF.RequestHandling.Tokens
 
         private EditorServiceTokenWithName CreateLegacyLogToken()
         {
-            var loggerToken = CreateDummyToken<EditorServiceTokenWithName>("https://hslogger-app.slides.example/log/");
+            var loggerToken = CreateDummyToken<EditorServiceTokenWithName>("https://logger-app.example/log/");
             loggerToken.Name = LegacyLoggerTokenName;
             return loggerToken;
         }
 
         private EditorServiceTokenWithName CreateMeetingToken()
         {
-            var meetingToken = CreateDummyToken<EditorServiceTokenWithName>("https://meetingservice.slides.example/api/meeting/collab-policy/");
+            var meetingToken = CreateDummyToken<EditorServiceTokenWithName>("https://meetingservice.presenter.example/api/meeting/collab-policy/");
             meetingToken.Name = MeetingServiceTokenName;
             return meetingToken;
         }
