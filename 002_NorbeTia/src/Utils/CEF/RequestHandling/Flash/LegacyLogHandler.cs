@@ -57,7 +57,7 @@ namespace NorbeTia.Utils.CEF.RequestHandling.Flash
                 }
             }
 
-            CefRequestResponseDetails responseDetails = default(CefRequestResponseDetails);
+            CefRequestResponseDetails responseDetails = new CefRequestResponseDetails();
             responseDetails.ContinueWithCallback = false;
             return "{\"success\":true}".ToResponseTask(responseDetails);
         }
