@@ -62,6 +62,9 @@ namespace JalleRio.Windows.Core.ViewModels
 
             this.editorDisplayStateSubject = new Subject<EditorDisplayState>();
 
+            // The closing handler closes this editor and reads the presentation open in it.
+            ((IEditorClosingHandler<IEditorViewModel>)editorClosingHandler).SetEditorViewModel(this);
+
             // All of these are disposed together in Dispose. Subclasses add theirs through
             // AddSubscription so they share that lifetime.
             this.subscriptions = new List<IDisposable>

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reactive;
+using System.Reactive.Concurrency;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -16,6 +19,7 @@ using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
+using JalleRio.Windows.Core.ViewModels.Dialogs;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
 using JalleRio.Windows.Desktop.Utils.Offline;
@@ -188,6 +192,56 @@ namespace JalleRio.Windows.Tests.Editor
             // Logged out, the style service answers an empty list.
             Assert.Equal(200, (int)styles["status_code"]);
             Assert.Empty(styles["themes"]);
+        }
+    
+        [Fact]
+        public void ClosingAfterAFailedSaveOffersToRetryOrToCloseAnyway()
+        {
+            var descriptor = Downloaded();
+            var editor = Open(descriptor);
+            var window = new Conductor<IScreen>.Collection.OneActive();
+            window.ActivateItem(editor);
+            var clock = new HistoricalScheduler();
+            Mock.Get(container.GetInstance<ISchedulerHelper>()).Setup(s => s.TimerScheduler).Returns(clock);
+            var dialogs = new List<IDialogViewModelBase>();
+            container.GetInstance<IDialogDisplayer>().DialogRequested.Subscribe(dialogs.Add);
+            var saves = 0;
+            editor.Subscribe(Observer.Create<JavascriptCall>(call => saves += call.Code == "document['main'].save();" ? 1 : 0));
+            descriptor.LorvinoState.XmlSaveNeeded = true;
+
+            // The page does not answer the save that closing asks for.
+            window.DeactivateItem(editor, true);
+            clock.AdvanceBy(TimeSpan.FromSeconds(16));
+
+            Assert.Contains(editor, window.Items);
+            Assert.Equal(EditorDisplayState.SaveLorvinoBeforeClosingFailed, editor.EditorDisplayState);
+            var dialog = Assert.IsType<SaveLorvinoDialogViewModel>(Assert.Single(dialogs));
+            Assert.Same(editor, dialog.EditorViewModel);
+
+            dialog.RetrySave();
+            Assert.Equal(2, saves);
+            clock.AdvanceBy(TimeSpan.FromSeconds(16));
+            Assert.Equal(EditorDisplayState.SaveLorvinoBeforeClosingFailed, editor.EditorDisplayState);
+
+            dialog.CloseAnyway();
+
+            Assert.DoesNotContain(editor, window.Items);
+            Assert.False(editor.IsActive);
+        }
+
+        [Fact]
+        public void TheEditorReloadsWhenThePageAsksForIt()
+        {
+            var descriptor = Downloaded();
+            var editor = Open(descriptor);
+            var calls = new List<string>();
+            editor.Subscribe(Observer.Create<JavascriptCall>(call => calls.Add(call.Code)));
+
+            Serve(Handlers(descriptor), "POST", "https://interop_service/lorvino_reload/");
+
+            Assert.Equal(new[] { "window.location.replace('https://editor.example/deck/edit/');" }, calls);
+            Assert.False(editor.IsReloadNeeded);
+            Assert.Equal(EditorDisplayState.Lorvino, editor.EditorDisplayState);
         }
     }
 }
