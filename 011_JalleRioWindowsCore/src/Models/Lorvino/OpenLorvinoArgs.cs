@@ -23,7 +23,10 @@ namespace JalleRio.Windows.Core.Models.Lorvino
         /// </summary>
         public SyncAction NextSyncAction { get; set; }
         public SyncStatus SyncStatus => LorvinoCardViewModel.SyncStatus;
-        public SyncResult SyncResult => LorvinoCardViewModel.SyncResult;
+        /// <summary>
+        /// None when the arguments carry no card, as for an editor that downloads again.
+        /// </summary>
+        public SyncResult SyncResult => LorvinoCardViewModel?.SyncResult ?? SyncResult.None;
         public bool IsNotDownloaded => !LorvinoCardViewModel.IsDownloaded;
         public bool IsPresentable => LorvinoCardViewModel.IsPresentable;
 
