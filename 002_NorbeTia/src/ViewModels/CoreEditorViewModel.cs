@@ -237,12 +237,12 @@ namespace NorbeTia.ViewModels
         }
 
         /// <summary>
-        /// An editor that is already open is reused; in presentation mode it starts the remote
-        /// presentation, otherwise nothing happens.
+        /// An editor that is already open is reused; asked to present, or to present remotely, it
+        /// starts the remote presentation, otherwise nothing happens.
         /// </summary>
         public override void HandleEditorOpenRequest(LorvinoOpeningMode openingMode)
         {
-            if (openingMode == LorvinoOpeningMode.Present)
+            if (openingMode == LorvinoOpeningMode.Present || openingMode == LorvinoOpeningMode.RemotePresent)
             {
                 StartRemotePresentation();
             }
