@@ -164,7 +164,7 @@ namespace JalleRio.Windows.Tests.Editor
             Assert.Equal("https://editor.example/deck/edit/", editor.BrowserUrl);
             Assert.True(editor.IsEditorVisible);
         }
-    
+
         [Fact]
         public async Task TheEditorReadsTheOpenPresentationFromStorageAndItsSaveIsStored()
         {
@@ -193,12 +193,13 @@ namespace JalleRio.Windows.Tests.Editor
             Assert.Equal(200, (int)styles["status_code"]);
             Assert.Empty(styles["themes"]);
         }
-    
+
         [Fact]
         public void ClosingAfterAFailedSaveOffersToRetryOrToCloseAnyway()
         {
             var descriptor = Downloaded();
             var editor = Open(descriptor);
+            // The editor window asks the editor whether it may close, as Caliburn's window conductor does.
             var window = new Conductor<IScreen>.Collection.OneActive();
             window.ActivateItem(editor);
             var clock = new HistoricalScheduler();
