@@ -85,7 +85,8 @@ namespace NorbeTia.ViewModels
 
         /// <summary>
         /// The editor also counts as visible while an online or offline notification is shown over
-        /// it, and not only in the states the base class treats as visible.
+        /// it, or while its coedit changes upload, and not only in the states the base class treats
+        /// as visible.
         /// </summary>
         public override bool IsEditorVisible
         {
@@ -93,7 +94,8 @@ namespace NorbeTia.ViewModels
             {
                 return base.IsEditorVisible
                     || EditorDisplayState == EditorDisplayState.OnlineNotificationDisplayed
-                    || EditorDisplayState == EditorDisplayState.OfflineNotificationDisplayed;
+                    || EditorDisplayState == EditorDisplayState.OfflineNotificationDisplayed
+                    || EditorDisplayState == EditorDisplayState.CoeditUploadProgress;
             }
         }
 

@@ -19,6 +19,7 @@ using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
+using JalleRio.Windows.Core.Models.Sync;
 using JalleRio.Windows.Core.ViewModels.Dialogs;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
@@ -82,7 +83,9 @@ namespace JalleRio.Windows.Tests.Editor
         /// <summary>
         /// Opens the presentation's card as the home screen does and waits for the editor to show it.
         /// </summary>
-        private CoreEditorViewModel Open(LorvinoDescriptor descriptor)
+        private CoreEditorViewModel Open(LorvinoDescriptor descriptor) => Open(container.GetInstance<IObjectFactory>().CreateLorvinoCard(descriptor));
+
+        private CoreEditorViewModel Open(ILorvinoCardViewModel card)
         {
             var factory = container.GetInstance<IObjectFactory>();
             CoreEditorViewModel editor = null;
@@ -90,7 +93,7 @@ namespace JalleRio.Windows.Tests.Editor
                 .Setup(v => v.OpenEditorView(It.IsAny<OpenLorvinoArgs>()))
                 .Returns<OpenLorvinoArgs>(args => new OpenEditorViewResult(false, editor = (CoreEditorViewModel)factory.CreateEditorVM<ICefEditorViewModel>(args.LorvinoDescriptor)));
 
-            container.GetInstance<ILorvinoOpener>().OpenLorvinoCard(factory.CreateLorvinoCard(descriptor));
+            container.GetInstance<ILorvinoOpener>().OpenLorvinoCard(card);
 
             Assert.True(SpinWait.SpinUntil(() => editor?.EditorDisplayState == EditorDisplayState.Lorvino, 5000));
             return editor;
@@ -243,6 +246,19 @@ namespace JalleRio.Windows.Tests.Editor
             Assert.Equal(new[] { "window.location.replace('https://editor.example/deck/edit/');" }, calls);
             Assert.False(editor.IsReloadNeeded);
             Assert.Equal(EditorDisplayState.Lorvino, editor.EditorDisplayState);
+        }
+
+        [Fact]
+        public void APresentationWhoseUploadIsQueuedOpensOnTheEditorPage()
+        {
+            GoOnline();
+            var descriptor = Downloaded();
+            var card = container.GetInstance<IObjectFactory>().CreateLorvinoCard(descriptor);
+            descriptor.LorvinoState.SignalSyncEvent(new SyncEvent(SyncAction.Upload, SyncStatus.InLine));
+
+            var editor = Open(card);
+
+            Assert.Equal("https://editor.example/deck/edit/", editor.BrowserUrl);
         }
     }
 }

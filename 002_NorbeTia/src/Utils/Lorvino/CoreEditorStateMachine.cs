@@ -130,9 +130,15 @@ namespace NorbeTia.Utils.Lorvino
                 return await Task.FromResult(EditorDisplayState.CoeditUploadProgress);
             };
 
-            // A pending upload, running or still queued, is made in the same way.
-            dictionary[EditorDisplayState.Upload] = dictionary[EditorDisplayState.CoeditStartUpload];
-            dictionary[EditorDisplayState.UploadResume] = dictionary[EditorDisplayState.CoeditStartUpload];
+            // A pending upload, running or still queued, is made in the same way, while the local
+            // presentation, the newest, is shown.
+            dictionary[EditorDisplayState.Upload] = async args =>
+            {
+                await dictionary[EditorDisplayState.CoeditStartUpload](args);
+
+                return args.EditorViewModel.LorvinoLoadingDisplayState;
+            };
+            dictionary[EditorDisplayState.UploadResume] = dictionary[EditorDisplayState.Upload];
 
             dictionary[EditorDisplayState.FinalizeWaitingCoeditUpload] = async args =>
             {
