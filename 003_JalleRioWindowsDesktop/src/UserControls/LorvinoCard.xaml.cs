@@ -3,12 +3,15 @@ namespace JalleRio.Windows.Desktop.UserControls
     using System;
     using System.Windows;
     using System.Windows.Controls;
+    using System.Windows.Input;
     using System.Windows.Media;
 
+    using Caliburn.Micro;
     using MahApps.Metro.Controls;
 
     using JalleRio.Windows.Common.Utils;
     using JalleRio.Windows.Core.Interfaces;
+    using JalleRio.Windows.Core.Interfaces.Lorvino;
     using JalleRio.Windows.Core.ViewModels;
 
     /// <summary>
@@ -83,6 +86,15 @@ namespace JalleRio.Windows.Desktop.UserControls
         private void DownloadButtonClick(object sender, RoutedEventArgs e)
         {
             (this.ViewModel as LorvinoCardViewModel)?.SynchorizeLorvinoAsync().Forget();
+        }
+
+        /// <summary>
+        /// A double click opens the card's presentation; the opener is taken from the container
+        /// when the card is clicked.
+        /// </summary>
+        private void LorvinoCardMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            IoC.Get<ILorvinoOpener>().OpenLorvinoCard(this.ViewModel);
         }
 
         private void ContextMenuClosed(object sender, RoutedEventArgs e)
