@@ -31,6 +31,7 @@ using Moq;
 using Newtonsoft.Json.Linq;
 using NorbeTia.Interfaces;
 using NorbeTia.Interfaces.Lorvino;
+using NorbeTia.Models;
 using NorbeTia.ViewModels;
 using Xilium.CefGlue;
 using Xunit;
@@ -81,11 +82,12 @@ namespace JalleRio.Windows.Tests.Editor
         }
 
         /// <summary>
-        /// Opens the presentation's card as the home screen does and waits for the editor to show it.
+        /// Opens the presentation's card as the home screen does and waits for the editor to show it,
+        /// or to reach the given state.
         /// </summary>
         private CoreEditorViewModel Open(LorvinoDescriptor descriptor) => Open(container.GetInstance<IObjectFactory>().CreateLorvinoCard(descriptor));
 
-        private CoreEditorViewModel Open(ILorvinoCardViewModel card)
+        private CoreEditorViewModel Open(ILorvinoCardViewModel card, EditorDisplayState until = EditorDisplayState.Lorvino)
         {
             var factory = container.GetInstance<IObjectFactory>();
             CoreEditorViewModel editor = null;
@@ -95,7 +97,7 @@ namespace JalleRio.Windows.Tests.Editor
 
             container.GetInstance<ILorvinoOpener>().OpenLorvinoCard(card);
 
-            Assert.True(SpinWait.SpinUntil(() => editor?.EditorDisplayState == EditorDisplayState.Lorvino, 5000));
+            Assert.True(SpinWait.SpinUntil(() => editor?.EditorDisplayState == until, 5000));
             return editor;
         }
 
@@ -259,6 +261,31 @@ namespace JalleRio.Windows.Tests.Editor
             var editor = Open(card);
 
             Assert.Equal("https://editor.example/deck/edit/", editor.BrowserUrl);
+        }
+
+        [Fact]
+        public void AConflictedPresentationOpensOnTheConflictDialogAndIsNotDownloaded()
+        {
+            GoOnline();
+            var descriptor = Downloaded();
+            // Changed here since its last upload, and online since its last download.
+            descriptor.Hash = "changed";
+            descriptor.UploadedHash = "uploaded";
+            descriptor.OnlineVersion = 4;
+            var card = container.GetInstance<IObjectFactory>().CreateLorvinoCard(descriptor);
+            var dialogs = new List<IDialogViewModelBase>();
+            container.GetInstance<IDialogDisplayer>().DialogRequested.Subscribe(dialogs.Add);
+            var syncs = new List<SyncEvent>();
+            descriptor.LorvinoState.SyncEventChanged.Subscribe(syncs.Add);
+
+            Open(card, EditorDisplayState.Conflict);
+
+            Assert.True(SpinWait.SpinUntil(() => dialogs.Count > 0, 5000));
+            var dialog = Assert.IsType<CoreConflictResolutionViewModel>(Assert.Single(dialogs));
+            Assert.DoesNotContain(syncs, e => e.Action == SyncAction.Download);
+
+            // Cancelling ends the opening, which the test waits for.
+            dialog.DialogResult = CoreConflictResolutionStrategy.Cancel;
         }
     }
 }

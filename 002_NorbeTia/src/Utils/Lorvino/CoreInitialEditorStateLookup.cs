@@ -36,7 +36,7 @@ namespace NorbeTia.Utils.Lorvino
                 {x => (x.SyncAction == SyncAction.Upload) && (x.SyncStatus == SyncStatus.InLine), _ => EditorDisplayState.UploadResume},
                 {x => (x.SyncAction == SyncAction.Upload) && (x.SyncStatus == SyncStatus.Loading), _ => EditorDisplayState.Upload},
                 {x => x.IsNotDownloaded && x.IsOnline, _ => EditorDisplayState.StartDownloadLorvino},
-                {x => (x.NextSyncAction == SyncAction.Delete) && x.IsOnline, _ => EditorDisplayState.FinalizeWaitingCoeditUpload},
+                {x => (x.NextSyncAction == SyncAction.Conflict) && x.IsOnline, _ => EditorDisplayState.FinalizeWaitingCoeditUpload},
                 {x => x.IsOlderVersionDownloaded && x.CanEdit && x.IsOnline, _ => EditorDisplayState.StartDownloadLorvino},
                 {x => x.IsOlderVersionDownloaded && x.CanEdit && !x.IsOnline, _ => EditorDisplayState.LocalLorvino},
                 {x => x.IsOlderVersionDownloaded && !x.CanEdit && x.IsOnline, _ => EditorDisplayState.OfflinePolicyEditBlocked},

@@ -23,7 +23,5 @@ namespace JalleRio.Windows.Core.Models.Sync
         Conflict = 3,
 
         Create = 4,
-
-        Delete = 5,
     }
 }
