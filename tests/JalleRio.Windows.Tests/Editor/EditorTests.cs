@@ -82,11 +82,11 @@ namespace JalleRio.Windows.Tests.Editor
         }
 
         /// <summary>
-        /// Opens the presentation's card as the home screen does and waits for the editor to show it,
-        /// or to reach the given state.
+        /// Opens the presentation's card as the home screen does and waits for the editor to show it.
         /// </summary>
         private CoreEditorViewModel Open(LorvinoDescriptor descriptor) => Open(container.GetInstance<IObjectFactory>().CreateLorvinoCard(descriptor));
 
+        /// <param name="until">The state the editor is awaited in; the presentation by default.</param>
         private CoreEditorViewModel Open(ILorvinoCardViewModel card, EditorDisplayState until = EditorDisplayState.Lorvino)
         {
             var factory = container.GetInstance<IObjectFactory>();
