@@ -116,6 +116,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
                 // during Serialize, and any failure there is still caught below.
                 var response = mediaUrls
                     .Select(mediaUrl => mediaManager.CreateMediaEntity(mediaUrl))
+                    .Where(mediaEntity => mediaEntity != null)
                     .Select(mediaEntity => new
                         {
                             mediaEntity,
