@@ -13,6 +13,9 @@ using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.Platform;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services;
+using JalleRio.Windows.Common.Services.Interfaces;
+using JalleRio.Windows.Common.Utils;
+using JalleRio.Windows.Common.Services.Models.ServiceRequestResults;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Interfaces.Platform;
@@ -32,6 +35,7 @@ using Newtonsoft.Json.Linq;
 using NorbeTia.Interfaces;
 using NorbeTia.Interfaces.Lorvino;
 using NorbeTia.Models;
+using NorbeTia.Utils.Cef.RequestHandling;
 using NorbeTia.ViewModels;
 using Xilium.CefGlue;
 using Xunit;
@@ -197,6 +201,21 @@ namespace JalleRio.Windows.Tests.Editor
             // Logged out, the style service answers an empty list.
             Assert.Equal(200, (int)styles["status_code"]);
             Assert.Empty(styles["themes"]);
+        }
+
+        [Fact]
+        public async Task OnceTheCollaborationPolicyCameTheMeetingHostsAddressesMayBeReachedOnline()
+        {
+            var policy = new ServiceRequestResult<CollabPolicy> { Content = new CollabPolicy { Hostname = "meeting.service.example" }, ContentAsString = "{}" };
+            var meeting = new FlashMeetingServiceHandler(container.GetInstance<ICefRequestResponseFactory>(),
+                Mock.Of<IMeetingService>(m => m.GetCollabPolicy(It.IsAny<Oid>()) == Task.FromResult(policy)), new SerializationHelper(),
+                Mock.Of<IBinaryDownloaderService>(), Mock.Of<IMediaManager>(), Mock.Of<ILorvinoXmlService>(), Mock.Of<IShareService>());
+            meeting.SetLorvinoDescriptor(Downloaded());
+            Assert.False(meeting.IsUrlValidForOnlineOperation("https://meeting.service.example/lobby/?id=1"));
+
+            await meeting.ProcessRequestAsync(new CefRequest { Url = "https://meetingservice.presenter.example/api/meeting/collab-policy/", Method = "GET" });
+
+            Assert.True(meeting.IsUrlValidForOnlineOperation("https://meeting.service.example/lobby/?id=1"));
         }
 
         [Fact]

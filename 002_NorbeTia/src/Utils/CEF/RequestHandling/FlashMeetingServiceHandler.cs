@@ -52,7 +52,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
 
         public override bool IsUrlValidForOnlineOperation(string url)
         {
-            return meetingServiceHostNames.Contains(url);
+            return url != null && meetingServiceHostNames.Any(prefix => url.StartsWith(prefix, StringComparison.OrdinalIgnoreCase));
         }
 
         protected override UrlMappingBase[] CreateOrderedUrlMappings()
