@@ -642,9 +642,12 @@ namespace NorbeTia.Utils
 
 				foreach (XmlNode pathTrack in pathTracks)
 				{
-					// Every play track in the document is retargeted, not only those referring to
-					// this sound.
-					pathTrack.Attributes[PathPlayTrackObjectIdAttribute].Value = resourceId;
+					// Only play tracks referring to this sound's original id are retargeted.
+					var trackIdAttribute = pathTrack.Attributes[PathPlayTrackObjectIdAttribute];
+					if (trackIdAttribute != null && trackIdAttribute.Value == mediaEntity.ObjectId)
+					{
+						trackIdAttribute.Value = resourceId;
+					}
 				}
 			}
 			else

@@ -169,6 +169,24 @@ namespace JalleRio.Windows.Tests.Program
         }
 
         [Fact]
+        public void EachPlayTrackOfAPresentationPackedForPezKeepsItsOwnLocalSound()
+        {
+            var media = new Mock<IMediaManager>();
+            media.Setup(m => m.CreateMediaEntity(It.IsAny<string>())).Returns<string>(url => new MediaEntity { Url = url });
+            var processor = new CoreLorvinoXmlProcessor(zip, Mock.Of<IDiagnosticsLoggingHelper>(), media.Object, new HashProvider());
+            const string sounds = "<zuiprezi><style /><sound><t id=\"s1\" url=\"http://local.media.example/a.mp3\" resource=\"\" />" +
+                                  "<t id=\"s2\" url=\"http://local.media.example/b.mp3\" resource=\"\" /></sound>" +
+                                  "<path><s><playTrack id=\"s1\" /></s><s><playTrack id=\"s2\" /></s></path></zuiprezi>";
+
+            var packed = new System.Xml.XmlDocument();
+            packed.LoadXml(processor.ConvertToPezCompatibleXml(sounds).Xml);
+
+            var tracks = packed.SelectNodes("/zuiprezi/path/s/playTrack/@id");
+            Assert.Equal("a.mp3", tracks[0].Value);
+            Assert.Equal("b.mp3", tracks[1].Value);
+        }
+
+        [Fact]
         public async Task TheEditorsSaveIsWrittenToThePresentationsStorageUnderTheNextVersion()
         {
             var store = Store(Paths("store"));
