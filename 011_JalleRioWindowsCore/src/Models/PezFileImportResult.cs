@@ -28,7 +28,6 @@ namespace JalleRio.Windows.Core.Models
     {
         Unknown,
         AssetNotFoundInRepo,
-        Cancel,
-        IncorrectPassword
+        Cancel
     }
 }

@@ -7,18 +7,22 @@ using System.Threading.Tasks;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
+using JalleRio.Windows.Core.Interfaces.IO;
 using JalleRio.Windows.Core.Interfaces.Platform;
+using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.ViewModels;
 using JalleRio.Windows.Core.ViewModels.Dialogs;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
+using JalleRio.Windows.Core.ViewModels.Interfaces.LorvinoStatus;
 using JalleRio.Windows.Tests.Start;
 using Moq;
 using NorbeTia.Interfaces;
 using NorbeTia.Models;
 using NorbeTia.Models.Update;
+using NorbeTia.Utils.IO;
 using NorbeTia.ViewModels.Dialogs;
 using NorbeTia.ViewModels.Update;
 using Xunit;
@@ -74,6 +78,22 @@ namespace JalleRio.Windows.Tests.Dialogs
             var result = await answer;
             Assert.Equal(PezImportConflictAction.ImportAsNew, result.SelectedAction);
             Assert.True(result.IsDialogClosedUsingTheKeyboard);
+        }
+
+        [Fact]
+        public async Task ImportingAnywayInTheMissingMediaDialogRetriesTheImportWithoutTheMedia()
+        {
+            var container = ProgramContainer.Fill();
+            var shell = (MainShellViewModel)container.GetInstance<IMainShellViewModel>();
+            var importer = (PezFileImporter)container.GetInstance<IPezFileImporter>();
+            var session = new Mock<IPezImportSession>();
+            session.Setup(s => s.ImportPezFile(true)).ReturnsAsync(new PezFileImportResult(true));
+
+            var import = importer.HandleImportFailed(session.Object, new PezFileImportResult(PezFileImportError.AssetNotFoundInRepo), Mock.Of<IImportStatusViewModel>(), "s1");
+            ((ICommonDialogViewModel)shell.DialogStackViewModel.TopMostDialog).DialogResult = CommonUserAction.Default;
+            await import;
+
+            session.Verify(s => s.ImportPezFile(true), Times.Once);
         }
 
         [Fact]

@@ -150,7 +150,7 @@ namespace NorbeTia.Utils.IO
         {
             var importStatusVM = importStatusDisplayer.AddNewImportSessionStatusViewModel();
             var session = CreateNewSession(sessionId, pezFilePath, importStatusVM, isDragAndDrop);
-            // The first attempt passes false; only the retry after a wrong password passes true.
+            // The first attempt passes false; only the retry chosen in the failure dialog passes true.
             var initialTryResult = await session.ImportPezFile(false);
 
             if (!initialTryResult.Success)
@@ -160,8 +160,8 @@ namespace NorbeTia.Utils.IO
         }
 
         /// <summary>
-        /// Decides the outcome after a failed first attempt: at most one retry, and only for a
-        /// wrong password.
+        /// Decides the outcome after a failed first attempt: at most one retry, and only when the
+        /// user picks importing with missing media in the failure dialog.
         /// </summary>
         public virtual async Task HandleImportFailed(IPezImportSession session, PezFileImportResult result, IImportStatusViewModel statusViewModel, string sessionId)
         {
@@ -174,14 +174,14 @@ namespace NorbeTia.Utils.IO
                 return;
             }
 
-            // The dialog is shown for every other error, but its chosen action is read only for a
-            // wrong password.
+            // The dialog is shown for every other error; for missing media its chosen action decides
+            // whether a retry runs.
             var failureDialogResult = await dialogDisplayer.ShowPezImportFailureAsync(result.Error);
 
-            if (result.Error == PezFileImportError.IncorrectPassword)
+            if (result.Error == PezFileImportError.AssetNotFoundInRepo)
             {
                 var selectedAction = failureDialogResult.SelectedAction;
-                if (selectedAction == PezImportFailureAction.RetryImport)
+                if (selectedAction == PezImportFailureAction.ImportAsIs)
                 {
                     // A single retry on the same session; if it fails too, the entry is removed
                     // below without another dialog.
@@ -189,8 +189,8 @@ namespace NorbeTia.Utils.IO
                 }
             }
 
-            // Still holds the first result when no retry ran, so non-password errors always remove
-            // the status entry.
+            // Still holds the first result when no retry ran, so errors without a retry always
+            // remove the status entry.
             if (!importResult.Success)
             {
                 importStatusDisplayer.RemoveImportSession(statusViewModel);

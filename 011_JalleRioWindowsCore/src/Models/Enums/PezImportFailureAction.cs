@@ -8,7 +8,5 @@ namespace JalleRio.Windows.Core.Models.Enums
         Cancel,
 
         ImportAsIs,
-
-        RetryImport,
     }
 }
