@@ -164,8 +164,8 @@ namespace NorbeTia.Utils.Lorvino
                 {
                     {CoreConflictResolutionStrategy.Cancel, EditorDisplayState.AwaitAction},
                     {CoreConflictResolutionStrategy.KeepBoth, EditorDisplayState.AwaitAction},
-                    {CoreConflictResolutionStrategy.KeepOfflineVersion, args.EditorViewModel.LorvinoLoadingDisplayState},
-                    {CoreConflictResolutionStrategy.KeepOnlineVersion, EditorDisplayState.UploadResume}
+                    {CoreConflictResolutionStrategy.KeepOfflineVersion, EditorDisplayState.UploadResume},
+                    {CoreConflictResolutionStrategy.KeepOnlineVersion, args.EditorViewModel.LorvinoLoadingDisplayState}
                 };
 
                 return resolutionMappings[resolution];
