@@ -135,6 +135,7 @@ namespace NorbeTia.Utils.Update
 				catch (Exception ex)
 				{
 					this.LogCheckForUpdateFailed(background: false, ex: ex);
+					this.downloadUpdaterViewModel.Status = CheckForUpdateStatus.DownloadFailed;
 				}
 				finally
 				{
@@ -201,6 +202,7 @@ namespace NorbeTia.Utils.Update
 
 			if (this.AppCast.UpdateVersion == this.LatestDownloadedUpdateInfo?.UpdateVersion)
 			{
+				this.downloadUpdaterViewModel.TryClose();
 				this.updateAvailable.OnNext(this.LatestDownloadedUpdateInfo);
 			}
 			else if (this.installedVersion < this.AppCast?.UpdateVersion)
