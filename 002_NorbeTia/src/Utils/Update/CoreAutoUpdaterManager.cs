@@ -272,6 +272,11 @@ namespace NorbeTia.Utils.Update
 
         private void HandleUpdateAvailable(DownloadedUpdateInfo updateInfo)
         {
+            if (updateInfo == null)
+            {
+                return;
+            }
+
             var lastNotificationTime = this.autoUpdater.GetLastNotificationTime(updateInfo);
 
             // A reminder is due only after the per-type interval has passed since the last saved
