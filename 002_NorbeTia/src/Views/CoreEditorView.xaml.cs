@@ -78,13 +78,26 @@ namespace NorbeTia.Views
             var methodName = GetUpdateAssetJavascriptMethodName(uploadedMediaEntity.MediaType);
             if (methodName != null)
             {
-                // Values go unescaped between single quotes, e.g. ObjectId 7, ResourceId r1, Url u
+                // Values go escaped between single quotes, e.g. ObjectId 7, ResourceId r1, Url u
                 // gives document['main'].updateAudio('7','r1','u').
                 var javascript = string.Format("document['main'].{0}('{1}','{2}','{3}');", methodName,
-                     uploadedMediaEntity.ObjectId, uploadedMediaEntity.ResourceId, uploadedMediaEntity.Url);
+                     EscapeJavascriptString(uploadedMediaEntity.ObjectId), EscapeJavascriptString(uploadedMediaEntity.ResourceId),
+                     EscapeJavascriptString(uploadedMediaEntity.Url));
 
                 ExecuteJavascript(javascript);
             }
+        }
+
+        private static string EscapeJavascriptString(object value)
+        {
+            return Convert.ToString(value)
+                .Replace("\\", "\\\\")
+                .Replace("'", "\\'")
+                .Replace("\"", "\\\"")
+                .Replace("\r", "\\r")
+                .Replace("\n", "\\n")
+                .Replace("\u2028", "\\u2028")
+                .Replace("\u2029", "\\u2029");
         }
 
         /// <summary>
