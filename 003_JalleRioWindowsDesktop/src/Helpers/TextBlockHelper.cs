@@ -249,7 +249,7 @@ namespace JalleRio.Windows.Desktop.Helpers
 				{
 					// The first pass replaces the second-to-last character and appends the
 					// ellipsis; later passes remove the character just before the ellipsis.
-					trimmedText.Remove((trimmedText.Length - 2), 1);
+					trimmedText.Remove(System.Math.Max((trimmedText.Length - 2), 0), 1);
 					trimmedText.Append(TextBlockHelper.Ellipsis);
 					ellipsisAdded = true;
 				}
