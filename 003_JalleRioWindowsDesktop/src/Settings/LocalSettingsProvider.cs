@@ -214,13 +214,13 @@ namespace JalleRio.Windows.Desktop.Settings
             if (propElem != null)
             {
                 // Existing node
-                propElem.InnerText = propVal.SerializedValue.ToString();
+                propElem.InnerText = System.Convert.ToString(propVal.SerializedValue);
             }
             else
             {
                 // Create new node
                 propElem = this.SettingsXML.CreateElement(propVal.Name);
-                propElem.InnerText = propVal.SerializedValue.ToString();
+                propElem.InnerText = System.Convert.ToString(propVal.SerializedValue);
 
                 // New elements go under RootNodeQuery, while the lookup used GetSettingNodeQuery;
                 // overrides must keep the two paths consistent.
