@@ -38,6 +38,8 @@ namespace JalleRio.Windows.Desktop.UserControls
 
         private void ProgressValueChanged()
         {
+            double currentValue = Value;
+
             // Stop any running animation so two storyboards never fight over Value.
             if (storyboard != null)
             {
@@ -51,7 +53,7 @@ namespace JalleRio.Windows.Desktop.UserControls
             {
                 var animation = new DoubleAnimation
                 {
-                    From = Value,
+                    From = currentValue,
                     To = newValue,
                     Duration = newValue == 100 ? LorvinoCardViewModel.ProgressAnimationTo100Duration : LorvinoCardViewModel.ProgressAnimationDuration
                 };
