@@ -45,9 +45,13 @@ namespace JalleRio.Windows.Desktop.UserControls
                 HostWindow = Window.GetWindow(this) as LorvinoWindowBase;
             }
 
+            subscriptions.DisposeAll();
+            subscriptions.Clear();
+
             // The cast throws when the DataContext is set to something other than T.
             EditorViewModel = (T)DataContext;
-            OnViewModelChanged(EditorViewModel);
+            if (EditorViewModel != null)
+                OnViewModelChanged(EditorViewModel);
         }
 
         /// <summary>
@@ -59,8 +63,8 @@ namespace JalleRio.Windows.Desktop.UserControls
             RequestHandler.LorvinoDescriptor = editorViewModel.LorvinoDescriptor;
             RequestHandler.SetEditorViewModel(editorViewModel);
             RequestHandler.SetOpeningMode(editorViewModel.OpeningMode);
-            // This subscription is not added to subscriptions, so Dispose does not end it.
-            RequestHandler.FileDialogRequested.Subscribe(ShowFileDialog);
+            // This subscription is added to subscriptions, so Dispose ends it.
+            subscriptions.Add(RequestHandler.FileDialogRequested.Subscribe(ShowFileDialog));
 
             // OneWay: URL changes flow from the view model into the host and never back.
             var browserUrlBinding = new Binding
