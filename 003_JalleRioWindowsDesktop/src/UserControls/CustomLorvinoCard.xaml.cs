@@ -259,6 +259,10 @@ namespace JalleRio.Windows.Desktop.UserControls
 
                 SetBinding(VisibilityProperty, visibilityBinding);
 
+                // The previous item's image is dropped so a recycled card never shows it.
+                SetThumbnail(null);
+                InvalidateVisual();
+
                 // Fire-and-forget; the thumbnail is applied later on the UI scheduler.
                 LoadThumbnailAsync(viewModel.LorvinoCardThumbnailUri).Forget();
             }
@@ -376,12 +380,12 @@ namespace JalleRio.Windows.Desktop.UserControls
                 return JalleRio.Windows.Common.Utils.TaskExtensions.CompletedTask;
             }
 
-            // Runs only if image creation completed without fault or cancellation; a null image is
-            // ignored.
+            // Runs only if image creation completed without fault or cancellation; a null image, or
+            // one for an address the current view model no longer holds, is ignored.
             return uri.CreateImageAsync()
                       .ContinueWith(t =>
                       {
-                          if (t.Result != null)
+                          if (t.Result != null && viewModel != null && uri == viewModel.LorvinoCardThumbnailUri)
                           {
                               SetThumbnail(t.Result);
                               InvalidateVisual();
