@@ -40,6 +40,10 @@ namespace JalleRio.Windows.Desktop.UserControls
         private void ListenToDropDown(ContextMenu contextMenu)
         {
             dropDownContextMenu = contextMenu;
+            if (dropDownContextMenu == null)
+            {
+                return;
+            }
             // Places the dropdown relative to this item.
             dropDownContextMenu.PlacementTarget = this;
             dropDownContextMenu.Opened += popup_Opened;
