@@ -73,8 +73,12 @@ namespace JalleRio.Windows.Desktop.UserControls
                 }
             }
 
+            subscriptions.DisposeAll();
+            subscriptions.Clear();
+
             // The cast throws if DataContext is set to something other than T.
             EditorViewModel = (T) DataContext;
+            if (EditorViewModel == null) return;
             OnViewModelChanged(EditorViewModel);
         }
 
@@ -84,8 +88,8 @@ namespace JalleRio.Windows.Desktop.UserControls
             RequestHandler.SetEditorViewModel(editorViewModel);
             RequestHandler.SetOpeningMode(editorViewModel.OpeningMode);
 
-            // This subscription is not added to the list, so Dispose does not end it.
-            RequestHandler.FileDialogRequested.Subscribe(this.ShowFileDialog);
+            // This subscription is added to the list, so Dispose ends it.
+            subscriptions.Add(RequestHandler.FileDialogRequested.Subscribe(this.ShowFileDialog));
 
             var browserUrlBinding = new Binding
             {
