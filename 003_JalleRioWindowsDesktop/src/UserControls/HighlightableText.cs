@@ -48,18 +48,12 @@ namespace JalleRio.Windows.Desktop.UserControls
         private void UpdateHighlight()
         {
             var highlight = Highlight;
-            // A null or empty highlight returns early, so the inlines already shown are left as
-            // they are.
-            if (string.IsNullOrEmpty(highlight))
-            {
-                return;
-            }
-
-            var newInlines = GetInlines(highlight);
-            // No match gives an empty array, which also leaves the current inlines in place.
+            // A null or empty highlight shows the text as a single uncolored run.
+            var newInlines = string.IsNullOrEmpty(highlight) ? new Inline[0] : GetInlines(highlight);
+            // No match gives an empty array, which also shows the text as a single uncolored run.
             if (newInlines.Length == 0)
             {
-                return;
+                newInlines = new Inline[] { new Run(Text) };
             }
 
             Inlines.Clear();
