@@ -86,7 +86,7 @@ namespace JalleRio.Windows.Desktop.UserControls
 
             // Skips the trim while this block has no room for content once margins and padding are
             // taken off.
-            if (ActualWidth - Margin.Left - Margin.Right - Padding.Left - Padding.Right <= 0)
+            if (containerWidth - Margin.Left - Margin.Right - Padding.Left - Padding.Right <= 0)
             {
                 return;
             }
