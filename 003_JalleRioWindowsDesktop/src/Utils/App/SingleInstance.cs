@@ -14,7 +14,7 @@ namespace JalleRio.Windows.Desktop.Utils.App
     /// </summary>
     public class SingleInstance : IDisposable
     {
-        [StructLayout(LayoutKind.Sequential)]
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
         public class COPYDATASTRUCT
         {
             public IntPtr dwData = IntPtr.Zero;
@@ -27,13 +27,13 @@ namespace JalleRio.Windows.Desktop.Utils.App
             }
 
             /// <summary>
-            /// The text gets a terminator added, and cbData counts characters including it; for
-            /// "ab", cbData is 3.
+            /// The text gets a terminator added, and cbData counts UTF-16 bytes including it; for
+            /// "ab", cbData is 6.
             /// </summary>
             public COPYDATASTRUCT(string Data)
             {
                 lpData = Data + "\0";
-                cbData = lpData.Length;
+                cbData = lpData.Length * sizeof(char);
             }
         }
 
