@@ -109,6 +109,7 @@ namespace JalleRio.Windows.Desktop.Utils.CEF
                 // dropped silently.
                 if (!Uri.IsWellFormedUriString(url, UriKind.Absolute))
                 {
+                    e.Handled = true;
                     return;
                 }
 
