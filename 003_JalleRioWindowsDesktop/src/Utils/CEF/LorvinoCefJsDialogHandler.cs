@@ -20,6 +20,7 @@ namespace JalleRio.Windows.Desktop.Utils.CEF
 
         protected override bool OnBeforeUnloadDialog(CefBrowser browser, string messageText, bool isReload, CefJSDialogCallback callback)
         {
+            callback.Continue(true, null);
             return true;
         }
 
