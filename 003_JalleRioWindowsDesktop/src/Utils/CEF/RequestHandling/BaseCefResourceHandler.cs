@@ -132,9 +132,13 @@ namespace JalleRio.Windows.Desktop.Utils.CEF.RequestHandling
 
                     if (handler.IsProcessingRequest(request))
                     {
-                        ProcessRequest(handler, request, callback);
-                        // Returns true even when the handler gives no task; the callback is then
-                        // never continued, so no response is produced for this request.
+                        // When the handler gives no task, the request completes at once with an
+                        // empty body.
+                        if (!ProcessRequest(handler, request, callback))
+                        {
+                            DontHandleRequest(request, callback);
+                        }
+
                         return true;
                     }
                 }
@@ -239,6 +243,7 @@ namespace JalleRio.Windows.Desktop.Utils.CEF.RequestHandling
         private void DontHandleRequest(CefRequest request, CefCallback callback)
         {
             ResponseData = new byte[] { };
+            RequestProcessStatus |= RequestProcessStatus.Processed;
             callback?.Continue();
         }
 
