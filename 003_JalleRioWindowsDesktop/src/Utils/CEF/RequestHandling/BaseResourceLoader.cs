@@ -89,8 +89,8 @@ namespace JalleRio.Windows.Desktop.Utils.CEF.RequestHandling
             NameValueCollection nameValueCollection = null;
             if (Uri.IsWellFormedUriString(url, UriKind.Absolute))
             {
-                // ParseQueryString already decodes once, so the loop below decodes a second time;
-                // "%2520" ends up as a space.
+                // ParseQueryString decodes once, and the values are not decoded again; "%2520"
+                // ends up as "%20".
                 nameValueCollection = HttpUtility.ParseQueryString(new Uri(url).Query);
             }
             else
@@ -100,11 +100,6 @@ namespace JalleRio.Windows.Desktop.Utils.CEF.RequestHandling
                 int queryIndex = url.LastIndexOf('?');
                 var query = queryIndex == -1 ? url : url.Substring(queryIndex);
                 nameValueCollection = HttpUtility.ParseQueryString(query);
-            }
-
-            foreach (var key in nameValueCollection.AllKeys)
-            {
-                nameValueCollection[key] = HttpUtility.UrlDecode(nameValueCollection[key]);
             }
 
             return nameValueCollection;
