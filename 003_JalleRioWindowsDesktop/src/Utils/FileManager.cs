@@ -198,9 +198,9 @@ namespace JalleRio.Windows.Desktop.Utils
 
         public bool MoveFile(string source, string destination, bool overwrite)
         {
-            // With overwrite, the destination is deleted before the source is checked, so a
-            // missing source still removes the destination.
-            if (overwrite && FileExists(destination))
+            // With overwrite, the destination is deleted only when the source exists, so a
+            // missing source leaves the destination in place.
+            if (overwrite && FileExists(source) && FileExists(destination))
             {
                 DeleteFile(destination);
             }
@@ -901,10 +901,15 @@ namespace JalleRio.Windows.Desktop.Utils
 
             using (var md5 = MD5.Create())
             {                
-                // OpenFileRead returns null for a missing or unreadable file, and the hash then
-                // receives that null stream.
+                // OpenFileRead returns null for a missing or unreadable file, and null is then
+                // returned without hashing.
                 using (var stream = OpenFileRead(filePath))
                 {
+                    if (stream == null)
+                    {
+                        return null;
+                    }
+
                     return HashExtensions.ToHashString(md5.ComputeHash(stream));
                 }
             }
