@@ -36,9 +36,8 @@ namespace JalleRio.Windows.Desktop.Utils
                 byte[] encryptedBytes = System.Text.Encoding.UTF8.GetBytes(input);
                 SHA256CryptoServiceProvider sha256Provider = new SHA256CryptoServiceProvider();
                 byte[] encryptedResultBytes = sha256Provider.ComputeHash(encryptedBytes);
-                // Raw hash bytes are decoded as UTF-8 text, so the result is not a hex string and
-                // invalid sequences become replacement characters.
-                return Encoding.UTF8.GetString(encryptedResultBytes);
+                // Hash bytes are rendered as uppercase hex pairs.
+                return encryptedResultBytes.ToHashString();
             }
             catch
             {
