@@ -238,11 +238,15 @@ namespace JalleRio.Windows.Desktop.Utils.IO
                 sourceFilePath = fallbackFilePath;
             }
 
-            // Any copy failure, cancellation included, becomes MissingContentError or a silent
-            // skip. The token does not surface here as OperationCanceledException.
+            // Any other copy failure becomes MissingContentError or a silent skip. Cancellation
+            // surfaces here as OperationCanceledException.
             try
             {
                 await fileManager.CopyFileWithExceptionsAsync(sourceFilePath, destinationFilePath, State.CreationArgs.CancellationToken, progress);
+            }
+            catch (OperationCanceledException)
+            {
+                throw;
             }
             catch
             {
