@@ -91,12 +91,15 @@ namespace JalleRio.Windows.Desktop.Utils.IO
                             Arguments = arguments
                         }
                     };
-                    // Standard error is redirected but read only after exit; exit code and error
-                    // stream go to the result.
+                    // Standard error is redirected and buffered while waiting for exit; exit code
+                    // and error stream go to the result.
                     if (!process.Start())
                         return SevenZipResult.ProcessCannotBeStarted;
+                    var errorOutput = new MemoryStream();
+                    process.StandardError.BaseStream.CopyTo(errorOutput);
+                    errorOutput.Position = 0;
                     process.WaitForExit();
-                    return new SevenZipResult(process.ExitCode, process.StandardError);
+                    return new SevenZipResult(process.ExitCode, new StreamReader(errorOutput, process.StandardError.CurrentEncoding));
                 }
                 catch (Exception e)
                 {
