@@ -29,8 +29,8 @@ namespace JalleRio.Windows.Desktop.Utils
         }
         
         /// <summary>
-        /// Never takes the lock, so it can see a write midway; recovery still runs first, and any
-        /// failure becomes null.
+        /// Never takes the lock, so it can see a write midway; recovery is left to the locked
+        /// methods, and any failure becomes null.
         /// </summary>
         public async Task<string> ReadTextWithoutLockingAsync(string path)
         {
@@ -41,7 +41,11 @@ namespace JalleRio.Windows.Desktop.Utils
             
             try
             {
-                return await ReadTextFileWithExceptions(path);
+                if (!Exists(path))
+                {
+                    return null;
+                }
+                return await ReadAllTextWithExceptions(path);
             }
             catch
             {
