@@ -72,7 +72,13 @@ namespace JalleRio.Windows.Desktop.Utils.UI
 					var frameworkElement = obj as FrameworkElement;
 					if (frameworkElement == null || frameworkElement.Name != childName)
 					{
-						continue;
+						child = obj.FindChild<T>(childName);
+						if (child == null)
+						{
+							continue;
+						}
+
+						break;
 					}
 
 					child = (T)obj;
@@ -183,7 +189,7 @@ namespace JalleRio.Windows.Desktop.Utils.UI
 		{
 			// Existing items must have distinct IDs, or ToDictionary throws. Matched items are
 			// updated in place and moved to the position they have in newContent. Example: [A,B,C]
-			// with [C,A,D] becomes [C,A,B] after the move, then [C,A,B,D] after the add, and
+			// with [C,A,D] becomes [C,A,B] after the move, then [C,A,D,B] after the insert, and
 			// [C,A,D] once B is removed.
 			var existingItems = collection.ToDictionary(idSelector);
 			var currentIndex = 0;
@@ -206,7 +212,7 @@ namespace JalleRio.Windows.Desktop.Utils.UI
 				}
 				else
 				{
-					collection.Add(model);
+					collection.Insert(currentIndex, model);
 				}
 
 				currentIndex++;
