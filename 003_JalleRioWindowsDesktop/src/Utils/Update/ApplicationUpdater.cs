@@ -133,7 +133,7 @@ namespace JalleRio.Windows.Desktop.Utils.Update
                     // instead of handing back a finished one.
                     this.updateProgress = null;
                 }
-            });
+            }).Publish().AutoConnect();
 
             return this.updateProgress;
         }
