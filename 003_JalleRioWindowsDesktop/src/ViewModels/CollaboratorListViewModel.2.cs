@@ -679,7 +679,7 @@ namespace JalleRio.Windows.Desktop.ViewModels
         /// </summary>
         private void HandleEditorOpenStateChange(Lid lid)
         {
-            if (lid.IsValid() && LorvinoDescriptor.Lid == lid)
+            if (lid.IsValid() && LorvinoDescriptor != null && LorvinoDescriptor.Lid == lid)
             {
                 NotifyOfPropertyChange(() => IsEditorOpen);
             }

@@ -122,7 +122,7 @@ namespace JalleRio.Windows.Desktop.ViewModels
 
             // These subscriptions are released by Dispose. The two child-window handlers read
             // LorvinoDescriptor, so a window event that arrives before InitializeCollaboratorList
-            // has set it will dereference null.
+            // has set it is ignored.
             subscriptions = new List<IDisposable>
             {
                 connectionHealthChecker.StatusChanged
@@ -771,7 +771,7 @@ namespace JalleRio.Windows.Desktop.ViewModels
         {
             // Only open and close events for this descriptor's own editor window raise a change
             // notification for IsEditorOpen.
-            if (WindowId.CreateLorvinoWindowId(LorvinoDescriptor.Lid) == windowId)
+            if (LorvinoDescriptor != null && WindowId.CreateLorvinoWindowId(LorvinoDescriptor.Lid) == windowId)
             {
                 NotifyOfPropertyChange(() => IsEditorOpen);
             }
