@@ -83,7 +83,7 @@ namespace JalleRio.Windows.Desktop.Views
 
         /// <summary>
         /// Bounds are applied in Initialized, before the window is shown, to avoid a visible jump.
-        /// Negative sizes are reported but still applied.
+        /// Negative sizes are reported and not applied.
         /// </summary>
         private void MainShellView_OnInitialized(object sender, EventArgs e)
         {
@@ -98,8 +98,11 @@ namespace JalleRio.Windows.Desktop.Views
                 var window = (Window)sender;
                 window.Top = settings.Top;
                 window.Left = settings.Left;
-                window.Height = settings.Height;
-                window.Width = settings.Width;
+                if (settings.Width >= 0 && settings.Height >= 0)
+                {
+                    window.Height = settings.Height;
+                    window.Width = settings.Width;
+                }
                 window.WindowState = settings.WindowState;
             }
 
