@@ -79,7 +79,7 @@ namespace JalleRio.Windows.PdomIntegration
         {
             var convertedXml = await ConvertXmlAsync(xml);
             // A conversion error or empty output yields null rather than an exception.
-            if (convertedXml.IsPdomConversionError || string.IsNullOrEmpty(convertedXml.Xml))
+            if (convertedXml == null || convertedXml.IsPdomConversionError || string.IsNullOrEmpty(convertedXml.Xml))
                 return null;
 
             return await ParseXmlAsync(convertedXml.Xml);

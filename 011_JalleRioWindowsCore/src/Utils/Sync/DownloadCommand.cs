@@ -125,8 +125,8 @@ namespace JalleRio.Windows.Core.Utils.Sync
             LogCoordinator.SetCurrentStep(SyncStep.ConvertXml);
 
             var convertedXmlResult = await pdomServiceProvider.ConvertXmlAsync(lorvinoXml);
-            // A conversion error and an empty converted document are both treated as failures.
-            if(convertedXmlResult.IsPdomConversionError || string.IsNullOrEmpty(convertedXmlResult.Xml))
+            // No result, a conversion error and an empty converted document all count as failures.
+            if(convertedXmlResult == null || convertedXmlResult.IsPdomConversionError || string.IsNullOrEmpty(convertedXmlResult.Xml))
                 throw ThrowsCancelledOrCreateSyncFailedException();
 
             LogCoordinator.SetCurrentStep(SyncStep.ParseXml);
