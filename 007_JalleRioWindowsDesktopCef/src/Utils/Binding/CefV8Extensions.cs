@@ -144,6 +144,11 @@ namespace JalleRio.Windows.Desktop.Cef.Utils.Binding
 
             if (value.IsInt)
             {
+                if (typeof(T) == typeof(double))
+                {
+                    return (double)value.GetIntValue();
+                }
+
                 return value.GetIntValue();
             }
 
