@@ -12,7 +12,7 @@ namespace JalleRio.Windows.Desktop.Cef.Utils.Binding
     /// </summary>
     public class CefV8List<T> : IList<T>, IJsObject
     {
-        private const int DefaultLength = 10;
+        private const int DefaultLength = 0;
         private readonly ICefV8ValueFactory cefV8ValueFactory;
         private readonly ICefV8ContextAccessor cefV8ContextAccessor;
         private readonly int dimensions;
@@ -24,8 +24,7 @@ namespace JalleRio.Windows.Desktop.Cef.Utils.Binding
             this.cefV8ValueFactory = cefV8ValueFactory;
             this.cefV8ContextAccessor = cefV8ContextAccessor;
             this.dimensions = dimensions;
-            // A new array is created with length 10, so Count starts at 10, not 0, and Add appends
-            // after those slots.
+            // A new array is created empty, so Count starts at 0 and Add appends from the start.
             this.Handle = cefV8ValueFactory.CreateArray(DefaultLength);
         }
 
@@ -65,7 +64,7 @@ namespace JalleRio.Windows.Desktop.Cef.Utils.Binding
         public void Clear()
         {
             // Replaces the handle instead of emptying the old array, so other holders of the old
-            // handle still see the old items; the new array again has length 10.
+            // handle still see the old items; the new array is empty.
             Handle = cefV8ValueFactory.CreateArray(DefaultLength);
         }
 
