@@ -53,7 +53,7 @@ namespace JalleRio.Windows.FakeServices
 
 				using (var inputFile = File.OpenRead(downloadUrl))
 
-				using (var outputFile = File.OpenWrite(localFilePath))
+				using (var outputFile = File.Create(localFilePath))
 				{
 					// ProgressValue is a fraction. For example, 32768 of 65536 bytes gives 0.5. An
 					// empty file emits only the size item.
