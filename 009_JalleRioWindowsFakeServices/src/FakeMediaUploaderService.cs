@@ -52,16 +52,14 @@ namespace JalleRio.Windows.FakeServices
 		public Task<ServiceRequestResult<T>> FinalizeUploadAsync<T>(MediaUploadFile file, MediaUploadInitResult token)
 			where T : MediaUploadResult
 		{
-			// The cast works only when T is MediaUploadResult itself. Any derived T throws
-			// InvalidCastException.
+			// The content is created as an instance of T itself.
+			var content = Activator.CreateInstance<T>();
+			content.IsSucceeded = true;
+			content.StatusCode = 200;
+			content.MediaUrl = "https://local.lorvino.media/whatever";
 			var result = new ServiceRequestResult<T>()
 			{
-				Content = (T)(object)(new MediaUploadResult()
-				{
-					IsSucceeded = true,
-					StatusCode = 200,
-					MediaUrl = "https://local.lorvino.media/whatever"
-				})
+				Content = content
 			};
 			return Task.FromResult(result);
 		}
