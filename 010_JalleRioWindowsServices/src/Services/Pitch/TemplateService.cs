@@ -80,9 +80,8 @@ namespace JalleRio.Windows.Services.Services.Pitch
         public IEnumerable<T> ParseTemplateStringResponse<T>([NotNull] string stringResponse)
             where T : IModelWithOriginalJson
         {
-            // The response must be a JSON array; parsing is eager, but Select is lazy, so
-            // deserialization runs on each enumeration and errors surface there, outside the
-            // request's error handler.
+            // The response must be a JSON array; parsing and deserialization are both eager,
+            // so errors surface here, inside the request's error handler.
             return JArray.Parse(stringResponse)
                 .Select(x =>
                 {
@@ -90,7 +89,7 @@ namespace JalleRio.Windows.Services.Services.Pitch
                     // Set after deserializing so the deserializer cannot overwrite it.
                     resultItem.OriginalJson = x;
                     return resultItem;
-                });
+                }).ToList();
         }
     }
 }
