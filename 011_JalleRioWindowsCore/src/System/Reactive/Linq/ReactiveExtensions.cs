@@ -15,7 +15,7 @@ namespace System.Reactive.Linq
         /// </summary>
         public static IObservable<TSource> TakeUntilCompletionOrError<TSource, TOther>(this IObservable<TSource> source, IObservable<TOther> other)
         {
-            var signalEnd = new Subject<Unit>();
+            var signalEnd = new ReplaySubject<Unit>(1);
             
             // The subscription to the other stream is never disposed here, so it lives until that
             // stream terminates.
