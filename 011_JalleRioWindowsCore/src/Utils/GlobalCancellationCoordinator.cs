@@ -36,10 +36,19 @@ namespace JalleRio.Windows.Core.Utils
                 affected = coordinators.Where(c => (c.Reason & reason) != 0).ToList();
             }
 
-            var releases = await Task.WhenAll(affected.Select(c => c.CancelAsync()));
-            foreach (IDisposable release in releases)
+            var cancellations = affected.Select(c => c.CancelAsync()).ToArray();
+            try
             {
-                release.Dispose();
+                await Task.WhenAll(cancellations);
+            }
+            finally
+            {
+                // A coordinator whose work failed has released itself; the others are released
+                // even then.
+                foreach (var cancellation in cancellations.Where(c => c.Status == TaskStatus.RanToCompletion))
+                {
+                    cancellation.Result.Dispose();
+                }
             }
         }
     }

@@ -92,14 +92,9 @@ namespace JalleRio.Windows.Core.Utils
 			var cancelling = this.threadSafeStateAccess.ProhibitStateChange();
 			this.cancellationTokenSource.Cancel();
 
-			// Every queued Lazy is forced here, so work that was queued but never started is
-			// started now, after the token is already cancelled, and awaited with the rest.
-			await Task.WhenAll(this.tasksToAwait.Select(x => x.Value))
-				.IgnoreCancellationAndFailOnOtherErrors();
-
 			// The returned release must be disposed to reset the coordinator; until then state
 			// changes stay prohibited and new work gets a null container.
-			return Disposable.Create(() =>
+			var release = Disposable.Create(() =>
 			{
 				this.tasksToAwait.Clear();
 				this.cancellationTokenSource.Dispose();
@@ -110,6 +105,21 @@ namespace JalleRio.Windows.Core.Utils
 				this.cancellationTokenSource = new CancellationTokenSource();
 				cancelling.Dispose();
 			});
+
+			// Every queued Lazy is forced here, so work that was queued but never started is
+			// started now, after the token is already cancelled, and awaited with the rest.
+			try
+			{
+				await Task.WhenAll(this.tasksToAwait.Select(x => x.Value))
+					.IgnoreCancellationAndFailOnOtherErrors();
+			}
+			catch
+			{
+				release.Dispose();
+				throw;
+			}
+
+			return release;
 		}
 
 		public virtual void Register(IDisposable disposable)

@@ -212,6 +212,24 @@ namespace JalleRio.Windows.Tests.Core
             }
         }
 
+        [Fact]
+        public async Task WorkThatFailedBeforeACancelDoesNotKeepTheCoordinatorsBlocked()
+        {
+            var global = new GlobalCancellationCoordinator();
+            var failing = global.GetLocalCancellationCoordinator(CancellationReason.Exit);
+            var other = global.GetLocalCancellationCoordinator(CancellationReason.Exit);
+            Action<CancellationToken> fail = _ => throw new IOException();
+            await failing.ExecuteUntilCompletionOrCancellationAsync(fail);
+            await other.ExecuteUntilCompletionOrCancellationAsync(_ => { });
+
+            await Assert.ThrowsAsync<AggregateException>(() => global.CancelAsync(CancellationReason.Exit));
+
+            var ran = 0;
+            await failing.ExecuteUntilCompletionOrCancellationAsync(_ => ran++);
+            await other.ExecuteUntilCompletionOrCancellationAsync(_ => ran++);
+            Assert.Equal(2, ran);
+        }
+
         private static RemoteLorvino Remote(string oid, string title, uint version) =>
             new RemoteLorvino { Id = new Oid(oid), Title = title, CurrentVersion = version, Schema = "1" };
 
