@@ -27,7 +27,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
 
         /// <summary>
         /// Lazy iterator: nothing is dequeued until the caller enumerates. If enumeration stops
-        /// early, isProcessing stays true and every later call yields nothing.
+        /// early, isProcessing is reset when the enumerator is disposed.
         /// </summary>
         public IEnumerable<LegacyMemoryLogEntry> GetLogEntries()
         {
@@ -37,39 +37,44 @@ namespace JalleRio.Windows.Core.Utils.Logging
             }
 
             this.isProcessing = true;
-            // The count is captured once, so messages enqueued during the drain wait for the next
-            // call. For example, with 5 queued and 2 added meanwhile, only 5 dequeue attempts are
-            // made.
-            var count = this.LogMessageQueue.Count;
-            for (int i = 0; i < count; i++)
+            try
             {
-                string logMessage;
-                // Messages that are empty or fail to deserialize into a string dictionary are
-                // dequeued and dropped, not pushed back.
-                if (!this.LogMessageQueue.TryDequeue(out logMessage))
+                // The count is captured once, so messages enqueued during the drain wait for the next
+                // call. For example, with 5 queued and 2 added meanwhile, only 5 dequeue attempts are
+                // made.
+                var count = this.LogMessageQueue.Count;
+                for (int i = 0; i < count; i++)
                 {
-                    continue;
-                }
+                    string logMessage;
+                    // Messages that are empty or fail to deserialize into a string dictionary are
+                    // dequeued and dropped, not pushed back.
+                    if (!this.LogMessageQueue.TryDequeue(out logMessage))
+                    {
+                        continue;
+                    }
 
-                if (string.IsNullOrEmpty(logMessage))
-                {
-                    continue;
-                }
+                    if (string.IsNullOrEmpty(logMessage))
+                    {
+                        continue;
+                    }
 
-                var logData = this.serializationHelper.Deserialize<IDictionary<string, string>>(logMessage);
-                if (logData == null)
-                {
-                    continue;
-                }
+                    var logData = this.serializationHelper.Deserialize<IDictionary<string, string>>(logMessage);
+                    if (logData == null)
+                    {
+                        continue;
+                    }
 
-                yield return new LegacyMemoryLogEntry
-                {
-                    LogMessage = logMessage,
-                    LogData = logData,
-                };
+                    yield return new LegacyMemoryLogEntry
+                    {
+                        LogMessage = logMessage,
+                        LogData = logData,
+                    };
+                }
             }
-
-            this.isProcessing = false;
+            finally
+            {
+                this.isProcessing = false;
+            }
         }
 
         /// <summary>
