@@ -7,8 +7,8 @@ using JalleRio.Windows.Core.ViewModels.Filter;
 namespace JalleRio.Windows.Core.Utils.Logging
 {
     /// <summary>
-    /// Logs folder actions in the sidebar filter list. Every entry written here goes through Log,
-    /// so it carries the Filterlist object and the NotApplicable trigger.
+    /// Logs folder actions in the sidebar filter list. Entries written through Log carry the
+    /// Filterlist object and the NotApplicable trigger.
     /// </summary>
     public class LorvinoFilterListLoggingHelper : ILorvinoFilterListLoggingHelper
     {
@@ -29,19 +29,17 @@ namespace JalleRio.Windows.Core.Utils.Logging
 
         public void LogRenameFolder(TriggerLogFieldValues trigger, LorvinoFilterViewModelFolder folder, string newName)
         {
-            // The entry built here is thrown away. Only the entry made in Log is sent, so the
-            // trigger argument has no effect on the output.
-            this.logObjectFactory.CreateLogEntry(ActionLogFieldValues.RenameFolderKeypress, ObjectLogFieldValues.Folder, trigger, null, null);
+            // The entry built here is sent directly, so it carries the Folder object and the given trigger.
+            ILogEntry logEntry = this.logObjectFactory.CreateLogEntry(ActionLogFieldValues.RenameFolderKeypress, ObjectLogFieldValues.Folder, trigger, null, null);
             ILogField newNameField = this.logObjectFactory.CreateLogField("new_name", newName);
-            this.Log(ActionLogFieldValues.RenameFolderStart, newNameField);
+            this.loggingManager.Info(logEntry, new[] { newNameField });
         }
 
         public void LogUserCancelsRenamingFolder(LorvinoFilterViewModelFolder folder)
         {
-            // This entry is not sent either. What gets recorded is the Create action together with
-            // the folder fields.
-            this.logObjectFactory.CreateLogEntry(ActionLogFieldValues.RenameFolderEnd, ObjectLogFieldValues.Folder, TriggerLogFieldValues.Escape, null, null);
-            this.Log(ActionLogFieldValues.Create, this.CreateFolderFields(folder));
+            // This entry is sent directly, together with the folder fields.
+            ILogEntry logEntry = this.logObjectFactory.CreateLogEntry(ActionLogFieldValues.RenameFolderEnd, ObjectLogFieldValues.Folder, TriggerLogFieldValues.Escape, null, null);
+            this.loggingManager.Info(logEntry, this.CreateFolderFields(folder));
         }
 
         public void LogDeleteFolder(LorvinoFilterViewModelFolder folder)
