@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.Platform;
 using JalleRio.Windows.Common.Logging;
@@ -8,6 +10,8 @@ using JalleRio.Windows.Common.Logging.Models;
 using JalleRio.Windows.Common.Logging.Models.LogFields;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Models;
+using JalleRio.Windows.Core.Interfaces.Logging;
+using JalleRio.Windows.Core.Utils.Logging;
 using JalleRio.Windows.Logging;
 using JalleRio.Windows.Logging.Generated;
 using JalleRio.Windows.Logging.Interfaces;
@@ -145,6 +149,18 @@ namespace JalleRio.Windows.Tests.Logging
             var (level, type, line) = Assert.Single(logger.Lines);
             Assert.Equal(("Fatal", LogType.Legacy), (level, type));
             Assert.Equal("{\"lorvino_id\":\"none\",\"data\":\"ZGF0YQ==\",\"source\":\"desktop_jsclient\"}" + Environment.NewLine, line);
+        }
+
+        [Fact]
+        public void LogsKeptInMemoryAreSentOnTheNextRunAfterASendingThatStoppedEarly()
+        {
+            var queue = new ConcurrentQueue<string>(new[] { "{\"a\":1}", "{\"b\":2}" });
+            var memory = new MemoryLogManager(Mock.Of<IMemoryTarget>(t => t.LogMessageQueue == queue));
+
+            // The sending stops after the first batch, as it does when sending that batch throws.
+            memory.GetLogBatches(1).First();
+
+            Assert.Equal("[ {\"b\":2} ]", Assert.Single(memory.GetLogBatches(1)).Log);
         }
     }
 }

@@ -20,8 +20,8 @@ namespace JalleRio.Windows.Core.Utils.Logging
         public ConcurrentQueue<string> LogMessageQueue { get; private set; }
 
         /// <summary>
-        /// Lazy iterator guarded by isProcessing, as in the legacy manager: abandoning enumeration
-        /// early leaves the flag set and later calls return nothing.
+        /// Lazy iterator guarded by isProcessing, as in the legacy manager: the flag is cleared
+        /// when enumeration completes or the enumerator is disposed early.
         /// </summary>
         public IEnumerable<MemoryLogBatch> GetLogBatches(int batchSize)
         {
@@ -31,35 +31,39 @@ namespace JalleRio.Windows.Core.Utils.Logging
             }
 
             this.isProcessing = true;
-
-            var logMessagesBatch = new List<string>();
-            var count = this.LogMessageQueue.Count;
-
-            // Batch boundaries come from the count captured at start. For example, count 7 with
-            // batchSize 3 gives batches of 3, 3 and 1. A batchSize of 0 or less never advances i.
-            for (int i = 0; i < count; i += batchSize)
+            try
             {
-                var nextBatchSize = Math.Min(batchSize, count - i);
-                this.GetLogMessageBatch(nextBatchSize, logMessagesBatch);
+                var logMessagesBatch = new List<string>();
+                var count = this.LogMessageQueue.Count;
 
-                var joinedString = this.JoinLogMessages(logMessagesBatch);
-                // A batch made only of empty messages is skipped, and those messages are dropped.
-                if (string.IsNullOrEmpty(joinedString))
+                // Batch boundaries come from the count captured at start. For example, count 7 with
+                // batchSize 3 gives batches of 3, 3 and 1. A batchSize of 0 or less never advances i.
+                for (int i = 0; i < count; i += batchSize)
                 {
-                    continue;
+                    var nextBatchSize = Math.Min(batchSize, count - i);
+                    this.GetLogMessageBatch(nextBatchSize, logMessagesBatch);
+
+                    var joinedString = this.JoinLogMessages(logMessagesBatch);
+                    // A batch made only of empty messages is skipped, and those messages are dropped.
+                    if (string.IsNullOrEmpty(joinedString))
+                    {
+                        continue;
+                    }
+
+                    // The same list instance is cleared and refilled for the next batch, so the caller
+                    // must finish with LogMessageBatch, for example pushing it back, before moving to
+                    // the next element.
+                    yield return new MemoryLogBatch
+                    {
+                        Log = "[ " + joinedString + " ]",
+                        LogMessageBatch = logMessagesBatch,
+                    };
                 }
-
-                // The same list instance is cleared and refilled for the next batch, so the caller
-                // must finish with LogMessageBatch, for example pushing it back, before moving to
-                // the next element.
-                yield return new MemoryLogBatch
-                {
-                    Log = "[ " + joinedString + " ]",
-                    LogMessageBatch = logMessagesBatch,
-                };
             }
-
-            this.isProcessing = false;
+            finally
+            {
+                this.isProcessing = false;
+            }
         }
 
         public void PushBackLogMessages(List<string> logMessages)
