@@ -296,7 +296,7 @@ namespace JalleRio.Windows.Core.Utils.Lorvino
             {
                 return false;
             }
-            return folders.Any(folder => folder.Oids.Any((Oid oid) => oid == lorvinoDescriptor.Oid));
+            return folders.Any(folder => folder.IsShared && folder.Oids.Any((Oid oid) => oid == lorvinoDescriptor.Oid));
         }
         /// <summary>
         /// Every copy of oid is removed, not just the first. The method returns true only when the
