@@ -1,5 +1,6 @@
 using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Interfaces.Threading;
+using System;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -47,9 +48,15 @@ namespace JalleRio.Windows.Core.Utils
                 // call finishes.
                 stopRequested.Set();
                 BeforeStop();
-                await taskPoll;
-                // Clearing the task allows Start to begin a fresh loop later.
-                taskPoll = null;
+                try
+                {
+                    await taskPoll;
+                }
+                finally
+                {
+                    // Clearing the task allows Start to begin a fresh loop later.
+                    taskPoll = null;
+                }
             }
         }
 
@@ -62,7 +69,14 @@ namespace JalleRio.Windows.Core.Utils
             // signal, and the stop signal wins when both are set.
             do
             {
-                await PollingAsync();
+                try
+                {
+                    await PollingAsync();
+                }
+                catch (Exception)
+                {
+                    // A failed poll does not end the loop; the next interval polls again.
+                }
             }
             while (WaitHandle.WaitAny(new WaitHandle[] { stopRequested, performTaskImmediately }, PollingIntervalMilliseconds) != 0);
         }

@@ -63,8 +63,14 @@ namespace JalleRio.Windows.Core.Utils
                 BeforeStop();
                 // Waits for any PollingAsync already running to finish; taskPoll is cleared only
                 // after that, so a Start during the wait does not schedule a second loop.
-                await taskPoll;
-                taskPoll = null;
+                try
+                {
+                    await taskPoll;
+                }
+                finally
+                {
+                    taskPoll = null;
+                }
             }
         }
 
@@ -86,7 +92,14 @@ namespace JalleRio.Windows.Core.Utils
             while (WaitHandle.WaitAny(new WaitHandle[] { stopRequested, performTaskImmediately },
                         PollingIntervalMilliseconds) != 0)
             {
-                await PollingAsync();
+                try
+                {
+                    await PollingAsync();
+                }
+                catch (Exception)
+                {
+                    // A failed poll does not end the loop; the next interval polls again.
+                }
             }
         }
 

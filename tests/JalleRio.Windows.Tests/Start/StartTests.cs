@@ -21,6 +21,7 @@ using JalleRio.Windows.Core.Utils;
 using JalleRio.Windows.Core.Utils.Preferences;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
 using JalleRio.Windows.Desktop.Interfaces;
+using JalleRio.Windows.Desktop.Utils.Offline;
 using JalleRio.Windows.Services.Fluent;
 using Moq;
 using NorbeTia.Interfaces;
@@ -88,6 +89,23 @@ namespace JalleRio.Windows.Tests.Start
             Assert.Empty(stored);
             // A stored expired licence is refused before any server call.
             userService.Verify(s => s.RefreshAuthTokenAsync(It.IsAny<SessionData>()), storedLicenceExpired ? Times.Never() : Times.Once());
+        }
+
+        [Fact]
+        public async Task TheConnectionCheckGoesOnPollingAfterACheckThatFailed()
+        {
+            var checks = 0;
+            var connections = new Mock<IAbortableConnectionService>();
+            connections.Setup(c => c.Connect(It.IsAny<string>(), It.IsAny<int>()))
+                .Returns(() => ++checks == 1 ? Task.FromException<bool>(new TimeoutException()) : Task.FromResult(true));
+            var scheduler = new Mock<ISchedulerHelper>();
+            scheduler.Setup(s => s.ScheduleTaskToRun(It.IsAny<Func<Task>>())).Returns<Func<Task>>(Task.Run);
+            var checker = new ConnectionHealthChecker(connections.Object, Mock.Of<IConnectionHealthCheckerUrlProvider>(), scheduler.Object);
+
+            checker.Start(10);
+
+            Assert.True(SpinWait.SpinUntil(() => checker.IsOnline, 5000));
+            await checker.Stop();
         }
 
         private static SessionData ValidSession() => new SessionData("session", "auth")
