@@ -166,8 +166,8 @@ namespace JalleRio.Windows.Core.Utils.Sync
             }
 
             // The size is only read after a download that was neither cancelled nor skipped. The
-            // file path is resolved with the process id on every call.
-            var filePath = mediaStore.GetMediaEntityFilePath(args.SyncCommand.LorvinoDescriptor.Lid, args.MediaEntity, args.SyncCommand.ProcessId);
+            // file path takes the process id only when downloading to the temporary directory.
+            var filePath = mediaStore.GetMediaEntityFilePath(args.SyncCommand.LorvinoDescriptor.Lid, args.MediaEntity, args.IsDownloadingToTemporaryDirectory ? args.SyncCommand.ProcessId : null);
             var fileSize = fileManager.GetFileSize(filePath);
             args.SyncCommand.LogCoordinator.LogMediaSynchronizationSucceeded(SyncStep.DownloadMediaFile, args.MediaEntity.FileName, fileSize);
         }
