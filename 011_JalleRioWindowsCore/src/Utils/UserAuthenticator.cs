@@ -269,9 +269,10 @@ namespace JalleRio.Windows.Core.Utils
             // A successful refresh waits NormalRefreshInterval, 30 minutes by default. A failure
             // retries after 5 minutes by default.
             var refreshInterval = isAuthAndUserAccountPreviouslyRefreshed ? NormalRefreshInterval : RefreshIntervalWhenLorvinoAuthInvalidOrUserAccountInvalid;
-            // The field is overwritten without disposing the previous subscription. The timer
+            // The previous subscription is disposed when the field is replaced. The timer
             // fires once, and the next timer is created only by the refresh that follows it.
-            timer = Observable.Timer( refreshInterval, schedulerHelper.TimerScheduler ).Subscribe( _ => RefreshAndScheduleNextUserAuthAndUserAccountRefresh().Forget() );
+            var newTimer = Observable.Timer( refreshInterval, schedulerHelper.TimerScheduler ).Subscribe( _ => RefreshAndScheduleNextUserAuthAndUserAccountRefresh().Forget() );
+            Interlocked.Exchange( ref timer, newTimer )?.Dispose();
         }
 
         /// <summary>
