@@ -27,6 +27,7 @@ namespace JalleRio.Windows.Core.ViewModels
         /// first without disposing it.
         /// </summary>
         private IDisposable dialogJsCallSubscription;
+        private IDialogViewModelBase dialogJsCallSource;
         private string browserUrl;
 
         public CefEditorViewModel(
@@ -136,6 +137,7 @@ namespace JalleRio.Windows.Core.ViewModels
                 if (javascriptCallFeedbackProvider != null)
                 {
                     this.dialogJsCallSubscription = javascriptCallFeedbackProvider.Subscribe(this);
+                    this.dialogJsCallSource = dialog;
                 }
             }
 
@@ -144,12 +146,12 @@ namespace JalleRio.Windows.Core.ViewModels
 
         protected override void HideDialog(IDialogViewModelBase dialog)
         {
-            // Any dialog being hidden ends the current feedback subscription, even when it belongs
-            // to another dialog.
-            if (this.dialogJsCallSubscription != null)
+            // Only hiding the dialog that owns the current feedback subscription ends it.
+            if (this.dialogJsCallSubscription != null && ReferenceEquals(this.dialogJsCallSource, dialog))
             {
                 this.dialogJsCallSubscription.Dispose();
                 this.dialogJsCallSubscription = null;
+                this.dialogJsCallSource = null;
             }
             base.HideDialog(dialog);
         }
