@@ -12,10 +12,12 @@ namespace JalleRio.Windows.Core.ViewModels
     public class DialogStackViewModel : ViewModelBase, IDialogStackViewModel
     {
         /// <summary>
-        /// A new read-only wrapper is built on every read, so bindings see a new instance after
-        /// each notification.
+        /// A single read-only wrapper is built on first read and reused; bindings follow its
+        /// collection change notifications.
         /// </summary>
-        public ReadOnlyObservableCollection<IDialogViewModelBase> Dialogs => new ReadOnlyObservableCollection<IDialogViewModelBase>(this.dialogs);
+        public ReadOnlyObservableCollection<IDialogViewModelBase> Dialogs => this.dialogsView ?? (this.dialogsView = new ReadOnlyObservableCollection<IDialogViewModelBase>(this.dialogs));
+
+        private ReadOnlyObservableCollection<IDialogViewModelBase> dialogsView;
 
         public IDialogViewModelBase TopMostDialog => Dialogs.LastOrDefault();
 
@@ -128,9 +130,10 @@ namespace JalleRio.Windows.Core.ViewModels
             while (dialogForTest != null && dialogForTest.IsAutomaticallyClosable)
             {
                 var dialogToClose = dialogForTest;
-                // PopDialog returns the removed dialog, which is dialogToClose itself, so the loop
-                // ends after one pass.
-                dialogForTest = this.PopDialog();
+                // PopDialog returns the removed dialog, which is dialogToClose itself, so the next
+                // dialog to test is the new topmost one.
+                this.PopDialog();
+                dialogForTest = this.TopMostDialog;
                 dialogToClose.Close();
             }
         }

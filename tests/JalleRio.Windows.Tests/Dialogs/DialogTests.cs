@@ -97,6 +97,24 @@ namespace JalleRio.Windows.Tests.Dialogs
         }
 
         [Fact]
+        public void ClosingTheClosableDialogsKeepsTheFirstThatCannotBeClosedAndThoseBelowIt()
+        {
+            var container = ProgramContainer.Fill();
+            var stack = ((MainShellViewModel)container.GetInstance<IMainShellViewModel>()).DialogStackViewModel;
+            var kept = new Mock<IDialogViewModelBase>();
+            var closable = new Mock<IDialogViewModelBase>();
+            closable.Setup(d => d.IsAutomaticallyClosable).Returns(true);
+            stack.PushDialog(kept.Object);
+            stack.PushDialog(closable.Object);
+
+            container.GetInstance<IDialogDisplayer>().CloseAllClosableDialogs();
+
+            Assert.Same(kept.Object, stack.TopMostDialog);
+            closable.Verify(d => d.Close(), Times.Once);
+            kept.Verify(d => d.Close(), Times.Never);
+        }
+
+        [Fact]
         public void TheDiskSpaceDialogOfTheMigrationShowsOnTheMainWindow()
         {
             var container = ProgramContainer.Fill();
