@@ -4,6 +4,7 @@ using System.IO;
 using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
@@ -13,6 +14,7 @@ using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
+using JalleRio.Windows.Core.Utils;
 using JalleRio.Windows.Core.ViewModels;
 using JalleRio.Windows.Core.ViewModels.Dialogs;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
@@ -94,6 +96,30 @@ namespace JalleRio.Windows.Tests.Dialogs
             await import;
 
             session.Verify(s => s.ImportPezFile(true), Times.Once);
+        }
+
+        private static async Task<MessageBoxResult> AskToRetry(IDialogDisplayer dialogs) =>
+            await dialogs.ShowMessageBoxAsync("Try again?".ToStaticI18nString(), "Failed".ToStaticI18nString())
+                .WithDefaultButton("Retry".ToStaticI18nString()).WithCancelButton("Close".ToStaticI18nString());
+
+        [Fact]
+        public async Task AMessageBoxClosedThroughItsWindowAnswersItsCancelButtonUnlessOneWasClicked()
+        {
+            var container = ProgramContainer.Fill();
+            var stack = ((MainShellViewModel)container.GetInstance<IMainShellViewModel>()).DialogStackViewModel;
+            var dialogs = container.GetInstance<IDialogDisplayer>();
+
+            var closed = AskToRetry(dialogs);
+            // The message box's window calls Close when it is closed, after a click too.
+            stack.TopMostDialog.Close();
+            Assert.True((await closed).IsCancelSelected);
+
+            _ = AskToRetry(dialogs);
+            var box = (IMessageBoxViewModel)stack.TopMostDialog;
+            box.DefaultButton.Click();
+            box.Close();
+            // The answer read after the window has closed.
+            Assert.True((await box.WaitForResultAsync()).IsDefaultSelected);
         }
 
         [Fact]

@@ -143,8 +143,13 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
         public override void Close()
         {
             // Only exactly one cancel button counts as a button result; zero or several give a
-            // plain close. The selected button is not set here.
+            // plain close. With exactly one, that button becomes the selected button unless a
+            // button was already chosen.
             var canceledButtons = buttons.Count(x => x.IsCancel);
+            if (canceledButtons == 1 && selectedButton == null)
+            {
+                selectedButton = buttons.Single(x => x.IsCancel);
+            }
 
             DialogResult = canceledButtons == 1 ? MessageBoxUserAction.Button : MessageBoxUserAction.Inconclusive;
         }
