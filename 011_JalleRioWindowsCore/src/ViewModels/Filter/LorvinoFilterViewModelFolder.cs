@@ -65,9 +65,9 @@ namespace JalleRio.Windows.Core.ViewModels.Filter
                 if (this.isRenaming != value)
                 {
                     this.isRenaming = value;
-                    // Any change of rename mode drops focus, and since IsFocused has a private
-                    // setter this is the only path that clears it after construction.
-                    this.IsFocused = false;
+                    // Focus follows rename mode, and since IsFocused has a private
+                    // setter this is the only path that changes it after construction.
+                    this.IsFocused = value;
                     NotifyOfPropertyChange(nameof(IsRenaming));                    
                 }
             }
