@@ -435,12 +435,18 @@ namespace JalleRio.Windows.Core.ViewModels
 
         private ILorvinoCardViewModel GetByOid(Oid oid)
         {
-            return this.FirstOrDefault(p => p.LorvinoDescriptor.Oid == oid);
+            using (readerWriterLock.ReadLock())
+            {
+                return this.FirstOrDefault(p => p.LorvinoDescriptor.Oid == oid);
+            }
         }
 
         private ILorvinoCardViewModel GetByLid(Lid lid)
         {
-            return this.FirstOrDefault(p => p.LorvinoDescriptor.Lid == lid);
+            using (readerWriterLock.ReadLock())
+            {
+                return this.FirstOrDefault(p => p.LorvinoDescriptor.Lid == lid);
+            }
         }
 
         private void NotifyPropertyChange([CallerMemberName] string propertyName = null)
