@@ -4,21 +4,27 @@ using System.IO;
 using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using JalleRio.Windows.Common.Interfaces;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Core.Interfaces;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
+using JalleRio.Windows.Core.Interfaces.IO;
 using JalleRio.Windows.Core.Interfaces.Platform;
+using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
 using JalleRio.Windows.Core.Models.Lorvino;
+using JalleRio.Windows.Core.Utils;
 using JalleRio.Windows.Core.ViewModels;
 using JalleRio.Windows.Core.ViewModels.Dialogs;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
+using JalleRio.Windows.Core.ViewModels.Interfaces.LorvinoStatus;
 using JalleRio.Windows.Tests.Start;
 using Moq;
 using NorbeTia.Interfaces;
 using NorbeTia.Models;
 using NorbeTia.Models.Update;
+using NorbeTia.Utils.IO;
 using NorbeTia.ViewModels.Dialogs;
 using NorbeTia.ViewModels.Update;
 using Xunit;
@@ -74,6 +80,64 @@ namespace JalleRio.Windows.Tests.Dialogs
             var result = await answer;
             Assert.Equal(PezImportConflictAction.ImportAsNew, result.SelectedAction);
             Assert.True(result.IsDialogClosedUsingTheKeyboard);
+        }
+
+        [Fact]
+        public async Task ImportingAnywayInTheMissingMediaDialogRetriesTheImportWithoutTheMedia()
+        {
+            var container = ProgramContainer.Fill();
+            var shell = (MainShellViewModel)container.GetInstance<IMainShellViewModel>();
+            var importer = (PezFileImporter)container.GetInstance<IPezFileImporter>();
+            var session = new Mock<IPezImportSession>();
+            session.Setup(s => s.ImportPezFile(true)).ReturnsAsync(new PezFileImportResult(true));
+
+            var import = importer.HandleImportFailed(session.Object, new PezFileImportResult(PezFileImportError.AssetNotFoundInRepo), Mock.Of<IImportStatusViewModel>(), "s1");
+            ((ICommonDialogViewModel)shell.DialogStackViewModel.TopMostDialog).DialogResult = CommonUserAction.Default;
+            await import;
+
+            session.Verify(s => s.ImportPezFile(true), Times.Once);
+        }
+
+        private static async Task<MessageBoxResult> AskToRetry(IDialogDisplayer dialogs) =>
+            await dialogs.ShowMessageBoxAsync("Try again?".ToStaticI18nString(), "Failed".ToStaticI18nString())
+                .WithDefaultButton("Retry".ToStaticI18nString()).WithCancelButton("Close".ToStaticI18nString());
+
+        [Fact]
+        public async Task AMessageBoxClosedThroughItsWindowAnswersItsCancelButtonUnlessOneWasClicked()
+        {
+            var container = ProgramContainer.Fill();
+            var stack = ((MainShellViewModel)container.GetInstance<IMainShellViewModel>()).DialogStackViewModel;
+            var dialogs = container.GetInstance<IDialogDisplayer>();
+
+            var closed = AskToRetry(dialogs);
+            // The message box's window calls Close when it is closed, after a click too.
+            stack.TopMostDialog.Close();
+            Assert.True((await closed).IsCancelSelected);
+
+            _ = AskToRetry(dialogs);
+            var box = (IMessageBoxViewModel)stack.TopMostDialog;
+            box.DefaultButton.Click();
+            box.Close();
+            // The answer read after the window has closed.
+            Assert.True((await box.WaitForResultAsync()).IsDefaultSelected);
+        }
+
+        [Fact]
+        public void ClosingTheClosableDialogsKeepsTheFirstThatCannotBeClosedAndThoseBelowIt()
+        {
+            var container = ProgramContainer.Fill();
+            var stack = ((MainShellViewModel)container.GetInstance<IMainShellViewModel>()).DialogStackViewModel;
+            var kept = new Mock<IDialogViewModelBase>();
+            var closable = new Mock<IDialogViewModelBase>();
+            closable.Setup(d => d.IsAutomaticallyClosable).Returns(true);
+            stack.PushDialog(kept.Object);
+            stack.PushDialog(closable.Object);
+
+            container.GetInstance<IDialogDisplayer>().CloseAllClosableDialogs();
+
+            Assert.Same(kept.Object, stack.TopMostDialog);
+            closable.Verify(d => d.Close(), Times.Once);
+            kept.Verify(d => d.Close(), Times.Never);
         }
 
         [Fact]
