@@ -2,74 +2,85 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reactive;
-using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using JalleRio.Windows.Common.Interfaces;
-using JalleRio.Windows.Common.Interfaces.Platform;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Models;
 using JalleRio.Windows.Common.Services.Models.Share;
 using JalleRio.Windows.Common.Utils;
 using JalleRio.Windows.Core.Interfaces;
-using JalleRio.Windows.Core.Interfaces.Localization;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Models;
 using JalleRio.Windows.Core.Models.Dialog;
 using JalleRio.Windows.Core.Models.Enums;
-using JalleRio.Windows.Core.Models.Platform;
 using JalleRio.Windows.Core.Models.Lorvino;
-using JalleRio.Windows.Core.Utils;
-using JalleRio.Windows.Core.ViewModels;
 using JalleRio.Windows.Core.ViewModels.Interfaces;
+using JalleRio.Windows.Core.ViewModels;
+using JalleRio.Windows.Common.Interfaces.Platform;
 
 namespace JalleRio.Windows.Desktop.ViewModels
 {
     /// <summary>
-    /// Collaborator List with adding to Lorvino, removing from Lorvino, updating role and initialize fail notifications
-    /// Subclasses contain Share-specific functions (calling the ShareService with the proper parameters)
+    /// Base for the sharing panel: holds the collaborator list, invite rights and timed status
+    /// flags, while subclasses supply the allowed roles, the server calls and whether users may
+    /// remove or modify themselves.
     /// </summary>
-    public abstract class CollaboratorListViewModel<TShareInformation> : ScreenBase, ICollaboratorListViewModel<TShareInformation>, ISuggestionProvider
+    public abstract class CollaboratorListViewModel : Screen, ISuggestionProvider, ICollaboratorListViewModel, IDisposable
     {
-        #region Static fields
         /// <summary>
-        /// This is the default time a transient message stays shown. For example, an error raised
-        /// with no later user input hides after 5 seconds.
+        /// Default number of seconds a status message stays visible when no user input arrives
+        /// first.
         /// </summary>
         public const int MessageVisibileSeconds = 5;
-        #endregion
+        protected const int InviteFailedVisibleSeconds = 20;
 
-        #region Private fields
+        /// <summary>
+        /// Longest email length shown before truncation.
+        /// </summary>
+        protected const int EmailTruncateSize = 35;
         private List<LorvinoContact> lorvinoContacts;
+
+        /// <summary>
+        /// Set only when the panel is shown inside an editor; null means the removal confirmation
+        /// is shown as a standalone dialog.
+        /// </summary>
         private Lid editorId;
+        
         private readonly IConnectionHealthChecker connectionHealthChecker;
-        private readonly IChildWindowStatusMonitor childWindowStatusMonitor;
+        private readonly IEditorStatusMonitor editorStatusMonitor;
         private readonly ILorvinoContactListStore lorvinoContactListStore;
         private readonly IDialogDisplayer dialogDisplayer;
 
-        private readonly I18n i18n;
         private string userToAdd;
         private ContributionType selectedContributorType;
-
+        /// <summary>
+        /// Emits when the user tries to add a contributor, so a timed message shown against this
+        /// stream hides early.
+        /// </summary>
         protected readonly Subject<Unit> addContributorStream;
+        /// <summary>
+        /// Emits at the start of every removal, so a previous removal error hides as soon as the
+        /// user tries again.
+        /// </summary>
         protected readonly Subject<Unit> removeCollaboratorFromLorvinoStream;
 
         private bool collaboratorAlreadyAddedErrorMessageVisible;
         private bool emailSentToLorvinoUserMessageVisible;
         private bool inviteSentToNotLorvinoUserMessageVisible;
         private bool inviteCollaboratorFailedMessageVisible;
+        private bool collaboratorHasNoPermissionMessageVisible;
         private bool removeCollaboratorFailedErrorMessageVisible;
         private bool changeCollaboratorPermissionsFailedErrorMessageVisible;
         private bool initializingShareDialogFailedErrorMessageVisible;
         private bool currentUserHasBeenRemovedFromTheLorvinoErrorMessageVisible;
         private bool emailIsNotValidErrorMessageVisible;
+
         private bool canInviteForView;
         private bool canInviteForComment;
         private bool canInviteForEdit;
@@ -79,277 +90,173 @@ namespace JalleRio.Windows.Desktop.ViewModels
         private bool isCollaboratorListDownloaded;
         private readonly List<IDisposable> subscriptions;
         private int numberOfCollaborators;
-        #endregion
+        private string invitationFailedErrorMessage;
 
-        #region Protected fields
+        private readonly Subject<Unit> currentUserRemovedFromLorvino;
+
         protected static readonly TimeSpan MessageVisibileTimeSpan = TimeSpan.FromSeconds(MessageVisibileSeconds);
-        /// <summary>
-        /// Longer display time for failed invitations, passed as visibleSeconds to
-        /// ShowMessageUntilUserInputOrTimeSpan.
-        /// </summary>
-        protected const int InviteFailedVisibleSeconds = 20;
-        protected const int EmailTruncateSize = 35;
-        #endregion
+        private static readonly TimeSpan WaitingForLoadingTimeSpan = TimeSpan.FromSeconds(2);
 
-        /// <summary>
-        /// Derived classes supply AllowedContributorTypes and DefaultContributorType, and both are
-        /// read here during construction, before the derived constructor body has run.
-        /// Implementations must therefore not depend on fields that the derived constructor
-        /// assigns.
-        /// </summary>
-        protected CollaboratorListViewModel(
-            IConnectionHealthChecker connectionHealthChecker,
-            IChildWindowStatusMonitor childWindowStatusMonitor,
-            ILorvinoContactListStore lorvinoContactListStore,
-            IDialogDisplayer dialogDisplayer,
-            I18n i18n)
-        {
-            this.connectionHealthChecker = connectionHealthChecker;
-            this.childWindowStatusMonitor = childWindowStatusMonitor;
-            this.lorvinoContactListStore = lorvinoContactListStore;
-            this.dialogDisplayer = dialogDisplayer;
-
-            this.i18n = i18n;
-
-            CollaboratorItems = new ObservableCollection<LorvinoCollaboratorItem>();
-            // The list of roles is taken once at construction, so later changes to
-            // AllowedContributorTypes never reach ContributionTypes.
-            ContributionTypes = new ReadOnlyObservableCollection<ContributionType>(new BindableCollection<ContributionType>(AllowedContributorTypes));
-            SelectedContributorType = DefaultContributorType;
-
-            addContributorStream = new Subject<Unit>();
-            removeCollaboratorFromLorvinoStream = new Subject<Unit>();
-
-            // These subscriptions are released by Dispose. The two child-window handlers read
-            // LorvinoDescriptor, so a window event that arrives before InitializeCollaboratorList
-            // has set it is ignored.
-            subscriptions = new List<IDisposable>
-            {
-                connectionHealthChecker.StatusChanged
-                    .NotifyPropertyChanges(this, () => IsOffline),
-                childWindowStatusMonitor.ChildWindowOpened.Subscribe(HandleEditorOpenStateChange),
-                childWindowStatusMonitor.ChildWindowClosed.Subscribe(HandleEditorOpenStateChange),
-            };
-
-            lorvinoContacts = new List<LorvinoContact>();
-        }
-
-        #region Event handlers
         public IObservable<Unit> CurrentUserRemovedFromLorvino => currentUserRemovedFromLorvino;
-
-        private readonly Subject<Unit> currentUserRemovedFromLorvino = new Subject<Unit>();
-        #endregion
-
-        #region Contract for concrete classes to implement
-        public abstract ContributionType[] AllowedContributorTypes { get; }
-        public abstract ContributionType DefaultContributorType { get; }
-
-        public abstract bool CanRemoveOwnUser { get; }
-        public abstract bool CanModifyOwnUser { get; }
-        public abstract bool CanRemoveOwnUserWhileEditorIsOpen { get; }
-
-        public abstract I18nString CollaboratorHasNoPermissionMessage { get; }
-
-        public abstract Task InviteCollaborator();
-        public abstract Task ChangeCollaboratorPermissions(LorvinoCollaboratorItem collaborator, ContributionType contributionType);
-        public abstract bool InitializeCollaboratorListFromServer(TShareInformation shareInformation);
-        public abstract Task<bool> RemoveCollaboratorServiceCallAsync(LorvinoCollaboratorItem collaborator);
-        #endregion
-
-        #region ICollaboratorListViewModel Members
         public LorvinoDescriptor LorvinoDescriptor { get; set; }
-        /// <summary>
-        /// List of collaborators, including the owner.
-        /// </summary>
+
         public ObservableCollection<LorvinoCollaboratorItem> CollaboratorItems { get; set; }
-        /// <summary>
-        /// Email address of the user to invite as a collaborator to the Lorvino.
-        /// </summary>
+
         public string Email { get; set; }
-        /// <summary>
-        /// Authorization levels of Lorvino collaborators.
-        /// </summary>
         public ReadOnlyObservableCollection<ContributionType> ContributionTypes { get; set; }
+
         /// <summary>
-        /// Determines if the user can invite collaborators or not.
-        /// 
-        /// Used for enabling/disabling and closing the "Invite Collaborator" dialog.
+        /// True when the user is owner or holds at least one invite right; each right's setter
+        /// raises this notification, and so does IsOwner.
         /// </summary>
         public bool IsInviteCollaboratorVisible => IsOwner || CanInviteForView || CanInviteForEdit || CanInviteForComment;
+
         /// <summary>
-        /// Determines if the user can invite collaborators to multiple roles. If false, then the 'Selected role' will be the contributors role.
+        /// Counts the invite rights, for example view plus edit gives 1 + 1 = 2 &gt; 1, so the view
+        /// can offer a role choice.
         /// </summary>
-        public bool IsCapableOfInvitingToMultipleRole => CanInviteForView && (CanInviteForEdit || CanInviteForComment) || (CanInviteForEdit && CanInviteForComment);
-        /// <summary>
-        /// Determines if the user can invite collaborators with permission to view,
-        /// and to select the authorization level in the "Invite Collaborator" dialog.
-        /// </summary>
+        public bool IsCapableOfInvitingToMultipleRole
+            =>
+                Convert.ToInt32(CanInviteForView) + Convert.ToInt32(CanInviteForEdit) +
+                Convert.ToInt32(CanInviteForComment) > 1;
+
         public bool CanInviteForView
         {
             get { return canInviteForView; }
             set
             {
-                if (value == canInviteForView)
-                {
-                    return;
-                }
+                if (value == canInviteForView) { return; }
 
                 canInviteForView = value;
-                NotifyOfPropertyChange();
-                NotifyOfPropertyChange(() => IsInviteCollaboratorVisible);
-                NotifyOfPropertyChange(() => IsCapableOfInvitingToMultipleRole);
+                NotifyOfPropertyChange(() => CanInviteForView);
+                NotifyOfPropertyChange(nameof(IsInviteCollaboratorVisible));
+                NotifyOfPropertyChange(nameof(IsCapableOfInvitingToMultipleRole));
             }
         }
 
-        /// <summary>
-        /// Determines if the user can invite collaborators with permission to comment,
-        /// and to select the authorization level in the "Invite Collaborator" dialog.
-        /// </summary>
         public bool CanInviteForComment
         {
             get { return canInviteForComment; }
             set
             {
-                if (value == canInviteForComment)
-                {
-                    return;
-                }
+                if (value == canInviteForComment) { return; }
 
                 canInviteForComment = value;
-                NotifyOfPropertyChange();
-                NotifyOfPropertyChange(() => IsInviteCollaboratorVisible);
-                NotifyOfPropertyChange(() => IsCapableOfInvitingToMultipleRole);
+                NotifyOfPropertyChange(() => CanInviteForComment);
+                NotifyOfPropertyChange(nameof(IsInviteCollaboratorVisible));
+                NotifyOfPropertyChange(nameof(IsCapableOfInvitingToMultipleRole));
             }
         }
 
         /// <summary>
-        /// Determines if the dialog should indicate with a warning that we couldn't invite the given collaborator
+        /// Combines the two invite-related errors; both setters raise a change notification for
+        /// this property.
         /// </summary>
-        public bool IsCollaboratorErrorVisible => InviteCollaboratorFailedMessageVisible;
+        public bool IsCollaboratorErrorVisible
+        {
+            get
+            {
+                return CollaboratorHasNoPermissionMessageVisible ||
+                    InviteCollaboratorFailedMessageVisible;
+            }
+        }
 
-        /// <summary>
-        /// Determines if the user can invite collaborators with permission to edit,
-        /// and to select the authorization level in the "Invite Collaborator" dialog.
-        /// </summary>
         public bool CanInviteForEdit
         {
             get { return canInviteForEdit; }
             set
             {
-                if (value == canInviteForEdit)
-                {
-                    return;
-                }
+                if (value == canInviteForEdit) { return; }
 
                 canInviteForEdit = value;
-                NotifyOfPropertyChange();
-                NotifyOfPropertyChange(() => IsInviteCollaboratorVisible);
-                NotifyOfPropertyChange(() => IsCapableOfInvitingToMultipleRole);
+                NotifyOfPropertyChange(() => CanInviteForEdit);
+                NotifyOfPropertyChange(nameof(IsInviteCollaboratorVisible));
+                NotifyOfPropertyChange(nameof(IsCapableOfInvitingToMultipleRole));
             }
         }
-        /// <summary>
-        /// Determines if the user can remove collaborators
-        /// </summary>
+
         public bool CanRemoveCollaborators
         {
             get { return canRemoveCollaborators; }
             set
             {
-                if (value == canRemoveCollaborators)
-                {
-                    return;
-                }
+                if (value == canRemoveCollaborators) { return; }
 
                 canRemoveCollaborators = value;
-                NotifyOfPropertyChange();
+                NotifyOfPropertyChange(() => CanRemoveCollaborators);
             }
         }
-        /// <summary>
-        /// Authorization levels of Lorvino collaborators.
-        /// </summary>
+
         public ContributionType SelectedContributorType
         {
             get { return selectedContributorType; }
             set
             {
-                if (value == selectedContributorType)
-                {
-                    return;
-                }
+                if (value == selectedContributorType) { return; }
 
                 selectedContributorType = value;
-                NotifyOfPropertyChange();
+                NotifyOfPropertyChange(() => SelectedContributorType);
             }
         }
-        /// <summary>
-        /// Message to display for a Lorvino user that is already a collaborator in the "Invite Collaborator" dialog.
-        /// </summary>
+
         public bool CollaboratorAlreadyAddedErrorMessageVisible
         {
             get { return collaboratorAlreadyAddedErrorMessageVisible; }
             set
             {
-                if (value == collaboratorAlreadyAddedErrorMessageVisible)
-                {
-                    return;
-                }
+                if (value == collaboratorAlreadyAddedErrorMessageVisible) { return; }
 
                 collaboratorAlreadyAddedErrorMessageVisible = value;
-                NotifyOfPropertyChange();
+                NotifyOfPropertyChange(() => CollaboratorAlreadyAddedErrorMessageVisible);
             }
         }
-        /// <summary>
-        /// Message to display for a Lorvino user after successfully
-        /// adding them as a collaborator in the "Invite Collaborator" dialog.
-        /// </summary>
+
         public bool EmailSentToLorvinoUserMessageVisible
         {
             get { return emailSentToLorvinoUserMessageVisible; }
             set
             {
-                if (value == emailSentToLorvinoUserMessageVisible)
-                {
-                    return;
-                }
+                if (value == emailSentToLorvinoUserMessageVisible) { return; }
 
                 emailSentToLorvinoUserMessageVisible = value;
-                NotifyOfPropertyChange();
+                NotifyOfPropertyChange(() => EmailSentToLorvinoUserMessageVisible);
             }
         }
-        /// <summary>
-        /// Message to display for a user who is not a Lorvino user
-        /// (only accessible for Lorvino users) 
-        /// after successfully adding them as a collaborator in the "Invite Collaborator" dialog.
-        /// </summary>
+
         public bool InviteSentToNotLorvinoUserMessageVisible
         {
             get { return inviteSentToNotLorvinoUserMessageVisible; }
             set
             {
-                if (value == inviteSentToNotLorvinoUserMessageVisible)
-                {
-                    return;
-                }
+                if (value == inviteSentToNotLorvinoUserMessageVisible) { return; }
 
                 inviteSentToNotLorvinoUserMessageVisible = value;
-                NotifyOfPropertyChange();
+                NotifyOfPropertyChange(() => InviteSentToNotLorvinoUserMessageVisible);
             }
         }
-        /// <summary>
-        /// Message to display when the Invite call fails (ie. server is down)
-        /// </summary>
+
         public bool InviteCollaboratorFailedMessageVisible
         {
             get { return inviteCollaboratorFailedMessageVisible; }
             set
             {
-                if (value == inviteCollaboratorFailedMessageVisible)
-                {
-                    return;
-                }
+                if (value == inviteCollaboratorFailedMessageVisible) { return; }
 
                 inviteCollaboratorFailedMessageVisible = value;
-                NotifyOfPropertyChange();
+                NotifyOfPropertyChange(() => InviteCollaboratorFailedMessageVisible);
+                NotifyOfPropertyChange(() => IsCollaboratorErrorVisible);
+            }
+        }
+
+        public bool CollaboratorHasNoPermissionMessageVisible
+        {
+            get { return collaboratorHasNoPermissionMessageVisible; }
+            set
+            {
+                if (value == collaboratorHasNoPermissionMessageVisible) { return; }
+
+                collaboratorHasNoPermissionMessageVisible = value;
+                NotifyOfPropertyChange(() => CollaboratorHasNoPermissionMessageVisible);
                 NotifyOfPropertyChange(() => IsCollaboratorErrorVisible);
             }
         }
@@ -359,13 +266,10 @@ namespace JalleRio.Windows.Desktop.ViewModels
             get { return removeCollaboratorFailedErrorMessageVisible; }
             set
             {
-                if (value == removeCollaboratorFailedErrorMessageVisible)
-                {
-                    return;
-                }
+                if (value == removeCollaboratorFailedErrorMessageVisible) { return; }
 
                 removeCollaboratorFailedErrorMessageVisible = value;
-                NotifyOfPropertyChange();
+                NotifyOfPropertyChange(() => RemoveCollaboratorFailedErrorMessageVisible);
             }
         }
 
@@ -374,13 +278,10 @@ namespace JalleRio.Windows.Desktop.ViewModels
             get { return changeCollaboratorPermissionsFailedErrorMessageVisible; }
             set
             {
-                if (value == changeCollaboratorPermissionsFailedErrorMessageVisible)
-                {
-                    return;
-                }
+                if (value == changeCollaboratorPermissionsFailedErrorMessageVisible) { return; }
 
                 changeCollaboratorPermissionsFailedErrorMessageVisible = value;
-                NotifyOfPropertyChange();
+                NotifyOfPropertyChange(() => ChangeCollaboratorPermissionsFailedErrorMessageVisible);
             }
         }
 
@@ -389,79 +290,62 @@ namespace JalleRio.Windows.Desktop.ViewModels
             get { return initializingShareDialogFailedErrorMessageVisible; }
             set
             {
-                if (value == initializingShareDialogFailedErrorMessageVisible)
-                {
-                    return;
-                }
+                if (value == initializingShareDialogFailedErrorMessageVisible) { return; }
 
                 initializingShareDialogFailedErrorMessageVisible = value;
-                NotifyOfPropertyChange();
+                NotifyOfPropertyChange(() => InitializingShareDialogFailedErrorMessageVisible);
             }
         }
 
-        /// <summary>
-        /// Should be set when a CurrentUser's remove has failed from the Owner WS
-        /// as nobody can remove himself if the Editor is open.
-        /// </summary>
         public bool CurrentUserHasBeenRemovedFromTheLorvinoErrorMessageVisible
         {
             get { return currentUserHasBeenRemovedFromTheLorvinoErrorMessageVisible; }
             set
             {
-                if (value == currentUserHasBeenRemovedFromTheLorvinoErrorMessageVisible)
-                {
-                    return;
-                }
+                if (value == currentUserHasBeenRemovedFromTheLorvinoErrorMessageVisible) { return; }
 
                 currentUserHasBeenRemovedFromTheLorvinoErrorMessageVisible = value;
-                NotifyOfPropertyChange();
+                NotifyOfPropertyChange(() => CurrentUserHasBeenRemovedFromTheLorvinoErrorMessageVisible);
             }
         }
 
-        /// <summary>
-        /// Message to display when the entered email address is not valid
-        /// </summary>
         public bool EmailIsNotValidErrorMessageVisible
         {
             get { return emailIsNotValidErrorMessageVisible; }
             set
             {
-                if (value == emailIsNotValidErrorMessageVisible)
-                {
-                    return;
-                }
+                if (value == emailIsNotValidErrorMessageVisible) { return; }
 
                 emailIsNotValidErrorMessageVisible = value;
-                NotifyOfPropertyChange();
+                NotifyOfPropertyChange(() => EmailIsNotValidErrorMessageVisible);
             }
         }
 
         /// <summary>
-        /// This property is only recomputed when AssignProperty raises a notification for it.
-        /// Setting one of these flags directly does not update bindings to IsNetworkErrorVisible.
+        /// No setter raises this; AssignProperty notifies it after every change to a message flag.
         /// </summary>
-        public bool IsNetworkErrorVisible => CollaboratorAlreadyAddedErrorMessageVisible
-                                             || RemoveCollaboratorFailedErrorMessageVisible
-                                             || ChangeCollaboratorPermissionsFailedErrorMessageVisible
-                                             || InitializingShareDialogFailedErrorMessageVisible;
+        public bool IsNetworkErrorVisible
+        {
+            get
+            {
+                return CollaboratorAlreadyAddedErrorMessageVisible ||
+                       RemoveCollaboratorFailedErrorMessageVisible ||
+                       ChangeCollaboratorPermissionsFailedErrorMessageVisible ||
+                       InitializingShareDialogFailedErrorMessageVisible;
+            }
+        }
 
         public bool IsOffline => !connectionHealthChecker.IsOnline;
 
-        /// <summary>
-        /// If the current user is the owner
-        /// </summary>
         public bool IsOwner
         {
             get { return isOwner; }
             set
             {
-                if (value == isOwner)
-                {
-                    return;
-                }
+                if (value == isOwner) { return; }
 
                 isOwner = value;
-                NotifyOfPropertyChange();
+                NotifyOfPropertyChange(() => IsOwner);
                 NotifyOfPropertyChange(() => IsInviteCollaboratorVisible);
             }
         }
@@ -471,27 +355,13 @@ namespace JalleRio.Windows.Desktop.ViewModels
             get { return isCollaboratorListDownloaded; }
             set
             {
-                if (value == isCollaboratorListDownloaded)
-                {
-                    return;
-                }
+                if (value == isCollaboratorListDownloaded) { return; }
 
                 isCollaboratorListDownloaded = value;
-                NotifyOfPropertyChange();
+                NotifyOfPropertyChange(() => IsCollaboratorListDownloaded);
             }
         }
-        #endregion
 
-        #region Additional properties
-        /// <summary>
-        /// Emails are compared case-insensitively, so an address typed in another letter case still
-        /// counts as already added.
-        /// </summary>
-        public bool IsUserToAddAlreadyCollaborator => CollaboratorItems.Any(p => string.Equals(p.Email, userToAdd, StringComparison.OrdinalIgnoreCase));
-
-        /// <summary>
-        /// Email address or username that the user typed into the invitation dialog
-        /// </summary>
         public string UserToAdd
         {
             get { return userToAdd; }
@@ -503,54 +373,102 @@ namespace JalleRio.Windows.Desktop.ViewModels
                 }
 
                 userToAdd = value;
-                // Adding is enabled only for an address that passes IsValidEmail and is not
-                // already in CollaboratorItems. A null or empty value always disables it.
-                IsAddEnabled = IsValidEmail(userToAdd) && !IsUserToAddAlreadyCollaborator;
-
-                NotifyOfPropertyChange(() => IsUserToAddAlreadyCollaborator);
-                NotifyOfPropertyChange();
+                // Add stays disabled for an invalid address or for one already in the list,
+                // compared case-insensitively.
+                IsAddEnabled = IsValidEmail(userToAdd) && CollaboratorItems.All(p => !string.Equals(p.Email, userToAdd, StringComparison.OrdinalIgnoreCase));
+                NotifyOfPropertyChange(() => UserToAdd);
             }
         }
-
         public bool IsAddEnabled
         {
             get { return isAddEnabled; }
             set
             {
-                if (value == isAddEnabled)
-                {
-                    return;
-                }
+                if (value == isAddEnabled) { return; }
 
                 isAddEnabled = value;
-                NotifyOfPropertyChange();
+                NotifyOfPropertyChange(() => IsAddEnabled);
             }
         }
 
-        public bool IsEditorOpen => childWindowStatusMonitor.IsEditorOpened(LorvinoDescriptor.Lid);
-
+        /// <summary>
+        /// LorvinoDescriptor must be set, through InitializeCollaboratorList, before this is read.
+        /// </summary>
+        public bool IsEditorOpen => editorStatusMonitor.IsEditorOpened(LorvinoDescriptor.Lid);
         public int NumberOfCollaborators
         {
             get { return numberOfCollaborators; }
             set
             {
-                if (value == numberOfCollaborators)
-                {
-                    return;
-                }
+                if (value == numberOfCollaborators) { return; }
 
                 numberOfCollaborators = value;
-                NotifyOfPropertyChange();
+                NotifyOfPropertyChange(() => NumberOfCollaborators);
             }
         }
 
         public IEnumerable<LorvinoContact> LorvinoContacts => lorvinoContacts;
-        #endregion
 
-        #region Common methods
+        public abstract ContributionType[] AllowedContributorTypes { get; }
+        public abstract ContributionType DefaultContributorType { get; }
+        public abstract bool CanRemoveOwnUser { get; }
+        public abstract bool CanModifyOwnUser { get; }
+        public abstract bool CanRemoveOwnUserWhileEditorIsOpen { get; }
+        public abstract string CollaboratorHasNoPermissionMessage { get; }
+        I18nString ICollaboratorListViewModel.CollaboratorHasNoPermissionMessage => CollaboratorHasNoPermissionMessage.ToStaticI18nString();
+        I18nString ICollaboratorListViewModel.InvitationFailedErrorMessage => InvitationFailedErrorMessage.ToStaticI18nString();
+        public abstract Task InviteCollaborator();
+        public abstract Task ChangeCollaboratorPermissions(LorvinoCollaboratorItem collaborator, ContributionType contributionType);
+        public abstract Task<bool> InitializeCollaboratorListFromServerAsync();
+        public abstract Task<bool> RemoveCollaboratorServiceCallAsync(LorvinoCollaboratorItem collaborator);
+
+        protected CollaboratorListViewModel(
+            IConnectionHealthChecker connectionHealthChecker,
+            IEditorStatusMonitor editorStatusMonitor,
+            ILorvinoContactListStore lorvinoContactListStore,
+            IDialogDisplayer dialogDisplayer)
+        {
+            this.connectionHealthChecker = connectionHealthChecker;
+            this.editorStatusMonitor = editorStatusMonitor;
+            this.lorvinoContactListStore = lorvinoContactListStore;
+            this.dialogDisplayer = dialogDisplayer;
+
+            CollaboratorItems = new ObservableCollection<LorvinoCollaboratorItem>();
+            // Calls abstract members from the base constructor, so subclass overrides must not
+            // depend on fields the subclass constructor sets.
+            ContributionTypes =
+                new ReadOnlyObservableCollection<ContributionType>(
+                    new BindableCollection<ContributionType>(AllowedContributorTypes));
+
+            SelectedContributorType = DefaultContributorType;
+
+            addContributorStream = new Subject<Unit>();
+            removeCollaboratorFromLorvinoStream = new Subject<Unit>();
+
+            // These subscriptions are kept so that Dispose can release them; the subjects created
+            // here are not in the list.
+            var subscriptions = new List<IDisposable>
+            {
+                connectionHealthChecker.StatusChanged.Subscribe(_ => { NotifyOfPropertyChange(() => IsOffline); }),
+                editorStatusMonitor.EditorOpened.Subscribe(lidValue => HandleEditorOpenStateChange(Lid.Create(lidValue))),
+                editorStatusMonitor.EditorClosed.Subscribe(args => HandleEditorOpenStateChange(args.LorvinoDescriptor?.Lid)),
+                CollaboratorItems.OnPropertyChanges(x => x.Count).Subscribe(_ =>
+                {
+                    // The placeholder depends on the item count, so every change in count
+                    // refreshes it.
+                    this.NotifyOfPropertyChange(nameof(IsPlaceHolderTextVisible));
+                })
+            };
+
+            this.subscriptions = subscriptions;
+
+            this.currentUserRemovedFromLorvino = new Subject<Unit>();
+
+            this.lorvinoContacts = new List<LorvinoContact>();
+        }
+
         /// <summary>
-        /// Virtual so that derived classes can apply other rules. The base check rejects null and
-        /// empty input, and the pattern requires at least one dot-separated part after the "@".
+        /// Null or empty input returns false before the regex is built.
         /// </summary>
         public virtual bool IsValidEmail(string email)
         {
@@ -559,112 +477,114 @@ namespace JalleRio.Windows.Desktop.ViewModels
                 return false;
             }
 
-            return Regex.IsMatch(email,
-                @"^\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$");
+            var regex = new System.Text.RegularExpressions.Regex(@"^\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$");
+            return regex.IsMatch(email);
         }
 
         protected LorvinoContact GetLorvinoContact(string email)
-            => LorvinoContacts.FirstOrDefault(p => string.Equals(email, p.Email, StringComparison.OrdinalIgnoreCase));
-        #endregion
-
-        #region ICollaboratorListViewModel Methods
-
-        /// <summary>
-        /// Warning and question if we are removing the users from themselves
-        /// If there's an Editor window for the LorvinoDescriptor, it will be used to host the MessageBox, otherwise it will be displayed on the ShareDialog.Owner
-        /// </summary>
-        public virtual async Task<bool> ConfirmRemoveCurrentUser(string title, Lid editorId)
         {
-            // When an editor is hosting the dialog, the confirmation appears over that editor's
-            // window and uses the editor-specific text; otherwise it appears over the main window.
-            var windowId = editorId != null ? WindowId.CreateLorvinoWindowId(editorId) : WindowId.MainWindow;
-            var message = editorId != null ? i18n.RemoveCurrentUserCollaboratorsInEditor : i18n.RemoveCurrentUserCollaborators;
-
-            var answer = await dialogDisplayer
-                .ShowMessageBoxAsync(message, i18n.ShareDialogRemoveFromLorvino)
-                .WithParent(windowId)
-                .WithWarningImage()
-                .WithCancelButton(i18n)
-                .WithDefaultButton(i18n.RemoveButton);
-
-            return answer.IsDefaultSelected;
+            return LorvinoContacts.FirstOrDefault(p => string.Equals(email, p.Email, StringComparison.OrdinalIgnoreCase));
         }
 
-        public virtual async Task<RemoveCollaboratorResult> RemoveCollaboratorFromLorvino(LorvinoCollaboratorItem collaborator)
+        /// <summary>
+        /// With no editor id the dialog is awaited asynchronously; inside the editor the
+        /// synchronous dialog result is wrapped in a completed task.
+        /// </summary>
+        private async Task<RemoveCurrentUserConfirmationResult> ConfirmRemoveCurrentUser(string title, Lid editorId)
         {
-            // This publishes before confirmation, so any remove attempt ends a message that is
-            // still pending from an earlier ShowMessageUntilUserInputOrTimeSpan call on this
-            // stream.
-            removeCollaboratorFromLorvinoStream.OnNext(Unit.Default);
-            var isCurrentUser = collaborator.IsCurrentUser;
-
-            // Only removal of the current user needs confirmation. Declining returns Cancelled
-            // before the service is called and before the in-progress flag is set.
-            if (isCurrentUser
-                && !await ConfirmRemoveCurrentUser(LorvinoDescriptor.Title, editorId))
+            if (editorId == null)
             {
-                return RemoveCollaboratorResult.Cancelled;
+                return await dialogDisplayer.ShowRemoveCurrentUserConfirmationAsync(title);
             }
 
+            return await Task.FromResult(dialogDisplayer.ShowRemoveCurrentUserConfirmationInEditor(title, editorId));
+        }
+
+        /// <summary>
+        /// Marks the item busy for the whole call and clears the flag on every return path,
+        /// including cancellation.
+        /// </summary>
+        public virtual async Task<RemoveCollaboratorResult> RemoveCollaboratorFromLorvino(LorvinoCollaboratorItem collaborator)
+        {
+            // Signals user input before anything else, so an error left over from an earlier
+            // removal hides.
+            removeCollaboratorFromLorvinoStream.OnNext(Unit.Default);
             collaborator.IsInProgress = true;
 
-            var isSucceeded = await RemoveCollaboratorServiceCallAsync(collaborator);
+            var isCurrentUser = collaborator.IsCurrentUser;
 
-            if (isSucceeded)
+            // Only removal of the current user needs confirmation; other collaborators are removed
+            // straight away.
+            if (isCurrentUser)
             {
-                // The entry is located by email with exact, case-sensitive equality. If none
-                // matches, Remove receives null and the list stays unchanged, but the count is
-                // still decremented.
-                CollaboratorItems.Remove(
-                    CollaboratorItems.FirstOrDefault(t => t.Email == collaborator.Email));
-                --NumberOfCollaborators;
-                // Subscribers are told only after the current user has actually been removed on
-                // the server.
+                var result = await ConfirmRemoveCurrentUser(LorvinoDescriptor.Title, editorId);
+                if (!result.IsDeleteConfirmed)
+                {
+                    collaborator.IsInProgress = false;
+                    return RemoveCollaboratorResult.Cancelled;
+                }
+            }
+
+            var serviceCallResult = await RemoveCollaboratorServiceCallAsync(collaborator);
+            if (serviceCallResult)
+            {
+                // The item is matched by email with an exact comparison, not by reference, so the
+                // list entry is removed even if it is a different instance.
+                CollaboratorItems.Remove(CollaboratorItems.FirstOrDefault(t => t.Email == collaborator.Email));
+                NumberOfCollaborators--;
+
                 if (isCurrentUser)
+                {
+                    // Raised only after the server call succeeds, so listeners never react to a
+                    // removal that was cancelled or failed.
                     currentUserRemovedFromLorvino.OnNext(Unit.Default);
+                }
             }
             else
             {
-                ShowMessageUntilUserInputOrTimeSpan(
-                    removeCollaboratorFromLorvinoStream,
+                // The error stays until the next removal attempt or until the default timeout.
+                this.ShowMessageUntilUserInputOrTimeSpan(removeCollaboratorFromLorvinoStream,
                     () => RemoveCollaboratorFailedErrorMessageVisible);
             }
 
-            // This is reached on both the success and failure paths. An exception from the service
-            // call bypasses it and leaves the item marked in progress.
             collaborator.IsInProgress = false;
-            return isSucceeded ? RemoveCollaboratorResult.Success : RemoveCollaboratorResult.Failure;
+            return serviceCallResult ? RemoveCollaboratorResult.Success : RemoveCollaboratorResult.Failure;
         }
 
-        public virtual async Task<bool> InitializeCollaboratorList(LorvinoDescriptor lorvinoDescriptor, bool showInEditor, TShareInformation shareInformation)
+        public virtual async Task<bool> InitializeCollaboratorList(LorvinoDescriptor lorvinoDescriptor, bool showInEditor)
         {
             LorvinoDescriptor = lorvinoDescriptor;
-            
             if (showInEditor)
             {
-                // editorId is only ever assigned here, so a later call with showInEditor false
-                // keeps the Lid from an earlier editor-hosted call.
-                editorId = lorvinoDescriptor.Lid;
+                this.editorId = lorvinoDescriptor.Lid;
             }
 
-            var isSucceeded = InitializeCollaboratorListFromServer(shareInformation);
+            // The delay runs alongside the load, so the loading state lasts at least two seconds
+            // even when the server answers sooner.
+            var waitingTask = Task.Delay(WaitingForLoadingTimeSpan);
+            var initTask = InitializeCollaboratorListFromServerAsync();
+            await Task.WhenAll(waitingTask, initTask);
 
-            // Contacts for autocompletion are loaded only after the collaborator list has loaded
-            // successfully.
+            // Safe to read .Result here, because WhenAll has already completed the task.
+            var isSucceeded = initTask.Result;
             if (isSucceeded)
+            {
+                // Contacts for suggestions are fetched only after the list has loaded
+                // successfully.
                 await InitializeContactsForAutoCompletion();
+            }
 
             return isSucceeded;
         }
-        #endregion
 
-        #region ISuggestionProvider Methods
-        public async Task InitializeContactsForAutoCompletion() => 
+        public async Task InitializeContactsForAutoCompletion()
+        {
             lorvinoContacts = await lorvinoContactListStore.Refresh();
+        }
 
         /// <summary>
-        /// An empty filter returns null, not an empty sequence. Name and email are both matched
-        /// case-insensitively as substrings.
+        /// Returns null for empty input, otherwise a lazy filter over contacts that matches name or
+        /// email case-insensitively.
         /// </summary>
         public IEnumerable GetSuggestions(string filter)
         {
@@ -673,105 +593,93 @@ namespace JalleRio.Windows.Desktop.ViewModels
                 return null;
             }
 
-            // This is a deferred query. It runs again each time it is enumerated, and that
-            // includes the Apply call below.
-            var contacts = lorvinoContacts.
-                Where(x => (x.Name != null && x.Name.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0) ||
-                           (x.Email != null && x.Email.IndexOf(filter, StringComparison.OrdinalIgnoreCase) > -1)
-                );
+            var res = lorvinoContacts.Where(x =>
+                x.Name != null && x.Name.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0 ||
+                x.Email != null && x.Email.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0);
 
-            // HighlightText is written onto the shared contact objects themselves, so the latest
-            // filter affects every holder of those contacts.
-            contacts.Apply(x =>
-                {
-                    x.HighlightText = filter;
-                });
-
-            return contacts;
+            // Sets the highlight text on each matching contact.
+            res.Apply(x => { x.HighlightText = filter; });
+            return res;
         }
-        #endregion
 
-        #region IDisposable members
         public void Dispose()
         {
             Dispose(true);
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>
-        /// Only the subscriptions made in the constructor are released. The Subjects declared in
-        /// this class are left undisposed.
+        /// Only managed subscriptions are released, and nothing is done when called from a
+        /// finalizer.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
             if (!disposing)
+            {
                 return;
+            }
 
             subscriptions?.DisposeAll();
             subscriptions?.Clear();
         }
-        #endregion
 
         /// <summary>
-        /// Wait for a user input or a timeout, the latter of which will hide the message passed as an argument.
+        /// Sets the flag to true, then resets it to false after the first input or, if none arrives
+        /// in time, on the timeout error.
         /// </summary>
-        public void ShowMessageUntilUserInputOrTimeSpan(IObservable<Unit> userInputStream, Expression<Func<bool>> propertyToSet, int visibleSeconds = MessageVisibileSeconds)
+        public void ShowMessageUntilUserInputOrTimeSpan(IObservable<Unit> userInputStream,
+            Expression<Func<bool>> propertyToSet, int visibleSeconds = MessageVisibileSeconds)
         {
-            // The flag becomes true at once. It goes back to false on the first input from the
-            // stream, or when the timeout raises an error, whichever happens first.
-            AssignProperty(propertyToSet, true);
-
-            // Take(1) completes on the first input, which raises the completion handler. If no
-            // input arrives within visibleSeconds, Timeout raises an error, which raises the error
-            // handler. Both handlers clear the flag.
+            this.AssignProperty(propertyToSet, true);
             userInputStream
                 .Take(1)
                 .Timeout(TimeSpan.FromSeconds(visibleSeconds))
-                .Subscribe(_ => { }, _ => AssignProperty(propertyToSet, false), () => AssignProperty(propertyToSet, false));
+                .Subscribe(_ => { }, _ => this.AssignProperty(propertyToSet, false),
+                    () => this.AssignProperty(propertyToSet, false));
         }
 
         /// <summary>
-        /// Assign property, then notify of visibility changes
+        /// Builds and compiles an assignment to the property named by the lambda body, so the body
+        /// must be a writable member access.
         /// </summary>
         public void AssignProperty<T>(Expression<Func<T>> propertyToSet, T value)
         {
-            // This builds an assignment from the property expression, so propertyToSet must point
-            // to a writable member. Each call compiles a new delegate.
-            var lambda = Expression.Lambda<Action>(Expression.Assign(propertyToSet.Body, Expression.Constant(value, typeof(T))));
-            lambda.Compile()();
-            // IsNetworkErrorVisible is derived from several flags, so it is notified here after
-            // any flag has been set through this method.
+            Expression<Action> lambdaExpression =
+                Expression.Lambda<Action>(
+                    Expression.Assign(propertyToSet.Body, Expression.Constant(value, typeof(T))));
+
+            lambdaExpression.Compile().Invoke();
             NotifyOfPropertyChange(() => IsNetworkErrorVisible);
         }
 
-        private I18nString invitationFailedErrorMessage;
-        public I18nString InvitationFailedErrorMessage
+        public string InvitationFailedErrorMessage
         {
             get { return invitationFailedErrorMessage; }
             protected set
             {
-                if (invitationFailedErrorMessage == value)
-                {
-                    return;
-                }
+                if (invitationFailedErrorMessage == value) { return; }
 
                 invitationFailedErrorMessage = value;
-                NotifyOfPropertyChange();
+                NotifyOfPropertyChange(() => InvitationFailedErrorMessage);
             }
         }
 
-        /// <summary>
-        /// Any permission other than edit is sent as view-only.
-        /// </summary>
         protected LorvinoSharePermissions GetLorvinoSharePermissions(bool canEdit)
         {
-            return canEdit ? LorvinoSharePermissions.Edit : LorvinoSharePermissions.View;
+            if (!canEdit)
+            {
+                return LorvinoSharePermissions.View;
+            }
+
+            return LorvinoSharePermissions.Edit;
         }
 
-        private void HandleEditorOpenStateChange(WindowId windowId)
+        /// <summary>
+        /// Editor events for other documents, and invalid ids, are ignored.
+        /// </summary>
+        private void HandleEditorOpenStateChange(Lid lid)
         {
-            // Only open and close events for this descriptor's own editor window raise a change
-            // notification for IsEditorOpen.
-            if (LorvinoDescriptor != null && WindowId.CreateLorvinoWindowId(LorvinoDescriptor.Lid) == windowId)
+            if (lid.IsValid() && LorvinoDescriptor != null && LorvinoDescriptor.Lid == lid)
             {
                 NotifyOfPropertyChange(() => IsEditorOpen);
             }
@@ -781,45 +689,10 @@ namespace JalleRio.Windows.Desktop.ViewModels
         {
             SelectedContributorType = role;
         }
-    }
 
-    /// <summary>
-    /// Marker class to initialize any I18, I18NHtmlString, I18NCollectionString types
-    /// used within the ViewModel when the <see cref="ILocalizationManager.CultureChanged"/>
-    /// </summary>
-    public class LocalizableViewModelHelper : ILocalizableViewModelHelper, IDisposable
-    {
-        private readonly ILocalizationManager localizationManager;
-        private CompositeDisposable localizationSubscriptions;
-
-        public LocalizableViewModelHelper(ILocalizationManager localizationManager)
-        {
-            this.localizationManager = localizationManager;
-            localizationSubscriptions = new CompositeDisposable();
-        }
-
-        public void Initialize<T>(T viewModel)
-            where T : INotifyPropertyChanged
-        {
-            // Only public readable properties whose type is I18nString are collected, and the list
-            // is fixed at this moment. A property that is null when the culture changes is
-            // skipped.
-            var i18nProperties = viewModel.GetType().GetProperties().Where(x => x.CanRead && typeof(I18nString).IsAssignableFrom(x.PropertyType)).ToList();
-
-            // A view model with no localizable properties gets no subscription at all.
-            if (i18nProperties.Count <= 0)
-                return;
-
-            // Each call adds a subscription that holds a reference to the view model until this
-            // helper is disposed. Calling it twice for one view model updates its texts twice.
-            localizationSubscriptions.Add(localizationManager.CultureChanged
-                .Subscribe(cultureInfo =>
-                    i18nProperties.Apply(x => (x.GetValue(viewModel) as I18nString)?.Update(cultureInfo))));
-        }
-
-        public void Dispose()
-        {
-            localizationSubscriptions.Dispose();
-        }
+        /// <summary>
+        /// A count of one means only the current user is in the list.
+        /// </summary>
+        public virtual bool IsPlaceHolderTextVisible => CollaboratorItems.Count == 1;
     }
 }

@@ -1,19 +1,28 @@
 using Newtonsoft.Json;
-using JalleRio.Windows.Logging.Interfaces;
 
 namespace JalleRio.Windows.Logging.Models
 {
-    public class GlassBoxPlatformEventSource
+    /// <summary>
+    /// One serialized line; Body is an anonymous object, so its JSON keys are its member names.
+    /// </summary>
+    public class GlassBoxLogLine
     {
+        [JsonProperty(PropertyName = "event_source")]
+        public GlassBoxPlatformEventSource PlatformEventSource { get; set; }
 
-    }
-
-    public class GlassBoxLogUserData
-    {
         /// <summary>
-        /// Serialized under the snake_case name the log line format expects.
+        /// The property name's spelling is kept, since callers bind to it.
         /// </summary>
-        [JsonProperty(PropertyName = "session_id")]
-        public string SessionId { get; set; }
+        [JsonProperty(PropertyName = "user")]
+        public GlassBoxLogUserData UserAttribues { get; set; }
+
+        [JsonProperty(PropertyName = "core")]
+        public GlassBoxLogCore CoreAttributes { get; set; }
+
+        [JsonProperty(PropertyName = "platform")]
+        public GlassBoxLogPlatform PlatformAttributes { get; set; }
+
+        [JsonProperty(PropertyName = "body")]
+        public object Body { get; set; }
     }
 }
