@@ -45,24 +45,24 @@ namespace JalleRio.Windows.FakeServices
                 }
                 // The resource name is built from this class's namespace, so moving the class to
                 // another namespace changes the resource that gets looked up.
-                var t = JToken.Parse(EmbeddedResourceHelper.GetResourceStringOrDummy($"{typeof(FakeTemplateService).Namespace}.PitchTemplates.templates.json"));
+                var templatesJson = JToken.Parse(EmbeddedResourceHelper.GetResourceStringOrDummy($"{typeof(FakeTemplateService).Namespace}.PitchTemplates.templates.json"));
 
                 // The three Select calls are lazy. Each enumeration parses the tokens again and
                 // creates new objects, so the result should be materialized once if identity
                 // matters.
-                return Task.FromResult(new TemplateBundle { Templates = t["templates"].Select(p =>
+                return Task.FromResult(new TemplateBundle { Templates = templatesJson["templates"].Select(p =>
                 {
                     var result = p.ToObject<TemplateWithJson>();
                     // Keeps the compact, unformatted source JSON next to the deserialized object,
                     // so callers can reach fields that the model does not map.
                     result.OriginalJson = p.ToString(Formatting.None);
                     return result;
-                }), Categories = t["categories"].Select(x =>
+                }), Categories = templatesJson["categories"].Select(x =>
                 {
                     var result = x.ToObject<TemplateCategory>();
                     result.OriginalJson = x.ToString(Formatting.None);
                     return result;
-                }), Colors = t["colors"].Select(x =>
+                }), Colors = templatesJson["colors"].Select(x =>
                 {
                     var result = x.ToObject<TemplateColor>();
                     result.OriginalJson = x.ToString(Formatting.None);

@@ -242,8 +242,8 @@ namespace JalleRio.Windows.Desktop.Helpers
 			}
 			text = TextBlockHelper.ReplaceAnyNewLines(text, " ");
 			System.Text.StringBuilder trimmedText = new System.Text.StringBuilder(text);
-			string tmp = text;
-			while (((TextBlockHelper.MeasureTextWidth(tmp, typeface, fontSize, brush) >= width) && (trimmedText.Length != TextBlockHelper.Ellipsis.Length)))
+			string displayedText = text;
+			while (((TextBlockHelper.MeasureTextWidth(displayedText, typeface, fontSize, brush) >= width) && (trimmedText.Length != TextBlockHelper.Ellipsis.Length)))
 			{
 				if (!ellipsisAdded)
 				{
@@ -258,9 +258,9 @@ namespace JalleRio.Windows.Desktop.Helpers
 					trimmedText.Remove(((trimmedText.Length - TextBlockHelper.Ellipsis.Length)
 								- 1), 1);
 				}
-				tmp = trimmedText.ToString();
+				displayedText = trimmedText.ToString();
 			}
-			return tmp;
+			return displayedText;
 		}
 
 	}

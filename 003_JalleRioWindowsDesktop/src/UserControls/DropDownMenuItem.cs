@@ -30,10 +30,10 @@ namespace JalleRio.Windows.Desktop.UserControls
 
         private static void DropDownChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var h = d as DropDownMenuItem;
-            if (h != null)
+            var menuItem = d as DropDownMenuItem;
+            if (menuItem != null)
             {
-                h.ListenToDropDown(e.NewValue as ContextMenu);
+                menuItem.ListenToDropDown(e.NewValue as ContextMenu);
             }
         }
 

@@ -133,11 +133,11 @@ namespace JalleRio.Windows.Desktop.UserControls
         {
             var size = ArrowSize;
             var arrowHeadPathFigure = new PathFigure { StartPoint = new Point(0, size) };
-            var width2 = Math.Floor(width / 2);
+            var halfWidth = Math.Floor(width / 2);
 
-            arrowHeadPathFigure.Segments.Add(new LineSegment(new Point(width2 - size, size), true));
-            arrowHeadPathFigure.Segments.Add(new LineSegment(new Point(width2, 0), true));
-            arrowHeadPathFigure.Segments.Add(new LineSegment(new Point(width2 + size, size), true));
+            arrowHeadPathFigure.Segments.Add(new LineSegment(new Point(halfWidth - size, size), true));
+            arrowHeadPathFigure.Segments.Add(new LineSegment(new Point(halfWidth, 0), true));
+            arrowHeadPathFigure.Segments.Add(new LineSegment(new Point(halfWidth + size, size), true));
             arrowHeadPathFigure.Segments.Add(new LineSegment(new Point(width, size), true));
 
             BubbleArrowHead.Data = new PathGeometry(new[] { arrowHeadPathFigure });
@@ -164,11 +164,11 @@ namespace JalleRio.Windows.Desktop.UserControls
             var size = ArrowSize;
             var arrowHeadPathFigure = new PathFigure { StartPoint = new Point(size, 0) };
             // Floor keeps the tip on a whole pixel. A height of 265 puts it at 132.
-            var height2 = Math.Floor(height / 2);
+            var halfHeight = Math.Floor(height / 2);
 
-            arrowHeadPathFigure.Segments.Add(new LineSegment(new Point(size, height2 - size), true));
-            arrowHeadPathFigure.Segments.Add(new LineSegment(new Point(0, height2), true));
-            arrowHeadPathFigure.Segments.Add(new LineSegment(new Point(size, height2 + size), true));
+            arrowHeadPathFigure.Segments.Add(new LineSegment(new Point(size, halfHeight - size), true));
+            arrowHeadPathFigure.Segments.Add(new LineSegment(new Point(0, halfHeight), true));
+            arrowHeadPathFigure.Segments.Add(new LineSegment(new Point(size, halfHeight + size), true));
             arrowHeadPathFigure.Segments.Add(new LineSegment(new Point(size, height), true));
 
             BubbleArrowHead.Data = new PathGeometry(new[] { arrowHeadPathFigure });

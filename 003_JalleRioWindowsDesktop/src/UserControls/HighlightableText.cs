@@ -25,11 +25,11 @@ namespace JalleRio.Windows.Desktop.UserControls
 
         private static void HighlightChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var h = d as HighlightableText;
-            if (h != null)
+            var highlightableText = d as HighlightableText;
+            if (highlightableText != null)
             {
-                h.Highlight = e.NewValue as string;
-                h.UpdateHighlight();
+                highlightableText.Highlight = e.NewValue as string;
+                highlightableText.UpdateHighlight();
             }
         }
 
@@ -91,8 +91,8 @@ namespace JalleRio.Windows.Desktop.UserControls
                 hlRun.SetBinding(TextElement.ForegroundProperty, brush);
 
                 // Part after the highlight
-                var run3 = new Run(text.Substring(index + highlight.Length));
-                inlines.Add(run3);
+                var trailingRun = new Run(text.Substring(index + highlight.Length));
+                inlines.Add(trailingRun);
             }
 
             return inlines.ToArray();

@@ -86,8 +86,8 @@ namespace JalleRio.Windows.Desktop.Utils
         {
             // Only one download runs at a time; waiting for the lock can itself be cancelled
             // through the token.
-            var all_lock = await asyncLock.LockAsync(cancellationToken);
-            using (all_lock)
+            var lockReleaser = await asyncLock.LockAsync(cancellationToken);
+            using (lockReleaser)
             {
                 return await RefreshPreviewThumbnailWithoutThrottlingAsync(lid, url, cancellationToken);
             }

@@ -45,9 +45,9 @@ namespace JalleRio.Windows.Desktop.Utils
                 DtdProcessing = DtdProcessing.Ignore //Fortify Remediation - CWE ID 611
             };
             // Disposing the reader also closes the caller's stream.
-            using (var strdr = new StreamReader(xmlStream))
+            using (var streamReader = new StreamReader(xmlStream))
             {
-                using (var xmlReader = XmlReader.Create(strdr, xmlReaderSettings))
+                using (var xmlReader = XmlReader.Create(streamReader, xmlReaderSettings))
                 {
                     xmlDocument.Load(xmlReader);
                 }
@@ -61,9 +61,9 @@ namespace JalleRio.Windows.Desktop.Utils
                 XmlResolver = null,
                 DtdProcessing = DtdProcessing.Ignore //Fortify Remediation - CWE ID 611
             };
-            using (var strdr = new StringReader(xmlContent))
+            using (var stringReader = new StringReader(xmlContent))
             {
-                using (var xmlReader = XmlReader.Create(strdr, xmlReaderSettings))
+                using (var xmlReader = XmlReader.Create(stringReader, xmlReaderSettings))
                 {
                     xmlDocument.Load(xmlReader);
                 }

@@ -161,11 +161,11 @@ namespace JalleRio.Windows.Desktop.Views
         {
             try
             {
-                var cdss = (SingleInstance.COPYDATASTRUCT)Marshal.PtrToStructure(lParam, typeof(SingleInstance.COPYDATASTRUCT));
-                string xtrm = cdss.lpData;
-                if (!string.IsNullOrEmpty(xtrm))
+                var copyData = (SingleInstance.COPYDATASTRUCT)Marshal.PtrToStructure(lParam, typeof(SingleInstance.COPYDATASTRUCT));
+                string stringData = copyData.lpData;
+                if (!string.IsNullOrEmpty(stringData))
                 {
-                    mainShellViewModel.AcceptStringDataAsync(xtrm);
+                    mainShellViewModel.AcceptStringDataAsync(stringData);
                 }
             }
             catch { } //ignore any exceptions while parsing the uri

@@ -46,15 +46,15 @@ namespace JalleRio.Windows.Services.Services
                 {
                     // Linked so that either the per-call timeout or a global Abort cancels the
                     // request.
-                    var cts2 = CancellationTokenSource.CreateLinkedTokenSource(this.cancellationTokenSource.Token, cts.Token);
+                    var linkedTokenSource = CancellationTokenSource.CreateLinkedTokenSource(this.cancellationTokenSource.Token, cts.Token);
 
-                    using (cts2)
+                    using (linkedTokenSource)
                     {
                         cts.CancelAfter(connectionTimeoutMilliseconds);
 
                         using (var message = new HttpRequestMessage(HttpMethod.Head, url))
                         {
-                            using (var response = await this.httpClient.SendAsync(message, HttpCompletionOption.ResponseHeadersRead, cts2.Token))
+                            using (var response = await this.httpClient.SendAsync(message, HttpCompletionOption.ResponseHeadersRead, linkedTokenSource.Token))
                             {
                                 return response.IsSuccessStatusCode;
                             }

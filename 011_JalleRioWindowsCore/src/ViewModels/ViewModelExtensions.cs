@@ -20,13 +20,13 @@ namespace JalleRio.Windows.Core.ViewModels
         public static PropertyInfo GetProperty<TEntity, TProperty>(
             this Expression<Func<TEntity, TProperty>> source)
         {
-            var literal = source.Body as MemberExpression;
-            if (literal == null)
+            var memberExpression = source.Body as MemberExpression;
+            if (memberExpression == null)
             {
                 throw new ArgumentException(string.Format("Expression '{0}' refers to a method, not a property.", source));
             }
 
-            var propInfo = literal.Member as PropertyInfo;
+            var propInfo = memberExpression.Member as PropertyInfo;
             if (propInfo == null)
             {
                 throw new ArgumentException(string.Format("Expression '{0}' refers to a field, not a property.", source));

@@ -32,7 +32,7 @@ namespace NorbeTia.Utils.Cef
         {
         }
 
-        public override bool HandleKeyDownEvent(Key key1, CefEventFlags modifiers)
+        public override bool HandleKeyDownEvent(Key key, CefEventFlags modifiers)
         {
             return false;
         }

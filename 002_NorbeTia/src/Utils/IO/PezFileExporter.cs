@@ -202,14 +202,13 @@ namespace NorbeTia.Utils.IO
                 statusVM.ProgressPercentage = 0;
             }
 
-            var actualStepCount = stepCount;
-            var step2 = to / actualStepCount;
+            var toStep = to / stepCount;
 
-            // Each tick sets (tick + alreadyStepped) * (step2 + 1); with to 90 and stepCount 9,
+            // Each tick sets (tick + alreadyStepped) * (toStep + 1); with to 90 and stepCount 9,
             // tick 3 gives 3 * 11 = 33.
             fakeProgresses[statusVM] = Observable.Interval(LorvinoCardViewModel.ProgressAnimationDuration)
-                                                 .Take(actualStepCount)
-                                                 .Subscribe(progressStep => statusVM.ProgressPercentage = (progressStep + alreadyStepped) * (step2 + 1));
+                                                 .Take(stepCount)
+                                                 .Subscribe(progressStep => statusVM.ProgressPercentage = (progressStep + alreadyStepped) * (toStep + 1));
         }
 
         private void StopFakeProgress(IExportStatusViewModel statusVM)

@@ -128,11 +128,10 @@ namespace NorbeTia.Utils.IO
                 bool allowMissing = true;
                 // Every download is attempted even after one fails; the result is the AND of all
                 // of them.
-                foreach (var entity2 in onlineMissing)
+                foreach (var missingEntity in onlineMissing)
                 {
-                    bool current = allowMissing;
-                    bool flag = ((await mediaManager.DownloadMissingOnlineMediaAsync(lorvinoDescriptor.Lid, entity2)) == DownloadMissingMediaResult.Fail) ? false : true;
-                    allowMissing = current && flag;
+                    bool downloadSucceeded = (await mediaManager.DownloadMissingOnlineMediaAsync(lorvinoDescriptor.Lid, missingEntity)) != DownloadMissingMediaResult.Fail;
+                    allowMissing = allowMissing && downloadSucceeded;
                 }
                 if (!allowMissing)
                 {

@@ -381,8 +381,8 @@ namespace NorbeTia.Utils.Update
 				{
 					var hash = md5.ComputeHash(stream);
 
-					var ret = string.Empty;
-					var checksum = BitConverter.ToString(hash).Split('-').Aggregate(ret, (current, chunk) => current + chunk);
+					var seed = string.Empty;
+					var checksum = BitConverter.ToString(hash).Split('-').Aggregate(seed, (current, chunk) => current + chunk);
 
 					return checksum == this.AppCast.CheckSum;
 				}

@@ -535,10 +535,10 @@ namespace NorbeTia.Utils.Cef.RequestHandling
             {
                 if (convertedMediaFileIsDownloading.TryAdd(mediaEntity.UnifiedUrl, true))
                 {
-                    byte[] fileContent2 = await DownloadAndSaveMedia(insertedMediaEntity);
+                    byte[] convertedContent = await DownloadAndSaveMedia(insertedMediaEntity);
                     bool removedValue;
                     convertedMediaFileIsDownloading.TryRemove(mediaEntity.UnifiedUrl, out removedValue);
-                    return fileContent2.ToResponse();
+                    return convertedContent.ToResponse();
                 }
                 return GetEmptyResponse();
             }
