@@ -216,7 +216,7 @@ namespace JalleRio.Windows.Services.Adapters
 
 			var augmentedCookies = cookieContainer.GetCookies(RemoteUrls.BaseUri)
 												  .Cast<Cookie>()
-												  .Where(p => p.Name != ((PreferencesStorageKeys)PreferencesStorageKeys.LorvinoAuth).Description() && p.Name != ((PreferencesStorageKeys)PreferencesStorageKeys.AuthSessionId).Description())
+												  .Where(p => p.Name != PreferencesStorageKeys.LorvinoAuth.Description() && p.Name != PreferencesStorageKeys.AuthSessionId.Description())
 												  .Union(new[] { lorvino_auth, lorvino_session });
 
 			var newCookieContainer = new CookieContainer();
