@@ -379,8 +379,7 @@ namespace NorbeTia.ViewModels.Dialogs
         /// <returns>Bool value, that indicates if the operation was successfull or not.</returns>
         public override async Task<bool> RemoveCollaboratorServiceCallAsync(LorvinoCollaboratorItem collaborator)
         {
-            var collaboratorItem = collaborator;
-            return await this.shareService.RemoveCollaboratorAsync(this.LorvinoDescriptor.Oid, collaboratorItem.Id);
+            return await this.shareService.RemoveCollaboratorAsync(this.LorvinoDescriptor.Oid, collaborator.Id);
         }
         
         /// <summary>

@@ -19,9 +19,7 @@ namespace JalleRio.Windows.Desktop.Utils.CEF
         protected override CefResourceHandler Create(CefBrowser browser, CefFrame frame, string schemeName, CefRequest request)
         {
             // The stored instance is a prototype only; it is cloned and never returned itself.
-            T cefSchemeHandler = this.cefResourceHandler;
-            
-            return cefSchemeHandler.Clone(); 
+            return this.cefResourceHandler.Clone();
         }
     }
 }

@@ -259,8 +259,7 @@ namespace NorbeTia.Utils.Cef.RequestHandling
         /// </summary>
         private async Task<CefRequestResponse> SaveLorvinoXmlOnlineAsync(string lorvinoXmlBase64)
         {
-            var xmlUploadResult = await lorvinoXmlService.UploadLorvinoXmlAsync(LorvinoDescriptor.Oid, lorvinoXmlBase64);
-            var result = xmlUploadResult;
+            var result = await lorvinoXmlService.UploadLorvinoXmlAsync(LorvinoDescriptor.Oid, lorvinoXmlBase64);
             if (result.IsValidResult())
             {
                 var newVersion = result.Content.Version;
