@@ -104,7 +104,7 @@ namespace JalleRio.Windows.Core.Utils
 			// Hours show rounded minutes and no seconds: 3689 s is 1 hour and 61.5 s, which rounds
 			// to 1 hour 1 minute. A remainder of 3570 s or more rounds to 60 minutes.
 			var viewedMins = (int)Math.Round(((
-				totalViewed % SecondsInAHour) / 60.0d));
+				totalViewed % SecondsInAHour) / (double)SecondsInAMinute));
 
 			// no minutes
 			if (viewedMins <= 0)

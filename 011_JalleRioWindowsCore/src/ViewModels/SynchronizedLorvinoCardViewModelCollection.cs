@@ -221,7 +221,7 @@ namespace JalleRio.Windows.Core.ViewModels
             using (readerWriterLock.UpgradableReadLock())
             {
                 var index = GetIndexByLorvinoDescriptor(lorvinoDescriptor);
-                if (index != -1)
+                if (index != NotFoundIndex)
                 {
                     using (readerWriterLock.WriteLock())
                     {
