@@ -99,9 +99,8 @@ namespace JalleRio.Windows.Desktop.UserControls
                 IoC.Get<ICrashReporting>().ReportNegativeWidthAndHeight(ItemWidth, 0, this, "ArrangeOverride");
             }
 
-            // Despite its name, currentX holds the top of the current row and is used as the Y
-            // position.
-            var currentX = HorizontalAndVerticalMargin;
+            // The top of the current row.
+            var currentY = HorizontalAndVerticalMargin;
             double currentMaxHeight = 0;
             var currentXIndex = 0;
 
@@ -115,7 +114,7 @@ namespace JalleRio.Windows.Desktop.UserControls
                     // 246.
                     var itemX = currentXIndex * (ItemWidth + 2 * HorizontalAndVerticalMargin) +
                                 2 * HorizontalAndVerticalMargin;
-                    var itemY = currentX;
+                    var itemY = currentY;
 
                     element.Arrange(new Rect(itemX, itemY, ItemWidth, element.DesiredSize.Height));
 
@@ -125,7 +124,7 @@ namespace JalleRio.Windows.Desktop.UserControls
                 else
                 {
                     // Collapse hidden element.
-                    element.Arrange(new Rect(initialItemWidthWithMargin * currentXIndex, currentX, 0,
+                    element.Arrange(new Rect(initialItemWidthWithMargin * currentXIndex, currentY, 0,
                         element.DesiredSize.Height));
                 }
 
@@ -134,7 +133,7 @@ namespace JalleRio.Windows.Desktop.UserControls
                 if (currentXIndex == numberOfItems)
                 {
                     currentXIndex = 0;
-                    currentX += currentMaxHeight + 2 * HorizontalAndVerticalMargin;
+                    currentY += currentMaxHeight + 2 * HorizontalAndVerticalMargin;
                 }
             }
 

@@ -102,8 +102,8 @@ namespace JalleRio.Windows.Common.Logging.Utils
 		{
 			if (exception == null) { return; }
 
-			string exceotionType = addExceptionTypeInformationWithInnerExceptions(exception);
-			ILogField exceptionTypeField = logObjectFactory.CreateLogField("exceptiontype", exceotionType);
+			string exceptionType = addExceptionTypeInformationWithInnerExceptions(exception);
+			ILogField exceptionTypeField = logObjectFactory.CreateLogField("exceptiontype", exceptionType);
 
 			string errorMessage = addExceptionMessageInformationWithInnerExceptions(exception);
 			ILogField errorMessageField = logObjectFactory.CreateLogField("errormessage", errorMessage);

@@ -111,15 +111,15 @@ namespace JalleRio.Windows.Desktop.Utils.App
         {
             try
             {
-                var windowHande = GetHWndOfExistingInstance();
-                if (windowHande == IntPtr.Zero)
+                var windowHandle = GetHWndOfExistingInstance();
+                if (windowHandle == IntPtr.Zero)
                 {
                     return;
                 }
 
                 // SendMessage blocks until the target handles the message. The wParam value 42 is
                 // fixed here.
-                SendMessage(windowHande, WM_COPYDATA, 42, new COPYDATASTRUCT(data));
+                SendMessage(windowHandle, WM_COPYDATA, 42, new COPYDATASTRUCT(data));
             }
             catch
             {
@@ -141,8 +141,8 @@ namespace JalleRio.Windows.Desktop.Utils.App
             }
 
             var currentProcess = Process.GetCurrentProcess();
-            var proccsOfThisType = Process.GetProcessesByName(currentProcess.ProcessName).Where(x => x.Id != currentProcess.Id);
-            foreach (var process in proccsOfThisType)
+            var processesOfThisType = Process.GetProcessesByName(currentProcess.ProcessName).Where(x => x.Id != currentProcess.Id);
+            foreach (var process in processesOfThisType)
             {
                 try
                 {

@@ -17,16 +17,16 @@ namespace JalleRio.Windows.Desktop.Utils.Offline
     [PartCreationPolicy(CreationPolicy.Shared)]
     public class ConnectionHealthCheckerManager : IConnectionHealthCheckerManager
     {
-        private readonly IConnectionHealthChecker connectionHealthcheker;
+        private readonly IConnectionHealthChecker connectionHealthChecker;
         private readonly IApplicationSettingsManager applicationSettingsManager;
 
         public ConnectionHealthCheckerManager(
-            IConnectionHealthChecker connectionHealthcheker,
+            IConnectionHealthChecker connectionHealthChecker,
             IApplicationSettingsManager applicationSettingsManager,
             ISystemEventsProvider systemEventsProvider,
             ISchedulerHelper schedulerHelper)
         {
-            this.connectionHealthcheker = connectionHealthcheker;
+            this.connectionHealthChecker = connectionHealthChecker;
             this.applicationSettingsManager = applicationSettingsManager;
 
             systemEventsProvider.PowerModeStream
@@ -39,16 +39,16 @@ namespace JalleRio.Windows.Desktop.Utils.Offline
         {
             // The first status is set before polling starts, so subscribers get an initial value
             // first.
-            await connectionHealthcheker.CheckForFirstStatusAsync();
+            await connectionHealthChecker.CheckForFirstStatusAsync();
             
             var interval = applicationSettingsManager.ApplicationGeneralSettings.ConnectionStateCheckIntervalMs;
-            connectionHealthcheker.Start(interval);
+            connectionHealthChecker.Start(interval);
         }
 
         public virtual async Task HandleAppComingBackFromSleep()
         {
             // Stop is awaited before restarting so two polling loops do not overlap.
-            await connectionHealthcheker.Stop();
+            await connectionHealthChecker.Stop();
             await StartConnectionHealthChecker();
         }
     }

@@ -331,15 +331,15 @@ namespace NorbeTia.Utils.Cef.RequestHandling
         /// </summary>
         private static CefRequestResponse GetSaveSuccessfulResponse(uint newVersion)
         {
-            const string responceFormat = "{{\"status_code\": {0}, \"version\": {1}}}";
-            var result = string.Format(responceFormat, 200, newVersion);
+            const string responseFormat = "{{\"status_code\": {0}, \"version\": {1}}}";
+            var result = string.Format(responseFormat, 200, newVersion);
             return result.ToResponse();
         }
 
         private static CefRequestResponse GetSaveFailedResponse(uint oldVersion)
         {
-            const string responceFormat = "{{\"status_code\": {0}, \"version\": {1}}}";
-            var result = string.Format(responceFormat, 500, oldVersion);
+            const string responseFormat = "{{\"status_code\": {0}, \"version\": {1}}}";
+            var result = string.Format(responseFormat, 500, oldVersion);
             return result.ToResponse();
         }
 

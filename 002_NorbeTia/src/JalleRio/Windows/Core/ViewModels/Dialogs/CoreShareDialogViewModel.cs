@@ -405,16 +405,16 @@ namespace JalleRio.Windows.Core.ViewModels.Dialogs
 		{
 			// sharingInfo may be null; if it is, or the short URL is empty, a link is built from
 			// the presentation's Oid.
-			var cananonicalLandingUrlShort = sharingInfo?.CanonicalLandingUrlShort;
+			var canonicalLandingUrlShort = sharingInfo?.CanonicalLandingUrlShort;
 
-			if (string.IsNullOrEmpty(cananonicalLandingUrlShort))
+			if (string.IsNullOrEmpty(canonicalLandingUrlShort))
 			{
-				cananonicalLandingUrlShort = $"https://lorvino.com/{LorvinoDescriptor.Oid}/";
+				canonicalLandingUrlShort = $"https://lorvino.com/{LorvinoDescriptor.Oid}/";
 			}
 
 			// Share tracking parameters are appended and the scheme is forced to https, whatever
 			// the source URL used.
-			return new Uri(cananonicalLandingUrlShort)
+			return new Uri(canonicalLandingUrlShort)
 				.AppendQuery(new Dictionary<string, string>
 				{
 					{"utm_campaign", "share"},
