@@ -230,6 +230,25 @@ namespace JalleRio.Windows.Tests.Core
             Assert.Equal(2, ran);
         }
 
+        [Fact]
+        public async Task AWaitForTheLockThatIsCancelledGetsNoReleaserAndLeavesTheHolderAlone()
+        {
+            var asyncLock = new JalleRio.Windows.Core.Utils.Threading.AsyncLock();
+            var holder = await asyncLock.LockAsync(CancellationToken.None);
+            using (var waiting = new CancellationTokenSource())
+            {
+                var wait = asyncLock.LockAsync(waiting.Token);
+                waiting.Cancel();
+                await Assert.ThrowsAnyAsync<OperationCanceledException>(() => wait);
+            }
+
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() => asyncLock.LockAsync(new CancellationToken(true)));
+            var next = asyncLock.LockAsync(CancellationToken.None);
+            Assert.False(next.IsCompleted);
+            holder.Dispose();
+            (await next).Dispose();
+        }
+
         private static RemoteLorvino Remote(string oid, string title, uint version) =>
             new RemoteLorvino { Id = new Oid(oid), Title = title, CurrentVersion = version, Schema = "1" };
 

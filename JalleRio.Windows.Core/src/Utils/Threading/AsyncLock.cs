@@ -52,12 +52,12 @@ namespace JalleRio.Windows.Core.Utils.Threading
         /// </summary>
         public Task<IDisposable> LockAsync(CancellationToken cancellationToken)
         {
-            // If the token is cancelled, the wait task is cancelled, but the continuation below
-            // still runs and yields the releaser.
+            // If the token is cancelled, the wait task is cancelled, and so is the task returned
+            // below: no releaser is handed out without the lock.
             var waitTask = this.semaphore.WaitAsync(cancellationToken);
 
-            // If task completed synchronously then release task may be safely returned.
-            if (waitTask.IsCompleted)
+            // If the lock was taken synchronously then release task may be safely returned.
+            if (waitTask.Status == TaskStatus.RanToCompletion)
             {
                 // Returning the cached completed task avoids allocating a continuation on the
                 // uncontended path.
@@ -69,7 +69,7 @@ namespace JalleRio.Windows.Core.Utils.Threading
                 (_, state) => (IDisposable) state,
                 this.releaserTask.Result,
                 CancellationToken.None,
-                TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
+                TaskContinuationOptions.ExecuteSynchronously | TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default);
         }
 
         /// <summary>
