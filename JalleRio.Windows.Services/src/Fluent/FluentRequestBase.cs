@@ -281,16 +281,16 @@ namespace JalleRio.Windows.Services.Fluent {
 				// Without an error handler every exception, including cancellation, is rethrown
 				// unchanged; with one, its return value becomes the result and no exception
 				// escapes.
+				isEnsureSuccessStatusCodeException = exception is EnsureSuccessStatusCodeException;
 				if (this.errorHandler != null) {
-					isEnsureSuccessStatusCodeException = exception is EnsureSuccessStatusCodeException;
 					result = this.errorHandler(exception);
 				} else {
 					throw;
 				}
 			} finally {
 				// The response is kept alive only when T is HttpResponseMessage and it is returned
-				// to the caller, who then owns and must dispose it; if the error handler ran after
-				// a status check failure, it is disposed even then.
+				// to the caller, who then owns and must dispose it; after a status check failure it
+				// is not returned, and is disposed even then.
 				if (isEnsureSuccessStatusCodeException || typeof(T) != typeof(HttpResponseMessage)) {
 					responseMessage?.Dispose();
 				}

@@ -73,6 +73,8 @@ namespace JalleRio.Windows.Tests.Services
             Assert.True(session.IsValidLoggedInSession());
             Assert.Equal(server.CurrentAuthOf(session.AuthSessionId), session.LorvinoAuth);
             await Assert.ThrowsAsync<EnsureSuccessStatusCodeException>(() => users.LoginWithUserNameAndPasswordAsync("anna", "wrong"));
+            // The refused answer is not handed to anyone, so it is disposed.
+            await Assert.ThrowsAsync<ObjectDisposedException>(() => server.LastResponse.Content.ReadAsStringAsync());
 
             var account = await users.GetAccountForCurrentUserAsync(session, a => a.Pitch);
             Assert.Equal((42, "anna@example.org", "Anna"), (account.UserId.IntegerValue, account.Email, account.FirstName));

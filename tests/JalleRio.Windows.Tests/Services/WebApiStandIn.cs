@@ -65,13 +65,15 @@ namespace JalleRio.Windows.Tests.Services
 
         public string CurrentAuthOf(string authSessionId) => authBySession[authSessionId];
 
+        public HttpResponseMessage LastResponse { get; private set; }
+
         protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
         {
             var response = await AnswerAsync(request);
             response.RequestMessage = request;
             // Like the platform handler, every response has a body, if an empty one.
             response.Content = response.Content ?? new ByteArrayContent(new byte[0]);
-            return response;
+            return LastResponse = response;
         }
 
         private async Task<HttpResponseMessage> AnswerAsync(HttpRequestMessage request)
