@@ -65,10 +65,10 @@ namespace Xilium.CefGlue
         }
     }
 
-    /// <summary>
-    /// The project reads no dialog type.
-    /// </summary>
     public enum CefJSDialogType
     {
+        Alert,
+        Confirm,
+        Prompt
     }
 }

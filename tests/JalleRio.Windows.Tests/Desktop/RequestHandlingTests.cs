@@ -1,14 +1,17 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using JalleRio.Windows.Core.Interfaces.Platform;
+using JalleRio.Windows.Core.Models.Platform;
 using JalleRio.Windows.Desktop.Utils;
 using JalleRio.Windows.Desktop.Utils.CEF;
 using JalleRio.Windows.Desktop.Utils.CEF.Interfaces;
 using JalleRio.Windows.Desktop.Utils.CEF.Models;
 using JalleRio.Windows.Desktop.Utils.CEF.RequestHandling;
 using JalleRio.Windows.Desktop.Utils.CEF.RequestHandling.UrlMapping;
+using Moq;
 using Xilium.CefGlue;
 using Xunit;
 
@@ -49,9 +52,35 @@ namespace JalleRio.Windows.Tests.Desktop
             };
         }
 
+        private class DialogCallback : CefJSDialogCallback
+        {
+            public readonly System.Collections.Generic.List<bool> Answers = new System.Collections.Generic.List<bool>();
+
+            public override void Continue(bool success, string userInput) => Answers.Add(success);
+        }
+
         private static CefRequest Request(string url) => new CefRequest { Url = url, Method = "GET" };
 
         private static string Body(CefRequestResponse response) => Encoding.UTF8.GetString(response.ResponseData);
+
+        [Fact]
+        public void PageAlertsShowInTheAppsDialogWhileConfirmAndPromptAreLeftToChromium()
+        {
+            var dialogs = new Mock<IDialogDisplayer>();
+            var client = new LorvinoCefClient(null, null, null, null, dialogs.Object, null, WindowId.MainWindow);
+            var handler = typeof(LorvinoCefClient).GetMethod("GetJSDialogHandler", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(client, null);
+            var onJSDialog = handler.GetType().GetMethod("OnJSDialog", BindingFlags.NonPublic | BindingFlags.Instance);
+            var callback = new DialogCallback();
+            object Show(CefJSDialogType type) => onJSDialog.Invoke(handler, new object[] { null, "https://lorvino.com/", type, "Sure?", "", callback, null });
+
+            Assert.Equal(new object[] { false, false }, new[] { Show(CefJSDialogType.Confirm), Show(CefJSDialogType.Prompt) });
+            Assert.Empty(callback.Answers);
+            dialogs.Verify(d => d.ShowCefBrowserMessage(It.IsAny<WindowId>(), It.IsAny<string>()), Times.Never);
+
+            Assert.Equal(true, Show(CefJSDialogType.Alert));
+            dialogs.Verify(d => d.ShowCefBrowserMessage(WindowId.MainWindow, "Sure?"));
+            Assert.Equal(new[] { true }, callback.Answers);
+        }
 
         [Fact]
         public void FirstMatchingMappingAnswersAndResourcesComeFromEmbeddedAndDisk()

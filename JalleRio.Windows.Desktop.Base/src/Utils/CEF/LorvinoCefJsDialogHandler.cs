@@ -5,7 +5,8 @@ using Xilium.CefGlue;
 namespace JalleRio.Windows.Desktop.Utils.CEF
 {
     /// <summary>
-    /// Shows page alerts through the app's own dialogs instead of CEF's native ones.
+    /// Shows page alerts through the app's own dialogs instead of CEF's native ones; confirm and
+    /// prompt dialogs, which ask the user for an answer, are left to CEF.
     /// </summary>
     internal class LorvinoCefJsDialogHandler : CefJSDialogHandler
     {
@@ -30,6 +31,12 @@ namespace JalleRio.Windows.Desktop.Utils.CEF
 
         protected override bool OnJSDialog(CefBrowser browser, string originUrl, CefJSDialogType dialogType, string message_text, string default_prompt_text, CefJSDialogCallback callback, out bool suppress_message)
         {
+            if (dialogType != CefJSDialogType.Alert)
+            {
+                suppress_message = false;
+                return false;
+            }
+
             var button = this.ShowJSAlert(message_text);
             callback.Continue(button, null);
 
