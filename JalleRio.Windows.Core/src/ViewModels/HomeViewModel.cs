@@ -518,12 +518,11 @@ namespace JalleRio.Windows.Core.ViewModels
             var prezis = this.lorvinoStore.LorvinoDescriptorsClone;
             var localLorvinoCount = prezis.Count(x => x.IsLocal());
             var templateLorvinoCount = prezis.Count(x => !x.IsLocal() && x.IsTemplateChooserVisible);
-            // With no stored account the id is null. Every descriptor with a non-null owner then
-            // counts as shared.
+            // With no stored account the id is null. Every synced descriptor with a non-null owner
+            // then counts as shared.
             var preferredUserId = this.preferencesDataStorage.UserAccount?.UserId;
-            // This counts all descriptors, including local and template ones, not only synced
-            // ones. Owned can therefore drop below zero.
-            var sharedLorvinoCount = prezis.Count(x => x.OwnerId != preferredUserId);
+            // Only synced descriptors count: local and template ones are left out, as in SyncedLorvinoCount.
+            var sharedLorvinoCount = prezis.Count(x => !x.IsLocal() && !x.IsTemplateChooserVisible && x.OwnerId != preferredUserId);
 
             SyncedLorvinoCount = prezis.Count - localLorvinoCount - templateLorvinoCount;
             SharedSyncedLorvinoCount = sharedLorvinoCount;

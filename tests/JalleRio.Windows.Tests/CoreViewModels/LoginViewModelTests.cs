@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
@@ -14,6 +15,7 @@ using JalleRio.Windows.Core.Interfaces.Logging;
 using JalleRio.Windows.Core.Interfaces.Lorvino;
 using JalleRio.Windows.Core.Interfaces.Platform;
 using JalleRio.Windows.Core.Interfaces.Sync;
+using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.Utils;
 using JalleRio.Windows.Core.Utils.Preferences;
 using JalleRio.Windows.Core.Utils.Threading;
@@ -99,6 +101,28 @@ namespace JalleRio.Windows.Tests.CoreViewModels
             Assert.False(authenticator.CurrentAuthenticationStatus.IsSessionExpired || home.IsWaitingForLogout);
             Assert.Null(preferences.SessionData);
             serviceTokenStore.Verify(s => s.Clear());
+        }
+
+        [Fact]
+        public async Task TheHomeCountsOnlySyncedPresentationsAsOwnedOrShared()
+        {
+            ServerAnswersWithLicence(new LicenseInformation { IsEnabled = true });
+            await LogInAs("ann@example.org", "secret");
+            var bob = new UserId("bob");
+            lorvinoStore.Setup(s => s.LorvinoDescriptorsClone).Returns(new List<LorvinoDescriptor>
+            {
+                new LorvinoDescriptor { PrivacyLevel = DesktopPrivacyLevel.Private, OwnerId = bob },
+                new LorvinoDescriptor { PrivacyLevel = DesktopPrivacyLevel.Public, IsTemplateChooserVisible = true, OwnerId = bob },
+                new LorvinoDescriptor { PrivacyLevel = DesktopPrivacyLevel.Public, OwnerId = new UserId("ann") },
+                new LorvinoDescriptor { PrivacyLevel = DesktopPrivacyLevel.Public, OwnerId = bob },
+            });
+            var home = new HomeViewModel(Any<IDefaultContentViewModel>(), authenticator, Any<IStructuredLogging>(), Any<IUriNavigator>(), lorvinoStore.Object,
+                Any<ILorvinoDescriptorSyncManager>(), Any<ILorvinoFilterProvider>(), Any<ISearchTextProvider>(), Any<ILorvinoFilterListViewModel>(),
+                Any<ISettingsViewModel>(), preferences, Any<ISyncManager>(), Any<IProductCapabilities>());
+
+            home.UpdateLorvinoCount();
+
+            Assert.Equal((2, 1, 1, 1), (home.SyncedLorvinoCount, home.OwnedSyncedLorvinoCount, home.SharedSyncedLorvinoCount, home.LocalLorvinoCount));
         }
 
         [Fact]
