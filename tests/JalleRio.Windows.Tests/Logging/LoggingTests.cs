@@ -11,7 +11,10 @@ using JalleRio.Windows.Common.Logging.Models.LogFields;
 using JalleRio.Windows.Common.Models;
 using JalleRio.Windows.Common.Services.Models;
 using JalleRio.Windows.Core.Interfaces.Logging;
+using JalleRio.Windows.Core.Models.Lorvino;
 using JalleRio.Windows.Core.Utils.Logging;
+using JalleRio.Windows.Core.ViewModels.Filter;
+using JalleRio.Windows.Core.ViewModels.Interfaces;
 using JalleRio.Windows.Logging;
 using JalleRio.Windows.Logging.Generated;
 using JalleRio.Windows.Logging.Interfaces;
@@ -41,6 +44,7 @@ namespace JalleRio.Windows.Tests.Logging
         private readonly PlatformInformation platform = new PlatformInformation { OsVersion = "10.0", SessionId = "desktop-session", AppVersion = "7.1", Language = "en-US", DeviceId = "device-1", Category = "desktop", Platform = "windows" };
         private readonly Mock<IConnectionHealthChecker> connection = new Mock<IConnectionHealthChecker>();
         private readonly Mock<IPreferencesDataStorage> preferences = new Mock<IPreferencesDataStorage>();
+        private readonly LoggingManager loggingManager = new LoggingManager();
         private readonly StructuredLogging structuredLogging;
         private UserAccount account = new UserAccount
         {
@@ -56,7 +60,6 @@ namespace JalleRio.Windows.Tests.Logging
         {
             connection.Setup(c => c.IsOnline).Returns(true);
             preferences.Setup(p => p.UserAccount).Returns(() => account);
-            var loggingManager = new LoggingManager();
             loggingManager.Initialize(logger, platform, connection.Object, preferences.Object);
             structuredLogging = new StructuredLogging(loggingManager);
         }
@@ -106,6 +109,18 @@ namespace JalleRio.Windows.Tests.Logging
             Assert.Equal("desktop-session", (string)json["desktop_session_id"]);
             Assert.Equal("web", (string)json["platform"]);
             Assert.Throws<ArgumentException>(() => NewEntry().AddField("device_id", "other").Log());
+        }
+
+        [Fact]
+        public void DeletingAFolderInTheSidebarIsLoggedAsADeletion()
+        {
+            var folder = new LorvinoFilterViewModelFolder(Mock.Of<ILorvinoFilterListViewModel>(),
+                Mock.Of<IFolder>(f => f.Name == "Trips" && f.Fid == Fid.Remote("folder-1") && f.Oids == new Oid[0]), isRenaming: false);
+
+            new LorvinoFilterListLoggingHelper(new LogObjectFactory(), loggingManager).LogDeleteFolder(folder);
+
+            var json = JObject.Parse(logger.Lines.Last().Line);
+            Assert.Equal(("delete", "filterlist", "folder-1", "Trips"), ((string)json["_action"], (string)json["object"], (string)json["folder_uuid"], (string)json["name"]));
         }
 
         [Fact]

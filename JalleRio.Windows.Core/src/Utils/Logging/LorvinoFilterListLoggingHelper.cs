@@ -44,7 +44,7 @@ namespace JalleRio.Windows.Core.Utils.Logging
 
         public void LogDeleteFolder(LorvinoFilterViewModelFolder folder)
         {
-            this.Log(ActionLogFieldValues.Create, this.CreateFolderFields(folder));
+            this.Log(ActionLogFieldValues.Delete, this.CreateFolderFields(folder));
         }
 
         public void LogCreateFolder()
