@@ -521,7 +521,8 @@ namespace JalleRio.Windows.Core.ViewModels
             // With no stored account the id is null. Every synced descriptor with a non-null owner
             // then counts as shared.
             var preferredUserId = this.preferencesDataStorage.UserAccount?.UserId;
-            // Only synced descriptors count: local and template ones are left out, as in SyncedLorvinoCount.
+            // Only synced descriptors count: local and template ones are left out, as in
+            // SyncedLorvinoCount.
             var sharedLorvinoCount = prezis.Count(x => !x.IsLocal() && !x.IsTemplateChooserVisible && x.OwnerId != preferredUserId);
 
             SyncedLorvinoCount = prezis.Count - localLorvinoCount - templateLorvinoCount;

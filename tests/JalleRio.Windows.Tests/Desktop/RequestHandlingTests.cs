@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -54,7 +55,7 @@ namespace JalleRio.Windows.Tests.Desktop
 
         private class DialogCallback : CefJSDialogCallback
         {
-            public readonly System.Collections.Generic.List<bool> Answers = new System.Collections.Generic.List<bool>();
+            public readonly List<bool> Answers = new List<bool>();
 
             public override void Continue(bool success, string userInput) => Answers.Add(success);
         }
